@@ -1,0 +1,31 @@
+using System;
+using System.Net;
+using System.Text;
+
+public static class AdUtilities
+{
+    public static void GetConfigFromServer(string configURL, string marketname, string version, Action<ZenvoTor.Advertisment.AdsConfig> onComplete)
+    {
+
+        ZenvoTor.Advertisment.HttpWebRequestSender.Instance.SendPostRequest(new ZenvoTor.Advertisment.HttpPostRequestData(
+                 configURL,
+                 Encoding.UTF8.GetBytes($"storename={marketname}&version={version}"),
+                delegate (ZenvoTor.Advertisment.HttpPostResponseData resp)
+                {
+                    if (resp.StatusCode == HttpStatusCode.OK)
+                    {
+                        // convert to json and return
+                        ZenvoTor.AdProject.Helper.Adlogger.Log("ConfigFrom Server: " + resp.Response);
+                        var json = UnityEngine.JsonUtility.FromJson<ZenvoTor.Advertisment.AdsConfig>(resp.Response);
+
+                        var result = json;
+                        onComplete(result);
+                    }
+                    else
+                    {
+                        onComplete(null);
+                    }
+                }
+                , false, false, 3000));
+    }
+}

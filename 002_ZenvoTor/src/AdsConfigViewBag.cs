@@ -1,0 +1,7 @@
+using ZenvoTor.Advertisment;
+
+public class AdsConfigViewBag
+{
+    public long UserVip;
+    public AdsConfig Config;
+}

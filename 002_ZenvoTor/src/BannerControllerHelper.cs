@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BannerControllerHelper : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

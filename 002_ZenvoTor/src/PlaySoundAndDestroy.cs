@@ -1,0 +1,50 @@
+using UnityEngine;
+using UIExtensions;
+
+/// <summary>
+/// A one-shot sound object that outlives scene loads and destroys itself once its AudioSource stops
+/// playing.
+/// </summary>
+public class PlaySoundAndDestroy : MonoBehaviour
+{
+    public void PlaySound(AudioClip[] clips)
+	{
+        if (clips.Length < 1)
+        {
+            return;
+        }
+
+        var clip = clips[Random.Range(0, clips.Length)];
+
+        var g = gameObject.AddComponent<AudioSource>();
+        g.clip = clip;
+
+        // A volume entry for the clip name replaces the default of 1, then the global sound level
+        // scales it.
+        if (UIPlaySoundWithVolume.VolumeDict.ContainsKey(clip.name))
+        {
+            g.volume = UIPlaySoundWithVolume.VolumeDict[clip.name];
+        }
+
+        g.volume *= GameSettings.Data.SoundLevel;
+
+        g.Play();
+	}
+
+	private void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+
+	/// <summary>
+	/// Before PlaySound adds a source, GetComponent returns null, so the object waits rather than
+	/// being destroyed.
+	/// </summary>
+	private void Update()
+	{
+		if (GetComponent<AudioSource>() != null && !GetComponent<AudioSource>().isPlaying)
+		{
+            Destroy(gameObject);
+		}
+	}
+}
