@@ -140,7 +140,7 @@ public class GooglePlaySaveHandler : MonoBehaviour
                             // The blob is read as UTF-16 text, so writers must encode the same way
                             // or parsing fails into the catch below.
                             var json = Encoding.Unicode.GetString(data);
-                            Dictionary<string, string> file = FileHelper.ConvertFromJson<Dictionary<string, string>>(json);
+                            Dictionary<string, string> file = (Dictionary<string, string>)FileHelper.ConvertFromJson<Dictionary<string, string>>(json);
                             if (file.ContainsKey("Profile.data"))
                             {
                                 Debug.Log(file["Profile.data"]);

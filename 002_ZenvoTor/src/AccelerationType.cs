@@ -1,0 +1,5 @@
+public enum AccelerationType
+{
+    Auto,
+    Manual
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A panel of the main menu.
+/// </summary>
+public class CarsPanel : MenuControlBase
+{
+}

@@ -1,0 +1,14 @@
+public enum CustomizeItem
+{
+    Skin,
+    Hair,
+    HairColor,
+    Beard,
+    Mustache,
+    Shirt,
+    Pants,
+    Shoes,
+    ShoesColor,
+    Scarf,
+    ScarfColors
+}

@@ -1,0 +1,9 @@
+public enum FruitType
+{
+    None,
+    Any,
+    Apple,
+    Orange,
+    Watermelon,
+    Banana
+}

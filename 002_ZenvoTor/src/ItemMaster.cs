@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Reads and gives the player's resources.
+/// </summary>
+public static class ItemMaster
+{
+    /// <summary>
+    /// A reward: an amount of one resource, with the XP that comes with it.
+    /// </summary>
+    [Serializable]
+    public class ItemComplex
+    {
+        public ResourceType itemType;
+        public int Count;
+        public int XpAmount;
+    }
+
+    public static int GetItemCount(ResourceType type)
+    {
+        switch (type)
+        {
+            case ResourceType.Coin:
+                return UserResource.Instance.CoinCount;
+            case ResourceType.Gem:
+                return UserResource.Instance.GemCount;
+            case ResourceType.Xp:
+                return UserManager.Instance.userProfile.XP;
+            default:
+                Debug.LogError("No count for resource " + type);
+                return 0;
+        }
+    }
+
+    public static void GiveItem(ResourceType type, int count)
+    {
+        switch (type)
+        {
+            case ResourceType.Coin:
+                GiveCoin(count);
+                break;
+            case ResourceType.Gem:
+                GiveGem(count);
+                break;
+            case ResourceType.Xp:
+                UserManager.Instance.userProfile.XP += count;
+                UserManager.Instance.SaveToFile(false);
+                break;
+            default:
+                Debug.LogError("Can not give resource " + type);
+                break;
+        }
+    }
+
+    public static void GiveCoin(int count)
+    {
+        UserResource.Instance.CoinCount = UserResource.Instance.CoinCount + count;
+    }
+
+    public static void GiveGem(int count)
+    {
+        UserResource.Instance.GemCount = UserResource.Instance.GemCount + count;
+    }
+}

@@ -1,0 +1,9 @@
+public enum MainMenuPanel
+{
+    Home,
+    Garage,
+    Cars,
+    Upgrade,
+    LevelSelector,
+    Achievement
+}

@@ -1,0 +1,8 @@
+public enum MessageBoxPlace
+{
+    Default,
+    TopLeft,
+    TopRight,
+    BottomLeft,
+    BottomRight
+}

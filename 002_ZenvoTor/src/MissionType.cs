@@ -1,0 +1,12 @@
+public enum MissionType
+{
+    Fruit,
+    CollideTraffic,
+    Distance,
+    Discharge,
+    DodgeTruck,
+    Fueling,
+    HornCount,
+    WantedStar,
+    NearMiss
+}

@@ -1,0 +1,7 @@
+public enum PurchaseType
+{
+    GameMoney,
+    Coin,
+    RealMoney,
+    WatchAd
+}

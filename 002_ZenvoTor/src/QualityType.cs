@@ -1,0 +1,6 @@
+public enum QualityType
+{
+    Good,
+    Perfect,
+    Fantastic
+}

@@ -1,0 +1,7 @@
+public enum ResourceType
+{
+    Coin,
+    Gem,
+    Xp,
+    Money
+}

@@ -1,0 +1,10 @@
+public enum SfxEvent
+{
+    MissionCompleted,
+    GameOver,
+    BuyItems,
+    OkButton,
+    Cheers,
+    ItemPurchased,
+    Confirm
+}

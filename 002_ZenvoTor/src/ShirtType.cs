@@ -1,0 +1,6 @@
+public enum ShirtType
+{
+    Shirt,
+    Coat,
+    Manto
+}

@@ -1,0 +1,6 @@
+public enum SteeringType
+{
+    Button,
+    Tilt,
+    Touch
+}

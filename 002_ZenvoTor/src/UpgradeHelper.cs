@@ -1,0 +1,57 @@
+/// <summary>
+/// A car's upgrade levels and ability amounts. Each upgrade level adds one point to the ability,
+/// and a car has as many levels as its upgrade list holds, plus the first.
+/// </summary>
+public static class UpgradeHelper
+{
+    public static int GetCurrLevel(CarStatus car, UpgradeType upgradeType)
+    {
+        switch (upgradeType)
+        {
+            case UpgradeType.Power:
+                return car.CurrentPowerLevel;
+            case UpgradeType.Handling:
+                return car.CurrentHandlingLevel;
+            case UpgradeType.Braking:
+                return car.CurrentBrakingLevel;
+            case UpgradeType.Capacity:
+                return car.CurrentCapacityLevel;
+        }
+        return 0;
+    }
+
+    public static int GetMaxLevel(CarData data, UpgradeType upgradeType)
+    {
+        CarUpgrade[] upgrades = data.GetUpgradeArrayFromUpgradeType(upgradeType);
+        return upgrades == null ? 0 : upgrades.Length;
+    }
+
+    public static int GetAmount(CarStatus car, UpgradeType upgradeType)
+    {
+        return GetFirstAmount(CarDatabase.Instance.GetByCarName(car.CarName), upgradeType) + GetCurrLevel(car, upgradeType) - 1;
+    }
+
+    /// <summary>
+    /// What the next upgrade adds: nothing once the car is at its last level.
+    /// </summary>
+    public static int GetIncrement(CarStatus car, UpgradeType upgradeType)
+    {
+        return car.CheckIfReachMaxLevel(upgradeType) ? 0 : 1;
+    }
+
+    static int GetFirstAmount(CarData data, UpgradeType upgradeType)
+    {
+        switch (upgradeType)
+        {
+            case UpgradeType.Power:
+                return data.FirstPower;
+            case UpgradeType.Handling:
+                return data.FirstHandling;
+            case UpgradeType.Braking:
+                return data.FirstBraking;
+            case UpgradeType.Capacity:
+                return data.FirstCapacity;
+        }
+        return 0;
+    }
+}

@@ -1,0 +1,9 @@
+public enum UpgradeType
+{
+    None,
+    Power,
+    Handling,
+    Braking,
+    Capacity,
+    Paint
+}

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// Builds the game's scenes and the Resources prefabs in code, with the first commit's
+    /// components and the inspector fields that the code reads. Art is a blank placeholder.
+    /// </summary>
+    public static class Scenes
+    {
+        public const string First = "CheckPermissions";
+
+        public static void Register()
+        {
+            StandInPlayer.RegisterScene(First, () => new GameObject("CheckPermissions").AddComponent<CheckPermissions>());
+            StandInPlayer.RegisterScene("Splash", BuildSplash);
+            StandInPlayer.RegisterScene("MainMenu", BuildMainMenu);
+            foreach (string car in new[] { "Nissan", "Sepache" })
+                StandInPlayer.RegisterPrefab("Cars/" + car, () => new GameObject(car));
+            foreach (string driver in new[] { "Jafar", "Akbar" })
+                StandInPlayer.RegisterPrefab("Characters/" + driver, () => new GameObject(driver));
+        }
+
+        static void BuildSplash()
+        {
+            new GameObject("SplashController").AddComponent<SplashController>();
+            DatabaseManager databases = new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
+            databases.LevelDatabase = StandInPlayer.MakePrefab(() => new GameObject("LevelDatabase"));
+            databases.CarDatabase = StandInPlayer.MakePrefab(BuildCarDatabase);
+            databases.CharacterDatabase = StandInPlayer.MakePrefab(BuildCharacterDatabase);
+            databases.MissionDatabase = StandInPlayer.MakePrefab(BuildMissionDatabase);
+            databases.AchievementDatabase = StandInPlayer.MakePrefab(BuildAchievements);
+            databases.HintDatabase = StandInPlayer.MakePrefab(BuildHintDatabase);
+        }
+
+        static void BuildMainMenu()
+        {
+            GameObject root = new GameObject("UI Root");
+            root.AddComponent<UIRoot>();
+            GameObject common = new GameObject("CommonPanel");
+            common.transform.SetParent(root.transform);
+            common.AddComponent<UIPanel>();
+            common.AddComponent<CommonPanel>();
+        }
+
+        static GameObject BuildCarDatabase()
+        {
+            CarDatabase database = new GameObject("CarDatabase").AddComponent<CarDatabase>();
+            database.CarsData = new[] { Car("Nissan", true, 0), Car("Sepache", false, 20000) };
+            return database.gameObject;
+        }
+
+        static CarData Car(string name, bool free, int price)
+        {
+            return new CarData
+            {
+                LocalizationKey = name.ToUpperInvariant(),
+                IconTexture = new DynamicTexture { Address = "Cars/" + name + "Icon" },
+                CarPrefab = new DynamicGameObject { name = name, Address = "Cars/" + name },
+                MaxHealth = 3,
+                Free = free,
+                PurchaseModes = new[] { new PurchaseMode { Price = price, PurchaseType = PurchaseType.GameMoney, ResourceType = ResourceType.Coin } },
+                SupportedColors = new List<ColorUpgrade> { new ColorUpgrade { Color = Color.white, Cost = 0, priceUnit = ResourceType.Coin }, new ColorUpgrade { Color = Color.red, Cost = 500, priceUnit = ResourceType.Coin } },
+                FirstPower = 4, MaxPower = 6, FirstHandling = 4, MaxHandling = 6, FirstBraking = 4, MaxBraking = 6, FirstCapacity = 2, MaxCapacity = 4,
+                PowerUpgrades = Upgrades(2), HandlingUpgrades = Upgrades(2), BrakingUpgrades = Upgrades(2), CapacityUpgrades = Upgrades(2),
+            };
+        }
+
+        static CarUpgrade[] Upgrades(int count)
+        {
+            CarUpgrade[] upgrades = new CarUpgrade[count];
+            for (int i = 0; i < count; i++)
+                upgrades[i] = new CarUpgrade { Cost = 1000 * (i + 1), priceUnit = ResourceType.Coin };
+            return upgrades;
+        }
+
+        static GameObject BuildCharacterDatabase()
+        {
+            CharacterDatabase database = new GameObject("CharacterDatabase").AddComponent<CharacterDatabase>();
+            database.Characters = new[] { Character("Jafar", true, 0), Character("Akbar", false, 5000) };
+            return database.gameObject;
+        }
+
+        static CharacterData Character(string name, bool free, int price)
+        {
+            List<CharacterPartData> Parts(string kind) => new List<CharacterPartData> { new CharacterPartData { Name = kind + "1" }, new CharacterPartData { Name = kind + "2" } };
+            List<ColorUpgrade> Colors() => new List<ColorUpgrade> { new ColorUpgrade { Color = Color.white }, new ColorUpgrade { Color = Color.black, Cost = 200, priceUnit = ResourceType.Coin } };
+            return new CharacterData
+            {
+                LocalizationKey = name.ToUpperInvariant(),
+                CharacterPrefab = new DynamicGameObject { name = name, Address = "Characters/" + name },
+                Free = free,
+                PurchaseType = PurchaseType.GameMoney,
+                Price = price,
+                ResourceType = ResourceType.Coin,
+                SkinColors = Colors(), HairColors = Colors(), ShirtColors = Colors(), PantsColors = Colors(), ShoesColors = Colors(), ScarfColors = Colors(),
+                Hairs = Parts("Hair"), Beards = Parts("Beard"), Mustaches = Parts("Mustache"), Shoes = Parts("Shoes"), Scarfs = Parts("Scarf"),
+                UpwearType = ShirtType.Shirt,
+                Age = 40,
+            };
+        }
+
+        static GameObject BuildMissionDatabase()
+        {
+            MissionDatabase database = new GameObject("MissionDatabase").AddComponent<MissionDatabase>();
+            database.Missions = new[]
+            {
+                new Mission { MissionType = MissionType.Distance, FirstTarget = 1000 },
+                new Mission { MissionType = MissionType.Fruit, FirstTarget = 10, FruitType = FruitType.Any },
+            };
+            return database.gameObject;
+        }
+
+        static GameObject BuildAchievements()
+        {
+            Achievements achievements = new GameObject("Achievements").AddComponent<Achievements>();
+            achievements.AchievementList = new[]
+            {
+                new AchievementKey { type = Achievements.NotificationType.Go_5_KM, rewardObject = new ItemMaster.ItemComplex { itemType = ResourceType.Coin, Count = 500, XpAmount = 10 } },
+                new AchievementKey { type = Achievements.NotificationType.Watch_25_Video, rewardObject = new ItemMaster.ItemComplex { itemType = ResourceType.Gem, Count = 5, XpAmount = 20 } },
+            };
+            return achievements.gameObject;
+        }
+
+        static GameObject BuildHintDatabase()
+        {
+            HintDatabase database = new GameObject("HintDatabase").AddComponent<HintDatabase>();
+            database.EndlessModeHints = new[] { "HINT_ENDLESS_1", "HINT_ENDLESS_2" };
+            database.StoryModeHints = new[] { "HINT_STORY_1", "HINT_STORY_2" };
+            return database.gameObject;
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts the game in this process through the host's scene builders, or runs the host as a
+    /// separate process (a restart of the game).
+    /// </summary>
+    public static class TestPlayer
+    {
+        public static string NewDataFolder()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        public static List<string> Start(string dataFolder = null)
+        {
+            StandInPlayer.Reset();
+            StandInPlayer.SetDataPath(dataFolder ?? NewDataFolder());
+            Host.Scenes.Register();
+            List<string> loaded = new List<string>();
+            SceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name);
+            StandInPlayer.LoadFirstScene();
+            return loaded;
+        }
+
+        public static string RunHost(params string[] args)
+        {
+            string dll = typeof(Host.Program).Assembly.Location;
+            ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
+            info.ArgumentList.Add(dll);
+            foreach (string arg in args)
+                info.ArgumentList.Add(arg);
+            using (Process process = Process.Start(info))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.True(process.ExitCode == 0, output + process.StandardError.ReadToEnd());
+                return output;
+            }
+        }
+    }
+}
