@@ -7,7 +7,8 @@ namespace Host
 {
     /// <summary>
     /// Starts the game as the engine would: registers the scenes, loads the first one and runs frames
-    /// until the game quits. Options: --data DIR (the player's data folder), --until SCENE (stop once
+    /// until the game quits, with the backend stand-in server started in-process unless GAME_SERVER_URL
+    /// names one. Options: --data DIR (the player's data folder), --until SCENE (stop once
     /// that scene has loaded and run a second), --frames N (stop after N frames), --give-coins N
     /// (give coins when the main menu opens).
     /// </summary>
@@ -32,6 +33,14 @@ namespace Host
             }
 
             StandInPlayer.SetDataPath(data);
+            GameServer.BackendServer server = null;
+            string serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+            if (string.IsNullOrEmpty(serverUrl))
+            {
+                server = new GameServer.BackendServer().Start();
+                serverUrl = server.BaseUrl;
+            }
+            Scenes.ServerUrl = serverUrl;
             Scenes.Register();
             int stopAt = frames;
             int frame = 0;
@@ -55,6 +64,8 @@ namespace Host
             }
             if (!StandInPlayer.IsQuit)
                 StandInPlayer.Quit();
+            if (server != null)
+                server.Dispose();
             return 0;
         }
     }

@@ -12,11 +12,23 @@ namespace Host
     {
         public const string First = "CheckPermissions";
 
+        /// <summary>
+        /// The backend's address (the stand-in server's), set into the scene's inspector fields in
+        /// place of the code's defaults.
+        /// </summary>
+        public static string ServerUrl = "http://127.0.0.1:5080/";
+
+        /// <summary>
+        /// The price list the shop holds until the server's arrives.
+        /// </summary>
+        public const string DefaultPriceList = "{\"gems\":{\"packs\":{\"gem_pack_1\":{\"discount\":0,\"price\":\"2,450\",\"priceafterdiscount\":\"2,450\",\"itemStoreId\":\"gem_pack_1\"}}}}";
+
         public static void Register()
         {
             StandInPlayer.RegisterScene(First, () => new GameObject("CheckPermissions").AddComponent<CheckPermissions>());
             StandInPlayer.RegisterScene("Splash", BuildSplash);
             StandInPlayer.RegisterScene("MainMenu", BuildMainMenu);
+            Prefabs.Register();
             foreach (string car in new[] { "Nissan", "Sepache" })
                 StandInPlayer.RegisterPrefab("Cars/" + car, () => new GameObject(car));
             foreach (string driver in new[] { "Jafar", "Akbar" })
@@ -25,7 +37,17 @@ namespace Host
 
         static void BuildSplash()
         {
+            BuildUIRoot();
             new GameObject("SplashController").AddComponent<SplashController>();
+            Prefabs.SetField(new GameObject("HttpWebRequestSender").AddComponent<HttpWebRequestSender>(), "BaseUrl", ServerUrl + "vaneti/");
+            new GameObject("CheckInternetConnection").AddComponent<CheckInternetConnection>().ProbeUrl = ServerUrl;
+            new GameObject("FindCountry").AddComponent<FindCountry>();
+            new GameObject("ShopPrices").AddComponent<ShopPrices>().DefualtJson = DefaultPriceList;
+            GameObject google = new GameObject("GooglePlay");
+            google.AddComponent<GooglePlayStartUp>();
+            google.AddComponent<GooglePlaySaveHandler>();
+            new GameObject("NotificationManager").AddComponent<NotificationManager>();
+            new GameObject("AnalyticsIntegration").AddComponent<AnalyticsIntegration>();
             DatabaseManager databases = new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
             databases.LevelDatabase = StandInPlayer.MakePrefab(() => new GameObject("LevelDatabase"));
             databases.CarDatabase = StandInPlayer.MakePrefab(BuildCarDatabase);
@@ -37,12 +59,18 @@ namespace Host
 
         static void BuildMainMenu()
         {
+            BuildUIRoot();
+        }
+
+        static GameObject BuildUIRoot()
+        {
             GameObject root = new GameObject("UI Root");
             root.AddComponent<UIRoot>();
             GameObject common = new GameObject("CommonPanel");
             common.transform.SetParent(root.transform);
             common.AddComponent<UIPanel>();
             common.AddComponent<CommonPanel>();
+            return root;
         }
 
         static GameObject BuildCarDatabase()

@@ -6,6 +6,8 @@ public class CheckInternetConnection : MonoBehaviour
 {
     public static CheckInternetConnection Instance;
 
+    public string ProbeUrl = "http://google.com";
+
     void Awake()
     {
         // A second instance logs an error and leaves Instance pointing at the first.
@@ -19,7 +21,7 @@ public class CheckInternetConnection : MonoBehaviour
 
     IEnumerator checkInternetConnection(Action<bool> action)
     {
-        WWW www = new WWW("http://google.com");
+        WWW www = new WWW(ProbeUrl);
         yield return www;
         // Any request error counts as offline. No timeout is set here, so the callback waits for
         // the request to finish.

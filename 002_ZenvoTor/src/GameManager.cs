@@ -11,6 +11,7 @@ public class GameManager : MonoBehaviour
     private static GameManager instance;
 
     public GameMode GameMode;
+    public int CareerModeLevelIndex;
 
     /// <summary>
     /// The panel the main menu opens on when it is loaded, and the upgrade that panel starts on.

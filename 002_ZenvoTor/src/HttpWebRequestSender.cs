@@ -37,10 +37,13 @@ public class HttpWebRequestSender : MonoBehaviour
 
     private float StartTime;
 
+    [SerializeField]
     private string BaseUrl = "http://www.game-backend.example/vaneti/";
 
     private void Awake()
     {
+        // A sender placed in the scene is the one the game uses.
+        Instance = this;
         DontDestroyOnLoad(gameObject);        
     }
 
@@ -86,9 +89,14 @@ public class HttpWebRequestSender : MonoBehaviour
                 {
                     Debug.Log(w.text);
                     
-                    // With no callback, a finished request neither breaks nor yields out, so the
-                    // loop keeps running until the timeout branch ends it.
-                    if (data.OnComplete != null)
+                    // With no callback there is nobody to tell, so a finished request just ends.
+                    if (data.OnComplete == null)
+                    {
+                        if (connectingUI != null)
+                            Destroy(connectingUI);
+                        yield break;
+                    }
+                    else
                     {
                         if (w.error != null)
                         {

@@ -69,7 +69,28 @@ public class ShopPrices : MonoBehaviour
     /// comes first.
     /// </summary>
     static bool HandledTimeout = false;
+    static System.Action OnPriceListFinal;
     public float TimeOut = 5f;
+
+    /// <summary>
+    /// Calls back once PriceList is final: when the server's reply or the timeout has come.
+    /// </summary>
+    public static void CheckPricelist(System.Action onFinal)
+    {
+        if (HandledTimeout)
+            onFinal();
+        else
+            OnPriceListFinal += onFinal;
+    }
+
+    static void PriceListFinal()
+    {
+        SplashController.LockLevel--;
+        HandledTimeout = true;
+        if (OnPriceListFinal != null)
+            OnPriceListFinal();
+        OnPriceListFinal = null;
+    }
 
     public static void UpdateData()
     {    
@@ -137,8 +158,7 @@ public class ShopPrices : MonoBehaviour
         // Runs for failed status codes too, so a bad reply still frees the splash.
         if (!HandledTimeout)
         {
-            SplashController.LockLevel--;
-            HandledTimeout = true;
+            PriceListFinal();
         }
     }
 
@@ -147,8 +167,7 @@ public class ShopPrices : MonoBehaviour
         yield return new WaitForSeconds(TimeOut);
         if (!HandledTimeout)
         {
-            SplashController.LockLevel--;
-            HandledTimeout = true;
+            PriceListFinal();
         }
     }
 

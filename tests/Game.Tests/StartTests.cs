@@ -11,6 +11,8 @@ namespace Game.Tests
         [Fact]
         public void FirstSceneLoadsSplashThenMainMenuWithTheDatabases()
         {
+            if (Isolated.Run(this))
+                return;
             List<string> loaded = TestPlayer.Start();
 
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
@@ -24,6 +26,8 @@ namespace Game.Tests
         [Fact]
         public void SplashWaitsWhileAStartUpJobHoldsTheLock()
         {
+            if (Isolated.Run(this))
+                return;
             List<string> loaded = TestPlayer.Start();
             SplashController.LockLevel++;
             try

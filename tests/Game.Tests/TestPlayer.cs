@@ -23,9 +23,13 @@ namespace Game.Tests
             return path;
         }
 
-        public static List<string> Start(string dataFolder = null)
+        /// <summary>
+        /// Starts the game through the host's scene builders. Call it inside Isolated.Run, so that
+        /// the game's static state is new as in a new process.
+        /// </summary>
+        public static List<string> Start(string dataFolder = null, string serverUrl = "http://127.0.0.1:9/")
         {
-            StandInPlayer.Reset();
+            Host.Scenes.ServerUrl = serverUrl;
             StandInPlayer.SetDataPath(dataFolder ?? NewDataFolder());
             Host.Scenes.Register();
             List<string> loaded = new List<string>();

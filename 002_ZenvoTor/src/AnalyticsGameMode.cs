@@ -1,0 +1,6 @@
+public enum AnalyticsGameMode
+{
+    MainMenu,
+    Classic,
+    Career
+}

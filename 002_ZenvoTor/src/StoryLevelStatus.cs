@@ -1,0 +1,5 @@
+public enum StoryLevelStatus
+{
+    Passed,
+    Failed
+}
