@@ -47,6 +47,7 @@ namespace Host
             google.AddComponent<GooglePlayStartUp>();
             google.AddComponent<GooglePlaySaveHandler>();
             new GameObject("NotificationManager").AddComponent<NotificationManager>();
+            new GameObject("StartAlarmService").AddComponent<StartAlarmService>();
             new GameObject("AnalyticsIntegration").AddComponent<AnalyticsIntegration>();
             DatabaseManager databases = new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
             databases.LevelDatabase = StandInPlayer.MakePrefab(() => new GameObject("LevelDatabase"));
