@@ -8,7 +8,7 @@ namespace Host
     /// Builds the game's scenes and the Resources prefabs in code, with the first commit's
     /// components and the inspector fields that the code reads. Art is a blank placeholder.
     /// </summary>
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string First = "CheckPermissions";
 
@@ -29,6 +29,13 @@ namespace Host
             StandInPlayer.RegisterScene("Splash", BuildSplash);
             StandInPlayer.RegisterScene("MainMenu", BuildMainMenu);
             Prefabs.Register();
+            RegisterPayments();
+            RegisterMenu();
+            RegisterGarage();
+            RegisterDrivers();
+            RegisterLevels();
+            RegisterRewards();
+            RegisterMainLevel();
             foreach (string car in new[] { "Nissan", "Sepache" })
                 StandInPlayer.RegisterPrefab("Cars/" + car, () => new GameObject(car));
             foreach (string driver in new[] { "Jafar", "Akbar" })
@@ -49,6 +56,7 @@ namespace Host
             new GameObject("NotificationManager").AddComponent<NotificationManager>();
             new GameObject("StartAlarmService").AddComponent<StartAlarmService>();
             new GameObject("AnalyticsIntegration").AddComponent<AnalyticsIntegration>();
+            BuildPayments();
             DatabaseManager databases = new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
             databases.LevelDatabase = StandInPlayer.MakePrefab(() => new GameObject("LevelDatabase"));
             databases.CarDatabase = StandInPlayer.MakePrefab(BuildCarDatabase);
@@ -58,10 +66,50 @@ namespace Host
             databases.HintDatabase = StandInPlayer.MakePrefab(BuildHintDatabase);
         }
 
+        /// <summary>
+        /// The main menu: the UI root with the shared pop-up panel, the panels' background and one
+        /// object per panel (the home panel shown, the others hidden); each part of the game adds
+        /// its objects to them.
+        /// </summary>
         static void BuildMainMenu()
         {
-            BuildUIRoot();
+            GameObject root = BuildUIRoot();
+            Panel<BlackBGPanel>(root, "BlackBGPanel", false);
+            Panel<HomePanel>(root, "HomePanel", true);
+            Panel<GaragePanel>(root, "GaragePanel", false);
+            Panel<CarsPanel>(root, "CarsPanel", false);
+            Panel<UpgradePanel>(root, "UpgradePanel", false);
+            Panel<LevelSelectorPanel>(root, "LevelSelectorPanel", false);
+            BuildMenu(root);
+            BuildGarage(root);
+            BuildDrivers(root);
+            BuildLevels(root);
+            BuildRewards(root);
         }
+
+        public static T Panel<T>(GameObject parent, string name, bool active) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            go.SetActive(active);
+            return go.AddComponent<T>();
+        }
+
+        // Each part of the game registers its scenes and prefabs and adds its objects to the
+        // scenes in its own file (Host/<Part>.cs).
+        static partial void RegisterPayments();
+        static partial void BuildPayments();
+        static partial void RegisterMenu();
+        static partial void BuildMenu(GameObject uiRoot);
+        static partial void RegisterGarage();
+        static partial void BuildGarage(GameObject uiRoot);
+        static partial void RegisterDrivers();
+        static partial void BuildDrivers(GameObject uiRoot);
+        static partial void RegisterLevels();
+        static partial void BuildLevels(GameObject uiRoot);
+        static partial void RegisterRewards();
+        static partial void BuildRewards(GameObject uiRoot);
+        static partial void RegisterMainLevel();
 
         static GameObject BuildUIRoot()
         {
