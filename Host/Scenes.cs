@@ -37,9 +37,9 @@ namespace Host
             RegisterRewards();
             RegisterMainLevel();
             foreach (string car in new[] { "Nissan", "Sepache" })
-                StandInPlayer.RegisterPrefab("Cars/" + car, () => new GameObject(car));
+                StandInPlayer.RegisterPrefab("Cars/" + car, () => CarModel(car));
             foreach (string driver in new[] { "Jafar", "Akbar" })
-                StandInPlayer.RegisterPrefab("Characters/" + driver, () => new GameObject(driver));
+                StandInPlayer.RegisterPrefab("Characters/" + driver, () => Driver(driver));
         }
 
         static void BuildSplash()
@@ -56,7 +56,16 @@ namespace Host
             new GameObject("NotificationManager").AddComponent<NotificationManager>();
             new GameObject("StartAlarmService").AddComponent<StartAlarmService>();
             new GameObject("AnalyticsIntegration").AddComponent<AnalyticsIntegration>();
+            BuildThemes();
             BuildPayments();
+            BuildDatabases();
+        }
+
+        /// <summary>
+        /// The databases, made anew in each scene (those of the scene before go with it).
+        /// </summary>
+        static void BuildDatabases()
+        {
             DatabaseManager databases = new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
             databases.LevelDatabase = StandInPlayer.MakePrefab(() => new GameObject("LevelDatabase"));
             databases.CarDatabase = StandInPlayer.MakePrefab(BuildCarDatabase);
@@ -73,6 +82,7 @@ namespace Host
         /// </summary>
         static void BuildMainMenu()
         {
+            BuildDatabases();
             GameObject root = BuildUIRoot();
             Panel<BlackBGPanel>(root, "BlackBGPanel", false);
             Panel<HomePanel>(root, "HomePanel", true);
@@ -85,6 +95,7 @@ namespace Host
             BuildDrivers(root);
             BuildLevels(root);
             BuildRewards(root);
+            BuildPaymentsMenu(root);
         }
 
         public static T Panel<T>(GameObject parent, string name, bool active) where T : Component
@@ -99,6 +110,7 @@ namespace Host
         // scenes in its own file (Host/<Part>.cs).
         static partial void RegisterPayments();
         static partial void BuildPayments();
+        static partial void BuildPaymentsMenu(GameObject uiRoot);
         static partial void RegisterMenu();
         static partial void BuildMenu(GameObject uiRoot);
         static partial void RegisterGarage();
@@ -139,10 +151,22 @@ namespace Host
                 MaxHealth = 3,
                 Free = free,
                 PurchaseModes = new[] { new PurchaseMode { Price = price, PurchaseType = PurchaseType.GameMoney, ResourceType = ResourceType.Coin } },
-                SupportedColors = new List<ColorUpgrade> { new ColorUpgrade { Color = Color.white, Cost = 0, priceUnit = ResourceType.Coin }, new ColorUpgrade { Color = Color.red, Cost = 500, priceUnit = ResourceType.Coin } },
+                SupportedColors = new List<ColorUpgrade> { new ColorUpgrade { Color = Color.white, Cost = 0, priceUnit = ResourceType.Coin, Texture = new DynamicTexture { Address = "" } }, new ColorUpgrade { Color = Color.red, Cost = 500, priceUnit = ResourceType.Coin, Texture = new DynamicTexture { Address = "" } } },
                 FirstPower = 4, MaxPower = 6, FirstHandling = 4, MaxHandling = 6, FirstBraking = 4, MaxBraking = 6, FirstCapacity = 2, MaxCapacity = 4,
                 PowerUpgrades = Upgrades(2), HandlingUpgrades = Upgrades(2), BrakingUpgrades = Upgrades(2), CapacityUpgrades = Upgrades(2),
             };
+        }
+
+        /// <summary>
+        /// A car's prefab: the player's car with its body to paint.
+        /// </summary>
+        static GameObject CarModel(string name)
+        {
+            GameObject car = new GameObject(name);
+            MeshRenderer body = car.AddComponent<MeshRenderer>();
+            body.material = new Material(Shader.Find("Standard"));
+            car.AddComponent<PlayerCar>().BodyRenderer = body;
+            return car;
         }
 
         static CarUpgrade[] Upgrades(int count)
@@ -162,8 +186,8 @@ namespace Host
 
         static CharacterData Character(string name, bool free, int price)
         {
-            List<CharacterPartData> Parts(string kind) => new List<CharacterPartData> { new CharacterPartData { Name = kind + "1" }, new CharacterPartData { Name = kind + "2" } };
-            List<ColorUpgrade> Colors() => new List<ColorUpgrade> { new ColorUpgrade { Color = Color.white }, new ColorUpgrade { Color = Color.black, Cost = 200, priceUnit = ResourceType.Coin } };
+            List<CharacterPartData> Parts(string kind) => new List<CharacterPartData> { new CharacterPartData { Name = kind + "1" }, new CharacterPartData { Name = kind + "2", Cost = 300, priceUnit = ResourceType.Coin } };
+            List<ColorUpgrade> Colors() => new List<ColorUpgrade> { new ColorUpgrade { Color = Color.white, Texture = new DynamicTexture { Address = "Characters/ColorDetail" } }, new ColorUpgrade { Color = Color.black, Texture = new DynamicTexture { Address = "Characters/ColorDetail" }, Cost = 200, priceUnit = ResourceType.Coin } };
             return new CharacterData
             {
                 LocalizationKey = name.ToUpperInvariant(),

@@ -391,6 +391,7 @@ public class Achievements : MonoBehaviourSingleton, IPaymentListener, IEzSaver
         data[type].Got = true;
         // Show notification
         ShowNotify(type);
+        Save();
     }
 
     /// <summary>

@@ -7,10 +7,10 @@ public static class AdUtilities
     public static void GetConfigFromServer(string configURL, string marketname, string version, Action<ZenvoTor.Advertisment.AdsConfig> onComplete)
     {
 
-        ZenvoTor.Advertisment.HttpWebRequestSender.Instance.SendPostRequest(new ZenvoTor.Advertisment.HttpPostRequestData(
+        HttpWebRequestSender.Instance.SendPostRequest(new HttpPostRequestData(
                  configURL,
                  Encoding.UTF8.GetBytes($"storename={marketname}&version={version}"),
-                delegate (ZenvoTor.Advertisment.HttpPostResponseData resp)
+                delegate (HttpPostResponseData resp)
                 {
                     if (resp.StatusCode == HttpStatusCode.OK)
                     {

@@ -14,9 +14,13 @@ public class AdsStatusInitializer : MonoBehaviour
     static BetterList<GameObject> disabledList = new BetterList<GameObject>();
     static BetterList<Behaviour> disabledList2 = new BetterList<Behaviour>();
     static GameObject adCam;
+    /// <summary>
+    /// Where the ads config is asked for.
+    /// </summary>
+    public string ConfigUrl = "http://ads-config.example/vaneti/users/adsAgency";
     void Awake()
     {
-        VideoAdController.Init(new InitSetting { confURL = "http://ads-config.example/vaneti/users/adsAgency", market = VersionCheck.marketName.ToLower(), version = Application.version }, null);
+        VideoAdController.Init(new InitSetting { confURL = ConfigUrl, market = VersionCheck.marketName.ToLower(), version = Application.version }, null);
         VideoAdController.BeganVideoAd += OnStatVideo;
         VideoAdController.GlobalResultListener += OnVideoResultListener;
     }

@@ -7,6 +7,16 @@ public class BlackBGPanel : MonoBehaviour
 {
     public MenuControlBase LastPanel;
 
+    public void ShowGaragePanel()
+    {
+        ShowPanel(MainMenuPanel.Garage);
+    }
+
+    public void ShowCarsPanel()
+    {
+        ShowPanel(MainMenuPanel.Cars);
+    }
+
     public void ShowPanel(MainMenuPanel panel)
     {
         UIRoot root = GetComponentInParent<UIRoot>();

@@ -19,6 +19,20 @@ public class DailyAwards : MonoBehaviour, IEzSaver
 
     private void Awake()
     {
+        // Hidden until the server's time has come.
+        DailyAwardUIObj.SetActive(false);
+        new TimeRequest((code, time) =>
+        {
+            if (this == null || time == null) return;
+            GotFromServer = true;
+            _timeStamp = new DateTimeOffset(time.time.ToUniversalTime()).ToUnixTimeSeconds();
+            DailyAwardUIObj.SetActive(true);
+            ShowAward();
+        }).Fire(false, true);
+    }
+
+    private void ShowAward()
+    {
         LoadData();
 
         CalcMultiplier();

@@ -53,7 +53,7 @@ public class EzDutyMessageBox : EzMessageBox {
     }
 
     public void SetupDutyMessage(FruitLoadDuty[] duties, string gameModeDesc, string dutyDesc, string gameModeTitle, string levelTitle, string levelTime) {
-        DutyPage.Init(duties,isFirstPlaying: true);
+        DutyPage.Init(duties,highDetail: true);
         GameModeDescLabel.text = gameModeDesc;
         DutyDescLabel.text     = dutyDesc;
         GameModeTitleLabel.text = gameModeTitle;
@@ -65,7 +65,7 @@ public class EzDutyMessageBox : EzMessageBox {
     }
 
     public void SetupDutyMessage(MissionStatus[] duties, string gameModeDesc, string dutyDesc, string gameModeTitle) {
-        DutyPage.Init(duties, isFirstPlaying: true);
+        DutyPage.Init(duties, highDetail: true);
         GameModeDescLabel.text = gameModeDesc;
         DutyDescLabel.text = dutyDesc;
         GameModeTitleLabel.text = gameModeTitle;

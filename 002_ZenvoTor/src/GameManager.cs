@@ -19,6 +19,24 @@ public class GameManager : MonoBehaviour
     public MainMenuPanel OnMainMenuShowPanel;
     public UpgradeType UpgradePanelTargetUpgrade;
 
+    /// <summary>
+    /// The kind of car the cars panel lists when the main menu opens on it.
+    /// </summary>
+    public CarDataView.PlayerCarType CarsPanelTargetType;
+
+    /// <summary>
+    /// True until the player has played a level in this session.
+    /// </summary>
+    public bool NotPlayedYet = true;
+
+    /// <summary>
+    /// Offers the endless mode to a player who has come far enough in the story.
+    /// </summary>
+    public static void ShowEndlessModeOffer()
+    {
+        EzMessageBox.Show(Localization.Get("TUTORIAL_PLAY_ENDLESS"));
+    }
+
     public static GameManager Instance
     {
         get

@@ -5,13 +5,21 @@ public static class GameSettings
 {
     static SettingsController controller;
 
-    public static SettingsEntity Data
+    /// <summary>
+    /// The controller the settings screen changes the settings through, so Data shows each change.
+    /// </summary>
+    public static SettingsController Controller
     {
         get
         {
             if (controller == null)
                 controller = new SettingsController();
-            return controller.Data;
+            return controller;
         }
+    }
+
+    public static SettingsEntity Data
+    {
+        get { return Controller.Data; }
     }
 }

@@ -56,6 +56,14 @@ public class HttpWebRequestSender : MonoBehaviour
         StartCoroutine(SendRequest(data));
     }
 
+    /// <summary>
+    /// Sends a request whose URL is already whole (not under BaseUrl).
+    /// </summary>
+    public void SendPostRequest(HttpPostRequestData data)
+    {
+        StartCoroutine(SendRequest(data));
+    }
+
     private IEnumerator SendRequest(HttpPostRequestData data)
     {
         GameObject connectingUI = null;

@@ -26,6 +26,3 @@ public static class Invoker
     }
 }
 
-public class InvokerAgent : MonoBehaviour
-{
-}

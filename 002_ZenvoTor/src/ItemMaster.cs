@@ -62,4 +62,39 @@ public static class ItemMaster
     {
         UserResource.Instance.GemCount = UserResource.Instance.GemCount + count;
     }
+
+    /// <summary>
+    /// Gives XP and tells the player's level before and after it.
+    /// </summary>
+    public static void GiveXp(int amount, out int oldLevel, out int newLevel)
+    {
+        oldLevel = (int)ExperienceCalculator.GetCurrentLevel(GetItemCount(ResourceType.Xp));
+        GiveItem(ResourceType.Xp, amount);
+        newLevel = (int)ExperienceCalculator.GetCurrentLevel(GetItemCount(ResourceType.Xp));
+    }
+
+    /// <summary>
+    /// Shows the level-up box when the level has risen.
+    /// </summary>
+    public static void CheckForLevelIncreased(int oldLevel, int newLevel)
+    {
+        if (newLevel > oldLevel)
+            EzLevelupMessageBox.Show(oldLevel, newLevel);
+    }
+
+    /// <summary>
+    /// The sprite that stands for a resource.
+    /// </summary>
+    public static string GetIcon(ResourceType type)
+    {
+        switch (type)
+        {
+            case ResourceType.Gem:
+                return "Gem_Icon";
+            case ResourceType.Xp:
+                return "Xp_Icon";
+            default:
+                return "DollorSign_Icon";
+        }
+    }
 }

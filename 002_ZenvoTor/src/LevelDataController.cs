@@ -82,15 +82,15 @@ public class LevelDataController : BaseController<LevelDataEntity> {
         var notCompletedBefore = !levelStatus.Completed;
         levelStatus.LevelCompleted();
 
-        //Check if prev level is completed then mark season complete
-        CheckIfSeasonCompleted(levelStatus.LevelID, notCompletedBefore);
-
         int currentRatedStars = levelStatus.RatedStars;
         // Stars only go up; replaying with fewer stars keeps the best score.
         if (currentRatedStars < stars)
         {
             levelStatus.RatedStars = stars;
         }
+
+        //Check if prev level is completed then mark season complete
+        CheckIfSeasonCompleted(levelStatus.LevelID, notCompletedBefore);
 
         //score update
         ScoreManager.Instance.StoryHighScoreStars = Data.LevelsStatus.Sum(x => x.RatedStars);

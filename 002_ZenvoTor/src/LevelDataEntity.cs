@@ -44,7 +44,7 @@ public class LevelDataEntity
     {
         var i = LevelDatabase.Instance.GetIndexById(CurrentID) + 1;
 
-        if(i == -1)
+        if(i == 0)
             return false;
 
         return i < LevelDatabase.Instance.MaxLevelAvailable && CheckLevelAvailable(LevelDatabase.Instance.StoryLevels[i].LevelId);
@@ -54,7 +54,7 @@ public class LevelDataEntity
     {
         var i = LevelDatabase.Instance.GetIndexById(CurrentID) + 1;
 
-        if (i == -1)
+        if (i == 0)
             return false;
 
         return i < LevelDatabase.Instance.MaxLevelAvailable;

@@ -84,7 +84,7 @@ public static class PaymentHelper
 
     public static bool initialized = false;
 
-    private static HashSet<IPaymentListener> paymentListeners = new HashSet<IPaymentListener>();
+    internal static HashSet<IPaymentListener> paymentListeners = new HashSet<IPaymentListener>();
 
     public static void OnIranAppsInitStatus(bool connected)
     {
@@ -174,7 +174,7 @@ public static class PaymentHelper
 
         Debug.Log(" OnSoomlaBuy : " + pItem.ID);
 
-        if (PaymentSecurity.verify(extra["originalJson"], extra["signature"], StoreSettings.XmlPublicKey))
+        if (extra != null && extra.ContainsKey("originalJson") && extra.ContainsKey("signature") && PaymentSecurity.verify(extra["originalJson"], extra["signature"], StoreSettings.XmlPublicKey))
         {
             Debug.Log("Payment Verified");
             OnMarketPurchase(pItem, payLoad, extra);

@@ -12,7 +12,7 @@ public class PurchaseItemInitializer : MonoBehaviour
 {
     private bool isInit;
 
-    public static HashSet<IPaymentListener> paymentListeners = new HashSet<IPaymentListener>();
+    public static HashSet<IPaymentListener> paymentListeners = PaymentHelper.paymentListeners;
 
     void Awake()
     {

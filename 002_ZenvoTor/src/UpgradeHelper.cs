@@ -1,6 +1,7 @@
 /// <summary>
-/// A car's upgrade levels and ability amounts. Each upgrade level adds one point to the ability,
-/// and a car has as many levels as its upgrade list holds, plus the first.
+/// A car's upgrade levels, ability amounts and upgrade prices, and how the garage shows and buys an
+/// upgrade. Each upgrade level adds one point to the ability, and a car has as many levels as its
+/// upgrade list holds, plus the first.
 /// </summary>
 public static class UpgradeHelper
 {
@@ -37,6 +38,44 @@ public static class UpgradeHelper
     public static int GetIncrement(CarStatus car, UpgradeType upgradeType)
     {
         return car.CheckIfReachMaxLevel(upgradeType) ? 0 : 1;
+    }
+
+    /// <summary>
+    /// What the next level costs, and in what: nothing once the car is at its last level.
+    /// </summary>
+    public static int GetCost(CarStatus car, CarData data, UpgradeType upgradeType)
+    {
+        CarUpgrade upgrade = GetNextUpgrade(car, data, upgradeType);
+        return upgrade == null ? 0 : (int)upgrade.Cost;
+    }
+
+    public static ResourceType GetPriceUnit(CarStatus car, CarData data, UpgradeType upgradeType)
+    {
+        CarUpgrade upgrade = GetNextUpgrade(car, data, upgradeType);
+        return upgrade == null ? ResourceType.Coin : upgrade.priceUnit;
+    }
+
+    static CarUpgrade GetNextUpgrade(CarStatus car, CarData data, UpgradeType upgradeType)
+    {
+        CarUpgrade[] upgrades = data.GetUpgradeArrayFromUpgradeType(upgradeType);
+        int level = GetCurrLevel(car, upgradeType);
+        return level <= upgrades.Length ? upgrades[level - 1] : null;
+    }
+
+    /// <summary>
+    /// The upgrade's sprite, e.g. "Power_Icon".
+    /// </summary>
+    public static string GetIconName(UpgradeType upgradeType)
+    {
+        return upgradeType + "_Icon";
+    }
+
+    /// <summary>
+    /// The garage view's method that buys the upgrade, e.g. "UpgradePower".
+    /// </summary>
+    public static string GetUpgradeMethod(UpgradeType upgradeType)
+    {
+        return "Upgrade" + upgradeType;
     }
 
     static int GetFirstAmount(CarData data, UpgradeType upgradeType)

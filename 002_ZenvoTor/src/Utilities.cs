@@ -3,6 +3,96 @@
 /// </summary>
 public static class Utilities
 {
+    /// <summary>
+    /// The one-based season of a story level index, ten levels to a season.
+    /// </summary>
+    public static int LevelIndexToSeason(int levelIndex)
+    {
+        return levelIndex / 10 + 1;
+    }
+
+    /// <summary>
+    /// A level's time limit in seconds as minutes and seconds, e.g. 75 gives "1:15".
+    /// </summary>
+    public static string LevelTimeToString(int time)
+    {
+        return string.Format("{0}:{1:00}", time / 60, time % 60);
+    }
+
+    /// <summary>
+    /// A wait as hours and minutes, e.g. "05:30".
+    /// </summary>
+    public static string TimeToString(int hours, int minutes)
+    {
+        return string.Format("{0:00}:{1:00}", hours, minutes);
+    }
+
+    /// <summary>
+    /// A wait as hours, minutes and seconds, e.g. "0:30:00".
+    /// </summary>
+    public static string TimeToString(int hours, int minutes, int seconds)
+    {
+        return string.Format("{0}:{1:00}:{2:00}", hours, minutes, seconds);
+    }
+
+    /// <summary>
+    /// Plays the tweeners forward one after another, each once the one before has ended, then
+    /// calls onFinish.
+    /// </summary>
+    public static System.Collections.IEnumerator PlayTweenerQueue(UITweener[] tweeners, System.Action onFinish)
+    {
+        foreach (UITweener tweener in tweeners)
+        {
+            tweener.PlayForward();
+            yield return new UnityEngine.WaitForSecondsRealtime(tweener.delay + tweener.duration);
+        }
+        if (onFinish != null)
+            onFinish();
+    }
+
+    /// <summary>
+    /// Counts the label up from one number to another after a delay, in speed seconds, with the
+    /// tween and the sound playing while it counts; unscaled time, so it runs while paused too.
+    /// </summary>
+    public static System.Collections.IEnumerator CountingUp(int from, int to, float delay, float speed, UILabel label, UITweener tween, PlaySFX audio, System.Action onFinish)
+    {
+        speed = (to - from) / speed;
+        while (delay > 0)
+        {
+            delay -= UnityEngine.Time.unscaledDeltaTime;
+            yield return null;
+        }
+        if (audio)
+            audio.Play(1);
+        if (tween != null)
+            tween.PlayForwardGroup();
+        float current = from;
+        while (current < to)
+        {
+            current = UnityEngine.Mathf.MoveTowards(current, to, speed * UnityEngine.Time.unscaledDeltaTime);
+            label.text = ((int)current).ToString("#,0");
+            yield return null;
+        }
+        if (tween != null)
+        {
+            tween.Sample(0, false);
+            tween.enabled = false;
+        }
+        if (audio)
+            audio.Stop();
+        if (onFinish != null)
+            onFinish();
+    }
+
+    /// <summary>
+    /// Plays every tweener on the object, forward or back.
+    /// </summary>
+    public static void PlayAllTweenersOfObject(UnityEngine.GameObject go, bool forward)
+    {
+        foreach (UITweener tweener in go.GetComponents<UITweener>())
+            tweener.Play(forward);
+    }
+
     public static void GetAllCarAbilitiesAmounts(CarStatus car, out int power, out int handling, out int braking, out int capacity)
     {
         power = UpgradeHelper.GetAmount(car, UpgradeType.Power);

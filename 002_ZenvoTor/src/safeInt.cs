@@ -7,7 +7,9 @@ using System;
 [Serializable]
 public struct safeInt
 {
+    [UnityEngine.SerializeField]
     private int _mask;
+    [UnityEngine.SerializeField]
     private int _masked;
 
     public safeInt(int value)
@@ -34,5 +36,10 @@ public struct safeInt
     public override string ToString()
     {
         return Value.ToString();
+    }
+
+    public string ToString(string format)
+    {
+        return Value.ToString(format);
     }
 }

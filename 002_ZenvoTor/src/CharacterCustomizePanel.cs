@@ -1,0 +1,6 @@
+/// <summary>
+/// The drivers' panel part that customises the selected driver's parts and colours.
+/// </summary>
+public class CharacterCustomizePanel : MenuControlBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The main menu's panel of the drivers: browse, buy and select.
+/// </summary>
+public class CharacterPanel : MenuControlBase
+{
+}

@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using GameServer;
+using Soomla.Store;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    public class RewardsTests
+    {
+        static List<string> StartMenu(BackendServer server = null)
+        {
+            List<string> loaded = server == null ? TestPlayer.Start() : TestPlayer.Start(serverUrl: server.BaseUrl);
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            return loaded;
+        }
+
+        static void ReloadMenu(List<string> loaded)
+        {
+            loaded.Clear();
+            LevelChange.LoadLevelAsync("MainMenu");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+        }
+
+        static int Count(ResourceType type)
+        {
+            return ItemMaster.GetItemCount(type);
+        }
+
+        [Fact]
+        public void DrivingFiveKmFillsTheDistanceAchievementAndItsCardsClaimGivesTheRewardAndXpOnce()
+        {
+            if (Isolated.Run(this))
+                return;
+            StartMenu();
+            int coins = Count(ResourceType.Coin), xp = Count(ResourceType.Xp);
+            GameManager.Instance.GameMode = GameMode.Classic;
+            Achievements.Instance.Distance = 5.2f;
+
+            GameObject.Find("GarageButton").SendMessage("OnClick");
+            AchievementCard card = null;
+            Assert.True(StandInPlayer.RunUntil(() => (card = Object.FindObjectsOfType<AchievementCard>().FirstOrDefault(c => c.type == Achievements.NotificationType.Go_5_KM)) != null, 120));
+            StandInPlayer.RunFrames(2);
+            Assert.Equal("5.2/5", card.ProgressLabel.text);
+            Assert.False(card.LockObj.activeSelf);
+            card.ClaimButton.SendMessage("OnClick");
+            card.ClaimButton.SendMessage("OnClick");
+
+            Assert.Equal(coins + 500, Count(ResourceType.Coin));
+            Assert.Equal(xp + 10, Count(ResourceType.Xp));
+            Achievements.Instance.UpdateData();
+            Assert.True(Achievements.Instance.data[Achievements.NotificationType.Go_5_KM].Claimed);
+        }
+
+        [Fact]
+        public void AnAchievementGotOutsideADriveIsSaved()
+        {
+            if (Isolated.Run(this))
+                return;
+            StartMenu();
+            Achievements.Instance.AllDriversBuy();
+            Achievements.Instance.UpdateData();
+            Assert.True(Achievements.Instance.data[Achievements.NotificationType.Buy_All_Drivers].Got);
+        }
+
+        [Fact]
+        public void TheDailyAwardShowsOnTheFirstStartOfADayGivesTheItemAndIsRefusedASecondTime()
+        {
+            if (Isolated.Run(this))
+                return;
+            using (BackendServer server = new BackendServer().Start())
+            {
+                DateTimeOffset now = new DateTimeOffset(2026, 3, 1, 9, 0, 0, TimeSpan.Zero);
+                server.Clock = () => now;
+                List<string> loaded = StartMenu(server);
+                DailyAwards daily = Object.FindObjectOfType<DailyAwards>();
+                Assert.True(StandInPlayer.RunUntil(() => daily.Multiplier == 0, 300));
+                Assert.False(daily.DailyAwardUIObj.activeSelf);
+
+                now = now.AddDays(1);
+                ReloadMenu(loaded);
+                daily = Object.FindObjectOfType<DailyAwards>();
+                Assert.True(StandInPlayer.RunUntil(() => daily.DailyAwardUIObj.activeSelf, 300));
+                Assert.Equal("1", daily.MultiplierLabel.text);
+                int coins = Count(ResourceType.Coin), gems = Count(ResourceType.Gem);
+                DailyAwardItem item = daily.Items[1];
+                item.SendMessage("OnClick");
+                daily.Items[0].SendMessage("OnClick");
+                int amount = int.Parse(item.GottenCountLabel.text.Split('X')[1]);
+                Assert.Equal(amount, Count(item.logicType) - (item.logicType == ResourceType.Coin ? coins : gems));
+                Assert.Equal(coins + gems + amount, Count(ResourceType.Coin) + Count(ResourceType.Gem));
+
+                ReloadMenu(loaded);
+                daily = Object.FindObjectOfType<DailyAwards>();
+                Assert.True(StandInPlayer.RunUntil(() => daily.Multiplier == 0, 300));
+                Assert.False(daily.DailyAwardUIObj.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void TheFreeGemsTimerGivesGemsOnlyWhenSixHoursHavePassedByServerTime()
+        {
+            if (Isolated.Run(this))
+                return;
+            using (BackendServer server = new BackendServer().Start())
+            {
+                DateTimeOffset start = new DateTimeOffset(2026, 3, 1, 9, 0, 0, TimeSpan.Zero), now = start;
+                server.Clock = () => now;
+                List<string> loaded = StartMenu(server);
+                TimelyAward timely = Object.FindObjectOfType<TimelyAward>();
+                Assert.True(StandInPlayer.RunUntil(() => timely.timeLabel.enabled, 300));
+                int gems = Count(ResourceType.Gem);
+
+                now = start.AddHours(5);
+                ReloadMenu(loaded);
+                timely = Object.FindObjectOfType<TimelyAward>();
+                Assert.True(StandInPlayer.RunUntil(() => timely.timeLabel.enabled, 300));
+                Assert.False(timely.button.isEnabled);
+                timely.OnClaimButton();
+                StandInPlayer.RunFrames(30);
+                Assert.Equal(gems, Count(ResourceType.Gem));
+
+                now = start.AddHours(6.1);
+                ReloadMenu(loaded);
+                timely = Object.FindObjectOfType<TimelyAward>();
+                Assert.True(StandInPlayer.RunUntil(() => timely.button.isEnabled, 300));
+                timely.button.SendMessage("OnClick");
+                Assert.True(StandInPlayer.RunUntil(() => Count(ResourceType.Gem) == gems + 2, 300));
+                Assert.False(timely.button.isEnabled);
+            }
+        }
+
+        [Fact]
+        public void FollowingAChannelGivesItsCoinsOnce()
+        {
+            if (Isolated.Run(this))
+                return;
+            StartMenu();
+            FreeCoinMenu menu = Object.FindObjectOfType<UIRoot>().GetComponentInChildren<FreeCoinMenu>(true);
+            menu.gameObject.SetActive(true);
+            StandInPlayer.RunFrames(1);
+            int coins = Count(ResourceType.Coin);
+            FreeCoinItemUnitScr insta = menu.FreeCoinItems.First(item => item.type == FreeCoinItemUnitScr.PrizeType.Instagram);
+
+            insta.SendMessage("OnClick");
+            insta.SendMessage("OnClick");
+            Assert.Equal(coins + 1000, Count(ResourceType.Coin));
+            Assert.Equal("FOLLOWING", insta.followLable.text);
+        }
+
+        [Fact]
+        public void AGemCardTakesTheGemsAndGivesTheItemAndWithTooFewGemsOffersTheShopsGemTab()
+        {
+            if (Isolated.Run(this))
+                return;
+            StartMenu();
+            GlobalBuyCard card = Object.FindObjectOfType<GlobalBuyCard>();
+            UserResource.Instance.GemCount = 15;
+            int coins = Count(ResourceType.Coin);
+
+            card.SendMessage("OnClick");
+            Assert.Equal(5, Count(ResourceType.Gem));
+            Assert.Equal(coins + 1000, Count(ResourceType.Coin));
+
+            card.SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+            Object.FindObjectOfType<EzMessageBox>().CenterButton.SendMessage("OnClick");
+            Assert.Equal(5, Count(ResourceType.Gem));
+            Assert.True(GameObject.Find("GemTab").activeSelf);
+        }
+
+        [Fact]
+        public void ThePromotionShowsUntilItsPackIsBought()
+        {
+            if (Isolated.Run(this))
+                return;
+            List<string> loaded = StartMenu();
+            int gems = Count(ResourceType.Gem);
+            PromotionManager.Instance.GetComponentInChildren<BlazerAndFj40Promotion>(true).SendMessage("OnClick");
+
+            string json = "{\"orderId\":\"o\",\"purchaseToken\":\"t\",\"productId\":\"" + PaymentItems.PROMOTION_PACK_BLAZER_FJ40_ID + "\"}";
+            using (RSA rsa = RSA.Create())
+            {
+                StoreSettings.XmlPublicKey = rsa.ToXmlString(false);
+                string signature = Convert.ToBase64String(rsa.SignData(Encoding.UTF8.GetBytes(json), HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1));
+                Assert.True(SoomlaStore.StandInCompletePurchase(PaymentItems.PROMOTION_PACK_BLAZER_FJ40_ID, "payload", json, signature));
+            }
+            Assert.Equal(gems + 4500, Count(ResourceType.Gem));
+
+            ReloadMenu(loaded);
+            Assert.Null(PromotionManager.Instance.GetComponentInChildren<BlazerAndFj40Promotion>(true));
+        }
+    }
+}
