@@ -6,27 +6,28 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>
-        /// The main menu's rewards: the ads set-up (pointed at the stand-in server's ads config),
-        /// the daily award, the free-gems timer and the Nowruz gift on the home panel, the
-        /// achievement cards, the free-coin menu, the gem cards, the promotions and the discount
-        /// offer.
+        /// The main menu's rewards: the ads set-up (pointed at the stand-in server's ads config)
+        /// and the connection check the free-coin video asks, the daily award, the free-gems timer
+        /// and the Nowruz gift on the home panel, the achievement cards, the free-coin menu, the
+        /// gem cards, the promotions and the discount offer.
         /// </summary>
         static partial void BuildRewards(GameObject uiRoot)
         {
             RewardsChild<AdsStatusInitializer>(uiRoot, "AdsStatusInitializer").ConfigUrl = ServerUrl + "vaneti/users/adsAgency";
+            RewardsChild<CheckInternetConnection>(uiRoot, "CheckInternetConnection").ProbeUrl = ServerUrl;
             GameObject home = uiRoot.GetComponentInChildren<HomePanel>(true).gameObject;
             BuildDailyAwards(uiRoot);
 
             TimelyAward timely = RewardsChild<TimelyAward>(home, "TimelyAward");
             timely.timeLabel = Prefabs.Label(timely.gameObject, "Time");
             timely.button = RewardsButton(timely.gameObject, timely, "OnClaimButton");
-            timely.clamingTween = timely.gameObject.AddComponent<TweenScale>();
+            timely.clamingTween = Prefabs.Tween<TweenScale>(timely.gameObject, 0.5f);
 
             EydAward eyd = RewardsChild<EydAward>(home, "EydAward");
             eyd.gameObject.SetActive(false);
             eyd.timeLabel = Prefabs.Label(eyd.gameObject, "Time");
             eyd.button = RewardsButton(eyd.gameObject, eyd, "OnClaimButton");
-            eyd.clamingTween = eyd.gameObject.AddComponent<TweenScale>();
+            eyd.clamingTween = Prefabs.Tween<TweenScale>(eyd.gameObject, 0.5f);
             RewardsChild<NowroozObjectActive>(uiRoot, "NowroozObjectActive").objs = new[] { eyd.gameObject };
 
             BuildAchievementCards(uiRoot.GetComponentInChildren<GaragePanel>(true).gameObject);
@@ -38,7 +39,6 @@ namespace Host
             promotions.gameObject.AddComponent<UIGrid>();
             promotions.Promotions = new Promotion[] { RewardsPrefab<BlazerAndFj40Promotion>("BlazerAndFj40Promotion") };
             RewardsChild<DiscountInitializer>(uiRoot, "DiscountInitializer").DiscountManager = RewardsPrefab<DiscountManager>("DiscountManager");
-
         }
 
         static void BuildDailyAwards(GameObject uiRoot)
@@ -103,13 +103,22 @@ namespace Host
         }
 
         /// <summary>
-        /// The free-coin menu (hidden until opened): a card per social channel.
+        /// The free-coin menu (hidden until opened): a card per social channel, and the video that
+        /// gives coins, with the menu's marker that a video is ready.
         /// </summary>
         static void BuildFreeCoinMenu(GameObject uiRoot)
         {
             FreeCoinMenu menu = RewardsChild<FreeCoinMenu>(uiRoot, "FreeCoinMenu");
             menu.gameObject.SetActive(false);
             menu.proftisAgent = menu.gameObject.AddComponent<FreeProfits>();
+            AdsAwardButton ads = menu.gameObject.AddComponent<AdsAwardButton>();
+            ads.VideoReady = Prefabs.Tween<TweenAlpha>(RewardsChild<UISprite>(menu.gameObject, "VideoReady").gameObject, 0.3f);
+            ShowVideoAdsAwards video = RewardsChild<ShowVideoAdsAwards>(menu.gameObject, "FreeCoinVideo");
+            RewardsButton(video.gameObject, video, "ShowVideoAds");
+            video.sprite = video.gameObject.AddComponent<UISprite>();
+            video.statusLable = Prefabs.Label(video.gameObject, "Status");
+            video.TimeLabel = Prefabs.Label(video.gameObject, "Time");
+            video.PlaySpriteTween = Prefabs.Tween<TweenScale>(video.sprite.gameObject, 0.5f);
             var types = (FreeCoinItemUnitScr.PrizeType[])Enum.GetValues(typeof(FreeCoinItemUnitScr.PrizeType));
             menu.FreeCoinItems = new FreeCoinItemUnitScr[types.Length];
             for (int i = 0; i < types.Length; i++)

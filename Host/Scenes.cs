@@ -67,7 +67,7 @@ namespace Host
         static void BuildDatabases()
         {
             DatabaseManager databases = new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
-            databases.LevelDatabase = StandInPlayer.MakePrefab(() => new GameObject("LevelDatabase"));
+            databases.LevelDatabase = StandInPlayer.MakePrefab(BuildLevelDatabase);
             databases.CarDatabase = StandInPlayer.MakePrefab(BuildCarDatabase);
             databases.CharacterDatabase = StandInPlayer.MakePrefab(BuildCharacterDatabase);
             databases.MissionDatabase = StandInPlayer.MakePrefab(BuildMissionDatabase);
@@ -130,7 +130,8 @@ namespace Host
             GameObject common = new GameObject("CommonPanel");
             common.transform.SetParent(root.transform);
             common.AddComponent<UIPanel>();
-            common.AddComponent<CommonPanel>();
+            common.AddComponent<CommonPanel>().LoadingSprite = Prefabs.Child(common, "LoadingSprite");
+            common.GetComponent<CommonPanel>().LoadingSprite.SetActive(false);
             return root;
         }
 

@@ -50,3 +50,35 @@ public class CameraTargetReposition : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// How CameraFixed places the camera behind the player's car: one kind per camera view. Views
+/// without a live rotation or their own shake strength keep the defaults.
+/// </summary>
+public abstract class CameraController
+{
+    public abstract void InitPosition(Transform cameraTransform, Transform target);
+    public abstract void UpdateCamPos(Transform cameraTransform, Transform Target);
+    public abstract void UpdateFOV(Camera cam, CarMove userCar);
+    public abstract Quaternion GetDefaultRot();
+    public abstract Vector3 GetMotionEffectLocalPos();
+    public abstract Vector3 GetOvertakeWorldOffset();
+
+    public virtual bool ImplementsCameraRealTimeRotation()
+    {
+        return false;
+    }
+
+    /// <summary>
+    /// Turns the camera each frame; only called on views that implement real-time rotation.
+    /// </summary>
+    public virtual void UpdateCamRot(Transform cameraTransform, Transform Target)
+    {
+        cameraTransform.rotation = GetDefaultRot();
+    }
+
+    public virtual float GetShakeIntensity()
+    {
+        return 1f;
+    }
+}

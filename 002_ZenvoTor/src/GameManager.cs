@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The game's session, kept across scene loads.
@@ -18,6 +21,199 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public MainMenuPanel OnMainMenuShowPanel;
     public UpgradeType UpgradePanelTargetUpgrade;
+
+    /// <summary>
+    /// The level the menu started: its season and number, its story steps (career mode) and
+    /// its kind.
+    /// </summary>
+    public int CurrentSeasonNumber;
+    public int CurrentLevelNumber;
+    public StoryLevel CurrentLevelProgress;
+    public bool IsTutorialLevel;
+    public bool IsSpecialLevel;
+
+    public bool TutorialPaused;
+    public bool GameRestoreShowed;
+    public bool UsedEasyMaker;
+    public bool GameEnded { get; private set; }
+
+    /// <summary>
+    /// What the game being played has counted so far; the distance is in kilometres.
+    /// </summary>
+    public float DistanceTraveled;
+    public safeInt InGameCoin;
+    public int TotalAccidentTimes;
+    public int TotalDischargeTimes;
+    public int TotalDodgeTrucks;
+    public int TotalFuelingTimes;
+    public int TotalHornCount;
+    public int TotalWantedStars;
+    public int TotalNearMiss;
+
+    public event Action OnGameEnded;
+    public event Action<int> OnWantedLevelChanged;
+    public Action OnDodgeTruck = () => { };
+
+    /// <summary>
+    /// Seconds the end of a game stays on screen before the main menu comes back.
+    /// </summary>
+    public float ResultDuration = 3f;
+
+    private int _currentHealth;
+    private PlayerCar _playerCar;
+    private float _startZ;
+
+    /// <summary>
+    /// The player's selected car, as the garage saved it.
+    /// </summary>
+    public CarStatus CurrentCarStatus
+    {
+        get { return new CarDataController().Data.GetCurrentCar(); }
+    }
+
+    public IEnumerable<CarStatus> PlayerTruckData
+    {
+        get { return new CarDataController().Data.CarsStatus; }
+    }
+
+    public QualityDefineHelper.Quality GameQuality
+    {
+        get { return (QualityDefineHelper.Quality)(int)GameSettings.Data.QulityType; }
+    }
+
+    /// <summary>
+    /// The car is wrecked when its health runs out, which ends the game.
+    /// </summary>
+    public int CurrentHealth
+    {
+        get { return _currentHealth; }
+        set
+        {
+            _currentHealth = value;
+            if (_currentHealth <= 0 && !GameEnded)
+                EndGame(true, EndGameReason.Wrecked, true);
+        }
+    }
+
+    public void Pause()
+    {
+        Time.timeScale = 0;
+        SetSoundObjectsState(false);
+    }
+
+    public void Resume()
+    {
+        Time.timeScale = 1;
+        SetSoundObjectsState(true);
+    }
+
+    void SetSoundObjectsState(bool state)
+    {
+        InGameSoundManager sounds = FindObjectOfType<InGameSoundManager>();
+        if (sounds != null)
+            sounds.SetSoundObjectsState(state);
+    }
+
+    public void EndGame(StoryLevelStatus status, EndGameReason reason)
+    {
+        EndGame(true, reason, status == StoryLevelStatus.Failed, status);
+    }
+
+    /// <summary>
+    /// Ends the game once: tells the listeners, plays the game-over sound for a lost game, keeps
+    /// the records and the car's distance, and, when showResult is set, shows the reason and goes
+    /// back to the main menu after ResultDuration seconds.
+    /// </summary>
+    public void EndGame(bool showResult, EndGameReason reason, bool gameOver, StoryLevelStatus status = StoryLevelStatus.Failed)
+    {
+        if (GameEnded)
+            return;
+        GameEnded = true;
+        if (OnGameEnded != null)
+            OnGameEnded();
+        if (gameOver && SfxHelper.Instance != null)
+            SfxHelper.Instance.Play(SfxEvent.GameOver);
+        UserProfile.RecordData records = IsSpecialLevel ? UserManager.Instance.userProfile.SpecialLevelRecordData : UserManager.Instance.userProfile.UserRecordData;
+        records.UpdateDistance(DistanceTraveled);
+        records.UpdateDodge(TotalDodgeTrucks);
+        records.UpdateHorn(TotalHornCount);
+        records.UpdateNearMiss(TotalNearMiss);
+        UserManager.Instance.SaveToFile();
+        new CarDataController().DistanceTraveled += DistanceTraveled;
+        if (showResult)
+            StartCoroutine(ShowResult(reason, status));
+    }
+
+    IEnumerator ShowResult(EndGameReason reason, StoryLevelStatus status)
+    {
+        HUDPanel.Instance.HudDisplay.ShowInfo(GetTitleFormEndGameReason(reason), false, status == StoryLevelStatus.Passed ? HUDDisplay.InfoType.Identity : HUDDisplay.InfoType.Bad);
+        yield return new WaitForSecondsRealtime(ResultDuration);
+        Time.timeScale = 1;
+        LevelChange.LoadLevelAsync("MainMenu", true);
+    }
+
+    public static string GetTitleFormEndGameReason(EndGameReason reason)
+    {
+        return Localization.Get("END_GAME_" + reason.ToString().ToUpperInvariant());
+    }
+
+    public static string GetSpriteNameFromEndGameReason(EndGameReason reason)
+    {
+        return "EndGame" + reason;
+    }
+
+    public string GetLevelTitle()
+    {
+        return string.Format(Localization.Get("SEASON"), CurrentSeasonNumber) + " " + string.Format(Localization.Get("STAGENUMBER"), CurrentLevelNumber);
+    }
+
+    public string GetGameModeTitle()
+    {
+        return Localization.Get(GameMode.ToString().ToUpperInvariant() + "_MODE");
+    }
+
+    public string GetGameModeDesc()
+    {
+        return Localization.Get(GameMode.ToString().ToUpperInvariant() + "_MODE_DESC");
+    }
+
+    /// <summary>
+    /// A new game in MainLevel: the counters start again, and the player's selected car is
+    /// placed in the truck with its colour, health and abilities; the car's own PlayerCar, which
+    /// paints it in the garage, gives way to the truck's.
+    /// </summary>
+    void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        if (scene.name != "MainLevel")
+            return;
+        GameEnded = false;
+        NotPlayedYet = false;
+        TutorialPaused = GameRestoreShowed = UsedEasyMaker = false;
+        DistanceTraveled = 0;
+        InGameCoin = 0;
+        TotalAccidentTimes = TotalDischargeTimes = TotalDodgeTrucks = TotalFuelingTimes = TotalHornCount = TotalWantedStars = TotalNearMiss = 0;
+        Time.timeScale = 1;
+
+        CarStatus car = CurrentCarStatus;
+        CarData carData = CarDatabase.Instance.GetByCarName(car.CarName);
+        _currentHealth = carData.MaxHealth;
+        _playerCar = FindObjectOfType<PlayerCar>();
+        PlayerCar model = Instantiate(carData.Prefab, _playerCar.Body, false).GetComponent<PlayerCar>();
+        _playerCar.BodyRenderer = model.BodyRenderer;
+        Destroy(model);
+        int power, handling, braking, capacity;
+        ColorUpgrade color = carData.SupportedColors[car.Colors.Find(item => item.Selected).ColorIndex];
+        _playerCar.ChangeColor(color.Color, color.GetTexture);
+        Utilities.GetAllCarAbilitiesAmounts(car, out power, out handling, out braking, out capacity);
+        _playerCar.SetAbilities(power, handling, braking, capacity, carData.ForbiddenCapacityCount);
+        _startZ = _playerCar.transform.position.z;
+    }
+
+    void Update()
+    {
+        if (_playerCar != null && !GameEnded)
+            DistanceTraveled = Mathf.Max(DistanceTraveled, (_playerCar.transform.position.z - _startZ) / 1000f);
+    }
 
     /// <summary>
     /// The kind of car the cars panel lists when the main menu opens on it.
@@ -73,5 +269,6 @@ public class GameManager : MonoBehaviour
         }
         instance = this;
         DontDestroyOnLoad(gameObject);
+        SceneManager.sceneLoaded += OnSceneLoaded;
     }
 }

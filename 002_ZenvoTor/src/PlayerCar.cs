@@ -1,11 +1,66 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's car.
+/// The player's car: its abilities, the point the camera follows, and the damage it takes when it
+/// hits something on the DamageLayers.
 /// </summary>
 public class PlayerCar : MonoBehaviour
 {
     public Renderer BodyRenderer;
+    public Transform CameraTarget;
+    /// <summary>
+    /// Where the selected car's body is placed.
+    /// </summary>
+    public Transform Body;
+    public LayerMask DamageLayers;
+    /// <summary>
+    /// How hard the camera shakes when the car is hit.
+    /// </summary>
+    public float HitShake = 1f;
+
+    public int Power { get; private set; }
+    public int Handling { get; private set; }
+    public int Braking { get; private set; }
+    public int Capacity { get; private set; }
+    public int ForbiddenCapacity { get; private set; }
+
+    public void SetAbilities(int power, int handling, int braking, int capacity, int forbiddenCapacity)
+    {
+        Power = power;
+        Handling = handling;
+        Braking = braking;
+        Capacity = capacity;
+        ForbiddenCapacity = forbiddenCapacity;
+    }
+
+    public void ChangeCameraTargetTweener(CameraZoomoutTarget target)
+    {
+        CameraTarget.GetComponent<CameraTargetReposition>().ChangeTweener(target);
+    }
+
+    public void ShakeCamera(float scale)
+    {
+        FindObjectOfType<CameraFixed>().Shake(scale);
+    }
+
+    /// <summary>
+    /// Puts a wrecked car back on the road, standing, to drive on.
+    /// </summary>
+    public void RestoreCar()
+    {
+        GetComponent<CarAnimationManager>().Reset();
+        CarMove carMove = GetComponent<CarMove>();
+        carMove.CurrentPercentOfSpeed = 0;
+        carMove.enabled = true;
+    }
+
+    void OnCollisionEnter(Collision collision)
+    {
+        if (GameManager.Instance.GameEnded || !Utilities.CheckLayerInLayerMask(collision.gameObject.layer, DamageLayers))
+            return;
+        ShakeCamera(HitShake);
+        GameManager.Instance.CurrentHealth--;
+    }
 
     /// <summary>
     /// Paints the body with a colour and the colour's texture.

@@ -57,6 +57,7 @@ public class SeamlessTrackCreator : MonoBehaviour
             _trafficManager = GetComponent<TrafficManager>();
         }
         CurrentTrackIndex = 0;
+        PoolRebounder.Init();
     }
     void Start()
     {

@@ -23,9 +23,9 @@ public class UI3dCamera : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        _camera = GetComponentInChildren<Camera>();
         // Starts hidden; callers show it with SetState(true).
         SetState(false);
-        _camera = GetComponentInChildren<Camera>();
     }
 
 	public float RotationSpeed = 0.5f;

@@ -47,7 +47,7 @@ public class UserTruckManager : MonoBehaviour
 
         s.Stop();
 
-        Debug.Log("Creation of user trucks operation duration : " + s.Elapsed.Milliseconds + " milliseconds");
+        UnityEngine.Debug.Log("Creation of user trucks operation duration : " + s.Elapsed.Milliseconds + " milliseconds");
         Instance = this;
     }
 

@@ -100,4 +100,79 @@ public static class Utilities
         braking = UpgradeHelper.GetAmount(car, UpgradeType.Braking);
         capacity = UpgradeHelper.GetAmount(car, UpgradeType.Capacity);
     }
+
+    /// <summary>
+    /// The side of a body that a collision came from.
+    /// </summary>
+    public enum HitDirection
+    {
+        Forward,
+        Back,
+        Left,
+        Right
+    }
+
+    /// <summary>
+    /// Where the other body of the collision was against this one: ahead or behind by more than
+    /// the tolerance on z, otherwise to the left or right.
+    /// </summary>
+    public static HitDirection ReturnCollisionDirection(UnityEngine.Transform self, UnityEngine.Collision collision, UnityEngine.Vector3 tolerance)
+    {
+        UnityEngine.Vector3 offset = collision.transform.position - self.position;
+        if (offset.z > tolerance.z)
+            return HitDirection.Forward;
+        if (offset.z < -tolerance.z)
+            return HitDirection.Back;
+        return offset.x > 0 ? HitDirection.Right : HitDirection.Left;
+    }
+
+    public static bool CheckLayerInLayerMask(int layer, UnityEngine.LayerMask mask)
+    {
+        return (mask.value & (1 << layer)) != 0;
+    }
+
+    /// <summary>
+    /// Mirrors an object placed on the left side of the road, so side objects face the road on
+    /// both sides.
+    /// </summary>
+    public static void SymmetryTransform(UnityEngine.Transform target, UnityEngine.Transform spot)
+    {
+        UnityEngine.Vector3 scale = target.localScale;
+        scale.x = UnityEngine.Mathf.Abs(scale.x) * (spot.position.x < 0 ? -1 : 1);
+        target.localScale = scale;
+    }
+
+    public static int GetNearestLineIndex(float x, float[] lines)
+    {
+        int nearest = 0;
+        for (int i = 1; i < lines.Length; i++)
+        {
+            if (UnityEngine.Mathf.Abs(lines[i] - x) < UnityEngine.Mathf.Abs(lines[nearest] - x))
+                nearest = i;
+        }
+        return nearest;
+    }
+
+    public static void SetParticlesState(UnityEngine.ParticleSystem[] particles, bool state)
+    {
+        foreach (UnityEngine.ParticleSystem item in particles)
+        {
+            if (state)
+                item.Play();
+            else
+                item.Stop();
+        }
+    }
+
+    public static System.Collections.IEnumerator LerpLocalScaleRoutine(UnityEngine.Transform target, UnityEngine.Vector3 scale, float duration)
+    {
+        UnityEngine.Vector3 start = target.localScale;
+        float time = 0;
+        while (time < duration)
+        {
+            time += UnityEngine.Time.deltaTime;
+            target.localScale = UnityEngine.Vector3.Lerp(start, scale, time / duration);
+            yield return null;
+        }
+    }
 }

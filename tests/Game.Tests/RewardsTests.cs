@@ -39,7 +39,7 @@ namespace Game.Tests
                 return;
             StartMenu();
             int coins = Count(ResourceType.Coin), xp = Count(ResourceType.Xp);
-            GameManager.Instance.GameMode = GameMode.Classic;
+            GameManager.Instance.GameMode = GameMode.Endless;
             Achievements.Instance.Distance = 5.2f;
 
             GameObject.Find("GarageButton").SendMessage("OnClick");
@@ -151,6 +151,52 @@ namespace Game.Tests
             insta.SendMessage("OnClick");
             Assert.Equal(coins + 1000, Count(ResourceType.Coin));
             Assert.Equal("FOLLOWING", insta.followLable.text);
+        }
+
+        static ShowVideoAdsAwards OpenFreeCoinVideo()
+        {
+            FreeCoinMenu menu = Object.FindObjectOfType<UIRoot>().GetComponentInChildren<FreeCoinMenu>(true);
+            menu.gameObject.SetActive(true);
+            return menu.GetComponentInChildren<ShowVideoAdsAwards>();
+        }
+
+        [Fact]
+        public void TheFreeCoinsVideoGivesItsCoinsAndStartsItsThreeHourCooldown()
+        {
+            if (Isolated.Run(this))
+                return;
+            using (BackendServer server = new BackendServer().Start())
+            {
+                StartMenu(server);
+                ShowVideoAdsAwards video = OpenFreeCoinVideo();
+                UIButton button = video.GetComponent<UIButton>();
+                Assert.True(StandInPlayer.RunUntil(() => video.statusLable.text == "FREE_COIN", 300));
+                int coins = Count(ResourceType.Coin);
+
+                button.SendMessage("OnClick");
+                Assert.True(StandInPlayer.RunUntil(() => Count(ResourceType.Coin) == coins + 1000, 60));
+                Assert.False(button.isEnabled);
+                video.transform.parent.gameObject.SetActive(false);
+                OpenFreeCoinVideo();
+                StandInPlayer.RunFrames(2);
+                Assert.False(button.isEnabled);
+                Assert.StartsWith("2:59:", video.TimeLabel.text);
+            }
+        }
+
+        [Fact]
+        public void WithoutTheAdsConfigTheVideoIsRefusedAsNoInternet()
+        {
+            if (Isolated.Run(this))
+                return;
+            StartMenu();
+            ShowVideoAdsAwards video = OpenFreeCoinVideo();
+            Assert.True(StandInPlayer.RunUntil(() => video.statusLable.text == "NO_INTERNET_CONNECTION", 600));
+            Assert.False(video.GetComponent<UIButton>().isEnabled);
+
+            ZenvoTor.Advertisment.VideoAdResult result = ZenvoTor.Advertisment.VideoAdResult.Completed;
+            ZenvoTor.Advertisment.VideoAdController.ShowVideoAdUnskippable((r, message) => result = r);
+            Assert.Equal(ZenvoTor.Advertisment.VideoAdResult.NoInternet, result);
         }
 
         [Fact]

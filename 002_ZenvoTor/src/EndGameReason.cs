@@ -1,0 +1,14 @@
+/// <summary>
+/// Why a game ended.
+/// </summary>
+public enum EndGameReason
+{
+    None,
+    TimeExpired,
+    Wrecked,
+    RunOutOfFuel,
+    DutyDone,
+    DutyNotDone,
+    WrongLoadCapacityOver,
+    TutorialCompleted
+}

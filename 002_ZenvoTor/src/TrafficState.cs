@@ -1,0 +1,9 @@
+/// <summary>
+/// What a traffic car is doing.
+/// </summary>
+public enum TrafficState
+{
+    waiting,
+    Moving,
+    Crashed
+}

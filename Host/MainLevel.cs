@@ -1,0 +1,321 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// The MainLevel scene: the HUD, the player's truck tagged "Player", the camera rig that follows
+    /// it, and the endless road: the track creator with its generator prefab, traffic, the placers
+    /// of the track objects and the special events. Art is blank; the track prefab holds the spots
+    /// that the placers fill.
+    /// </summary>
+    public static partial class Scenes
+    {
+        static partial void RegisterMainLevel()
+        {
+            StandInPlayer.RegisterScene("MainLevel", BuildMainLevel);
+            StandInPlayer.RegisterPrefab("Tracks/SerialTrackGenerator", BuildTrackGenerator);
+        }
+
+        static void BuildMainLevel()
+        {
+            BuildHud(BuildUIRoot());
+            BuildPlayerTruck();
+            BuildCameraRig();
+            BuildRoad();
+        }
+
+        static void BuildHud(GameObject uiRoot)
+        {
+            HUDPanel hud = Prefabs.Child(uiRoot, "HUDPanel").AddComponent<HUDPanel>();
+            hud.AlarmSprite = Prefabs.Child(hud.gameObject, "Alarm").AddComponent<UISprite>();
+
+            HUDInput input = hud.HudInput = Prefabs.Child(hud.gameObject, "HudInput").AddComponent<HUDInput>();
+            input.GasButton = Control(input, "GasButton", "GasPress", "GasRelease");
+            input.BrakeButton = Control(input, "BrakeButton", "BrakePress", "BrakeRelease");
+            input.LeftSteerButton = Control(input, "LeftSteerButton", "LeftPress", "LeftRelease");
+            input.RightSteerButton = Control(input, "RightSteerButton", "RightPress", "RightRelease");
+            input.PauseButton = Clickable(input.gameObject, "PauseButton", input, "OnPauseClick");
+            input.PausePanel = Prefabs.Child(input.gameObject, "PausePanel");
+            Clickable(input.PausePanel, "ResumeButton", input, "OnResumeClick");
+            input.SelectSprite = Sprite(input.gameObject, "SelectSprite");
+            input.CurrentGasSprite = input.GasButton.GetComponent<UISprite>();
+            input.CurrentGasPointer = Sprite(input.GasButton, "Pointer");
+            input.CurrentBrakeSprite = input.BrakeButton.GetComponent<UISprite>();
+            input.CurrentBrakePointer = Sprite(input.BrakeButton, "Pointer");
+            input.LBM_SteerMarkerLeft = Sprite(input.LeftSteerButton, "Marker");
+            input.LBM_SteerMarkerRight = Sprite(input.RightSteerButton, "Marker");
+
+            HUDDisplay display = hud.HudDisplay = Prefabs.Child(hud.gameObject, "HudDisplay").AddComponent<HUDDisplay>();
+            display.SpeedLabel = Prefabs.Label(display.gameObject, "Speed");
+            display.FuelMeterSprite = Sprite(display.gameObject, "FuelMeter");
+            display.FuelHandPointer = Sprite(display.FuelMeterSprite.gameObject, "Pointer");
+            GameObject hearts = Prefabs.Child(display.gameObject, "Hearts");
+            display.LivePointer = Sprite(hearts, "Pointer");
+            display.Hearts = new[] { Sprite(hearts, "Heart1"), Sprite(hearts, "Heart2"), Sprite(hearts, "Heart3") };
+            display.CoinLabel = Prefabs.Label(display.gameObject, "Coins");
+            display.CoinIncreaseLabel = Prefabs.Label(display.gameObject, "CoinIncrease");
+            UITimer timer = display.Timer = Prefabs.Child(display.gameObject, "Timer").AddComponent<UITimer>();
+            timer.TimeLabel = Prefabs.Label(timer.gameObject, "Time");
+            timer.IncreaseTimeLabel = Prefabs.Label(timer.gameObject, "IncreaseTime");
+            display.InfoLabel = Prefabs.Label(display.gameObject, "Info");
+            display.HelperArrow = Sprite(display.gameObject, "HelperArrow").gameObject;
+            display.WantedStarRoot = Prefabs.Child(display.gameObject, "WantedStars").transform;
+            for (int i = 0; i < 3; i++)
+                Sprite(display.WantedStarRoot.gameObject, "Star" + i);
+        }
+
+        static GameObject Control(HUDInput input, string name, string press, string release)
+        {
+            GameObject go = Sprite(input.gameObject, name).gameObject;
+            go.AddComponent<BoxCollider>();
+            GameControlsEvents events = go.AddComponent<GameControlsEvents>();
+            events.OnPressEvents.Add(new EventDelegate(input, press));
+            events.OnReleaseEvents.Add(new EventDelegate(input, release));
+            return go;
+        }
+
+        static GameObject Clickable(GameObject parent, string name, MonoBehaviour target, string method)
+        {
+            GameObject go = Sprite(parent, name).gameObject;
+            go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+            return go;
+        }
+
+        static UISprite Sprite(GameObject parent, string name)
+        {
+            UISprite sprite = Prefabs.Child(parent, name).AddComponent<UISprite>();
+            sprite.spriteName = name;
+            return sprite;
+        }
+
+        static void BuildPlayerTruck()
+        {
+            GameObject truck = new GameObject("PlayerTruck") { tag = "Player", layer = LayerMask.NameToLayer("Player") };
+            truck.AddComponent<Rigidbody>().useGravity = false;
+            truck.AddComponent<BoxCollider>().size = new Vector3(2, 2, 5);
+            PlayerCar car = truck.AddComponent<PlayerCar>();
+            car.DamageLayers = LayerMask.GetMask("Obstacle", "Traffic");
+            car.Body = Prefabs.Child(truck, "Body").transform;
+            Prefabs.Child(car.Body.gameObject, "Load").AddComponent<NoiseAnimation>();
+            GameObject target = Prefabs.Child(truck, "CameraTarget");
+            target.AddComponent<TweenPosition>();
+            target.AddComponent<CameraTargetReposition>();
+            car.CameraTarget = target.transform;
+            truck.AddComponent<CarMove>();
+            truck.AddComponent<CarFuelManager>();
+            truck.AddComponent<CarLoadManager>();
+            truck.AddComponent<CarSoundManager>().EngineSource = truck.AddComponent<AudioSource>();
+            truck.AddComponent<CarAnimationManager>().Animator = truck.AddComponent<Animator>();
+            truck.AddComponent<SpecialPlayerEvents>();
+            truck.AddComponent<CarOvertakeChecker>();
+            InGameSoundManager sounds = new GameObject("InGameSoundManager").AddComponent<InGameSoundManager>();
+            sounds.SoundObjects = new[] { truck.GetComponent<AudioSource>().gameObject };
+        }
+
+        static void BuildCameraRig()
+        {
+            GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+            camera.AddComponent<Camera>();
+            CameraFixed rig = camera.AddComponent<CameraFixed>();
+            rig.FixedZoomoutTarget = new CameraZoomoutTarget { Offset = new Vector3(0, 1, -2), Duration = 1, Curve = new AnimationCurve() };
+            rig.TopZoomoutTarget = new CameraZoomoutTarget { Offset = new Vector3(0, 2, -1), Duration = 1, Curve = new AnimationCurve() };
+        }
+
+        /// <summary>
+        /// The road: the first stretch of the difficulty curve has no traffic and few obstacles,
+        /// which grow on the next; signs, incoming cars and police stay off.
+        /// </summary>
+        static void BuildRoad()
+        {
+            GameObject road = new GameObject("Road");
+            GameObject managerObject = Prefabs.Child(road, "TrackObjectManager");
+            GameObject creatorObject = Prefabs.Child(road, "SeamlessTrackCreator");
+            TrafficManager traffic = creatorObject.AddComponent<TrafficManager>();
+            traffic.CarPool = PoolOf(TrafficCar, 16);
+            TrackObjectManager manager = managerObject.AddComponent<TrackObjectManager>();
+            manager.TrafficManager = traffic;
+            manager.ObstaclePlacer = Placer<ObstaclePlacer>(managerObject, () => Obstacle("Obstacle"), 10);
+            manager.SideObstaclePlacer = Placer<SideObstaclePlacer>(managerObject, () => Obstacle("SideObstacle"), 30);
+            manager.FruitBoxPlacer = Placer<FruitBoxPlacer>(managerObject, () => Item<FruitBox>("FruitBox"), 10);
+            manager.FuelPlacer = Placer<FuelPlacer>(managerObject, () => Item<BoxCollider>("Fuel", "Fuel"), 6);
+            manager.PolicePlacer = Placer<PolicePlacer>(managerObject, () => Item<PoliceManager>("Police"), 2);
+            manager.PolicePlacer.PlaceRange = new IntRange(1, 3);
+            manager.NoHornPlacer = Placer<NoHornPlacer>(managerObject, () => Item<BoxCollider>("NoHornSign"), 1);
+            manager.NoHornPlacer.PlaceRange = new IntRange(2, 4);
+            manager.SpeedLimitPlacer = Placer<SpeedLimitPlacer>(managerObject, () => Item<BoxCollider>("SpeedLimitSign"), 1);
+            manager.BonusPlacer = Placer<BonusPlacer>(managerObject, () => Bonus<Coin>("CoinLine", 1), 6);
+            manager.BigCoinPlacer = Placer<BigCoinPlacer>(managerObject, () => Bonus<Coin>("BigCoin", 10), 2);
+            manager.BigCoinPlacer.HealthPrefab = new Pool.PoolPrefab { Prefab = StandInPlayer.MakePrefab(() => Bonus<HealthItem>("Health", 0)), Count = 1 };
+            int seasons = LevelDatabase.Instance.SeasonPrefabs.Length;
+            manager.BigCoinPlacer.PowerupItems = new Pool.PoolPrefab[seasons];
+            manager.BigCoinPlacer.PowerupLocks = new Pool.PoolPrefab[seasons];
+            for (int i = 0; i < seasons; i++)
+            {
+                manager.BigCoinPlacer.PowerupItems[i] = new Pool.PoolPrefab { Prefab = StandInPlayer.MakePrefab(() => Bonus<Coin>("Powerup", 20)), Count = 1 };
+                manager.BigCoinPlacer.PowerupLocks[i] = new Pool.PoolPrefab { Prefab = StandInPlayer.MakePrefab(() => Bonus<Coin>("PowerupLock", 5)), Count = 1 };
+            }
+
+            SpecialEventManager events = Prefabs.Child(road, "SpecialEventManager").AddComponent<SpecialEventManager>();
+            events.TruckIncoming = Incoming(events.gameObject, "TruckIncoming");
+            events.PoliceIncoming = Incoming(events.gameObject, "PoliceIncoming");
+            manager.SpecialEventManager = events;
+            manager.UnlimitSinus = new[]
+            {
+                Difficulty(new IntRange(0, 0), ObjectPlacer.PlacementLevel.Low),
+                Difficulty(new IntRange(1, 2), ObjectPlacer.PlacementLevel.Medium),
+            };
+
+            SeamlessTrackCreator creator = creatorObject.AddComponent<SeamlessTrackCreator>();
+            creator.NumberOfTracksInuse = 5;
+            DynamicGameObject generator = new DynamicGameObject { name = "SerialTrackGenerator", Address = "Tracks/SerialTrackGenerator" };
+            creator.SerialTrackGeneratorLow = creator.SerialTrackGeneratorMedium = creator.SerialTrackGeneratorHigh = generator;
+            creator.TrackObjectManager = manager;
+        }
+
+        static TrackObjectManager.TrackObjectSinusItem Difficulty(IntRange traffic, ObjectPlacer.PlacementLevel level)
+        {
+            return new TrackObjectManager.TrackObjectSinusItem
+            {
+                TrafficLevel = traffic,
+                ObstacleLevel = level,
+                SideObstacleLevel = level,
+                FuelLevel = level,
+                FruitBoxleLevel = level,
+                CoinLevel = level,
+                BigCoinLevel = level,
+                IncomingCarType = CarIncoming.CarIncomingType.None,
+                IncomingCarSetting = CarIncoming.CarIncomingSetting.DisabledSetting,
+            };
+        }
+
+        static T Placer<T>(GameObject parent, System.Func<GameObject> prefab, int count) where T : ObjectPlacer
+        {
+            T placer = Prefabs.Child(parent, typeof(T).Name).AddComponent<T>();
+            placer.ObjectPool = PoolOf(prefab, count);
+            placer.Setting = new ObjectPlacer.TrackObjectSetting();
+            return placer;
+        }
+
+        static Pool PoolOf(System.Func<GameObject> prefab, int count)
+        {
+            return new Pool { Prefabs = new[] { new Pool.PoolPrefab { Prefab = StandInPlayer.MakePrefab(prefab), Count = count } } };
+        }
+
+        static GameObject Item<T>(string name, string tag = "Untagged") where T : Component
+        {
+            GameObject go = new GameObject(name) { tag = tag };
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            go.AddComponent<TrackObject>();
+            if (go.GetComponent<T>() == null)
+                go.AddComponent<T>();
+            return go;
+        }
+
+        static GameObject Obstacle(string name)
+        {
+            GameObject go = new GameObject(name) { layer = LayerMask.NameToLayer("Obstacle") };
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<TrackObject>();
+            DamageObjectOnHit damage = go.AddComponent<DamageObjectOnHit>();
+            damage.Type = DamageObjectOnHit.DamageType.Destroy;
+            damage.LayersToCheck = LayerMask.GetMask("Player");
+            damage.DamageParticles = new ParticleSystem[0];
+            return go;
+        }
+
+        static GameObject Bonus<T>(string name, int value) where T : Bonus
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<TrackObject>();
+            T bonus = Prefabs.Child(go, "Bonus").AddComponent<T>();
+            bonus.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            if (bonus is Coin coin)
+                coin.Value = value;
+            bonus.NormalParticles = new ParticleSystem[0];
+            bonus.ObtainedParticles = new[] { bonus.gameObject.AddComponent<ParticleSystem>() };
+            return go;
+        }
+
+        static GameObject TrafficCar()
+        {
+            GameObject car = new GameObject("TrafficCar") { layer = LayerMask.NameToLayer("Traffic") };
+            car.AddComponent<Rigidbody>().useGravity = false;
+            car.AddComponent<BoxCollider>().size = new Vector3(2, 2, 4);
+            ComponentControllerOnVisible visible = car.AddComponent<ComponentControllerOnVisible>();
+            TrafficAI ai = car.AddComponent<TrafficAI>();
+            ai.ScanMask = LayerMask.GetMask("Traffic", "Player");
+            visible.component = ai;
+            foreach (string side in new[] { "RightTrigger", "LeftTrigger" })
+            {
+                GameObject trigger = Prefabs.Child(car, side);
+                trigger.transform.localPosition = new Vector3(side == "RightTrigger" ? 3 : -3, 0, 0);
+                trigger.AddComponent<BoxCollider>().isTrigger = true;
+                trigger.AddComponent<TriggerListener>().AvailableLayerMask = LayerMask.GetMask("Traffic", "Player");
+            }
+            car.AddComponent<TrafficChangeLineAI>();
+            DamageOnHit damage = car.AddComponent<DamageOnHit>();
+            damage.Mask = LayerMask.GetMask("Player");
+            damage.ComponentsToDisableOnHit = new Component[0];
+            return car;
+        }
+
+        static CarIncoming Incoming(GameObject parent, string name)
+        {
+            CarIncoming incoming = Prefabs.Child(parent, name).AddComponent<CarIncoming>();
+            incoming.CarPrefab = StandInPlayer.MakePrefab(TrafficCar);
+            incoming.IntervalRange = new FloatRange(10, 15);
+            incoming.Lines = TrafficChangeLineAI.LinesX;
+            incoming.OnReady = new Button.ButtonClickedEvent();
+            incoming.OnComingCompleted = new Button.ButtonClickedEvent();
+            return incoming;
+        }
+
+        /// <summary>
+        /// The generator of the endless road: one series of one track kind, pooled. A track is 120
+        /// long, with the trigger that moves the road on in its middle, obstacle spots on the
+        /// outer lanes, side spots beside the road, a fuel spot, a big coin spot, a police spot
+        /// and a coin line.
+        /// </summary>
+        static GameObject BuildTrackGenerator()
+        {
+            SerialTrackGenerator generator = new GameObject("SerialTrackGenerator").AddComponent<SerialTrackGenerator>();
+            GameObject trackPrefab = StandInPlayer.MakePrefab(BuildTrack);
+            generator.FirstTrack = trackPrefab.GetComponent<Track>();
+            generator.PlacedTracks = new List<Track>();
+            generator.TrackSeries = new[]
+            {
+                new SerialTrackGenerator.TrackSerie { TrackPool = new TrackPool { Prefabs = new[] { new Pool.PoolPrefab { Prefab = trackPrefab, Count = 6 } } } }
+            };
+            return generator.gameObject;
+        }
+
+        static GameObject BuildTrack()
+        {
+            GameObject trackObject = new GameObject("Track");
+            trackObject.AddComponent<Rigidbody>().useGravity = false;
+            Track track = trackObject.AddComponent<Track>();
+            GameObject mover = Prefabs.Child(trackObject, "SeamlessMover");
+            mover.transform.localPosition = new Vector3(0, 0, 60);
+            mover.AddComponent<BoxCollider>().isTrigger = true;
+            mover.GetComponent<BoxCollider>().size = new Vector3(20, 10, 1);
+            track.SeamlessMover = mover.AddComponent<SeamlessMover>();
+            track.ObstaclePlacesRoot = Spots(trackObject, "Obs_Places", new Vector3(-4, 0, 30), new Vector3(4, 0, 70), new Vector3(-4, 0, 100));
+            track.ObstaclePlacesSideRoot = Spots(trackObject, "Obs_Places_Side", new Vector3(-9, 0, 20), new Vector3(9, 0, 50), new Vector3(-9, 0, 90));
+            track.FuelPlacesRoot = Spots(trackObject, "Fuel_Places", new Vector3(4, 0, 40));
+            track.BigCoinPlacesRoot = Spots(Prefabs.Child(trackObject, "Bonus"), "BigCoin_Places", new Vector3(-4, 0, 80));
+            track.PolicePlace = Spots(trackObject, "Police_Place", new Vector3(4, 0, 10));
+            Spots(trackObject, "CoinLine", new Vector3(0, 0, 50)).gameObject.AddComponent<BonusLine>();
+            return trackObject;
+        }
+
+        static Transform Spots(GameObject parent, string name, params Vector3[] positions)
+        {
+            GameObject root = Prefabs.Child(parent, name);
+            foreach (Vector3 position in positions)
+                Prefabs.Child(root, "Spot").transform.localPosition = position;
+            return root.transform;
+        }
+    }
+}

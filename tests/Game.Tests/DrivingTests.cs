@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class DrivingTests
+    {
+        /// <summary>
+        /// Starts the game, goes to MainLevel in endless mode with manual gas, and returns the
+        /// player's truck.
+        /// </summary>
+        static GameObject StartEndlessGame(List<string> loaded)
+        {
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+            GameSettings.Data.AccerationType = AccelerationType.Manual;
+            GameManager.Instance.GameMode = GameMode.Endless;
+            LevelChange.LoadLevelAsync("MainLevel");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
+            StandInPlayer.RunFrames(5);
+            return GameObject.FindWithTag("Player");
+        }
+
+        static void Hold(GameObject button, int frames)
+        {
+            button.SendMessage("OnPress", true);
+            StandInPlayer.RunFrames(frames);
+            button.SendMessage("OnPress", false);
+        }
+
+        [Fact]
+        public void EndlessGameDrivesOnTheRoadUntilTheTankIsEmpty()
+        {
+            if (Isolated.Run(this))
+                return;
+            List<string> loaded = TestPlayer.Start();
+            GameObject truck = StartEndlessGame(loaded);
+            CarMove move = truck.GetComponent<CarMove>();
+            CarFuelManager fuel = truck.GetComponent<CarFuelManager>();
+            HUDInput input = HUDPanel.Instance.HudInput;
+            Assert.Equal(0, move.RealVelocity);
+
+            Hold(input.GasButton, 150);
+            float speed = move.RealVelocity;
+            Assert.True(speed > 10, "speed " + speed);
+            Hold(input.BrakeButton, 20);
+            Assert.True(move.RealVelocity < speed - 3);
+
+            input.GasButton.SendMessage("OnPress", true);
+            float x = truck.transform.position.x;
+            Hold(input.RightSteerButton, 15);
+            Assert.True(truck.transform.position.x > x + 1);
+            Hold(input.LeftSteerButton, 15);
+            Assert.True(Mathf.Abs(truck.transform.position.x - x) < 0.5f);
+
+            StandInPlayer.RunFrames(300);
+            Assert.True(SeamlessTrackCreator.Instance.CurrentTrackIndex >= 2);
+            Assert.True(Object.FindObjectsOfType<Track>().Max(t => t.transform.position.z) >= 600);
+            Assert.InRange(fuel.CurrentFuel, 90, 99);
+
+            input.PauseButton.SendMessage("OnClick");
+            float z = truck.transform.position.z;
+            StandInPlayer.RunFrames(20);
+            Assert.Equal(0, Time.timeScale);
+            Assert.Equal(z, truck.transform.position.z);
+            input.PausePanel.transform.Find("ResumeButton").SendMessage("OnClick");
+            StandInPlayer.RunFrames(5);
+            Assert.True(truck.transform.position.z > z);
+
+            fuel.CurrentFuel = 1;
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.GameEnded, 300));
+            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.RunOutOfFuel), HUDPanel.Instance.HudDisplay.InfoLabel.text);
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 200));
+        }
+
+        [Fact]
+        public void HittingObstaclesUntilNoHealthIsLeftWrecksTheTruckAndKeepsTheDistanceRecord()
+        {
+            if (Isolated.Run(this))
+                return;
+            List<string> loaded = TestPlayer.Start();
+            GameObject truck = StartEndlessGame(loaded);
+            Assert.Equal(3, GameManager.Instance.CurrentHealth);
+            for (int i = 1; i <= 3; i++)
+            {
+                GameObject obstacle = ObstaclePlacer.Instance.ObjectPool.Take();
+                obstacle.transform.position = truck.transform.position + Vector3.forward * 20 * i;
+            }
+
+            HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth < 3, 300));
+            Assert.False(GameManager.Instance.GameEnded);
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.GameEnded, 300));
+            Assert.Equal(0, GameManager.Instance.CurrentHealth);
+            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.Wrecked), HUDPanel.Instance.HudDisplay.InfoLabel.text);
+            Assert.True(UserManager.Instance.userProfile.UserRecordData.DistanceRecord > 0.05f);
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 200));
+        }
+
+        [Fact]
+        public void AFuelPickupFillsTheTankAndTheGameGoesOn()
+        {
+            if (Isolated.Run(this))
+                return;
+            List<string> loaded = TestPlayer.Start();
+            GameObject truck = StartEndlessGame(loaded);
+            CarFuelManager fuel = truck.GetComponent<CarFuelManager>();
+            int fuelings = 0;
+            fuel.OnFueling += () => fuelings++;
+            fuel.CurrentFuel = 1;
+            GameObject pickup = Object.FindObjectsOfType<FuelPlacer>()[0].ObjectPool.Take();
+            pickup.transform.position = truck.transform.position + Vector3.forward * 10;
+
+            HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
+            Assert.True(StandInPlayer.RunUntil(() => fuelings == 1, 150));
+            Assert.Equal(1, GameManager.Instance.TotalFuelingTimes);
+            StandInPlayer.RunFrames(60);
+            Assert.InRange(fuel.CurrentFuel, 80, 100);
+            Assert.False(GameManager.Instance.GameEnded);
+        }
+    }
+}

@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LevelsTests
+    {
+        /// <summary>
+        /// Starts the game, opens the level selector and returns it.
+        /// </summary>
+        static List<string> loaded;
+
+        static Transform OpenLevelSelector()
+        {
+            loaded = TestPlayer.Start();
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
+            panel.GetComponent<LevelSelectorPanel>().Show();
+            StandInPlayer.RunFrames(2);
+            return panel;
+        }
+
+        static LevelButton[] Buttons(Transform panel)
+        {
+            return panel.GetComponentsInChildren<LevelButton>(true);
+        }
+
+        static int Stars(LevelButton button)
+        {
+            return button.StarsSprites.Count(x => x.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheFirstLevelIsOpenAndCompletingItWithTwoStarsOpensTheSecondAfterAReload()
+        {
+            if (Isolated.Run(this))
+                return;
+            Transform panel = OpenLevelSelector();
+            LevelButton[] buttons = Buttons(panel);
+            Assert.Equal(10, buttons.Length);
+            Assert.False(buttons[0].Locked);
+            Assert.All(buttons.Skip(1), x => Assert.True(x.Locked));
+
+            buttons[1].Button.SendMessage("OnClick");
+            panel.Find("StartButton").SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
+            Assert.Equal(GameMode.Career, GameManager.Instance.GameMode);
+            Assert.Equal(0, GameManager.Instance.CareerModeLevelIndex);
+            Assert.Equal(1, GameManager.Instance.CurrentLevelNumber);
+            Assert.Equal(1, GameManager.Instance.CurrentLevelProgress.LevelId);
+
+            new LevelDataController().LevelCompleted(2);
+            LevelChange.LoadLevel("MainMenu");
+            StandInPlayer.RunFrames(2);
+            buttons = Buttons(LevelDataView.Instance.transform.Find("LevelSelectorPanel"));
+            Assert.Equal(new[] { false, false, true }, buttons.Take(3).Select(x => x.Locked));
+            Assert.Equal(2, Stars(buttons[0]));
+            Assert.Equal(2, ScoreManager.Instance.StoryHighScoreStars);
+        }
+
+        [Fact]
+        public void EndlessModeStartsTheGameInThatMode()
+        {
+            if (Isolated.Run(this))
+                return;
+            Transform panel = OpenLevelSelector();
+            panel.Find("EndlessModeButton").SendMessage("OnClick");
+            Assert.False(LevelDataView.Instance.LevelSelectorScrollView.gameObject.activeSelf);
+
+            panel.Find("StartButton").SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
+            Assert.Equal(GameMode.Endless, GameManager.Instance.GameMode);
+            Assert.Null(GameManager.Instance.CurrentLevelProgress);
+        }
+
+        [Fact]
+        public void AChangedSteeringSettingIsSavedAndReadBack()
+        {
+            if (Isolated.Run(this))
+                return;
+            OpenLevelSelector();
+            Assert.Equal(SteeringType.Button, GameSettings.Data.SteeringType);
+
+            LevelDataView.Instance.transform.Find("SettingsPanel/SteeringToggle").SendMessage("OnClick");
+            Assert.Equal(SteeringType.Tilt, GameSettings.Data.SteeringType);
+            SettingsEntity saved = null;
+            new SettingsModel().LoadData().Done(x => saved = x);
+            Assert.Equal(SteeringType.Tilt, saved.SteeringType);
+        }
+
+        [Fact]
+        public void ThreeStarsOnEveryLevelOfASeasonMakeItPerfectAndALockedLevelDoesNotStart()
+        {
+            if (Isolated.Run(this))
+                return;
+            Transform panel = OpenLevelSelector();
+            LevelDataController controller = new LevelDataController();
+            Assert.False(new LevelDataEntity { CurrentID = 99 }.NextLevelExists());
+
+            LevelDataView.Instance.StartGame(LevelDatabase.Instance.StoryLevels[1], false);
+            Assert.Equal("MainMenu", LevelChange.LoadedLevelName);
+
+            for (int i = 0; i < 10; i++)
+            {
+                controller.SelectLevel(i);
+                controller.CreateEntityForLevel(null, i + 1);
+                controller.LevelCompleted(3);
+            }
+            Assert.True(Achievements.Instance.data[Achievements.NotificationType.Season1_Complete_3Stars].Got);
+            Assert.Equal(1, UserManager.Instance.userProfile.LastSeasonUnlocked);
+        }
+    }
+}
