@@ -20,10 +20,14 @@ namespace Host
 
         static void BuildMainLevel()
         {
-            BuildHud(BuildUIRoot());
+            GameObject uiRoot = BuildUIRoot();
+            BuildHud(uiRoot);
             BuildPlayerTruck();
             BuildCameraRig();
             BuildRoad();
+            BuildCareer(uiRoot);
+            BuildTutorialsLevel(uiRoot);
+            BuildShareLevel(uiRoot);
         }
 
         static void BuildHud(GameObject uiRoot)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -36,7 +37,10 @@ namespace Host
             RegisterLevels();
             RegisterRewards();
             RegisterMainLevel();
-            foreach (string car in new[] { "Nissan", "Sepache" })
+            RegisterCareer();
+            RegisterTutorials();
+            RegisterShare();
+            foreach (string car in new[] { "Nissan", "Sepache", "Blazer", "Fj40" })
                 StandInPlayer.RegisterPrefab("Cars/" + car, () => CarModel(car));
             foreach (string driver in new[] { "Jafar", "Akbar" })
                 StandInPlayer.RegisterPrefab("Characters/" + driver, () => Driver(driver));
@@ -95,6 +99,8 @@ namespace Host
             BuildDrivers(root);
             BuildLevels(root);
             BuildRewards(root);
+            BuildTutorialsMenu(root);
+            BuildShareMenu(root);
             BuildPaymentsMenu(root);
         }
 
@@ -122,6 +128,14 @@ namespace Host
         static partial void RegisterRewards();
         static partial void BuildRewards(GameObject uiRoot);
         static partial void RegisterMainLevel();
+        static partial void RegisterCareer();
+        static partial void BuildCareer(GameObject uiRoot);
+        static partial void RegisterTutorials();
+        static partial void BuildTutorialsMenu(GameObject uiRoot);
+        static partial void BuildTutorialsLevel(GameObject uiRoot);
+        static partial void RegisterShare();
+        static partial void BuildShareMenu(GameObject uiRoot);
+        static partial void BuildShareLevel(GameObject uiRoot);
 
         static GameObject BuildUIRoot()
         {
@@ -138,7 +152,12 @@ namespace Host
         static GameObject BuildCarDatabase()
         {
             CarDatabase database = new GameObject("CarDatabase").AddComponent<CarDatabase>();
-            database.CarsData = new[] { Car("Nissan", true, 0), Car("Sepache", false, 20000) };
+            database.CarsData = new[] { Car("Nissan", true, 0), Car("Sepache", false, 20000), Car("Blazer", false, 60000), Car("Fj40", false, 60000) };
+            // The promotion's cars: special cars, the Fj40 in eight colours.
+            foreach (CarData special in database.CarsData.Skip(2))
+                special.IsSpecialCar = true;
+            for (int i = 2; i < 8; i++)
+                database.CarsData[3].SupportedColors.Add(new ColorUpgrade { Color = new Color(i / 8f, 0.5f, 1 - i / 8f), Cost = 500, priceUnit = ResourceType.Coin, Texture = new DynamicTexture { Address = "" } });
             return database.gameObject;
         }
 

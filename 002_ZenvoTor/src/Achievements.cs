@@ -225,12 +225,12 @@ public class Achievements : MonoBehaviourSingleton, IPaymentListener, IEzSaver
         LoadData();
     }
     /// <summary>
-    /// Endless mode only. The else-if ladder awards just the highest tier reached. Lower tiers are
+    /// Classic mode only. The else-if ladder awards just the highest tier reached. Lower tiers are
     /// normally awarded earlier, because the setter fires on each increment.
     /// </summary>
     public void CheckNearMiss()
     {
-        if (GameManager.Instance.GameMode == GameMode.Endless)
+        if (GameManager.Instance.GameMode == GameMode.Classic)
         {
             bool NeedSave = false;
             if (NearMiss >= 1000)
@@ -265,7 +265,7 @@ public class Achievements : MonoBehaviourSingleton, IPaymentListener, IEzSaver
     /// </summary>
     public void CheckDodgeTruck()
     {
-        if (GameManager.Instance.GameMode == GameMode.Endless)
+        if (GameManager.Instance.GameMode == GameMode.Classic)
         {
             bool NeedSave = false;
             if (DodgeTruck >= 500)
@@ -298,7 +298,7 @@ public class Achievements : MonoBehaviourSingleton, IPaymentListener, IEzSaver
     /// </summary>
     public void CheckGoDistance()
     {
-        if (GameManager.Instance.GameMode == GameMode.Endless)
+        if (GameManager.Instance.GameMode == GameMode.Classic)
         {
             bool NeedSave = false;
             if (Distance >= 100)

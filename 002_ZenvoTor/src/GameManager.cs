@@ -207,12 +207,18 @@ public class GameManager : MonoBehaviour
         Utilities.GetAllCarAbilitiesAmounts(car, out power, out handling, out braking, out capacity);
         _playerCar.SetAbilities(power, handling, braking, capacity, carData.ForbiddenCapacityCount);
         _startZ = _playerCar.transform.position.z;
+        if (Achievements.Instance != null)
+            Achievements.Instance.OnGameLevelLoaded();
     }
 
     void Update()
     {
         if (_playerCar != null && !GameEnded)
+        {
             DistanceTraveled = Mathf.Max(DistanceTraveled, (_playerCar.transform.position.z - _startZ) / 1000f);
+            if (Achievements.Instance != null)
+                Achievements.Instance.Distance = DistanceTraveled;
+        }
     }
 
     /// <summary>

@@ -3,5 +3,6 @@ public enum GameMode
     Normal,
     Classic,
     Career,
-    Endless
+    // The endless mode is called Classic in some scripts and Endless in others.
+    Endless = Classic
 }
