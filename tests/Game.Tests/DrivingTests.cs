@@ -8,15 +8,18 @@ namespace Game.Tests
     public class DrivingTests
     {
         /// <summary>
-        /// Starts the game, goes to MainLevel in endless mode with manual gas, and returns the
-        /// player's truck.
+        /// Starts the game, goes to MainLevel through the level selector's endless mode and start
+        /// button, with manual gas, and returns the player's truck.
         /// </summary>
         static GameObject StartEndlessGame(List<string> loaded)
         {
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
             GameSettings.Data.AccerationType = AccelerationType.Manual;
-            GameManager.Instance.GameMode = GameMode.Endless;
-            LevelChange.LoadLevelAsync("MainLevel");
+            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
+            panel.GetComponent<LevelSelectorPanel>().Show();
+            StandInPlayer.RunFrames(2);
+            panel.Find("EndlessModeButton").SendMessage("OnClick");
+            panel.Find("StartButton").SendMessage("OnClick");
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
             StandInPlayer.RunFrames(5);
             return GameObject.FindWithTag("Player");

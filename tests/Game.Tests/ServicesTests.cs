@@ -34,9 +34,13 @@ namespace Game.Tests
             using (BackendServer server = new BackendServer().Start())
             {
                 List<string> loaded = TestPlayer.Start(data, server.BaseUrl);
+                // Sign-in takes its splash lock only once the connection check has answered, so the
+                // test holds the splash until the question is up, then lets go.
+                SplashController.LockLevel++;
                 EzMessageBox box = null;
                 Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectOfType<EzMessageBox>()) != null, 300));
                 Assert.Equal("GOOGLE_RESTORE", box.TitleLabel.text);
+                SplashController.LockLevel--;
                 StandInPlayer.RunFrames(30);
                 Assert.DoesNotContain("MainMenu", loaded);
 
