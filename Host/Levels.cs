@@ -70,22 +70,12 @@ namespace Host
             database.StoryLevels = new StoryLevel[StoryLevelCount];
             for (int i = 0; i < StoryLevelCount; i++)
             {
-                LevelDatabase.TrackPlacementOrder[] tracks = new LevelDatabase.TrackPlacementOrder[2 + i];
-                for (int t = 0; t < tracks.Length; t++)
-                    tracks[t] = new LevelDatabase.TrackPlacementOrder
-                    {
-                        Track = new DynamicGameObject { name = "Road", Address = "Tracks/Road" },
-                        FruitBoxArranges = new[] { new StoryArrange(FruitType.Any, 1) },
-                        SideObstacleLevel = ObjectPlacer.PlacementLevel.Low,
-                        ObstacleLevel = (ObjectPlacer.PlacementLevel)(i % 3),
-                        PlaceFuel = t == 0,
-                    };
                 database.StoryLevels[i] = new StoryLevel
                 {
                     LevelId = i + 1,
                     LevelDescribe = "LEVEL_" + (i + 1) + "_DESC",
                     InitialFruits = new StoryArrange[0],
-                    LevelProgress = new[] { new StoryStep { TimeLimit = 60 + 15 * i, FruitLoadDuties = new[] { new FruitLoadDuty { Type = FruitType.Any, Amount = 2 + i } }, TrackOrders = tracks } },
+                    LevelProgress = StorySteps(i),
                     StartTrackPrefab = new DynamicGameObject { name = "Start", Address = "Tracks/Start" },
                     EndTrackPrefab = new DynamicGameObject { name = "End", Address = "Tracks/End" },
                     BossLevel = i == StoryLevelCount - 1,

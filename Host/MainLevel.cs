@@ -6,9 +6,9 @@ namespace Host
 {
     /// <summary>
     /// The MainLevel scene: the HUD, the player's truck tagged "Player", the camera rig that follows
-    /// it, and the endless road: the track creator with its generator prefab, traffic, the placers
-    /// of the track objects and the special events. Art is blank; the track prefab holds the spots
-    /// that the placers fill.
+    /// it, and the endless road: the track creator with its generator prefab, traffic, police, the
+    /// placers of the track objects, the incoming truck and police with their lane alarms, and the
+    /// buildings. Art is blank; the track prefab holds the spots that the placers fill.
     /// </summary>
     public static partial class Scenes
     {
@@ -96,7 +96,7 @@ namespace Host
 
         static void BuildPlayerTruck()
         {
-            GameObject truck = new GameObject("PlayerTruck") { tag = "Player", layer = LayerMask.NameToLayer("Player") };
+            GameObject truck = new GameObject("PlayerTruck") { tag = "Player", layer = Layer("Player") };
             truck.AddComponent<Rigidbody>().useGravity = false;
             truck.AddComponent<BoxCollider>().size = new Vector3(2, 2, 5);
             PlayerCar car = truck.AddComponent<PlayerCar>();
@@ -110,12 +110,15 @@ namespace Host
             truck.AddComponent<CarMove>();
             truck.AddComponent<CarFuelManager>();
             truck.AddComponent<CarLoadManager>();
-            truck.AddComponent<CarSoundManager>().EngineSource = truck.AddComponent<AudioSource>();
+            truck.AddComponent<CarSoundManager>().EngineSource = Prefabs.Child(truck, "EngineSound").AddComponent<AudioSource>();
             truck.AddComponent<CarAnimationManager>().Animator = truck.AddComponent<Animator>();
             truck.AddComponent<SpecialPlayerEvents>();
             truck.AddComponent<CarOvertakeChecker>();
+            OnCollidePlayEffect crash = truck.AddComponent<OnCollidePlayEffect>();
+            crash.Mask = car.DamageLayers;
+            crash.ParticleEffect = Prefabs.Child(truck, "CrashEffect").AddComponent<ParticleSystem>();
             InGameSoundManager sounds = new GameObject("InGameSoundManager").AddComponent<InGameSoundManager>();
-            sounds.SoundObjects = new[] { truck.GetComponent<AudioSource>().gameObject };
+            sounds.SoundObjects = new[] { truck.GetComponent<CarSoundManager>().EngineSource.gameObject };
         }
 
         static void BuildCameraRig()
@@ -127,9 +130,17 @@ namespace Host
             rig.TopZoomoutTarget = new CameraZoomoutTarget { Offset = new Vector3(0, 2, -1), Duration = 1, Curve = new AnimationCurve() };
         }
 
+        static int Layer(string name)
+        {
+            return LayerMask.NameToLayer(name);
+        }
+
         /// <summary>
-        /// The road: the first stretch of the difficulty curve has no traffic and few obstacles,
-        /// which grow on the next; signs, incoming cars and police stay off.
+        /// The road. The difficulty curve goes up and down three steps: a clear start with an
+        /// incoming truck, then more traffic and obstacles with the incoming police (which chases
+        /// the player's lane) and a no-horn sign, then the most with trucks again and a speed
+        /// limit sign. Police are placed as the wanted level rises; a building database for the
+        /// streets.
         /// </summary>
         static void BuildRoad()
         {
@@ -137,19 +148,20 @@ namespace Host
             GameObject managerObject = Prefabs.Child(road, "TrackObjectManager");
             GameObject creatorObject = Prefabs.Child(road, "SeamlessTrackCreator");
             TrafficManager traffic = creatorObject.AddComponent<TrafficManager>();
-            traffic.CarPool = PoolOf(TrafficCar, 16);
+            traffic.CarPool = PoolOf(() => Car("TrafficCar", 30, 90), 24);
             TrackObjectManager manager = managerObject.AddComponent<TrackObjectManager>();
             manager.TrafficManager = traffic;
-            manager.ObstaclePlacer = Placer<ObstaclePlacer>(managerObject, () => Obstacle("Obstacle"), 10);
-            manager.SideObstaclePlacer = Placer<SideObstaclePlacer>(managerObject, () => Obstacle("SideObstacle"), 30);
+            manager.ObstaclePlacer = Placer<ObstaclePlacer>(managerObject, () => Obstacle("Obstacle", DamageObjectOnHit.DamageType.Destroy), 10);
+            manager.SideObstaclePlacer = Placer<SideObstaclePlacer>(managerObject, () => Obstacle("SideObstacle", DamageObjectOnHit.DamageType.BendToWall), 30);
             manager.FruitBoxPlacer = Placer<FruitBoxPlacer>(managerObject, () => Item<FruitBox>("FruitBox"), 10);
             manager.FuelPlacer = Placer<FuelPlacer>(managerObject, () => Item<BoxCollider>("Fuel", "Fuel"), 6);
-            manager.PolicePlacer = Placer<PolicePlacer>(managerObject, () => Item<PoliceManager>("Police"), 2);
-            manager.PolicePlacer.PlaceRange = new IntRange(1, 3);
-            manager.NoHornPlacer = Placer<NoHornPlacer>(managerObject, () => Item<BoxCollider>("NoHornSign"), 1);
+            manager.PolicePlacer = Placer<PolicePlacer>(managerObject, Police, 4);
+            manager.PolicePlacer.PlaceRange = new IntRange(1, 2);
+            manager.NoHornPlacer = Placer<NoHornPlacer>(managerObject, () => Item<BoxCollider>("NoHornSign"), 2);
             manager.NoHornPlacer.PlaceRange = new IntRange(2, 4);
-            manager.SpeedLimitPlacer = Placer<SpeedLimitPlacer>(managerObject, () => Item<BoxCollider>("SpeedLimitSign"), 1);
+            manager.SpeedLimitPlacer = Placer<SpeedLimitPlacer>(managerObject, () => Item<BoxCollider>("SpeedLimitSign"), 2);
             manager.BonusPlacer = Placer<BonusPlacer>(managerObject, () => Bonus<Coin>("CoinLine", 1), 6);
+            manager.BonusPlacer.ObjectPool.Prefabs = new[] { manager.BonusPlacer.ObjectPool.Prefabs[0], new Pool.PoolPrefab { Prefab = StandInPlayer.MakePrefab(() => Bonus<Gem>("Gem", 1)), Count = 2 } };
             manager.BigCoinPlacer = Placer<BigCoinPlacer>(managerObject, () => Bonus<Coin>("BigCoin", 10), 2);
             manager.BigCoinPlacer.HealthPrefab = new Pool.PoolPrefab { Prefab = StandInPlayer.MakePrefab(() => Bonus<HealthItem>("Health", 0)), Count = 1 };
             int seasons = LevelDatabase.Instance.SeasonPrefabs.Length;
@@ -162,13 +174,23 @@ namespace Host
             }
 
             SpecialEventManager events = Prefabs.Child(road, "SpecialEventManager").AddComponent<SpecialEventManager>();
-            events.TruckIncoming = Incoming(events.gameObject, "TruckIncoming");
-            events.PoliceIncoming = Incoming(events.gameObject, "PoliceIncoming");
+            events.TruckIncoming = Incoming(events.gameObject, "TruckIncoming", 3, CarIncoming.CommingType.Random);
+            events.PoliceIncoming = Incoming(events.gameObject, "PoliceIncoming", 1, CarIncoming.CommingType.ComeToPlayer);
+            events.PoliceIncoming.Chase = true;
+            events.PoliceIncoming.ChaseLockTime = 2;
             manager.SpecialEventManager = events;
+            TruckAlarmManager alarms = Prefabs.Child(road, "TruckAlarmManager").AddComponent<TruckAlarmManager>();
+            alarms.Lines = new GameObject[4];
+            for (int i = 0; i < alarms.Lines.Length; i++)
+            {
+                alarms.Lines[i] = Prefabs.Child(alarms.gameObject, "Line" + i);
+                alarms.Lines[i].AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Particles/Additive"));
+            }
             manager.UnlimitSinus = new[]
             {
-                Difficulty(new IntRange(0, 0), ObjectPlacer.PlacementLevel.Low),
-                Difficulty(new IntRange(1, 2), ObjectPlacer.PlacementLevel.Medium),
+                Difficulty(new IntRange(0, 0), ObjectPlacer.PlacementLevel.Low, ObjectPlacer.PlacementLevel.Low, CarIncoming.CarIncomingType.Truck, TrackObjectManager.TrackObjectSinusItem.TrafficSignMode.None, 6),
+                Difficulty(new IntRange(1, 2), ObjectPlacer.PlacementLevel.Medium, ObjectPlacer.PlacementLevel.Medium, CarIncoming.CarIncomingType.Police, TrackObjectManager.TrackObjectSinusItem.TrafficSignMode.NoHorn, 2),
+                Difficulty(new IntRange(3, 4), ObjectPlacer.PlacementLevel.High, ObjectPlacer.PlacementLevel.Medium, CarIncoming.CarIncomingType.Truck, TrackObjectManager.TrackObjectSinusItem.TrafficSignMode.SpeedLimit, 2),
             };
 
             SeamlessTrackCreator creator = creatorObject.AddComponent<SeamlessTrackCreator>();
@@ -176,21 +198,27 @@ namespace Host
             DynamicGameObject generator = new DynamicGameObject { name = "SerialTrackGenerator", Address = "Tracks/SerialTrackGenerator" };
             creator.SerialTrackGeneratorLow = creator.SerialTrackGeneratorMedium = creator.SerialTrackGeneratorHigh = generator;
             creator.TrackObjectManager = manager;
+
+            BuildingDatabase buildings = Prefabs.Child(road, "BuildingDatabase").AddComponent<BuildingDatabase>();
+            foreach (BuildingType type in new[] { BuildingType.House, BuildingType.Shop, BuildingType.House, BuildingType.Market })
+                buildings.BuildingList.Add(new BuildingObject { Type = type, BuildingLength = buildings.BuildingList.Count + 1 });
         }
 
-        static TrackObjectManager.TrackObjectSinusItem Difficulty(IntRange traffic, ObjectPlacer.PlacementLevel level)
+        static TrackObjectManager.TrackObjectSinusItem Difficulty(IntRange traffic, ObjectPlacer.PlacementLevel level, ObjectPlacer.PlacementLevel obstacles, CarIncoming.CarIncomingType incoming, TrackObjectManager.TrackObjectSinusItem.TrafficSignMode sign, int tracks)
         {
             return new TrackObjectManager.TrackObjectSinusItem
             {
                 TrafficLevel = traffic,
-                ObstacleLevel = level,
+                TrafficSign = sign,
+                ObstacleLevel = obstacles,
                 SideObstacleLevel = level,
                 FuelLevel = level,
                 FruitBoxleLevel = level,
                 CoinLevel = level,
                 BigCoinLevel = level,
-                IncomingCarType = CarIncoming.CarIncomingType.None,
-                IncomingCarSetting = CarIncoming.CarIncomingSetting.DisabledSetting,
+                IncomingCarType = incoming,
+                IncomingCarSetting = new CarIncoming.CarIncomingSetting(true),
+                TrackCount = tracks,
             };
         }
 
@@ -217,15 +245,23 @@ namespace Host
             return go;
         }
 
-        static GameObject Obstacle(string name)
+        static GameObject Obstacle(string name, DamageObjectOnHit.DamageType type)
         {
-            GameObject go = new GameObject(name) { layer = LayerMask.NameToLayer("Obstacle") };
+            GameObject go = new GameObject(name) { layer = Layer("Obstacle") };
             go.AddComponent<BoxCollider>();
             go.AddComponent<TrackObject>();
             DamageObjectOnHit damage = go.AddComponent<DamageObjectOnHit>();
-            damage.Type = DamageObjectOnHit.DamageType.Destroy;
+            damage.Type = type;
             damage.LayersToCheck = LayerMask.GetMask("Player");
-            damage.DamageParticles = new ParticleSystem[0];
+            damage.DamageParticles = new[] { Prefabs.Child(go, "Particles").AddComponent<ParticleSystem>() };
+            if (type == DamageObjectOnHit.DamageType.BendToWall)
+                go.AddComponent<SetColliderOnVisibleChange>();
+            GameObject warning = Prefabs.Child(go, "ChangeLineTrigger");
+            warning.transform.localPosition = new Vector3(0, 0, -10);
+            BoxCollider trigger = warning.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector3(3, 2, 20);
+            warning.AddComponent<OnCollideChangeLine>();
             return go;
         }
 
@@ -237,40 +273,83 @@ namespace Host
             bonus.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             if (bonus is Coin coin)
                 coin.Value = value;
+            if (bonus is Gem gem)
+                gem.Value = value;
             bonus.NormalParticles = new ParticleSystem[0];
             bonus.ObtainedParticles = new[] { bonus.gameObject.AddComponent<ParticleSystem>() };
+            bonus.gameObject.AddComponent<Animator>();
+            bonus.gameObject.AddComponent<AnimatorChangeStateOnVisible>();
             return go;
         }
 
-        static GameObject TrafficCar()
+        /// <summary>
+        /// A car of the road: it drives ahead in its lane, scans for a slower car ahead, changes
+        /// lane (blinking) when the lane beside it is free (its triggers watch the lanes beside),
+        /// brakes otherwise, and crashes on a hit.
+        /// </summary>
+        static GameObject Car(string name, float minSpeed, float maxSpeed)
         {
-            GameObject car = new GameObject("TrafficCar") { layer = LayerMask.NameToLayer("Traffic") };
+            GameObject car = new GameObject(name) { tag = "Traffic", layer = Layer("Traffic") };
             car.AddComponent<Rigidbody>().useGravity = false;
             car.AddComponent<BoxCollider>().size = new Vector3(2, 2, 4);
             ComponentControllerOnVisible visible = car.AddComponent<ComponentControllerOnVisible>();
             TrafficAI ai = car.AddComponent<TrafficAI>();
+            ai.minSpeed = minSpeed;
+            ai.maxSpeed = maxSpeed;
             ai.ScanMask = LayerMask.GetMask("Traffic", "Player");
             visible.component = ai;
             foreach (string side in new[] { "RightTrigger", "LeftTrigger" })
             {
                 GameObject trigger = Prefabs.Child(car, side);
-                trigger.transform.localPosition = new Vector3(side == "RightTrigger" ? 3 : -3, 0, 0);
-                trigger.AddComponent<BoxCollider>().isTrigger = true;
+                trigger.transform.localPosition = new Vector3(side == "RightTrigger" ? 6 : -6, 0, 0);
+                BoxCollider box = trigger.AddComponent<BoxCollider>();
+                box.isTrigger = true;
+                box.size = new Vector3(2, 2, 10);
                 trigger.AddComponent<TriggerListener>().AvailableLayerMask = LayerMask.GetMask("Traffic", "Player");
             }
             car.AddComponent<TrafficChangeLineAI>();
+            TrafficFlasherLight flasher = car.AddComponent<TrafficFlasherLight>();
+            flasher.LeftLight = Prefabs.Child(car, "LeftLight");
+            flasher.RightLight = Prefabs.Child(car, "RightLight");
             DamageOnHit damage = car.AddComponent<DamageOnHit>();
             damage.Mask = LayerMask.GetMask("Player");
             damage.ComponentsToDisableOnHit = new Component[0];
+            car.AddComponent<TrafficSoundController>().CrashSound = new EzSound { Clips = new[] { AudioClip.Create("Crash", 22050, 1, 44100, false) } };
             return car;
         }
 
-        static CarIncoming Incoming(GameObject parent, string name)
+        static GameObject Police()
+        {
+            GameObject police = Car("Police", 90, 110);
+            police.AddComponent<PoliceTrackObject>();
+            police.AddComponent<PoliceManager>();
+            return police;
+        }
+
+        /// <summary>
+        /// A car that comes up from behind on a lane after its alarm: it keeps its lane, ignores
+        /// what it hits and speeds up towards its top speed.
+        /// </summary>
+        static GameObject IncomingCar(string name, Vector3 size)
+        {
+            GameObject car = new GameObject(name) { tag = "Traffic", layer = Layer("Traffic") };
+            car.AddComponent<Rigidbody>().useGravity = false;
+            car.AddComponent<BoxCollider>().size = size;
+            car.AddComponent<ComponentControllerOnVisible>();
+            IncomingCarAI ai = car.AddComponent<IncomingCarAI>();
+            ai.isInresponsive = true;
+            ai.IgnoreVisibleChange = true;
+            return car;
+        }
+
+        static CarIncoming Incoming(GameObject parent, string name, float width, CarIncoming.CommingType type)
         {
             CarIncoming incoming = Prefabs.Child(parent, name).AddComponent<CarIncoming>();
-            incoming.CarPrefab = StandInPlayer.MakePrefab(TrafficCar);
+            incoming.CarPrefab = StandInPlayer.MakePrefab(() => IncomingCar(name + "Car", new Vector3(width, 3, 8)));
             incoming.IntervalRange = new FloatRange(10, 15);
             incoming.Lines = TrafficChangeLineAI.LinesX;
+            incoming.commingType = type;
+            incoming.AlarmSpriteName = name + "Alarm";
             incoming.OnReady = new Button.ButtonClickedEvent();
             incoming.OnComingCompleted = new Button.ButtonClickedEvent();
             return incoming;

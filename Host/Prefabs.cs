@@ -21,6 +21,8 @@ namespace Host
             StandInPlayer.RegisterPrefab("Prefabs/GuideMessageBoxPanel", GuideMessageBox);
             StandInPlayer.RegisterPrefab("Prefabs/LevelupMessageBoxPanel", LevelupMessageBox);
             StandInPlayer.RegisterPrefab("Prefabs/CarAbilityMessageBoxPanel", CarAbilityMessageBox);
+            StandInPlayer.RegisterPrefab("Prefabs/DutyMessageBoxPanel", DutyMessageBox);
+            StandInPlayer.RegisterPrefab("Prefabs/MissionMessageBoxPanel", MissionMessageBox);
         }
 
         /// <summary>
@@ -106,6 +108,64 @@ namespace Host
                 item.AmountLabel = Label(item.gameObject, "Amount");
                 return item.gameObject;
             }).GetComponent<CarAbilityMessageItem>();
+            return box.gameObject;
+        }
+
+        /// <summary>
+        /// The level's goals before play: a page of goal rows, the texts and the time.
+        /// </summary>
+        static GameObject DutyMessageBox()
+        {
+            EzDutyMessageBox box = MessageBox<EzDutyMessageBox>("DutyMessageBoxPanel");
+            GameObject root = box.MessageBoxRoot.gameObject;
+            box.DutyPage = DutyPage(root);
+            box.GameModeDescLabel = Label(root, "GameModeDesc");
+            box.DutyDescLabel = Label(root, "DutyDesc");
+            box.GameModeTitleLabel = Label(root, "GameModeTitle");
+            box.LevelTitleLabel = Label(root, "LevelTitle");
+            box.TimeSprite = Child(root, "TimeIcon").AddComponent<UISprite>();
+            box.TimeLabel = Label(root, "Time");
+            box.OkButton = box.CenterButton;
+            return box.gameObject;
+        }
+
+        /// <summary>
+        /// A page of three goal rows, each with its amount, title, icon and strike line.
+        /// </summary>
+        public static UIDutyPage DutyPage(GameObject parent)
+        {
+            UIDutyPage page = Child(parent, "DutyPage").AddComponent<UIDutyPage>();
+            page.AllDoneTweener = Tween<TweenScale>(page.gameObject, 0.3f);
+            page.DutyItemList = new UIDutyItem[3];
+            for (int i = 0; i < 3; i++)
+            {
+                UIDutyItem item = Child(page.gameObject, "Duty" + i).AddComponent<UIDutyItem>();
+                item.AmountLabel = Label(item.gameObject, "Amount");
+                item.TitleLabels = new[] { Label(item.gameObject, "Title") };
+                item.TitleSprites = new[] { Child(item.gameObject, "Icon").AddComponent<UISprite>() };
+                GameObject line = Child(item.gameObject, "Line");
+                line.AddComponent<UISprite>();
+                item.Lines = new UITweener[] { Tween<TweenScale>(line, 0.3f) };
+                page.DutyItemList[i] = item;
+            }
+            return page;
+        }
+
+        /// <summary>
+        /// The missions' list; its OK button resumes the game that Show paused.
+        /// </summary>
+        static GameObject MissionMessageBox()
+        {
+            EzMissionMessageBox box = MessageBox<EzMissionMessageBox>("MissionMessageBoxPanel");
+            box.MissionGrid = Child(box.MessageBoxRoot.gameObject, "MissionGrid").AddComponent<UIGrid>();
+            box.MissionMessageItemPrefab = StandInPlayer.MakePrefab(() =>
+            {
+                DutyMessageItem item = new GameObject("MissionMessageItem").AddComponent<DutyMessageItem>();
+                item.MessageLabel = Label(item.gameObject, "Message");
+                return item.gameObject;
+            });
+            GameObject ok = Child(box.CenterButton.gameObject, "OkButton");
+            ok.AddComponent<UIButton>().onClick.Add(new EventDelegate(box, "OkButtonClick"));
             return box.gameObject;
         }
 

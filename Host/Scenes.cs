@@ -49,7 +49,7 @@ namespace Host
         static void BuildSplash()
         {
             BuildUIRoot();
-            new GameObject("SplashController").AddComponent<SplashController>();
+            new GameObject("SplashController").AddComponent<SplashController>().TutorialLevelFirst = Tutorials;
             Prefabs.SetField(new GameObject("HttpWebRequestSender").AddComponent<HttpWebRequestSender>(), "BaseUrl", ServerUrl + "vaneti/");
             new GameObject("CheckInternetConnection").AddComponent<CheckInternetConnection>().ProbeUrl = ServerUrl;
             new GameObject("FindCountry").AddComponent<FindCountry>();
@@ -230,6 +230,8 @@ namespace Host
             {
                 new Mission { MissionType = MissionType.Distance, FirstTarget = 1000 },
                 new Mission { MissionType = MissionType.Fruit, FirstTarget = 10, FruitType = FruitType.Any },
+                new Mission { MissionType = MissionType.Discharge, FirstTarget = 1 },
+                new Mission { MissionType = MissionType.Fruit, FirstTarget = 3, FruitType = FruitType.Apple },
             };
             return database.gameObject;
         }

@@ -5,6 +5,7 @@ public class AnimatorChangeStateOnVisible : MessageOnVisible {
 	private Animation _animation;
 
 	void Awake() {
+		base.Awake();
 		_animator = GetComponent<Animator>();
 		_animation = GetComponent<Animation>();
 		// Falls back to children when the object itself has neither component.

@@ -22,11 +22,6 @@ public class CarBuyTutorial : MainMenuTutorial
     {
         if (CurrentStep == 0)
         {
-            if (UITopCollider.Instance != null)
-            {
-                UITopCollider.Instance.Request();
-            }
-  
             CarDataView.Instance.DidntAskForBuyingCar = true;
             // The old trigger is removed so its handlers do not fire along with the new list.
             var trigger = SelectSprite.gameObject.GetComponent<UIEventTrigger>();

@@ -23,6 +23,32 @@ public class GameManager : MonoBehaviour
     public UpgradeType UpgradePanelTargetUpgrade;
 
     /// <summary>
+    /// Tells the wanted level of the player's car to its listeners; each star gained counts in
+    /// TotalWantedStars.
+    /// </summary>
+    public void ChangeWantedLevel(int oldLevel, int newLevel)
+    {
+        TotalWantedStars += Mathf.Max(newLevel - oldLevel, 0);
+        if (OnWantedLevelChanged != null)
+            OnWantedLevelChanged(newLevel);
+    }
+
+    /// <summary>
+    /// The fruit sold in the game being played.
+    /// </summary>
+    public FruitCounter TotalFruitSold = new FruitCounter();
+
+    /// <summary>
+    /// The driver in the scene says its line for the event.
+    /// </summary>
+    public void PlayCharacterSound(CharacterEvent characterEvent)
+    {
+        CharacterManager driver = FindObjectOfType<CharacterManager>();
+        if (driver != null)
+            driver.PlaySound(characterEvent);
+    }
+
+    /// <summary>
     /// The level the menu started: its season and number, its story steps (career mode) and
     /// its kind.
     /// </summary>
@@ -121,7 +147,8 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// Ends the game once: tells the listeners, plays the game-over sound for a lost game, keeps
-    /// the records and the car's distance, and, when showResult is set, shows the reason and goes
+    /// the records and the car's distance, puts the coins picked up in the wallet, and, when
+    /// showResult is set, shows the reason and goes
     /// back to the main menu after ResultDuration seconds.
     /// </summary>
     public void EndGame(bool showResult, EndGameReason reason, bool gameOver, StoryLevelStatus status = StoryLevelStatus.Failed)
@@ -140,6 +167,7 @@ public class GameManager : MonoBehaviour
         records.UpdateNearMiss(TotalNearMiss);
         UserManager.Instance.SaveToFile();
         new CarDataController().DistanceTraveled += DistanceTraveled;
+        ItemMaster.GiveCoin(InGameCoin);
         if (showResult)
             StartCoroutine(ShowResult(reason, status));
     }
@@ -149,7 +177,11 @@ public class GameManager : MonoBehaviour
         HUDPanel.Instance.HudDisplay.ShowInfo(GetTitleFormEndGameReason(reason), false, status == StoryLevelStatus.Passed ? HUDDisplay.InfoType.Identity : HUDDisplay.InfoType.Bad);
         yield return new WaitForSecondsRealtime(ResultDuration);
         Time.timeScale = 1;
-        LevelChange.LoadLevelAsync("MainMenu", true);
+        StoryResultPanel result = GameMode == GameMode.Career ? FindObjectOfType<UIRoot>().GetComponentInChildren<StoryResultPanel>(true) : null;
+        if (result != null)
+            result.Show(reason, status);
+        else
+            LevelChange.LoadLevelAsync("MainMenu", true);
     }
 
     public static string GetTitleFormEndGameReason(EndGameReason reason)
@@ -184,6 +216,9 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
+        // The tutorial level is played once; the games the menu starts are of its modes.
+        if (scene.name == "MainMenu")
+            IsTutorialLevel = false;
         if (scene.name != "MainLevel")
             return;
         GameEnded = false;
@@ -192,6 +227,7 @@ public class GameManager : MonoBehaviour
         DistanceTraveled = 0;
         InGameCoin = 0;
         TotalAccidentTimes = TotalDischargeTimes = TotalDodgeTrucks = TotalFuelingTimes = TotalHornCount = TotalWantedStars = TotalNearMiss = 0;
+        TotalFruitSold.Clear();
         Time.timeScale = 1;
 
         CarStatus car = CurrentCarStatus;

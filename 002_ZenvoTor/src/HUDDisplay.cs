@@ -17,10 +17,16 @@ public class HUDDisplay : MonoBehaviour
     public UISprite FuelMeterSprite;
     public UIWidget FuelHandPointer;
     public UIWidget LivePointer;
+    public UISlider BoxCountSlider;
+    public UIWidget BoxCountPointer;
     public UISprite[] Hearts;
     public UILabel CoinLabel;
     public UILabel CoinIncreaseLabel;
     public UITimer Timer;
+    /// <summary>
+    /// The duties of a story level's steps, a page each.
+    /// </summary>
+    public UIDutyPageList DutyPageList;
     public UILabel InfoLabel;
     public Color IdentityColor = Color.white;
     public Color BadColor = Color.red;

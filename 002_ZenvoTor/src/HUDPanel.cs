@@ -10,6 +10,7 @@ public class HUDPanel : MonoBehaviour
 
     public HUDInput HudInput;
     public HUDDisplay HudDisplay;
+    public TutorialPopUp TutorialPopup;
     public UISprite AlarmSprite;
     /// <summary>
     /// HUD units per world unit across the road, to put the alarm over its lane.

@@ -83,7 +83,7 @@ public class MissionStatus
         FruitType = fruitType;
         CurrentTargetIndex = 0;
 
-        var mission = MissionDatabase.Instance.Missions.FirstOrDefault(m => m.MissionType == missionType);
+        var mission = MissionDatabase.Instance.Missions.FirstOrDefault(m => m.MissionType == missionType && m.FruitType == fruitType);
 
         if(mission != null)
         {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The player's car: its abilities, the point the camera follows, and the damage it takes when it
-/// hits something on the DamageLayers.
+/// hits something on the DamageLayers, with a wanted star for a crash with traffic.
 /// </summary>
 public class PlayerCar : MonoBehaviour
 {
@@ -17,12 +17,23 @@ public class PlayerCar : MonoBehaviour
     /// How hard the camera shakes when the car is hit.
     /// </summary>
     public float HitShake = 1f;
+    /// <summary>
+    /// A crash with traffic gives the car a wanted star, up to MaxWantedLevel; one goes again
+    /// after WantedStarDuration seconds without a new crash.
+    /// </summary>
+    public int MaxWantedLevel = 3;
+    public float WantedStarDuration = 20f;
 
-    public int Power { get; private set; }
-    public int Handling { get; private set; }
-    public int Braking { get; private set; }
-    public int Capacity { get; private set; }
-    public int ForbiddenCapacity { get; private set; }
+    private int _wantedLevel;
+
+    /// <summary>
+    /// The abilities, set in the inspector for a car that the game does not set them on.
+    /// </summary>
+    [field: SerializeField] public int Power { get; private set; }
+    [field: SerializeField] public int Handling { get; private set; }
+    [field: SerializeField] public int Braking { get; private set; }
+    [field: SerializeField] public int Capacity { get; private set; }
+    [field: SerializeField] public int ForbiddenCapacity { get; private set; }
 
     public void SetAbilities(int power, int handling, int braking, int capacity, int forbiddenCapacity)
     {
@@ -60,6 +71,22 @@ public class PlayerCar : MonoBehaviour
             return;
         ShakeCamera(HitShake);
         GameManager.Instance.CurrentHealth--;
+        if (collision.gameObject.layer == LayerMask.NameToLayer("Traffic"))
+            SetWantedLevel(Mathf.Min(_wantedLevel + 1, MaxWantedLevel));
+    }
+
+    void SetWantedLevel(int level)
+    {
+        GameManager.Instance.ChangeWantedLevel(_wantedLevel, level);
+        _wantedLevel = level;
+        CancelInvoke("LoseWantedStar");
+        if (level > 0)
+            Invoke("LoseWantedStar", WantedStarDuration);
+    }
+
+    void LoseWantedStar()
+    {
+        SetWantedLevel(_wantedLevel - 1);
     }
 
     /// <summary>

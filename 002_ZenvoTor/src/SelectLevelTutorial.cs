@@ -37,11 +37,6 @@ public class SelectLevelTutorial : MainMenuTutorial
     {
         if (CurrentStep == 0)
         {
-            if (UITopCollider.Instance != null)
-            {
-                UITopCollider.Instance.Request();
-            }
-
             // The delegate is looked up by method name, so renaming EndofTutorial breaks the
             // click.
             _cachedDelegate = new EventDelegate(this, "EndofTutorial");

@@ -1,9 +1,11 @@
 using UnityEngine;
+using UnityEngine.Events;
 
 /// <summary>
 /// The road's special events: a truck or a police car coming up from behind on a lane, one at a
-/// time, as the difficulty curve sets them. A truck that comes while the player is on another
-/// lane counts as dodged.
+/// time, as the difficulty curve sets them. Each can be toggled off (during lessons), and all stay
+/// off while the lock level is above zero. A truck that comes while the player is on another lane
+/// counts as dodged.
 /// </summary>
 public class SpecialEventManager : MonoBehaviour
 {
@@ -12,6 +14,10 @@ public class SpecialEventManager : MonoBehaviour
     public CarIncoming TruckIncoming;
     public CarIncoming PoliceIncoming;
 
+    private bool _truckEnabled = true;
+    private bool _policeEnabled = true;
+    private int _lockLevel;
+
     void Awake()
     {
         Instance = this;
@@ -19,23 +25,63 @@ public class SpecialEventManager : MonoBehaviour
 
     public void UpdateSetting(CarIncoming.CarIncomingType type, CarIncoming.CarIncomingSetting setting)
     {
-        TruckIncoming.ApplySetting(type == CarIncoming.CarIncomingType.Truck ? setting : CarIncoming.CarIncomingSetting.DisabledSetting, OnTruckReady, OnIncomingCame);
-        PoliceIncoming.ApplySetting(type == CarIncoming.CarIncomingType.Police ? setting : CarIncoming.CarIncomingSetting.DisabledSetting, OnPoliceReady, OnIncomingCame);
+        Apply(TruckIncoming, type == CarIncoming.CarIncomingType.Truck ? setting : CarIncoming.CarIncomingSetting.DisabledSetting, OnTruckReady);
+        Apply(PoliceIncoming, type == CarIncoming.CarIncomingType.Police ? setting : CarIncoming.CarIncomingSetting.DisabledSetting, OnPoliceReady);
+    }
+
+    /// <summary>
+    /// The listeners are taken off first, so each is registered once however often a setting is
+    /// applied.
+    /// </summary>
+    void Apply(CarIncoming incoming, CarIncoming.CarIncomingSetting setting, UnityAction onReady)
+    {
+        incoming.ApplySetting(CarIncoming.CarIncomingSetting.DisabledSetting, onReady, OnIncomingCame);
+        if (setting.Enabled)
+            incoming.ApplySetting(setting, onReady, OnIncomingCame);
+    }
+
+    public void ToggleTruckIncoming(bool state)
+    {
+        _truckEnabled = state;
+    }
+
+    public void TogglePoliceIncoming(bool state)
+    {
+        _policeEnabled = state;
+    }
+
+    public void IncreaseLockLevel()
+    {
+        _lockLevel++;
+    }
+
+    public void DecreaseLockLevel()
+    {
+        _lockLevel--;
+    }
+
+    /// <summary>
+    /// Takes both incoming cars off the road and clears their alarms.
+    /// </summary>
+    public void DestroyAllEvents()
+    {
+        TruckIncoming.DestroyComming();
+        PoliceIncoming.DestroyComming();
     }
 
     void OnTruckReady()
     {
-        StartIfFree(TruckIncoming, PoliceIncoming);
+        StartIfFree(TruckIncoming, PoliceIncoming, _truckEnabled);
     }
 
     void OnPoliceReady()
     {
-        StartIfFree(PoliceIncoming, TruckIncoming);
+        StartIfFree(PoliceIncoming, TruckIncoming, _policeEnabled);
     }
 
-    void StartIfFree(CarIncoming incoming, CarIncoming other)
+    void StartIfFree(CarIncoming incoming, CarIncoming other, bool enabled)
     {
-        if (other.IsComming || GameManager.Instance.GameEnded)
+        if (!enabled || _lockLevel > 0 || other.IsComming || GameManager.Instance.GameEnded)
             incoming.CancelComming();
         else
             incoming.StartComing();

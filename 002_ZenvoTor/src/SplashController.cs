@@ -3,11 +3,13 @@ using UnityEngine;
 
 /// <summary>
 /// Holds the splash until the start-up jobs are done: each job raises LockLevel while it runs and
-/// lowers it when it ends. Then the main menu is loaded.
+/// lowers it when it ends. Then the main menu is loaded, or with TutorialLevelFirst the tutorial
+/// level for a player who has not had the first lessons.
 /// </summary>
 public class SplashController : MonoBehaviour
 {
     public static int LockLevel;
+    public bool TutorialLevelFirst;
 
     IEnumerator Start()
     {
@@ -15,6 +17,13 @@ public class SplashController : MonoBehaviour
         yield return null;
         while (LockLevel > 0)
             yield return null;
-        LevelChange.LoadLevelAsync("MainMenu");
+        UserProfile profile = UserManager.Instance.userProfile;
+        if (TutorialLevelFirst && !profile.BasicLearnsCompleted && !profile.PrimaryLearned)
+        {
+            GameManager.Instance.IsTutorialLevel = true;
+            LevelChange.LoadLevelAsync("MainLevel");
+        }
+        else
+            LevelChange.LoadLevelAsync("MainMenu");
     }
 }

@@ -21,11 +21,6 @@ public class UpgradeTutorial : MainMenuTutorial
     {
         if (CurrentStep == 0)
         {
-            if (UITopCollider.Instance != null)
-            {
-                // Blocks other UI input for the whole tutorial; released in EndofTutorial.
-                UITopCollider.Instance.Request();
-            }
             UpgradeButton.isEnabled = false;
         }
 

@@ -126,6 +126,20 @@ public static class Utilities
         return offset.x > 0 ? HitDirection.Right : HitDirection.Left;
     }
 
+    /// <summary>
+    /// The n-th Fibonacci number: 0, 1, 1, 2, 3, 5, ...
+    /// </summary>
+    public static int Fib(int n)
+    {
+        int a = 0, b = 1;
+        for (int i = 0; i < n; i++)
+        {
+            b += a;
+            a = b - a;
+        }
+        return a;
+    }
+
     public static bool CheckLayerInLayerMask(int layer, UnityEngine.LayerMask mask)
     {
         return (mask.value & (1 << layer)) != 0;
@@ -140,6 +154,15 @@ public static class Utilities
         UnityEngine.Vector3 scale = target.localScale;
         scale.x = UnityEngine.Mathf.Abs(scale.x) * (spot.position.x < 0 ? -1 : 1);
         target.localScale = scale;
+    }
+
+    /// <summary>
+    /// The active objects with the tag that have a renderer on screen.
+    /// </summary>
+    public static System.Collections.Generic.List<UnityEngine.GameObject> FindVisibleGameObjectsWithTag(string tag)
+    {
+        return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(UnityEngine.GameObject.FindGameObjectsWithTag(tag),
+            go => System.Linq.Enumerable.Any(go.GetComponentsInChildren<UnityEngine.Renderer>(), r => r.isVisible)));
     }
 
     public static int GetNearestLineIndex(float x, float[] lines)
@@ -161,6 +184,54 @@ public static class Utilities
                 item.Play();
             else
                 item.Stop();
+        }
+    }
+
+    /// <summary>
+    /// Starts a particle effect unless it is already playing.
+    /// </summary>
+    public static void PlayParticleOptimize(UnityEngine.ParticleSystem particle)
+    {
+        if (!particle.isPlaying)
+            particle.Play();
+    }
+
+    /// <summary>
+    /// True while any renderer of the object is on screen.
+    /// </summary>
+    public static bool GetObjectVisiblity(UnityEngine.GameObject obj)
+    {
+        return System.Linq.Enumerable.Any(obj.GetComponentsInChildren<UnityEngine.Renderer>(), r => r.isVisible);
+    }
+
+    /// <summary>
+    /// The colliders on the layers inside the box of the bounds' size, scaled by multiplier, at
+    /// position plus center, less those of the object itself.
+    /// </summary>
+    public static bool CheckBox(UnityEngine.Vector3 position, UnityEngine.Quaternion rotation, UnityEngine.Bounds bounds, UnityEngine.Vector3 center, UnityEngine.LayerMask layerMask, UnityEngine.Vector3 multiplier, UnityEngine.GameObject self, out System.Collections.Generic.List<UnityEngine.Collider> colliders)
+    {
+        UnityEngine.Collider[] found = UnityEngine.Physics.OverlapBox(position + center, UnityEngine.Vector3.Scale(bounds.size, multiplier) / 2f, rotation, layerMask);
+        colliders = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(found, c => c.gameObject != self));
+        return colliders.Count > 0;
+    }
+
+    /// <summary>
+    /// The sprite of a fruit's icon, e.g. FruitApple.
+    /// </summary>
+    public static string GetFruitSpriteName(FruitType type)
+    {
+        return "Fruit" + type;
+    }
+
+    public static System.Collections.IEnumerator LerpLocalPositionRoutine(UnityEngine.Transform target, UnityEngine.Vector3 position, float duration)
+    {
+        UnityEngine.Vector3 start = target.localPosition;
+        float time = 0;
+        while (time < duration)
+        {
+            time += UnityEngine.Time.deltaTime;
+            target.localPosition = UnityEngine.Vector3.Lerp(start, position, time / duration);
+            yield return null;
         }
     }
 

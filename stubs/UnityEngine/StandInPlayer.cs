@@ -149,10 +149,18 @@ namespace UnityEngine
         static void RunStarts()
         {
             if (pendingStart.Count == 0) return;
-            var ready = pendingStart.Where(b => !b.destroyed && !b.shut && b.isActiveAndEnabled).ToArray();
+            var ready = pendingStart.Where(b => !b.destroyed && !b.shut && b.isActiveAndEnabled && !Doomed(b)).ToArray();
             foreach (var b in ready) b.started = true;
             pendingStart.RemoveAll(b => b.destroyed || b.shut || b.started);
             foreach (var b in ready) if (!b.destroyed && !b.shut) b.Message("Start");
+        }
+
+        // As in Unity, a behaviour destroyed before its first frame (e.g. Destroy(this) in Awake) gets no Start.
+        static bool Doomed(MonoBehaviour b)
+        {
+            foreach (var d in destroyQueue)
+                if (d.time <= Time.t && (ReferenceEquals(d.obj, b) || (d.obj is GameObject g && b.transform.IsChildOf(g.transform)))) return true;
+            return false;
         }
 
         static void Send(string message)

@@ -20,7 +20,7 @@ namespace Game.Tests
             Assert.Equal("MainMenu", LevelChange.LoadedLevelName);
             Assert.Equal(4, CarDatabase.Instance.CarsData.Length);
             Assert.Equal(2, CharacterDatabase.Instance.Characters.Length);
-            Assert.Equal(2, MissionDatabase.Instance.Missions.Length);
+            Assert.Equal(4, MissionDatabase.Instance.Missions.Length);
         }
 
         [Fact]

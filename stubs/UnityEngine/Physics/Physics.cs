@@ -249,5 +249,11 @@ namespace UnityEngine
             Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, q);
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
             Raycast(new Ray(origin, direction), out _, maxDistance, layerMask, q);
+        // The colliders whose world box overlaps the box (boxes are axis-aligned here, so the orientation is not used).
+        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            var box = new Bounds(center, halfExtents * 2f);
+            return Object.FindObjectsOfType<Collider>().Where(c => Hits(c, layerMask, q) && c.bounds.Intersects(box)).ToArray();
+        }
     }
 }

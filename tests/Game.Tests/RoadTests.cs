@@ -1,0 +1,238 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class RoadTests
+    {
+        /// <summary>
+        /// Starts the game, goes to MainLevel in endless mode with manual gas, and returns the
+        /// player's truck.
+        /// </summary>
+        static GameObject StartEndlessGame(List<string> loaded)
+        {
+            Random.InitState(7);
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+            GameSettings.Data.AccerationType = AccelerationType.Manual;
+            GameManager.Instance.GameMode = GameMode.Endless;
+            LevelChange.LoadLevelAsync("MainLevel");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
+            StandInPlayer.RunFrames(5);
+            return GameObject.FindWithTag("Player");
+        }
+
+        static void Gas()
+        {
+            HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
+        }
+
+        static TrafficAI Car(float x, float z, float speed)
+        {
+            TrafficAI car = Object.FindObjectOfType<TrafficManager>().CarPool.Take().GetComponent<TrafficAI>();
+            car.transform.position = new Vector3(x, 0, z);
+            car.SetSpeed(speed);
+            car.ResetObject();
+            return car;
+        }
+
+        [Fact]
+        public void TrafficKeepsItsLaneChangesLaneOrBrakesBehindASlowerCarAndACrashCostsHealth()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            float z = truck.transform.position.z;
+            TrafficAI slow = Car(3, z + 80, 6), overtaking = Car(3, z + 60, 9);
+            TrafficAI blocker = Car(-3, z + 185, 6), braking = Car(-3, z + 170, 9), beside = Car(3, z + 170, 9);
+            StandInPlayer.RunFrames(30);
+            Assert.True(overtaking.transform.position.z > z + 65 && overtaking.transform.position.x == 3);
+            Assert.Equal(9, beside.GetComponent<Rigidbody>().velocity.z, 0.01);
+
+            Assert.True(StandInPlayer.RunUntil(() => overtaking.transform.position.x == -3, 400));
+            Assert.True(overtaking.transform.position.z > slow.transform.position.z);
+            Assert.True(braking.Speed < 6);
+            Assert.Equal(-3, braking.transform.position.x);
+            Assert.True(braking.transform.position.z < blocker.transform.position.z);
+
+            Car(0, truck.transform.position.z + 30, 1);
+            Gas();
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == 2, 150));
+            Assert.Equal(1, GameManager.Instance.TotalAccidentTimes);
+        }
+
+        [Fact]
+        public void CoinsAndGemsPickedUpReachTheCounterAndTheWalletAtTheEnd()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            int coins = ItemMaster.GetItemCount(ResourceType.Coin), gems = ItemMaster.GetItemCount(ResourceType.Gem);
+            Coin[] bigCoins = Object.FindObjectsOfType<Coin>().Where(c => c.Value == 10 && c.transform.position.z < -100).ToArray();
+            Gem gem = Object.FindObjectsOfType<Gem>().First(g => g.transform.position.z < -100);
+            bigCoins[0].transform.parent.position = truck.transform.position + Vector3.forward * 20;
+            gem.transform.parent.position = truck.transform.position + Vector3.forward * 40;
+            StandInPlayer.RunFrames(20);
+            Assert.True(bigCoins[0].GetComponent<Animator>().enabled);
+            Assert.False(bigCoins[1].GetComponent<Animator>().enabled);
+
+            Gas();
+            Assert.True(StandInPlayer.RunUntil(() => ItemMaster.GetItemCount(ResourceType.Gem) == gems + 1, 200));
+            int picked = GameManager.Instance.InGameCoin;
+            Assert.True(picked >= 10);
+            Assert.Equal(picked.ToString(), HUDPanel.Instance.HudDisplay.CoinLabel.text);
+            Assert.Equal(coins, ItemMaster.GetItemCount(ResourceType.Coin));
+
+            truck.GetComponent<CarFuelManager>().CurrentFuel = 1;
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.GameEnded, 300));
+            Assert.Equal(coins + GameManager.Instance.InGameCoin, ItemMaster.GetItemCount(ResourceType.Coin));
+        }
+
+        [Fact]
+        public void TrafficDensityRisesAndFallsInWavesAndObjectsLeftBehindGoBackToTheirPools()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            TrafficManager traffic = Object.FindObjectOfType<TrafficManager>();
+            List<int> density = new List<int> { traffic.NumberOfCarsPerTracks.Max };
+            SeamlessTrackCreator.Instance.OnTrackPlaced += track =>
+            {
+                if (traffic.NumberOfCarsPerTracks.Max != density.Last())
+                    density.Add(traffic.NumberOfCarsPerTracks.Max);
+            };
+            GameManager.Instance.CurrentHealth = 100;
+            Gas();
+            Assert.True(StandInPlayer.RunUntil(() => density.Count == 5, 1500));
+            Assert.Equal(new[] { 0, 2, 4, 2, 0 }, density);
+            Assert.True(Object.FindObjectsOfType<TrafficAI>().Count(car => car.transform.position.z > truck.transform.position.z) >= 4);
+            Pool obstacles = ObstaclePlacer.Instance.ObjectPool;
+            Assert.True(SeamlessTrackCreator.Instance.CurrentTrackIndex + SeamlessTrackCreator.Instance.NumberOfTracksInuse > obstacles.ObjectCount);
+            Assert.All(obstacles.UsedIndexes.Keys, obstacle => Assert.True(obstacle.transform.position.z > truck.transform.position.z - 300));
+        }
+
+        [Fact]
+        public void ACrashWithTrafficGivesAWantedStarAndPoliceArePlacedAtItsLevel()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            Transform stars = HUDPanel.Instance.HudDisplay.WantedStarRoot;
+            Assert.False(stars.GetChild(0).gameObject.activeSelf);
+            Car(0, truck.transform.position.z + 30, 1);
+            Gas();
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.TotalWantedStars == 1, 150));
+            Assert.True(stars.GetChild(0).gameObject.activeSelf && !stars.GetChild(1).gameObject.activeSelf);
+            Assert.Equal(ObjectPlacer.PlacementLevel.Low, Object.FindObjectOfType<PolicePlacer>().Setting.PlacementLevel);
+
+            GameManager.Instance.CurrentHealth = 100;
+            PoliceManager police = null;
+            Assert.True(StandInPlayer.RunUntil(() => (police = Object.FindObjectsOfType<PoliceManager>().FirstOrDefault(p => p.transform.position.z > truck.transform.position.z)) != null, 450));
+            Assert.True(StandInPlayer.RunUntil(() => police.GetComponent<Rigidbody>().velocity.z > 20, 300));
+            Assert.True(StandInPlayer.RunUntil(() => !stars.GetChild(0).gameObject.activeSelf, 600));
+        }
+
+        [Fact]
+        public void AnIncomingTruckShowsItsLaneAlarmAndThenDrivesIn()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            CarIncoming incoming = SpecialEventManager.Instance.TruckIncoming;
+            GameObject[] lines = TruckAlarmManager.Instance.Lines;
+            Assert.True(StandInPlayer.RunUntil(() => incoming.IsComming, 600));
+            Assert.True(HUDPanel.Instance.AlarmSprite.gameObject.activeSelf);
+            Assert.True(lines[incoming.CurrentLineIndex + 1].activeSelf);
+            IncomingCarAI car = incoming.GetComponentInChildren<IncomingCarAI>();
+            Assert.True(car.transform.position.z < -100);
+
+            Assert.True(StandInPlayer.RunUntil(() => car.transform.position.z > truck.transform.position.z + 20, 400));
+            Assert.Equal(TrafficChangeLineAI.LinesX[incoming.CurrentLineIndex], car.transform.position.x);
+            Assert.True(StandInPlayer.RunUntil(() => !HUDPanel.Instance.AlarmSprite.gameObject.activeSelf, 60));
+            Assert.DoesNotContain(lines, line => line.activeSelf);
+            Assert.Equal(incoming.IsOnPlayerLine() ? 0 : 1, GameManager.Instance.TotalDodgeTrucks);
+        }
+
+        [Fact]
+        public void ObstaclesBreakOnHit()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject obstacle = ObstaclePlacer.Instance.ObjectPool.Take();
+            GameObject sideObstacle = SideObstaclePlacer.Instance.ObjectPool.Take();
+            obstacle.transform.position = truck.transform.position + Vector3.forward * 20;
+            sideObstacle.transform.position = truck.transform.position + Vector3.forward * 50;
+            Gas();
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == 2, 150));
+            Assert.True(obstacle.transform.position.x >= 1000);
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == 1, 150));
+            StandInPlayer.RunFrames(30);
+            Assert.InRange(Mathf.DeltaAngle(0, sideObstacle.transform.eulerAngles.z), -40, -30);
+        }
+        [Fact]
+        public void TheDifficultyIndexGoesUpAndDownBetweenItsEndsOneStepPerChangeCount()
+        {
+            SinusHelper sinus = new SinusHelper(0, 2, 2, 0);
+            List<int> steps = new List<int>();
+            sinus.OnSinusChanged += steps.Add;
+            for (int i = 0; i < 12; i++)
+                sinus.NextIndex();
+            Assert.Equal(new[] { 1, 2, 1, 0, 1, 2 }, steps);
+            sinus.SetChangeCounter(3);
+            sinus.NextIndex();
+            sinus.NextIndex();
+            Assert.Equal(6, steps.Count);
+            sinus.NextIndex();
+            Assert.Equal(1, steps.Last());
+
+            SinusHelper flat = new SinusHelper(1, 1, 1, 1);
+            flat.OnSinusChanged += steps.Add;
+            flat.NextIndex();
+            Assert.Equal(7, steps.Count);
+        }
+
+        [Fact]
+        public void ARandomRangeSaysYesAfterANumberOfNoesDrawnAnewFromTheRange()
+        {
+            RandomRangeHelper fixedRange = new RandomRangeHelper(new IntRange(2, 2));
+            Assert.Equal(new[] { false, false, true, false, false, true }, Enumerable.Range(0, 6).Select(i => fixedRange.IsNextRndTarget()));
+            RandomRangeHelper next = new RandomRangeHelper(new IntRange(0, 0));
+            Assert.True(next.IsNextRndTarget() && next.IsNextRndTarget());
+
+            RandomRangeHelper ranged = new RandomRangeHelper(new IntRange(1, 3));
+            List<int> noes = new List<int>();
+            int count = 0;
+            for (int i = 0; i < 200; i++)
+            {
+                if (ranged.IsNextRndTarget())
+                {
+                    noes.Add(count);
+                    count = 0;
+                }
+                else
+                    count++;
+            }
+            Assert.Equal(new[] { 1, 2, 3 }, noes.Distinct().OrderBy(n => n));
+        }
+
+        [Fact]
+        public void APoolHandsOutFreeObjectsAndTakesBackThoseLeftBehind()
+        {
+            if (Isolated.Run(this))
+                return;
+            Pool pool = new Pool { Prefabs = new[] { new Pool.PoolPrefab { Prefab = new GameObject("Item"), Count = 3 } } };
+            pool.Init();
+            GameObject[] taken = pool.MultiTake(3);
+            Assert.Equal(3, taken.Distinct().Count());
+            Assert.Throws<System.Exception>(() => pool.Take());
+            for (int i = 0; i < 3; i++)
+                taken[i].transform.position = new Vector3(0, 0, new[] { 10, 200, 50 }[i]);
+
+            PoolRebounder.ReboundOutOfPositionObjects(100, pool);
+            Assert.Equal(new[] { taken[1] }, pool.UsedIndexes.Keys);
+            Assert.Equal(new[] { taken[0], taken[2] }.OrderBy(o => o.GetInstanceID()), pool.MultiTake(2).OrderBy(o => o.GetInstanceID()));
+        }
+    }
+}

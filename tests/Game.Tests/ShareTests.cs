@@ -1,0 +1,91 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ShareTests
+    {
+        static GameObject StartMenu()
+        {
+            var loaded = TestPlayer.Start();
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+            StandInPlayer.RunFrames(30);
+            return Object.FindObjectOfType<UIRoot>().gameObject;
+        }
+
+        [Fact]
+        public void AShotFromTheLevelIsSharedAsAPngWithTheLevel()
+        {
+            if (Isolated.Run(this)) return;
+            var loaded = TestPlayer.Start();
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
+            panel.GetComponent<LevelSelectorPanel>().Show();
+            StandInPlayer.RunFrames(2);
+            panel.GetComponentsInChildren<LevelButton>(true)[0].Button.SendMessage("OnClick");
+            panel.Find("StartButton").SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
+            StandInPlayer.RunFrames(2);
+
+            GameObject.Find("ShareButton").SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => Object.FindObjectsOfType<EzMessageBox>().Any(x => x.MessageLabel.text == "PHOTO_TAKEN"), 120));
+            Object.FindObjectsOfType<EzMessageBox>().First(x => x.MessageLabel.text == "PHOTO_TAKEN").CenterButton.SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+            Assert.Null(GameObject.Find("WhiteFlash"));
+
+            AndroidCall share = AndroidDevice.Calls.Single(x => x.Method == "ShareImage");
+            byte[] png = File.ReadAllBytes((string)share.Args[1]);
+            Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
+            Assert.Equal("SHARE_RECORD_STORY" + GameManager.Instance.GetLevelTitle() + "   http://cafebazaar.ir/app/?id=com.ZenvoTor.Vaneti", share.Args[2]);
+        }
+
+        [Fact]
+        public void RateUsOpensTheStoreOnceAndTheRatedFlagKeepsTheButtonAway()
+        {
+            if (Isolated.Run(this)) return;
+            // The button draws its even chance of staying when it starts: copies of the scene's
+            // button, taken before it starts, draw until one stays.
+            GameObject template = null;
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                if (scene.name != "MainMenu" || template != null)
+                    return;
+                GameObject spare = new GameObject("Spare");
+                spare.SetActive(false);
+                template = Object.Instantiate(Object.FindObjectOfType<UIRoot>().GetComponentInChildren<RateUsButton>(true).gameObject, spare.transform);
+            };
+            GameObject root = StartMenu();
+            GameObject button = null;
+            for (int i = 0; i < 40 && !button; i++)
+            {
+                button = Object.Instantiate(template, root.transform);
+                StandInPlayer.RunFrames(1);
+            }
+            button.SendMessage("OnClick");
+            StandInPlayer.RunFrames(1);
+
+            Assert.True(!button);
+            Assert.Contains(AndroidDevice.Calls, x => x.Method == "parse" && (string)x.Args[0] == "bazaar://details?id=com.ZenvoTor.Vaneti");
+            Assert.Contains(AndroidDevice.Calls, x => x.Method == "startActivity");
+            UserManager.Instance.UpdateData();
+            Assert.True(UserManager.Instance.userProfile.RatedGame);
+            button = Object.Instantiate(template, root.transform);
+            StandInPlayer.RunFrames(1);
+            Assert.True(!button);
+        }
+
+        [Fact]
+        public void CrossPromotionButtonsOpenTheirGamesLinks()
+        {
+            if (Isolated.Run(this)) return;
+            GameObject root = StartMenu();
+            Transform offer = root.GetComponentInChildren<GameOffer>(true).transform;
+            foreach (string item in new[] { "Item1", "Item2", "Item3" })
+                offer.Find(item).SendMessage("OnClick");
+            Assert.Equal(new[] { "https://cafebazaar.ir/app/com.ZenvoTor.ProRacer", "https://cafebazaar.ir/app/com.ZenvoTor.ShadowRacer", "https://games-portal.example/" }, StandInPlayer.OpenedUrls);
+        }
+    }
+}

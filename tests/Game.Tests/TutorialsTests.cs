@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TutorialsTests
+    {
+        const string DataVariable = "TUTORIALS_TESTS_DATA";
+
+        static List<string> Start(string data = null)
+        {
+            Host.Scenes.Tutorials = true;
+            return TestPlayer.Start(data);
+        }
+
+        static void Click(Component item)
+        {
+            item.SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+        }
+
+        static void Hold(GameObject button, int frames)
+        {
+            button.SendMessage("OnPress", true);
+            StandInPlayer.RunFrames(frames);
+            button.SendMessage("OnPress", false);
+        }
+
+        static TutorialPopUp WaitPopUp(string message)
+        {
+            TutorialPopUp popUp = HUDPanel.Instance.TutorialPopup;
+            Assert.True(StandInPlayer.RunUntil(() => popUp.gameObject.activeSelf && popUp.MessageLabelLeft.text == message, 1500), message);
+            Assert.Equal(0, Time.timeScale);
+            return popUp;
+        }
+
+        /// <summary>
+        /// Two runs, each in its own context, on one data folder: the second is the next start.
+        /// </summary>
+        [Fact]
+        public void TheFirstStartRunsTheTutorialLevelAndTheNextGoesStraightToTheMenu()
+        {
+            Environment.SetEnvironmentVariable(DataVariable, TestPlayer.NewDataFolder());
+            Isolated.Run(this, nameof(PlayTheTutorialLevel));
+            Isolated.Run(this, nameof(StartAfterTheTutorialLevel));
+        }
+
+        public void PlayTheTutorialLevel()
+        {
+            List<string> loaded = Start(Environment.GetEnvironmentVariable(DataVariable));
+            GameSettings.Data.AccerationType = AccelerationType.Manual;
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 600));
+            Assert.DoesNotContain("MainMenu", loaded);
+            HUDInput input = HUDPanel.Instance.HudInput;
+            GameObject truck = GameObject.FindWithTag("Player");
+            CarLoadManager load = truck.GetComponent<CarLoadManager>();
+            UserProfile profile = UserManager.Instance.userProfile;
+
+            TutorialPopUp popUp = WaitPopUp("TUTORIAL_PUSH_ACCELERATE_BUTTON");
+            input.GasButton.SendMessage("OnPress", true);
+            Assert.True(StandInPlayer.RunUntil(() => !popUp.gameObject.activeSelf, 30));
+            Assert.Equal(1, Time.timeScale);
+            WaitPopUp("TUTORIAL_PUSH_LEFT_BUTTON");
+            Hold(input.LeftSteerButton, 20);
+            WaitPopUp("TUTORIAL_PUSH_RIGHT_BUTTON");
+            Hold(input.RightSteerButton, 20);
+            Assert.True(profile.GameControlsTrained);
+
+            Click(WaitPopUp("TUTORIAL_TAKE_FRUIT_BOXES").OkObjectLeft.transform);
+            Assert.Equal(1, Time.timeScale);
+            Assert.True(StandInPlayer.RunUntil(() => load.AmountLoaded > 4, 1500));
+            truck.GetComponent<CarFuelManager>().CurrentFuel = 30;
+            Click(WaitPopUp("TUTORIAL_CHECK_FUEL").OkObjectLeft.transform);
+            Click(WaitPopUp("TUTORIAL_TAKE_FUEL").OkObjectLeft.transform);
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.TotalFuelingTimes == 1, 1500));
+
+            // The park place lesson holds the game until the player steers right, then brakes.
+            Click(WaitPopUp("TUTORIAL_DISCHARE").OkObjectLeft.transform);
+            Assert.True(StandInPlayer.RunUntil(() => Time.timeScale == 0, 150));
+            input.RightSteerButton.SendMessage("OnPress", true);
+            Assert.True(StandInPlayer.RunUntil(() => truck.transform.position.x > 5, 300));
+            input.RightSteerButton.SendMessage("OnPress", false);
+            Assert.True(StandInPlayer.RunUntil(() => Time.timeScale == 0, 900));
+            input.BrakeButton.SendMessage("OnPress", true);
+            Assert.True(StandInPlayer.RunUntil(() => profile.PrimaryLearned, 300));
+            Assert.Equal(0, load.AmountLoaded);
+            Assert.True(profile.ClassicGamePlayTrained);
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 300));
+            StandInPlayer.Quit();
+        }
+
+        public void StartAfterTheTutorialLevel()
+        {
+            List<string> loaded = Start(Environment.GetEnvironmentVariable(DataVariable));
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            Assert.DoesNotContain("MainLevel", loaded);
+            Assert.True(UserManager.Instance.userProfile.GameControlsTrained && UserManager.Instance.userProfile.ClassicGamePlayTrained);
+        }
+
+        [Fact]
+        public void WithAutomaticGasAndTiltSteeringTheControlsLessonHasNothingToTeachAndEnds()
+        {
+            if (Isolated.Run(this))
+                return;
+            List<string> loaded = Start();
+            GameSettings.Data.SteeringType = SteeringType.Tilt;
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 600));
+            WaitPopUp("TUTORIAL_TAKE_FRUIT_BOXES");
+            Assert.True(UserManager.Instance.userProfile.GameControlsTrained);
+        }
+
+        /// <summary>
+        /// Waits for the walkthrough's highlight over its target, then clicks it.
+        /// </summary>
+        static void ClickHighlight<T>(UIWidget target) where T : MainMenuTutorial
+        {
+            UISprite highlight = null;
+            Assert.True(StandInPlayer.RunUntil(() => (highlight = UnityEngine.Object.FindObjectsOfType<T>().Select(t => t.SelectSprite).FirstOrDefault()) != null && highlight.gameObject.activeInHierarchy, 60));
+            Assert.Equal(target.transform.position, highlight.transform.position);
+            Click(highlight);
+        }
+
+        static void ClickBox(string message)
+        {
+            EzMessageBox box = null;
+            Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectsOfType<EzMessageBox>().FirstOrDefault(b => b.GetComponentsInChildren<UILabel>().Any(label => label.text == message))) != null, 90), message);
+            Click(box.CenterButton);
+        }
+
+        [Fact]
+        public void MenuWalkthroughsPointAtTheirButtonsAndAdvanceOnTheirClicks()
+        {
+            if (Isolated.Run(this))
+                return;
+            List<string> loaded = Start();
+            UserProfile profile = UserManager.Instance.userProfile;
+            profile.PrimaryLearned = true;
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            UIRoot root = UnityEngine.Object.FindObjectOfType<UIRoot>();
+
+            ClickHighlight<GarageTutorial>(root.GetComponentInChildren<GaragePanel>(true).transform.Find("CarsButton").GetComponent<UIWidget>());
+            Assert.True(profile.GarageLearned);
+            ClickBox("TUTORIAL_FIRST_CAR_PURCHASE");
+            Assert.False(new CarDataController().Data.GetCar("Nissan").Available);
+            Click(root.GetComponentsInChildren<CenterOnClickCars>().First(car => car.CarId == "Sepache"));
+
+            ClickHighlight<CarBuyTutorial>(CarDataView.Instance.BuyButton.GetComponent<UIWidget>());
+            Assert.True(profile.BuyCarLearned);
+            Assert.True(new CarDataController().Data.GetCar("Sepache").Available);
+            ClickBox("RATE_US_DESC");
+            ClickBox("TUTORIAL_STAGE_1_DESC");
+            Assert.True(root.GetComponentInChildren<GaragePanel>() != null);
+            Assert.False(UITopCollider.Instance.Activated);
+
+            root.GetComponentInChildren<BlackBGPanel>(true).ShowPanel(MainMenuPanel.LevelSelector);
+            ClickHighlight<SelectLevelTutorial>(root.GetComponentInChildren<LevelSelectorPanel>().transform.Find("StartButton").GetComponent<UIWidget>());
+            Assert.False(UITopCollider.Instance.Activated);
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 60));
+            Assert.Equal(GameMode.Career, GameManager.Instance.GameMode);
+
+            LevelChange.LoadLevelAsync("MainMenu");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Count(scene => scene == "MainMenu") == 2, 60));
+            root = UnityEngine.Object.FindObjectOfType<UIRoot>();
+            root.GetComponentInChildren<BlackBGPanel>(true).ShowPanel(MainMenuPanel.Upgrade);
+            ClickBox("TUTORIAL_UPGRADES");
+            int coins = (int)UserResource.Instance.CoinCount;
+            ClickHighlight<UpgradeTutorial>(CarDataView.Instance.UpgradeWindow.BuyButton.GetComponent<UIWidget>());
+            Assert.True(UserResource.Instance.CoinCount < coins);
+            Click(UnityEngine.Object.FindObjectOfType<UpgradeTutorial>().SelectSprite);
+            Assert.True(profile.UpgradeLearned && profile.BasicLearnsCompleted);
+            ClickBox("TUTORIAL_COMPLETED");
+            ClickBox("TUTORIAL_PRIZE_DESC");
+            Assert.True(root.GetComponentInChildren<GaragePanel>() != null);
+            Assert.False(UITopCollider.Instance.Activated);
+        }
+    }
+}
