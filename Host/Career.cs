@@ -6,7 +6,7 @@ namespace Host
     /// The career part of the MainLevel scene: the story level's generator and track prefabs (a
     /// track is 120 long, with fruit box spots on the middle lane, obstacle spots on the left and,
     /// on a park track, the park place on the right edge), the fruit boxes, the truck's load and
-    /// scenario, the reject line, the HUD's duty pages and the result screen.
+    /// scenario, the reject line, the HUD's duty pages, the continue offer and the result screen.
     /// </summary>
     public static partial class Scenes
     {
@@ -116,6 +116,7 @@ namespace Host
         {
             GameObject player = GameObject.FindWithTag("Player");
             player.AddComponent<FruitBoxFinder>();
+            player.AddComponent<CarScenarioManager>();
             player.GetComponent<CarLoadManager>().LoadRoot = player.GetComponent<PlayerCar>().Body.Find("Load");
 
             GameObject creator = Object.FindObjectOfType<TrafficManager>().gameObject;
@@ -139,9 +140,37 @@ namespace Host
             GameObject pages = Prefabs.Child(display.gameObject, "DutyPageList");
             pages.AddComponent<UIWidget>();
             display.DutyPageList = pages.AddComponent<UIDutyPageList>();
-            display.DutyPageList.PagePrefab = StandInPlayer.MakePrefab(() => Prefabs.DutyPage(new GameObject("Page")).transform.parent.gameObject).GetComponentInChildren<UIDutyPage>();
+            display.DutyPageList.PagePrefab = StandInPlayer.MakePrefab(() =>
+            {
+                GameObject page = new GameObject("Page");
+                Prefabs.DutyPage(page);
+                return page;
+            }).GetComponentInChildren<UIDutyPage>();
 
+            BuildRestoreMessage(uiRoot);
             BuildStoryResult(uiRoot);
+        }
+
+        /// <summary>
+        /// The continue offer: its texts, the gem and video buttons in their three places, the
+        /// close button and the countdown.
+        /// </summary>
+        static void BuildRestoreMessage(GameObject uiRoot)
+        {
+            GameObject go = Prefabs.Child(uiRoot, "RestoreGameMessage");
+            RestoreGameMessage restore = go.AddComponent<RestoreGameMessage>();
+            restore.MessageLabel = Prefabs.Label(go, "Message");
+            restore.LostReasonLabel = Prefabs.Label(go, "LostReason");
+            restore.ReasonSprite = Sprite(go, "Reason");
+            restore.OnContinueMsgLabel = Prefabs.Label(go, "OnContinue");
+            restore.CenterPosition = Prefabs.Child(go, "Center").AddComponent<UIWidget>();
+            restore.LeftPosition = Prefabs.Child(go, "Left").AddComponent<UIWidget>();
+            restore.RightPosition = Prefabs.Child(go, "Right").AddComponent<UIWidget>();
+            restore.RestoreWithGemButton = Clickable(go, "GemButton", restore, "OnGemClick").GetComponent<UIButton>();
+            restore.RestoreWithGemLabel = Prefabs.Label(restore.RestoreWithGemButton.gameObject, "Price");
+            restore.RestoreWithVideoButton = Clickable(go, "VideoButton", restore, "OnAdsClick").GetComponent<UIButton>();
+            Clickable(go, "CloseButton", restore, "Close");
+            restore.TimeSlider = Prefabs.Child(go, "TimeSlider").AddComponent<UISlider>();
         }
 
         /// <summary>

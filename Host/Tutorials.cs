@@ -110,6 +110,8 @@ namespace Host
                 lessons.AddComponent<GameEventsTutorial>();
                 lessons.AddComponent<HealthTutorial>();
                 lessons.AddComponent<ParkPlaceTutorial>();
+                lessons.AddComponent<LowSpeedTutorial>();
+                lessons.AddComponent<ParkPlaceRejectTutorial>();
             }
             Object.FindObjectOfType<SeamlessTrackCreator>().TutorialTrackGeneratorPrefab = new DynamicGameObject { name = "TutorialTrackGenerator", Address = "Tracks/TutorialTrackGenerator" };
         }

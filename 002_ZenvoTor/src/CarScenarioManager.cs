@@ -204,6 +204,7 @@ public class CarScenarioManager : MonoBehaviour
         if (isCompleted)
         {
             _stepCompletedArray[CurrentStepIndex] = true;
+            _stepCompleted = true;
             // Waits for the truck to unload and leave the park place before the next step's
             // message is shown.
             StartCoroutine(StepCompletedRoutine());
@@ -507,7 +508,6 @@ public class CarScenarioManager : MonoBehaviour
                 // Sales are cleared before moving on, so the next step's duties count only new
                 // deliveries.
                 _carLoadManager.FruitSolds.Clear();
-                _stepCompleted = true;
                 NextStep();
                 UpdateScenario();
             };

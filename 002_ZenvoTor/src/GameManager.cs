@@ -155,6 +155,12 @@ public class GameManager : MonoBehaviour
     {
         if (GameEnded)
             return;
+        // A story step's time running out first offers to continue; the offer's close ends the game.
+        if (GameMode == GameMode.Career && reason == EndGameReason.TimeExpired && !RestoreGameMessage.ShowingMessage)
+        {
+            RestoreGameMessage.Instance.ShowTimeExpired();
+            return;
+        }
         GameEnded = true;
         if (OnGameEnded != null)
             OnGameEnded();
@@ -243,6 +249,10 @@ public class GameManager : MonoBehaviour
         Utilities.GetAllCarAbilitiesAmounts(car, out power, out handling, out braking, out capacity);
         _playerCar.SetAbilities(power, handling, braking, capacity, carData.ForbiddenCapacityCount);
         _startZ = _playerCar.transform.position.z;
+        // A story level's scenario starts once the scene's objects have started.
+        CarScenarioManager scenario = _playerCar.GetComponent<CarScenarioManager>();
+        if (scenario != null)
+            scenario.Invoke("Init", 0);
         if (Achievements.Instance != null)
             Achievements.Instance.OnGameLevelLoaded();
     }

@@ -27,8 +27,8 @@ public sealed class TrackObjectManager : MonoBehaviour
     {
         if (GameManager.Instance.GameMode == GameMode.Career || GameManager.Instance.IsTutorialLevel)
         {
-            // Destroy is deferred, so the setup below still runs in Career and tutorial levels.
             Destroy(this);
+            return;
         }
         int sinusStartIndex = 0;
         if (GameManager.Instance.IsSpecialLevel)

@@ -112,6 +112,37 @@ namespace Game.Tests
             Assert.True(UserManager.Instance.userProfile.GameControlsTrained);
         }
 
+        [Fact]
+        public void InAStoryLevelTheFirstWantedStarPausesWithItsLessonUntilTheOkButton()
+        {
+            if (Isolated.Run(this))
+                return;
+            List<string> loaded = Start();
+            UserManager.Instance.userProfile.PrimaryLearned = true;
+            GameSettings.Data.AccerationType = AccelerationType.Manual;
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            LevelDataView.Instance.StartGame(LevelDatabase.Instance.StoryLevels[0], false);
+            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>() != null, 300));
+            Click(UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>().CenterButton);
+            StandInPlayer.RunFrames(40);
+            Vector3 position = GameObject.FindWithTag("Player").transform.position;
+            TrafficAI car = UnityEngine.Object.FindObjectOfType<TrafficManager>().CarPool.Take().GetComponent<TrafficAI>();
+            car.transform.position = position + Vector3.forward * 30;
+            car.SetSpeed(1);
+            car.ResetObject();
+            HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
+
+            TutorialPopUp popUp = HUDPanel.Instance.TutorialPopup;
+            Assert.True(StandInPlayer.RunUntil(() => popUp.gameObject.activeSelf && popUp.MessageLabelRight.text == "TUTORIAL_WANTED_DESC", 300));
+            Assert.Equal(0, Time.timeScale);
+            Assert.False(HUDPanel.Instance.HudInput.PauseButton.activeSelf);
+            Click(popUp.OkObjectRight.transform);
+            Assert.False(popUp.gameObject.activeSelf);
+            Assert.Equal(1, Time.timeScale);
+            Assert.True(HUDPanel.Instance.HudInput.PauseButton.activeSelf);
+            Assert.True(UserManager.Instance.userProfile.GameEventsTrained);
+        }
+
         /// <summary>
         /// Waits for the walkthrough's highlight over its target, then clicks it.
         /// </summary>
@@ -160,6 +191,8 @@ namespace Game.Tests
             Assert.False(UITopCollider.Instance.Activated);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 60));
             Assert.Equal(GameMode.Career, GameManager.Instance.GameMode);
+            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>() != null, 300));
+            Click(UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>().CenterButton);
 
             LevelChange.LoadLevelAsync("MainMenu");
             Assert.True(StandInPlayer.RunUntil(() => loaded.Count(scene => scene == "MainMenu") == 2, 60));

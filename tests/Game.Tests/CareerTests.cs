@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class CareerTests
+    {
+        List<string> loaded;
+        GameObject truck;
+        CarLoadManager load;
+        CarScenarioManager scenario;
+        readonly Dictionary<GameObject, bool> pressed = new Dictionary<GameObject, bool>();
+
+        /// <summary>
+        /// Starts the game and a story level through the level selector's map and start button,
+        /// with manual gas; the level's duty message is closed and the traffic taken off the road.
+        /// </summary>
+        void StartStoryLevel(int number, string serverUrl = "http://127.0.0.1:9/")
+        {
+            loaded = TestPlayer.Start(serverUrl: serverUrl);
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+            GameSettings.Data.AccerationType = AccelerationType.Manual;
+            if (number > 1)
+            {
+                new LevelDataController().UnlockLevelsTo(number - 1);
+                LevelChange.LoadLevel("MainMenu");
+                StandInPlayer.RunFrames(2);
+            }
+            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
+            panel.GetComponent<LevelSelectorPanel>().Show();
+            StandInPlayer.RunFrames(2);
+            panel.GetComponentsInChildren<LevelButton>(true)[number - 1].Button.SendMessage("OnClick");
+            panel.Find("StartButton").SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
+            EnterLevel();
+        }
+
+        void EnterLevel()
+        {
+            StandInPlayer.RunFrames(3);
+            truck = GameObject.FindWithTag("Player");
+            load = truck.GetComponent<CarLoadManager>();
+            scenario = truck.GetComponent<CarScenarioManager>();
+            CloseDutyMessage();
+            foreach (TrafficAI car in UnityEngine.Object.FindObjectsOfType<TrafficAI>())
+                car.gameObject.SetActive(false);
+        }
+
+        static void CloseDutyMessage()
+        {
+            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>() != null, 300));
+            Assert.Equal(0, Time.timeScale);
+            UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>().CenterButton.SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+        }
+
+        void Press(GameObject button, bool down)
+        {
+            bool was;
+            pressed.TryGetValue(button, out was);
+            if (was != down)
+                button.SendMessage("OnPress", down);
+            pressed[button] = down;
+        }
+
+        /// <summary>
+        /// Drives at up to the given speed towards the lane at x, and brakes once past brakeZ,
+        /// frame by frame until done.
+        /// </summary>
+        bool Drive(float x, float speed, float brakeZ, Func<bool> done, int frames = 900)
+        {
+            HUDInput input = HUDPanel.Instance.HudInput;
+            for (int i = 0; i < frames && !done(); i++)
+            {
+                float dx = x - truck.transform.position.x;
+                bool brake = truck.transform.position.z > brakeZ;
+                Press(input.RightSteerButton, dx > 0.3f);
+                Press(input.LeftSteerButton, dx < -0.3f);
+                Press(input.BrakeButton, brake);
+                Press(input.GasButton, !brake && truck.GetComponent<CarMove>().RealVelocity < speed);
+                StandInPlayer.RunFrame();
+            }
+            foreach (GameObject button in pressed.Keys.ToArray())
+                Press(button, false);
+            return done();
+        }
+
+        /// <summary>
+        /// Steers to the park lane and brakes to stand on the park place of the track.
+        /// </summary>
+        void Park(int track)
+        {
+            Assert.True(Drive(6, 12, track * 120 + 68, () => load.Parked));
+        }
+
+        StoryResultPanel WaitForResult()
+        {
+            StoryResultPanel result = UnityEngine.Object.FindObjectOfType<UIRoot>().GetComponentInChildren<StoryResultPanel>(true);
+            Assert.True(StandInPlayer.RunUntil(() => result.gameObject.activeSelf, 200));
+            return result;
+        }
+
+        /// <summary>
+        /// Plays story level 1: the first step's orange and apples are loaded and sold on its park
+        /// place; of the second step's five boxes four are loaded, the last one is kept off.
+        /// </summary>
+        StoryResultPanel PlayLevelOne()
+        {
+            StartStoryLevel(1);
+            Assert.Equal(2, ParkPlace.ParkPlaces.Count);
+            Assert.Equal(8, GameObject.FindGameObjectsWithTag("Goods").Length);
+            DeliverApples();
+            Assert.True(Drive(0, 12, float.MaxValue, () => load.AmountLoaded == 4));
+            Park(3);
+            return WaitForResult();
+        }
+
+        /// <summary>
+        /// The first step: its orange and two apples are loaded and sold on its park place, and the
+        /// next step's message starts the step's time again.
+        /// </summary>
+        void DeliverApples()
+        {
+            Assert.True(Drive(0, 12, float.MaxValue, () => load.AmountLoaded == 3));
+            Park(1);
+            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>() != null, 100));
+            Assert.Equal(2, load.FruitSolds.GetFuitCount(FruitType.Apple));
+            Assert.Equal(0, load.AmountLoaded);
+            CloseDutyMessage();
+            Assert.Equal(1, scenario.CurrentStepIndex);
+            Assert.InRange(Time.time - scenario.StartStepTime, 0, 0.1f);
+        }
+
+        [Fact]
+        public void StoryLevelOneIsPlayedStepByStepAndPassedWithItsStarsSaved()
+        {
+            if (Isolated.Run(this))
+                return;
+            StoryResultPanel result = PlayLevelOne();
+            Assert.Equal(3, result.PassedRoot.RatedStars.Count(x => x.Given));
+            Assert.True(result.NextLevelButton.activeSelf);
+            result.transform.Find("MenuButton").SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 30));
+            StandInPlayer.RunFrames(30);
+            LevelButton[] buttons = LevelDataView.Instance.GetComponentsInChildren<LevelButton>(true);
+            Assert.Equal(3, buttons[0].StarsSprites.Count(x => x.gameObject.activeSelf));
+            Assert.False(buttons[1].Locked);
+        }
+
+        [Fact]
+        public void AfterTheGameTheMissionsShowAndACompletedOneGivesItsXpAndIsReplaced()
+        {
+            if (Isolated.Run(this))
+                return;
+            StoryResultPanel result = PlayLevelOne();
+            UIDutyItem[] items = result.MissionResult.DutyPage.DutyItemList;
+            Assert.Equal(new[] { MissionType.Distance, MissionType.Fruit, MissionType.Discharge }, items.Select(x => x.RelatedMissionType));
+            Assert.Equal(new[] { false, false, true }, items.Select(x => x.IsDone));
+            // The three stars' XP and the discharge mission's.
+            Assert.Equal(3 + 1, UserManager.Instance.userProfile.XP);
+            MissionEntity missions = new MissionController().Data;
+            MissionStatus replaced = missions.MissionStatuses[missions.CurrentIndexes[2]];
+            Assert.Equal(FruitType.Apple, replaced.FruitType);
+            Assert.Equal(3, replaced.CurrentTarget);
+        }
+
+        [Fact]
+        public void WhenTheTimeRunsOutTheGameIsContinuedForAVideoOrGemsAndDeclinedItFails()
+        {
+            if (Isolated.Run(this))
+                return;
+            using BackendServer server = new BackendServer().Start();
+            StartStoryLevel(1, server.BaseUrl);
+            RestoreGameMessage restore = RestoreGameMessage.Instance;
+            Assert.True(StandInPlayer.RunUntil(() => restore.gameObject.activeSelf, 2100));
+            Assert.False(GameManager.Instance.GameEnded);
+            Assert.Equal(0, Time.timeScale);
+            restore.RestoreWithVideoButton.SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => !restore.gameObject.activeSelf, 30));
+            Assert.Equal(1, Time.timeScale);
+            Assert.Equal(5, scenario.CurrentProgressStep.TimeLimit - (Time.time - scenario.StartStepTime), 0);
+
+            int gems = (int)UserResource.Instance.GemCount;
+            Assert.True(StandInPlayer.RunUntil(() => restore.gameObject.activeSelf, 300));
+            Assert.True(restore.RestoreWithGemButton.gameObject.activeSelf);
+            restore.RestoreWithGemButton.SendMessage("OnClick");
+            Assert.Equal(gems - 2, (int)UserResource.Instance.GemCount);
+            Assert.False(GameManager.Instance.GameEnded);
+
+            Assert.True(StandInPlayer.RunUntil(() => restore.gameObject.activeSelf, 300));
+            restore.transform.Find("CloseButton").SendMessage("OnClick");
+            Assert.True(GameManager.Instance.GameEnded);
+            StoryResultPanel result = WaitForResult();
+            Assert.True(result.FailedRoot.activeSelf);
+            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.TimeExpired), result.FailedReasonLabel.text);
+        }
+
+        [Fact]
+        public void TheBossStepsOpponentTruckDrivesAheadAndTakesTheStepsApples()
+        {
+            if (Isolated.Run(this))
+                return;
+            StartStoryLevel(10);
+            OpponentMovementAI boss = UnityEngine.Object.FindObjectOfType<OpponentMovementAI>();
+            CarLoadManager bossLoad = boss.GetComponent<CarLoadManager>();
+            Assert.True(StandInPlayer.RunUntil(() => bossLoad.AmountLoaded > 0, 1500));
+            Assert.True(boss.transform.position.z > 480);
+            Assert.Equal(bossLoad.AmountLoaded, bossLoad.FruitsLoaded.GetFuitCount(FruitType.Apple));
+            Assert.Equal(0, load.AmountLoaded);
+        }
+
+        /// <summary>
+        /// An orange is a wrong load for the apples' step, and sold alone it fails the step; played
+        /// again, a box more than the truck's room ends the game.
+        /// </summary>
+        [Fact]
+        public void AWrongFruitFailsTheStepAndABoxOverTheCapacityEndsTheGame()
+        {
+            if (Isolated.Run(this))
+                return;
+            StartStoryLevel(1);
+            Assert.True(Drive(0, 12, float.MaxValue, () => load.AmountLoaded == 1));
+            Assert.Equal(Localization.Get("WRONG_LOAD"), HUDPanel.Instance.HudDisplay.InfoLabel.text);
+            Park(1);
+            StoryResultPanel result = WaitForResult();
+            Assert.Equal(1, load.FruitSolds.GetFuitCount(FruitType.Orange));
+            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.DutyNotDone), result.FailedReasonLabel.text);
+
+            result.transform.Find("RetryButton").SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Count(x => x == "MainLevel") == 2, 30));
+            EnterLevel();
+            DeliverApples();
+            Assert.True(Drive(0, 12, float.MaxValue, () => GameManager.Instance.GameEnded));
+            Assert.Equal(5, load.AmountLoaded);
+            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.WrongLoadCapacityOver), WaitForResult().FailedReasonLabel.text);
+        }
+
+        /// <summary>
+        /// The step's apples are sold and the truck moves on along the park place with the orange
+        /// still on board, past the step's time: the met duties keep the step from failing.
+        /// </summary>
+        [Fact]
+        public void AStepWhoseDutiesAreMetIsNotFailedWhenItsTimeRunsOut()
+        {
+            if (Isolated.Run(this))
+                return;
+            StartStoryLevel(1);
+            StandInPlayer.RunUntil(() => Time.time - scenario.StartStepTime > 40, 1300);
+            Assert.True(Drive(0, 12, float.MaxValue, () => load.AmountLoaded == 3));
+            Park(1);
+            Assert.True(StandInPlayer.RunUntil(() => load.FruitSolds.GetFuitCount(FruitType.Apple) == 2, 30));
+            Assert.True(Drive(6, 1, float.MaxValue, () => RestoreGameMessage.ShowingMessage || Time.time - scenario.StartStepTime > 64));
+            Assert.False(RestoreGameMessage.ShowingMessage);
+            Assert.Equal(1, load.AmountLoaded);
+            Assert.True(Drive(6, 1, 0, () => load.Parked));
+            CloseDutyMessage();
+            Assert.Equal(1, scenario.CurrentStepIndex);
+        }
+    }
+}
