@@ -22,6 +22,11 @@ public class CarBuyTutorial : MainMenuTutorial
     {
         if (CurrentStep == 0)
         {
+            if (UITopCollider.Instance != null)
+            {
+                UITopCollider.Instance.Request();
+            }
+  
             CarDataView.Instance.DidntAskForBuyingCar = true;
             // The old trigger is removed so its handlers do not fire along with the new list.
             var trigger = SelectSprite.gameObject.GetComponent<UIEventTrigger>();
@@ -95,6 +100,7 @@ public class CarBuyTutorial : MainMenuTutorial
         }, 1f);
         Items[Items.Length - 1].Pointer.gameObject.SetActive(false);
         SelectSprite.gameObject.SetActive(false);
+        NextStep();
     }
 
     private void ShowEndOfTutorialMessage()

@@ -181,6 +181,8 @@ namespace Game.Tests
             ClickHighlight<CarBuyTutorial>(CarDataView.Instance.BuyButton.GetComponent<UIWidget>());
             Assert.True(profile.BuyCarLearned);
             Assert.True(new CarDataController().Data.GetCar("Sepache").Available);
+            StandInPlayer.RunFrames(2);
+            Assert.False(CarDataView.Instance.DidntAskForBuyingCar);
             ClickBox("RATE_US_DESC");
             ClickBox("TUTORIAL_STAGE_1_DESC");
             Assert.True(root.GetComponentInChildren<GaragePanel>() != null);
