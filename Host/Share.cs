@@ -27,7 +27,8 @@ namespace Host
         static partial void BuildShareLevel(GameObject uiRoot)
         {
             GameObject hud = uiRoot.GetComponentInChildren<HUDPanel>(true).gameObject;
-            TakePicture picture = Sprite(hud, "ShareButton").gameObject.AddComponent<TakePicture>();
+            GameObject result = uiRoot.GetComponentInChildren<StoryResultPanel>(true).gameObject;
+            TakePicture picture = Sprite(result, "ShareButton").gameObject.AddComponent<TakePicture>();
             picture.gameObject.AddComponent<BoxCollider>();
             picture.LoadingSprite = Sprite(picture.gameObject, "Loading");
             picture.WhiteFlash = Sprite(hud, "WhiteFlash").gameObject;

@@ -17,7 +17,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AShotFromTheLevelIsSharedAsAPngWithTheLevel()
+        public void AShotFromTheResultScreenIsSharedAsAPngWithTheLevel()
         {
             if (Isolated.Run(this)) return;
             var loaded = TestPlayer.Start();
@@ -29,8 +29,11 @@ namespace Game.Tests
             panel.Find("StartButton").SendMessage("OnClick");
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
             StandInPlayer.RunFrames(2);
+            GameManager.Instance.EndGame(StoryLevelStatus.Passed, EndGameReason.DutyDone);
+            GameObject shareButton = null;
+            Assert.True(StandInPlayer.RunUntil(() => (shareButton = GameObject.Find("ShareButton")) != null, 300));
 
-            GameObject.Find("ShareButton").SendMessage("OnClick");
+            shareButton.SendMessage("OnClick");
             Assert.True(StandInPlayer.RunUntil(() => Object.FindObjectsOfType<EzMessageBox>().Any(x => x.MessageLabel.text == "PHOTO_TAKEN"), 120));
             Object.FindObjectsOfType<EzMessageBox>().First(x => x.MessageLabel.text == "PHOTO_TAKEN").CenterButton.SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
