@@ -8,8 +8,6 @@ namespace Game.Tests
 {
     public class DriversTests
     {
-        const string DataVariable = "DRIVERS_TEST_DATA";
-
         static CharacterView OpenDrivers()
         {
             Transform root = UnityEngine.Object.FindObjectOfType<UIRoot>().transform;
@@ -44,14 +42,14 @@ namespace Game.Tests
         [Fact]
         public void BuyingADriverTakesItsPriceOwnsAndSelectsItAndTheNextStartStillHasIt()
         {
-            Environment.SetEnvironmentVariable(DataVariable, TestPlayer.NewDataFolder());
+            TestPlayer.SharedDataFolder = TestPlayer.NewDataFolder();
             Isolated.Run(this, nameof(BuyAkbar));
             Isolated.Run(this, nameof(AkbarIsStillOwnedAndSelected));
         }
 
         public void BuyAkbar()
         {
-            StartToMainMenu(Environment.GetEnvironmentVariable(DataVariable));
+            StartToMainMenu(TestPlayer.SharedDataFolder);
             CharacterView view = OpenDrivers();
             int coins = UserResource.Instance.CoinCount;
 
@@ -69,7 +67,7 @@ namespace Game.Tests
 
         public void AkbarIsStillOwnedAndSelected()
         {
-            StartToMainMenu(Environment.GetEnvironmentVariable(DataVariable));
+            StartToMainMenu(TestPlayer.SharedDataFolder);
             CharacterEntity saved = Saved();
             Assert.Equal("Akbar", saved.CurrentCharacterName);
             Assert.True(saved.GetCharacter("Akbar").Available);

@@ -8,8 +8,6 @@ namespace Game.Tests
 {
     public class GarageTests
     {
-        const string DataVariable = "GARAGE_TESTS_DATA";
-
         static GameObject StartInPanel<T>(string data = null) where T : MenuControlBase
         {
             List<string> loaded = TestPlayer.Start(data);
@@ -48,14 +46,14 @@ namespace Game.Tests
         [Fact]
         public void BuyingACarTakesItsPriceAndTheNextStartStillOwnsAndSelectsIt()
         {
-            Environment.SetEnvironmentVariable(DataVariable, TestPlayer.NewDataFolder());
+            TestPlayer.SharedDataFolder = TestPlayer.NewDataFolder();
             Isolated.Run(this, nameof(BuyTheSepache));
             Isolated.Run(this, nameof(TheSepacheIsStillOwnedAndSelected));
         }
 
         public void BuyTheSepache()
         {
-            GameObject cars = StartInPanel<CarsPanel>(Environment.GetEnvironmentVariable(DataVariable));
+            GameObject cars = StartInPanel<CarsPanel>(TestPlayer.SharedDataFolder);
             ShowSepache(cars);
 
             Click(CarDataView.Instance.BuyButton);
@@ -69,7 +67,7 @@ namespace Game.Tests
 
         public void TheSepacheIsStillOwnedAndSelected()
         {
-            StartInPanel<GaragePanel>(Environment.GetEnvironmentVariable(DataVariable));
+            StartInPanel<GaragePanel>(TestPlayer.SharedDataFolder);
 
             Assert.Equal("Sepache", CarDataView.Instance.SelectedCarId);
             Assert.Equal("Sepache", Saved().CurrentCarName);

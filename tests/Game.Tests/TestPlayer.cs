@@ -16,6 +16,16 @@ namespace Game.Tests
     /// </summary>
     public static class TestPlayer
     {
+        /// <summary>
+        /// The data folder that a test's runs in separate load contexts share: a second run on it
+        /// is the game's next start.
+        /// </summary>
+        public static string SharedDataFolder
+        {
+            get { return Environment.GetEnvironmentVariable("GAME_TESTS_SHARED_DATA"); }
+            set { Environment.SetEnvironmentVariable("GAME_TESTS_SHARED_DATA", value); }
+        }
+
         public static string NewDataFolder()
         {
             string path = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));

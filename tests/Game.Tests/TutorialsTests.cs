@@ -8,8 +8,6 @@ namespace Game.Tests
 {
     public class TutorialsTests
     {
-        const string DataVariable = "TUTORIALS_TESTS_DATA";
-
         static List<string> Start(string data = null)
         {
             Host.Scenes.Tutorials = true;
@@ -43,14 +41,14 @@ namespace Game.Tests
         [Fact]
         public void TheFirstStartRunsTheTutorialLevelAndTheNextGoesStraightToTheMenu()
         {
-            Environment.SetEnvironmentVariable(DataVariable, TestPlayer.NewDataFolder());
+            TestPlayer.SharedDataFolder = TestPlayer.NewDataFolder();
             Isolated.Run(this, nameof(PlayTheTutorialLevel));
             Isolated.Run(this, nameof(StartAfterTheTutorialLevel));
         }
 
         public void PlayTheTutorialLevel()
         {
-            List<string> loaded = Start(Environment.GetEnvironmentVariable(DataVariable));
+            List<string> loaded = Start(TestPlayer.SharedDataFolder);
             GameSettings.Data.AccerationType = AccelerationType.Manual;
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 600));
             Assert.DoesNotContain("MainMenu", loaded);
@@ -94,7 +92,7 @@ namespace Game.Tests
 
         public void StartAfterTheTutorialLevel()
         {
-            List<string> loaded = Start(Environment.GetEnvironmentVariable(DataVariable));
+            List<string> loaded = Start(TestPlayer.SharedDataFolder);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
             Assert.DoesNotContain("MainLevel", loaded);
             Assert.True(UserManager.Instance.userProfile.GameControlsTrained && UserManager.Instance.userProfile.ClassicGamePlayTrained);
