@@ -1,19 +1,9 @@
 /// <summary>
 /// Loads and saves the player's cars through the save file.
 /// </summary>
-public class CarDataModel : IEzSaver
+public class CarDataModel : SaveFileModel<CarDataEntity>
 {
-    const string FileName = "CarData.data";
-
-    public Promise<CarDataEntity> LoadData()
+    public CarDataModel() : base("CarData.data")
     {
-        Promise<CarDataEntity> promise = new Promise<CarDataEntity>();
-        promise.Resolve(this.ReadFromFile<CarDataEntity>(FileName));
-        return promise;
-    }
-
-    public void SaveData(CarDataEntity data)
-    {
-        this.WriteToFile(data, FileName);
     }
 }

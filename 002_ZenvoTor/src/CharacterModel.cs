@@ -1,19 +1,9 @@
 /// <summary>
 /// Loads and saves the drivers' data through the save file.
 /// </summary>
-public class CharacterModel : IEzSaver
+public class CharacterModel : SaveFileModel<CharacterEntity>
 {
-    const string FileName = "CharacterData.data";
-
-    public Promise<CharacterEntity> LoadData()
+    public CharacterModel() : base("CharacterData.data")
     {
-        Promise<CharacterEntity> promise = new Promise<CharacterEntity>();
-        promise.Resolve(this.ReadFromFile<CharacterEntity>(FileName));
-        return promise;
-    }
-
-    public void SaveData(CharacterEntity data)
-    {
-        this.WriteToFile(data, FileName);
     }
 }

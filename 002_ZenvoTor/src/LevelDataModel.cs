@@ -1,19 +1,9 @@
 /// <summary>
 /// Loads and saves the story progress through the save file.
 /// </summary>
-public class LevelDataModel : IEzSaver
+public class LevelDataModel : SaveFileModel<LevelDataEntity>
 {
-    const string FileName = "LevelData.data";
-
-    public Promise<LevelDataEntity> LoadData()
+    public LevelDataModel() : base("LevelData.data")
     {
-        Promise<LevelDataEntity> promise = new Promise<LevelDataEntity>();
-        promise.Resolve(this.ReadFromFile<LevelDataEntity>(FileName));
-        return promise;
-    }
-
-    public void SaveData(LevelDataEntity data)
-    {
-        this.WriteToFile(data, FileName);
     }
 }

@@ -4,22 +4,18 @@ using System.Linq;
 /// Loads and saves the missions through the save file; the first load makes a status for each
 /// mission of the database.
 /// </summary>
-public class MissionModel : IEzSaver
+public class MissionModel : SaveFileModel<MissionEntity>
 {
-    const string FileName = "MissionData.data";
-
-    public Promise<MissionEntity> LoadData()
+    public MissionModel() : base("MissionData.data")
     {
-        MissionEntity data = this.ReadFromFile<MissionEntity>(FileName);
-        if (data.MissionStatuses.Length == 0)
-            data.MissionStatuses = MissionDatabase.Instance.Missions.Select(m => new MissionStatus(m.MissionType, m.FruitType)).ToArray();
-        Promise<MissionEntity> promise = new Promise<MissionEntity>();
-        promise.Resolve(data);
-        return promise;
     }
 
-    public void SaveData(MissionEntity data)
+    public override Promise<MissionEntity> LoadData()
     {
-        this.WriteToFile(data, FileName);
+        return base.LoadData().Done(data =>
+        {
+            if (data.MissionStatuses.Length == 0)
+                data.MissionStatuses = MissionDatabase.Instance.Missions.Select(m => new MissionStatus(m.MissionType, m.FruitType)).ToArray();
+        });
     }
 }
