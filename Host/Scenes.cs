@@ -40,7 +40,7 @@ namespace Host
             RegisterCareer();
             RegisterTutorials();
             RegisterShare();
-            foreach (string car in new[] { "Nissan", "Sepache", "Blazer", "Fj40" })
+            foreach (string car in new[] { "Nissan", "Sepache", "PrideVanet", "Blazer", "Fj40" })
                 StandInPlayer.RegisterPrefab("Cars/" + car, () => CarModel(car));
             foreach (string driver in new[] { "Jafar", "Akbar" })
                 StandInPlayer.RegisterPrefab("Characters/" + driver, () => Driver(driver));
@@ -152,12 +152,13 @@ namespace Host
         static GameObject BuildCarDatabase()
         {
             CarDatabase database = new GameObject("CarDatabase").AddComponent<CarDatabase>();
-            database.CarsData = new[] { Car("Nissan", true, 0), Car("Sepache", false, 20000), Car("Blazer", false, 60000), Car("Fj40", false, 60000) };
-            // The promotion's cars: special cars, the Fj40 in eight colours.
-            foreach (CarData special in database.CarsData.Skip(2))
+            database.CarsData = new[] { Car("Nissan", true, 0), Car("Sepache", false, 20000), Car("PrideVanet", false, 40000), Car("Blazer", false, 60000), Car("Fj40", false, 60000) };
+            // The upgrade walkthrough's prize, the PrideVanet; the promotion's cars: special cars,
+            // the Fj40 in eight colours.
+            foreach (CarData special in database.CarsData.Skip(3))
                 special.IsSpecialCar = true;
             for (int i = 2; i < 8; i++)
-                database.CarsData[3].SupportedColors.Add(new ColorUpgrade { Color = new Color(i / 8f, 0.5f, 1 - i / 8f), Cost = 500, priceUnit = ResourceType.Coin, Texture = new DynamicTexture { Address = "" } });
+                database.CarsData[4].SupportedColors.Add(new ColorUpgrade { Color = new Color(i / 8f, 0.5f, 1 - i / 8f), Cost = 500, priceUnit = ResourceType.Coin, Texture = new DynamicTexture { Address = "" } });
             return database.gameObject;
         }
 

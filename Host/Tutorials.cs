@@ -11,11 +11,10 @@ namespace Host
     {
         /// <summary>
         /// Whether the game has its tutorials (the tutorial level first, then the walkthroughs and
-        /// the story levels' lessons; GAME_TUTORIALS=1). They start on any profile that has not
-        /// learned them, so they stay out while the tests of the other parts start from a fresh
-        /// profile.
+        /// the story levels' lessons). They start on any profile that has not learned them;
+        /// GAME_TUTORIALS=0 leaves them out, as the tests of the other parts do.
         /// </summary>
-        public static bool Tutorials = System.Environment.GetEnvironmentVariable("GAME_TUTORIALS") == "1";
+        public static bool Tutorials = System.Environment.GetEnvironmentVariable("GAME_TUTORIALS") != "0";
 
         static partial void RegisterTutorials()
         {

@@ -18,7 +18,7 @@ namespace Game.Tests
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
             Assert.Equal(new[] { "CheckPermissions", "Splash", "MainMenu" }, loaded);
             Assert.Equal("MainMenu", LevelChange.LoadedLevelName);
-            Assert.Equal(4, CarDatabase.Instance.CarsData.Length);
+            Assert.Equal(5, CarDatabase.Instance.CarsData.Length);
             Assert.Equal(2, CharacterDatabase.Instance.Characters.Length);
             Assert.Equal(4, MissionDatabase.Instance.Missions.Length);
         }

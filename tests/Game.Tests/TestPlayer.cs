@@ -35,10 +35,12 @@ namespace Game.Tests
 
         /// <summary>
         /// Starts the game through the host's scene builders. Call it inside Isolated.Run, so that
-        /// the game's static state is new as in a new process.
+        /// the game's static state is new as in a new process. The tutorials are left out unless
+        /// asked for, since they start on the fresh profile that most tests play.
         /// </summary>
-        public static List<string> Start(string dataFolder = null, string serverUrl = "http://127.0.0.1:9/")
+        public static List<string> Start(string dataFolder = null, string serverUrl = "http://127.0.0.1:9/", bool tutorials = false)
         {
+            Host.Scenes.Tutorials = tutorials;
             Host.Scenes.ServerUrl = serverUrl;
             StandInPlayer.SetDataPath(dataFolder ?? NewDataFolder());
             Host.Scenes.Register();
@@ -52,6 +54,7 @@ namespace Game.Tests
         {
             string dll = typeof(Host.Program).Assembly.Location;
             ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
+            info.Environment["GAME_TUTORIALS"] = "0";
             info.ArgumentList.Add(dll);
             foreach (string arg in args)
                 info.ArgumentList.Add(arg);

@@ -10,8 +10,7 @@ namespace Game.Tests
     {
         static List<string> Start(string data = null)
         {
-            Host.Scenes.Tutorials = true;
-            return TestPlayer.Start(data);
+            return TestPlayer.Start(data, tutorials: true);
         }
 
         static void Click(Component item)
@@ -206,6 +205,7 @@ namespace Game.Tests
             Assert.True(profile.UpgradeLearned && profile.BasicLearnsCompleted);
             ClickBox("TUTORIAL_COMPLETED");
             ClickBox("TUTORIAL_PRIZE_DESC");
+            Assert.True(new CarDataController().Data.GetCar("PrideVanet").Available);
             Assert.True(root.GetComponentInChildren<GaragePanel>() != null);
             Assert.False(UITopCollider.Instance.Activated);
         }
