@@ -228,7 +228,8 @@ public class GameManager : MonoBehaviour
         if (scene.name != "MainLevel")
             return;
         GameEnded = false;
-        NotPlayedYet = false;
+        // The tutorial level is no play: back in the menu the walkthroughs go on from it.
+        NotPlayedYet &= IsTutorialLevel;
         TutorialPaused = GameRestoreShowed = UsedEasyMaker = false;
         DistanceTraveled = 0;
         InGameCoin = 0;
@@ -273,7 +274,7 @@ public class GameManager : MonoBehaviour
     public CarDataView.PlayerCarType CarsPanelTargetType;
 
     /// <summary>
-    /// True until the player has played a level in this session.
+    /// True until the player has played a level, other than the tutorial level, in this session.
     /// </summary>
     public bool NotPlayedYet = true;
 

@@ -86,6 +86,7 @@ namespace Game.Tests
             Assert.Equal(0, load.AmountLoaded);
             Assert.True(profile.ClassicGamePlayTrained);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 300));
+            ClickHighlight<GarageTutorial>(UnityEngine.Object.FindObjectOfType<UIRoot>().GetComponentInChildren<GaragePanel>(true).transform.Find("CarsButton").GetComponent<UIWidget>());
             StandInPlayer.Quit();
         }
 
