@@ -47,7 +47,7 @@ namespace Host
                 }
                 steps[s] = new StoryStep { TimeLimit = 60 + 10 * level, FruitLoadDuties = new[] { new FruitLoadDuty { Type = fruit, Amount = count } }, TrackOrders = tracks };
                 if (level == StoryLevelCount - 1)
-                    steps[s].BossSetting = new BossLevelSetting { BossPrefab = StandInPlayer.MakePrefab(BossTruck), BossSpeed = 50, OffsetFromPlayer = 30 };
+                    steps[s].BossSetting = new BossLevelSetting { BossPrefab = StandInPlayer.MakePrefab(BossTruck), BossSpeed = 50, OffsetFromPlayer = 60 };
             }
             return steps;
         }
