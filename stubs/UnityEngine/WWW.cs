@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.WWW (engine not rebuilt): a real HTTP request through HttpClient on a background task.
+// Stand-in for UnityEngine.WWW (engine not rebuilt): a real HTTP request through HttpClient on a background task,
+// its result seen from the frame after the request on.
 // Errors read as on an Android device: "<code> <reason>" for an HTTP error status, "java.net.…" for a failed connection.
 using System;
 using System.Collections.Generic;
@@ -14,6 +15,8 @@ namespace UnityEngine
         static readonly HttpClient client = new HttpClient();
         readonly CancellationTokenSource cts = new CancellationTokenSource();
         readonly Task task;
+        // As in the engine, a result is delivered on a later frame than the request's.
+        readonly int startFrame = Time.frameCount;
         byte[] data = new byte[0];
         string err;
         readonly Dictionary<string, string> respHeaders = new Dictionary<string, string>();
@@ -59,7 +62,7 @@ namespace UnityEngine
         }
 
         public string url { get; }
-        public bool isDone => task.IsCompleted;
+        public bool isDone => task.IsCompleted && Time.frameCount > startFrame;
         public float progress => isDone ? 1f : 0f;
         public string error => isDone ? err : null;
         public byte[] bytes => isDone ? data : new byte[0];
