@@ -36,10 +36,12 @@ namespace Game.Tests
         /// <summary>
         /// Starts the game through the host's scene builders. Call it inside Isolated.Run, so that
         /// the game's static state is new as in a new process. The tutorials are left out unless
-        /// asked for, since they start on the fresh profile that most tests play.
+        /// asked for, since they start on the fresh profile that most tests play. The random draws
+        /// (traffic, obstacles, box places) are the same in every run.
         /// </summary>
         public static List<string> Start(string dataFolder = null, string serverUrl = "http://127.0.0.1:9/", bool tutorials = false)
         {
+            UnityEngine.Random.InitState(7);
             Host.Scenes.Tutorials = tutorials;
             Host.Scenes.ServerUrl = serverUrl;
             StandInPlayer.SetDataPath(dataFolder ?? NewDataFolder());
