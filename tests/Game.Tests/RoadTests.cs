@@ -13,7 +13,6 @@ namespace Game.Tests
         /// </summary>
         static GameObject StartEndlessGame(List<string> loaded)
         {
-            Random.InitState(7);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
             GameSettings.Data.AccerationType = AccelerationType.Manual;
             GameManager.Instance.GameMode = GameMode.Endless;
