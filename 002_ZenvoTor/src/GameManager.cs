@@ -229,7 +229,8 @@ public class GameManager : MonoBehaviour
             return;
         GameEnded = false;
         // The tutorial level is no play: back in the menu the walkthroughs go on from it.
-        NotPlayedYet &= IsTutorialLevel;
+        if (!IsTutorialLevel)
+            NotPlayedYet = false;
         TutorialPaused = GameRestoreShowed = UsedEasyMaker = false;
         DistanceTraveled = 0;
         InGameCoin = 0;
