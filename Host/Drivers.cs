@@ -87,6 +87,7 @@ namespace Host
             }
 
             CharacterPanel panel = Panel<CharacterPanel>(uiRoot, "CharacterPanel", false);
+            panel.BackPanel = uiRoot.GetComponentInChildren<GaragePanel>(true);
             CharacterView view = panel.gameObject.AddComponent<CharacterView>();
             ThemeChangeTexture background = DriversChild(panel.gameObject, "Background").AddComponent<UITexture>().gameObject.AddComponent<ThemeChangeTexture>();
             background.NormalTexture = new Texture2D(1, 1) { name = "DriversBg" };
@@ -99,11 +100,12 @@ namespace Host
             view.SelectButton = DriversButton(panel.gameObject, "SelectButton", view.SelectCharacter);
             DriversButton(panel.gameObject, "NextButton", view.NextCharacter);
             DriversButton(panel.gameObject, "PreviousButton", view.PreviousCharacter);
-            DriversButton(panel.gameObject, "CloseButton", () => panel.Close());
+            DriversButton(panel.gameObject, "CloseButton", panel.Back);
 
             CharacterCustomizePanel customize = Panel<CharacterCustomizePanel>(panel.gameObject, "CharacterCustomizePanel", false);
+            customize.BackPanel = panel;
             DriversButton(panel.gameObject, "CustomizeButton", customize.Show);
-            DriversButton(customize.gameObject, "CloseButton", () => customize.Close());
+            DriversButton(customize.gameObject, "CloseButton", customize.Back);
             DriversButton(customize.gameObject, "NextPartButton", view.NextPart);
             DriversButton(customize.gameObject, "PreviousPartButton", view.PreviousPart);
             view.CustomizeGrid = DriversChild(customize.gameObject, "Items").AddComponent<UIGrid>();

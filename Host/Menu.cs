@@ -44,8 +44,10 @@ namespace Host
         }
 
         /// <summary>
-        /// Home opens the garage with its button; the garage leads back home, and its sub-panels
-        /// back to the garage. OpenMainPanel opens the panel that the game asks for on loading.
+        /// Home opens the garage with its button; the garage's buttons open the cars, the upgrades,
+        /// the level selector in the story or endless mode and the achievements. The garage leads
+        /// back home, and its sub-panels back to the garage. OpenMainPanel opens the panel that the
+        /// game asks for on loading.
         /// </summary>
         static void BuildNavigation(GameObject uiRoot)
         {
@@ -67,12 +69,38 @@ namespace Host
             button.AddComponent<UIButton>().onClick.Add(open);
             Prefabs.SoundOn(button, "ClickButton").Trigger = PlaySFX.TriggerEnum.OnClick;
 
+            // The garage's buttons close it and show their panel through the panels' background,
+            // as the walkthroughs do; the mode buttons set the level selector's mode on their click.
+            BlackBGPanel background = uiRoot.GetComponentInChildren<BlackBGPanel>(true);
+            PanelButton(garage, "CarsButton", background, MainMenuPanel.Cars);
+            PanelButton(garage, "UpgradeButton", background, MainMenuPanel.Upgrade);
+            foreach ((string name, GameMode mode) in new[] { ("StoryModeButton", GameMode.Career), ("EndlessModeButton", GameMode.Endless) })
+            {
+                GameModeButton modeButton = PanelButton(garage, name, background, MainMenuPanel.LevelSelector).AddComponent<GameModeButton>();
+                modeButton.TargetGameMode = mode;
+                modeButton.LostFocusForward = modeButton.LostFocusReverse = modeButton.GetFocusForward = modeButton.GetFocusReverse = new UITweener[0];
+            }
+            // The achievements are a part of the garage that its button shows.
+            MenuControlBase achievements = Prefabs.Child(garage.gameObject, "Achievements").AddComponent<MenuControlBase>();
+            achievements.gameObject.SetActive(false);
+            achievements.BackPanel = garage;
+            Clickable(garage.gameObject, "AchievementButton", achievements, "Show");
+
             OpenMainPanel opener = Prefabs.Child(uiRoot, "OpenMainPanel").AddComponent<OpenMainPanel>();
             opener.panel = home;
             opener.BottomDashboard = Dashboard(uiRoot, "BottomDashboard", 1);
             opener.UpgradeBottomDashboard = Dashboard(uiRoot, "UpgradeBottomDashboard", 0);
             opener.StroyModeGuiding = Guiding(garage.gameObject, "StoryModeButton", "TUTORIAL_PLAY_STORY");
             opener.AchievementGuiding = Guiding(garage.gameObject, "AchievementButton", "TUTORIAL_ACHIVEMENT_DESC");
+        }
+
+        static GameObject PanelButton(GaragePanel garage, string name, BlackBGPanel background, MainMenuPanel panel)
+        {
+            GameObject go = Clickable(garage.gameObject, name, garage, "Close");
+            EventDelegate show = new EventDelegate(background, "ShowPanel");
+            show.parameters[0].value = panel;
+            go.GetComponent<UIButton>().onClick.Add(show);
+            return go;
         }
 
         static GameObject Dashboard(GameObject uiRoot, string name, float alpha)
@@ -88,8 +116,7 @@ namespace Host
         /// </summary>
         static MenuGuiding Guiding(GameObject panel, string buttonName, string message)
         {
-            GameObject buttonObject = Prefabs.Child(panel, buttonName);
-            buttonObject.AddComponent<UIButton>();
+            GameObject buttonObject = panel.transform.Find(buttonName).gameObject;
             GameObject go = Prefabs.Child(panel, buttonName + "Guiding");
             go.SetActive(false);
             go.AddComponent<UIPanel>();
@@ -98,7 +125,7 @@ namespace Host
             {
                 new MenuGuiding.Step
                 {
-                    ButtonWidget = buttonObject.AddComponent<UISprite>(),
+                    ButtonWidget = buttonObject.GetComponent<UISprite>(),
                     Marker = Prefabs.Child(go, "Marker").AddComponent<UISprite>(),
                     MessageLabel = Prefabs.Label(go, "Message"),
                     Message = message,

@@ -31,14 +31,21 @@ namespace Host
             RewardsChild<NowroozObjectActive>(uiRoot, "NowroozObjectActive").objs = new[] { eyd.gameObject };
 
             BuildAchievementCards(uiRoot.GetComponentInChildren<GaragePanel>(true).gameObject);
-            BuildFreeCoinMenu(uiRoot);
+            BuildFreeCoinMenu(uiRoot, home.GetComponent<HomePanel>());
 
             RewardsGemCard(uiRoot.GetComponentInChildren<ShopPanel>(true).transform.Find("CoinTab").gameObject, "CoinCard", ResourceType.Coin, 1000, 10);
 
             PromotionManager promotions = RewardsChild<PromotionManager>(home, "Promotions");
             promotions.gameObject.AddComponent<UIGrid>();
             promotions.Promotions = new Promotion[] { RewardsPrefab<BlazerAndFj40Promotion>("BlazerAndFj40Promotion") };
-            RewardsChild<DiscountInitializer>(uiRoot, "DiscountInitializer").DiscountManager = RewardsPrefab<DiscountManager>("DiscountManager");
+            RewardsChild<DiscountInitializer>(uiRoot, "DiscountInitializer").DiscountManager = StandInPlayer.MakePrefab(() =>
+            {
+                GameObject go = new GameObject("DiscountManager");
+                go.AddComponent<BoxCollider>();
+                DiscountManager discount = go.AddComponent<DiscountManager>();
+                RewardsButton(Prefabs.Child(go, "CloseButton"), discount, "Close");
+                return go;
+            }).GetComponent<DiscountManager>();
         }
 
         static void BuildDailyAwards(GameObject uiRoot)
@@ -46,6 +53,7 @@ namespace Host
             DailyAwards daily = RewardsChild<DailyAwards>(uiRoot, "DailyAwards");
             daily.DailyAwardUIObj = Prefabs.Child(daily.gameObject, "Popup");
             daily.MultiplierLabel = Prefabs.Label(daily.DailyAwardUIObj, "Multiplier");
+            RewardsButton(Prefabs.Child(daily.DailyAwardUIObj, "CloseButton"), daily, "Close");
             var rewards = new (ResourceType type, float min, float max, int from, int to)[] { (ResourceType.Coin, 0f, 0.6f, 200, 500), (ResourceType.Gem, 0.6f, 0.9f, 2, 5), (ResourceType.Gem, 0.9f, 1f, 10, 20) };
             daily.Items = new DailyAwardItem[rewards.Length];
             for (int i = 0; i < rewards.Length; i++)
@@ -68,12 +76,12 @@ namespace Host
         }
 
         /// <summary>
-        /// A card per achievement in a vertical scroll view, in the garage panel (the menu opens the
-        /// achievements there).
+        /// A card per achievement in a vertical scroll view, in the garage panel's achievements (its
+        /// achievement button shows them).
         /// </summary>
         static void BuildAchievementCards(GameObject garage)
         {
-            UIScrollView view = RewardsChild<UIScrollView>(garage, "Achievements");
+            UIScrollView view = garage.transform.Find("Achievements").gameObject.AddComponent<UIScrollView>();
             view.movement = UIScrollView.Movement.Vertical;
             view.gameObject.AddComponent<UIPanel>();
             AchievementCardManager manager = view.gameObject.AddComponent<AchievementCardManager>();
@@ -103,13 +111,18 @@ namespace Host
         }
 
         /// <summary>
-        /// The free-coin menu (hidden until opened): a card per social channel, and the video that
-        /// gives coins, with the menu's marker that a video is ready.
+        /// The free-coin menu (hidden until the home panel's button opens it, as a panel that goes
+        /// back home): a card per social channel, and the video that gives coins, with the menu's
+        /// marker that a video is ready, and its back button that reloads the menu.
         /// </summary>
-        static void BuildFreeCoinMenu(GameObject uiRoot)
+        static void BuildFreeCoinMenu(GameObject uiRoot, HomePanel home)
         {
             FreeCoinMenu menu = RewardsChild<FreeCoinMenu>(uiRoot, "FreeCoinMenu");
             menu.gameObject.SetActive(false);
+            MenuControlBase panel = menu.gameObject.AddComponent<MenuControlBase>();
+            panel.BackPanel = home;
+            RewardsButton(Prefabs.Child(home.gameObject, "FreeCoinsButton"), home, "ShowPanelAfterAnimation").onClick[0].parameters[0].obj = panel;
+            RewardsButton(Prefabs.Child(menu.gameObject, "CloseButton"), menu, "OnBackButton");
             menu.proftisAgent = menu.gameObject.AddComponent<FreeProfits>();
             AdsAwardButton ads = menu.gameObject.AddComponent<AdsAwardButton>();
             ads.VideoReady = Prefabs.Tween<TweenAlpha>(RewardsChild<UISprite>(menu.gameObject, "VideoReady").gameObject, 0.3f);

@@ -27,7 +27,7 @@ namespace Host
                 return;
             BlackBGPanel background = uiRoot.GetComponentInChildren<BlackBGPanel>(true);
             GameObject garage = uiRoot.GetComponentInChildren<GaragePanel>(true).gameObject;
-            GarageTutorial garageTutorial = MenuTutorial<GarageTutorial>(garage, Item(Sprite(garage, "CarsButton"), "TUTORIAL_GARAGE_CARS", true));
+            GarageTutorial garageTutorial = MenuTutorial<GarageTutorial>(garage, Item(Widget(garage.transform.Find("CarsButton").gameObject), "TUTORIAL_GARAGE_CARS", true));
             garageTutorial.BlackBgPanel = background;
             garageTutorial.SelectSprite.gameObject.AddComponent<UIEventTrigger>().onClick.Add(new EventDelegate(garageTutorial, "NextStep"));
             garageTutorial.gameObject.SetActive(true);

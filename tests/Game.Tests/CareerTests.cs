@@ -16,7 +16,8 @@ namespace Game.Tests
         readonly Dictionary<GameObject, bool> pressed = new Dictionary<GameObject, bool>();
 
         /// <summary>
-        /// Starts the game and a story level through the level selector's map and start button,
+        /// Starts the game and a story level through the garage's story button, the level selector's
+        /// map and its start button,
         /// with manual gas; the level's duty message is closed and the traffic taken off the road.
         /// </summary>
         void StartStoryLevel(int number, string serverUrl = "http://127.0.0.1:9/")
@@ -30,9 +31,11 @@ namespace Game.Tests
                 LevelChange.LoadLevel("MainMenu");
                 StandInPlayer.RunFrames(2);
             }
-            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
-            panel.GetComponent<LevelSelectorPanel>().Show();
+            Transform garage = LevelDataView.Instance.transform.Find("GaragePanel");
+            Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+            garage.Find("StoryModeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
+            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
             panel.GetComponentsInChildren<LevelButton>(true)[number - 1].Button.SendMessage("OnClick");
             panel.Find("StartButton").SendMessage("OnClick");
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));

@@ -11,7 +11,7 @@ namespace Game.Tests
         static CharacterView OpenDrivers()
         {
             Transform root = UnityEngine.Object.FindObjectOfType<UIRoot>().transform;
-            root.GetComponentInChildren<GaragePanel>(true).Show();
+            Assert.True(StandInPlayer.RunUntil(() => root.Find("GaragePanel").gameObject.activeSelf, 60));
             root.Find("GaragePanel/DriversButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(1);
             return root.GetComponentInChildren<CharacterView>();

@@ -8,18 +8,18 @@ namespace Game.Tests
     public class DrivingTests
     {
         /// <summary>
-        /// Starts the game, goes to MainLevel through the level selector's endless mode and start
-        /// button, with manual gas, and returns the player's truck.
+        /// Starts the game, goes to MainLevel through the garage's endless button and the level
+        /// selector's start button, with manual gas, and returns the player's truck.
         /// </summary>
         static GameObject StartEndlessGame(List<string> loaded)
         {
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
             GameSettings.Data.AccerationType = AccelerationType.Manual;
-            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
-            panel.GetComponent<LevelSelectorPanel>().Show();
+            Transform garage = LevelDataView.Instance.transform.Find("GaragePanel");
+            Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+            garage.Find("EndlessModeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
-            panel.Find("EndlessModeButton").SendMessage("OnClick");
-            panel.Find("StartButton").SendMessage("OnClick");
+            LevelDataView.Instance.transform.Find("LevelSelectorPanel/StartButton").SendMessage("OnClick");
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
             StandInPlayer.RunFrames(5);
             return GameObject.FindWithTag("Player");

@@ -8,15 +8,21 @@ namespace Game.Tests
 {
     public class GarageTests
     {
+        /// <summary>
+        /// Starts the game in the garage, where a new player's menu opens, and taps the garage's
+        /// button of the panel.
+        /// </summary>
         static GameObject StartInPanel<T>(string data = null) where T : MenuControlBase
         {
             List<string> loaded = TestPlayer.Start(data);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            UIRoot root = UnityEngine.Object.FindObjectOfType<UIRoot>();
+            GaragePanel garage = root.GetComponentInChildren<GaragePanel>(true);
+            Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+            if (typeof(T) != typeof(GaragePanel))
+                garage.transform.Find(typeof(T) == typeof(CarsPanel) ? "CarsButton" : "UpgradeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
-            T panel = UnityEngine.Object.FindObjectOfType<UIRoot>().GetComponentInChildren<T>(true);
-            panel.Show();
-            StandInPlayer.RunFrames(2);
-            return panel.gameObject;
+            return root.GetComponentInChildren<T>(true).gameObject;
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Game.Tests
     public class LevelsTests
     {
         /// <summary>
-        /// Starts the game, opens the level selector and returns it.
+        /// Starts the game, opens the level selector with the garage's story button and returns it.
         /// </summary>
         static List<string> loaded;
 
@@ -16,10 +16,11 @@ namespace Game.Tests
         {
             loaded = TestPlayer.Start();
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
-            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
-            panel.GetComponent<LevelSelectorPanel>().Show();
+            Transform garage = LevelDataView.Instance.transform.Find("GaragePanel");
+            Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+            garage.Find("StoryModeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
-            return panel;
+            return LevelDataView.Instance.transform.Find("LevelSelectorPanel");
         }
 
         static LevelButton[] Buttons(Transform panel)

@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using GameServer;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +14,7 @@ namespace Game.Tests
             List<string> loaded = TestPlayer.Start();
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
             StandInPlayer.RunFrames(30);
-            return Object.FindObjectOfType<UIRoot>().gameObject;
+            return UnityEngine.Object.FindObjectOfType<UIRoot>().gameObject;
         }
 
         [Fact]
@@ -72,6 +75,131 @@ namespace Game.Tests
             Assert.False(garage.gameObject.activeSelf);
         }
 
+        static void Tap(Component parent, string button)
+        {
+            parent.transform.Find(button).SendMessage("OnClick");
+            StandInPlayer.RunFrames(20);
+        }
+
+        /// <summary>
+        /// The Escape key, held for a frame; the back button takes one press in half a second.
+        /// </summary>
+        static void Escape()
+        {
+            StandInPlayer.SetKey(KeyCode.Escape, true);
+            StandInPlayer.RunFrames(1);
+            StandInPlayer.SetKey(KeyCode.Escape, false);
+            StandInPlayer.RunFrames(20);
+        }
+
+        static void AssertShown(Component shown, Component hidden)
+        {
+            Assert.True(shown.gameObject.activeInHierarchy, shown.name);
+            Assert.False(hidden.gameObject.activeInHierarchy, hidden.name);
+        }
+
+        /// <summary>
+        /// A new player reaches every panel of the menu by its button and goes back from each with
+        /// the Escape key; the next day's reload, from the free coins' back button, brings the daily
+        /// award and (the lessons learned) the discount offer, which close on their buttons.
+        /// </summary>
+        [Fact]
+        public void EveryPanelOpensOnItsButtonAndEscapeGoesBackToWhereItCameFrom()
+        {
+            if (Isolated.Run(this)) return;
+            using (BackendServer server = new BackendServer().Start())
+            {
+                DateTimeOffset now = new DateTimeOffset(2026, 3, 1, 9, 0, 0, TimeSpan.Zero);
+                server.Clock = () => now;
+                List<string> loaded = TestPlayer.Start(serverUrl: server.BaseUrl);
+                Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+                UIRoot root = UnityEngine.Object.FindObjectOfType<UIRoot>();
+                HomePanel home = root.GetComponentInChildren<HomePanel>(true);
+                GaragePanel garage = root.GetComponentInChildren<GaragePanel>(true);
+                Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+
+                CarsPanel cars = root.GetComponentInChildren<CarsPanel>(true);
+                Tap(garage, "CarsButton");
+                AssertShown(cars, garage);
+                cars.GetComponentsInChildren<CenterOnClickCars>().First(car => car.CarId == "Sepache").SendMessage("OnClick");
+                CarDataView.Instance.BuyButton.SendMessage("OnClick");
+                StandInPlayer.RunFrames(2);
+                UnityEngine.Object.FindObjectsOfType<EzMessageBox>().First(box => box.BuyButton != null).BuyButton.SendMessage("OnClick");
+                StandInPlayer.RunFrames(2);
+                Assert.Equal("Sepache", new CarDataController().Data.CurrentCarName);
+                Escape();
+                AssertShown(garage, cars);
+
+                UpgradePanel upgrades = root.GetComponentInChildren<UpgradePanel>(true);
+                Tap(garage, "UpgradeButton");
+                AssertShown(upgrades, garage);
+                upgrades.GetComponentsInChildren<CenterOnClickUpgrades>().First(item => item.upgradeType == UpgradeType.Power).SendMessage("OnClick");
+                StandInPlayer.RunFrames(2);
+                CarDataView.Instance.UpgradeWindow.BuyButton.SendMessage("OnClick");
+                Assert.Equal(2, new CarDataController().Data.GetCurrentCar().CurrentPowerLevel);
+                upgrades.GetComponentsInChildren<CenterOnClickUpgrades>().First(item => item.upgradeType == UpgradeType.Paint).SendMessage("OnClick");
+                StandInPlayer.RunFrames(2);
+                Assert.NotEmpty(CarDataView.Instance.UpgradeWindow.ColorGrid.GetComponentsInChildren<ColorButton>());
+                Escape();
+                AssertShown(garage, upgrades);
+
+                Transform achievements = garage.transform.Find("Achievements");
+                Tap(garage, "AchievementButton");
+                Assert.True(achievements.gameObject.activeSelf);
+                Escape();
+                AssertShown(garage, achievements);
+
+                CharacterPanel drivers = root.GetComponentInChildren<CharacterPanel>(true);
+                CharacterCustomizePanel customize = root.GetComponentInChildren<CharacterCustomizePanel>(true);
+                Tap(garage, "DriversButton");
+                Tap(drivers, "CustomizeButton");
+                Assert.True(customize.gameObject.activeInHierarchy);
+                Escape();
+                AssertShown(drivers, customize);
+                Escape();
+                AssertShown(garage, drivers);
+
+                LevelSelectorPanel levels = root.GetComponentInChildren<LevelSelectorPanel>(true);
+                foreach ((string button, GameMode mode) in new[] { ("EndlessModeButton", GameMode.Endless), ("StoryModeButton", GameMode.Career) })
+                {
+                    Tap(garage, button);
+                    AssertShown(levels, garage);
+                    Assert.Equal(mode, new LevelDataController().Data.CurrentGameMode);
+                    Escape();
+                    AssertShown(garage, levels);
+                }
+
+                Escape();
+                AssertShown(home, garage);
+                FreeCoinMenu freeCoins = root.GetComponentInChildren<FreeCoinMenu>(true);
+                Tap(home, "FreeCoinsButton");
+                AssertShown(freeCoins, home);
+                Escape();
+                AssertShown(home, freeCoins);
+
+                UserManager.Instance.userProfile.BasicLearnsCompleted = true;
+                now = now.AddDays(1);
+                Tap(home, "FreeCoinsButton");
+                Tap(freeCoins, "CloseButton");
+                Assert.True(StandInPlayer.RunUntil(() => loaded.Count(scene => scene == "MainMenu") == 2, 60));
+                DailyAwards daily = UnityEngine.Object.FindObjectOfType<DailyAwards>();
+                Assert.True(StandInPlayer.RunUntil(() => daily.DailyAwardUIObj.activeSelf, 300));
+                Tap(daily.DailyAwardUIObj.transform, "CloseButton");
+                Assert.False(daily.DailyAwardUIObj.activeSelf);
+                DiscountManager discount = UnityEngine.Object.FindObjectOfType<DiscountManager>();
+                Tap(discount, "CloseButton");
+                Assert.Null(UnityEngine.Object.FindObjectOfType<DiscountManager>());
+
+                root = UnityEngine.Object.FindObjectOfType<UIRoot>();
+                garage = root.GetComponentInChildren<GaragePanel>(true);
+                Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+                Tap(garage, "StoryModeButton");
+                Tap(root.GetComponentInChildren<LevelSelectorPanel>(), "StartButton");
+                Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 60));
+                Assert.Equal(GameMode.Career, GameManager.Instance.GameMode);
+            }
+        }
+
         [Fact]
         public void GivenCoinsAndXpFlyToTheCountersAndALevelUpShowsTheBox()
         {
@@ -88,8 +216,8 @@ namespace Game.Tests
 
             ItemMaster.GiveXp(600, out int oldLevel, out int newLevel);
             ShopMenu.Instance.UpdateResourceWithEffect(ResourceType.Xp, Vector3.zero, () => ItemMaster.CheckForLevelIncreased(oldLevel, newLevel));
-            Assert.True(StandInPlayer.RunUntil(() => Object.FindObjectOfType<EzLevelupMessageBox>() != null, 120));
-            EzLevelupMessageBox box = Object.FindObjectOfType<EzLevelupMessageBox>();
+            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzLevelupMessageBox>() != null, 120));
+            EzLevelupMessageBox box = UnityEngine.Object.FindObjectOfType<EzLevelupMessageBox>();
             Assert.Equal(("1", "2"), (box.OldLevelLabel.text, box.NewLevelLabel.text));
             Assert.Equal("2", xp.CountLabel.text);
             Assert.Equal("100/1000", xp.NextLevelXpLabel.text);

@@ -42,7 +42,9 @@ namespace Game.Tests
             GameManager.Instance.GameMode = GameMode.Endless;
             Achievements.Instance.Distance = 5.2f;
 
-            GameObject.Find("GarageButton").SendMessage("OnClick");
+            GameObject button = null;
+            Assert.True(StandInPlayer.RunUntil(() => (button = GameObject.Find("AchievementButton")) != null, 120));
+            button.SendMessage("OnClick");
             AchievementCard card = null;
             Assert.True(StandInPlayer.RunUntil(() => (card = Object.FindObjectsOfType<AchievementCard>().FirstOrDefault(c => c.type == Achievements.NotificationType.Go_5_KM)) != null, 120));
             StandInPlayer.RunFrames(2);
@@ -141,9 +143,7 @@ namespace Game.Tests
             if (Isolated.Run(this))
                 return;
             StartMenu();
-            FreeCoinMenu menu = Object.FindObjectOfType<UIRoot>().GetComponentInChildren<FreeCoinMenu>(true);
-            menu.gameObject.SetActive(true);
-            StandInPlayer.RunFrames(1);
+            FreeCoinMenu menu = OpenFreeCoinVideo().GetComponentInParent<FreeCoinMenu>();
             int coins = Count(ResourceType.Coin);
             FreeCoinItemUnitScr insta = menu.FreeCoinItems.First(item => item.type == FreeCoinItemUnitScr.PrizeType.Instagram);
 
@@ -153,10 +153,20 @@ namespace Game.Tests
             Assert.Equal("FOLLOWING", insta.followLable.text);
         }
 
+        /// <summary>
+        /// Goes home with the back button, from the garage where a new player's menu opens or from
+        /// the free-coin menu, and taps the home panel's free-coins button.
+        /// </summary>
         static ShowVideoAdsAwards OpenFreeCoinVideo()
         {
-            FreeCoinMenu menu = Object.FindObjectOfType<UIRoot>().GetComponentInChildren<FreeCoinMenu>(true);
-            menu.gameObject.SetActive(true);
+            UIRoot root = Object.FindObjectOfType<UIRoot>();
+            HomePanel home = root.GetComponentInChildren<HomePanel>(true);
+            Assert.True(StandInPlayer.RunUntil(() => !home.gameObject.activeSelf, 60));
+            StandInPlayer.RunFrames(20);
+            GameObject.Find("BackButton").SendMessage("OnClick");
+            home.transform.Find("FreeCoinsButton").SendMessage("OnClick");
+            FreeCoinMenu menu = root.GetComponentInChildren<FreeCoinMenu>(true);
+            Assert.True(StandInPlayer.RunUntil(() => menu.gameObject.activeSelf, 60));
             return menu.GetComponentInChildren<ShowVideoAdsAwards>();
         }
 
@@ -176,7 +186,6 @@ namespace Game.Tests
                 button.SendMessage("OnClick");
                 Assert.True(StandInPlayer.RunUntil(() => Count(ResourceType.Coin) == coins + 1000, 60));
                 Assert.False(button.isEnabled);
-                video.transform.parent.gameObject.SetActive(false);
                 OpenFreeCoinVideo();
                 StandInPlayer.RunFrames(2);
                 Assert.False(button.isEnabled);

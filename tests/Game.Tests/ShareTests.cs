@@ -22,9 +22,11 @@ namespace Game.Tests
             if (Isolated.Run(this)) return;
             var loaded = TestPlayer.Start();
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
-            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
-            panel.GetComponent<LevelSelectorPanel>().Show();
+            Transform garage = LevelDataView.Instance.transform.Find("GaragePanel");
+            Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+            garage.Find("StoryModeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
+            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
             panel.GetComponentsInChildren<LevelButton>(true)[0].Button.SendMessage("OnClick");
             panel.Find("StartButton").SendMessage("OnClick");
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));

@@ -186,7 +186,7 @@ namespace Game.Tests
             Assert.True(root.GetComponentInChildren<GaragePanel>() != null);
             Assert.False(UITopCollider.Instance.Activated);
 
-            root.GetComponentInChildren<BlackBGPanel>(true).ShowPanel(MainMenuPanel.LevelSelector);
+            Click(root.GetComponentsInChildren<GameModeButton>().First(button => button.name == "StoryModeButton"));
             ClickHighlight<SelectLevelTutorial>(root.GetComponentInChildren<LevelSelectorPanel>().transform.Find("StartButton").GetComponent<UIWidget>());
             Assert.False(UITopCollider.Instance.Activated);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 60));
@@ -197,7 +197,8 @@ namespace Game.Tests
             LevelChange.LoadLevelAsync("MainMenu");
             Assert.True(StandInPlayer.RunUntil(() => loaded.Count(scene => scene == "MainMenu") == 2, 60));
             root = UnityEngine.Object.FindObjectOfType<UIRoot>();
-            root.GetComponentInChildren<BlackBGPanel>(true).ShowPanel(MainMenuPanel.Upgrade);
+            Assert.True(StandInPlayer.RunUntil(() => root.GetComponentInChildren<GaragePanel>() != null, 60));
+            Click(root.GetComponentInChildren<GaragePanel>().transform.Find("UpgradeButton"));
             ClickBox("TUTORIAL_UPGRADES");
             int coins = (int)UserResource.Instance.CoinCount;
             ClickHighlight<UpgradeTutorial>(CarDataView.Instance.UpgradeWindow.BuyButton.GetComponent<UIWidget>());
