@@ -4,6 +4,7 @@ using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -14,7 +15,7 @@ namespace Game.Tests
             List<string> loaded = TestPlayer.Start();
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
             StandInPlayer.RunFrames(30);
-            return UnityEngine.Object.FindObjectOfType<UIRoot>().gameObject;
+            return Object.FindObjectOfType<UIRoot>().gameObject;
         }
 
         [Fact]
@@ -113,7 +114,7 @@ namespace Game.Tests
                 server.Clock = () => now;
                 List<string> loaded = TestPlayer.Start(serverUrl: server.BaseUrl);
                 Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
-                UIRoot root = UnityEngine.Object.FindObjectOfType<UIRoot>();
+                UIRoot root = Object.FindObjectOfType<UIRoot>();
                 HomePanel home = root.GetComponentInChildren<HomePanel>(true);
                 GaragePanel garage = root.GetComponentInChildren<GaragePanel>(true);
                 Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
@@ -124,7 +125,7 @@ namespace Game.Tests
                 cars.GetComponentsInChildren<CenterOnClickCars>().First(car => car.CarId == "Sepache").SendMessage("OnClick");
                 CarDataView.Instance.BuyButton.SendMessage("OnClick");
                 StandInPlayer.RunFrames(2);
-                UnityEngine.Object.FindObjectsOfType<EzMessageBox>().First(box => box.BuyButton != null).BuyButton.SendMessage("OnClick");
+                Object.FindObjectsOfType<EzMessageBox>().First(box => box.BuyButton != null).BuyButton.SendMessage("OnClick");
                 StandInPlayer.RunFrames(2);
                 Assert.Equal("Sepache", new CarDataController().Data.CurrentCarName);
                 Escape();
@@ -182,15 +183,15 @@ namespace Game.Tests
                 Tap(home, "FreeCoinsButton");
                 Tap(freeCoins, "CloseButton");
                 Assert.True(StandInPlayer.RunUntil(() => loaded.Count(scene => scene == "MainMenu") == 2, 60));
-                DailyAwards daily = UnityEngine.Object.FindObjectOfType<DailyAwards>();
+                DailyAwards daily = Object.FindObjectOfType<DailyAwards>();
                 Assert.True(StandInPlayer.RunUntil(() => daily.DailyAwardUIObj.activeSelf, 300));
                 Tap(daily.DailyAwardUIObj.transform, "CloseButton");
                 Assert.False(daily.DailyAwardUIObj.activeSelf);
-                DiscountManager discount = UnityEngine.Object.FindObjectOfType<DiscountManager>();
+                DiscountManager discount = Object.FindObjectOfType<DiscountManager>();
                 Tap(discount, "CloseButton");
-                Assert.Null(UnityEngine.Object.FindObjectOfType<DiscountManager>());
+                Assert.Null(Object.FindObjectOfType<DiscountManager>());
 
-                root = UnityEngine.Object.FindObjectOfType<UIRoot>();
+                root = Object.FindObjectOfType<UIRoot>();
                 garage = root.GetComponentInChildren<GaragePanel>(true);
                 Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
                 Tap(garage, "StoryModeButton");
@@ -216,8 +217,8 @@ namespace Game.Tests
 
             ItemMaster.GiveXp(600, out int oldLevel, out int newLevel);
             ShopMenu.Instance.UpdateResourceWithEffect(ResourceType.Xp, Vector3.zero, () => ItemMaster.CheckForLevelIncreased(oldLevel, newLevel));
-            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzLevelupMessageBox>() != null, 120));
-            EzLevelupMessageBox box = UnityEngine.Object.FindObjectOfType<EzLevelupMessageBox>();
+            Assert.True(StandInPlayer.RunUntil(() => Object.FindObjectOfType<EzLevelupMessageBox>() != null, 120));
+            EzLevelupMessageBox box = Object.FindObjectOfType<EzLevelupMessageBox>();
             Assert.Equal(("1", "2"), (box.OldLevelLabel.text, box.NewLevelLabel.text));
             Assert.Equal("2", xp.CountLabel.text);
             Assert.Equal("100/1000", xp.NextLevelXpLabel.text);
