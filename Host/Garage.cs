@@ -34,7 +34,7 @@ namespace Host
             GameObject carList = List(cars, "Cars");
             carList.AddComponent<UICenterOnChild>();
             carList.AddComponent<DynamicScrlItmSizeCars>();
-            foreach (string car in new[] { "Nissan", "Sepache" })
+            foreach (string car in new[] { "Nissan", "Sepache", "PrideVanet", "Blazer", "Fj40" })
                 Child(carList, car).AddComponent<CenterOnClickCars>().CarId = car;
 
             GameObject upgrades = uiRoot.GetComponentInChildren<UpgradePanel>(true).gameObject;
@@ -140,7 +140,7 @@ namespace Host
             window.LevelFrame = Child(go, "LevelFrame");
             window.UpgradeLevelLabel = Child(window.LevelFrame, "Level").AddComponent<UILabel>();
             window.BuyButton = Child(go, "BuyButton").AddComponent<UIButton>();
-            window.BuySmallButton = Child(go, "BuySmallButton").AddComponent<UIButton>();
+            window.BuySmallButton = Child(window.BuyButton.gameObject, "BuySmallButton").AddComponent<UIButton>();
             window.CostLabel = Child(window.BuyButton.gameObject, "Cost").AddComponent<UILabel>();
             window.PriceUnitSprite = Child(window.BuyButton.gameObject, "PriceUnit").AddComponent<UISprite>();
             window.ColorGrid = Child(go, "ColorGrid").AddComponent<UIGrid>();

@@ -36,6 +36,7 @@ public class CarDataView : MonoBehaviour
     CarDataController _controller;
     UpgradeType _upgradeType;
     GameObject _carModel;
+    string _ownedCarId;
 
     void Awake()
     {
@@ -58,6 +59,8 @@ public class CarDataView : MonoBehaviour
     {
         CarStatus car = data.GetCurrentCar();
         CarData carData = CarDatabase.Instance.GetByCarName(car.CarName);
+        if (car.Available)
+            _ownedCarId = car.CarName;
         if (car.CarName != SelectedCarId)
             ShowCar(car, carData);
 
@@ -128,6 +131,14 @@ public class CarDataView : MonoBehaviour
         _controller.SelectCar(carId);
     }
 
+    /// <summary>
+    /// Leaving the cars panel: the owned car shown last is the current car again.
+    /// </summary>
+    public void GotoOwnedCar()
+    {
+        _controller.GotoCar(_ownedCarId);
+    }
+
     public void FilterCarButtons(PlayerCarType carType)
     {
         foreach (CenterOnClickCars button in GetComponentsInChildren<CenterOnClickCars>(true))
@@ -186,11 +197,12 @@ public class CarDataView : MonoBehaviour
     }
 
     /// <summary>
-    /// Leaves the upgrade preview: the abilities show the car as it is.
+    /// Leaves the upgrade preview: the abilities and the colour show the car as it is.
     /// </summary>
     public void NormalMode()
     {
         AbilityWindow.SwitchNormalMode();
+        ShowCar(_controller.Data.GetCurrentCar(), _controller.CurrentCarData);
     }
 
     public void UpgradePower()
@@ -237,15 +249,16 @@ public class CarDataView : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the colour's price, then owns and uses it.
+    /// Takes the colour's price unless it is owned, then owns and uses it.
     /// </summary>
     public void BuyColor(int colorIndex)
     {
         ColorUpgrade color;
         _controller.GetColorUpgradeData(colorIndex, out color);
-        if (!CanPay(color.priceUnit, color.Cost)) return;
+        int cost = _controller.Data.GetCurrentCar().Colors.Find(item => item.ColorIndex == colorIndex).Available ? 0 : (int)color.Cost;
+        if (!CanPay(color.priceUnit, cost)) return;
 
-        ItemMaster.GiveItem(color.priceUnit, -color.Cost);
+        ItemMaster.GiveItem(color.priceUnit, -cost);
         _controller.BuyColor(colorIndex);
     }
 

@@ -27,9 +27,13 @@ public static class UpgradeHelper
         return upgrades == null ? 0 : upgrades.Length;
     }
 
+    /// <summary>
+    /// Capacity counts the car's forbidden slots, as its maximum does.
+    /// </summary>
     public static int GetAmount(CarStatus car, UpgradeType upgradeType)
     {
-        return GetFirstAmount(CarDatabase.Instance.GetByCarName(car.CarName), upgradeType) + GetCurrLevel(car, upgradeType) - 1;
+        CarData data = CarDatabase.Instance.GetByCarName(car.CarName);
+        return GetFirstAmount(data, upgradeType) + GetCurrLevel(car, upgradeType) - 1 + (upgradeType == UpgradeType.Capacity ? data.ForbiddenCapacityCount : 0);
     }
 
     /// <summary>

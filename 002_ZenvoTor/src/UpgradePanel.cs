@@ -15,6 +15,7 @@ public class UpgradePanel : MenuControlBase
     public override void Close(bool animated = true)
     {
         Focused = false;
+        CarDataView.Instance.NormalMode();
         base.Close(animated);
     }
 }

@@ -93,12 +93,15 @@ public static class Utilities
             tweener.Play(forward);
     }
 
+    /// <summary>
+    /// The capacity leaves out the forbidden slots, which the truck is given apart.
+    /// </summary>
     public static void GetAllCarAbilitiesAmounts(CarStatus car, out int power, out int handling, out int braking, out int capacity)
     {
         power = UpgradeHelper.GetAmount(car, UpgradeType.Power);
         handling = UpgradeHelper.GetAmount(car, UpgradeType.Handling);
         braking = UpgradeHelper.GetAmount(car, UpgradeType.Braking);
-        capacity = UpgradeHelper.GetAmount(car, UpgradeType.Capacity);
+        capacity = UpgradeHelper.GetAmount(car, UpgradeType.Capacity) - CarDatabase.Instance.GetByCarName(car.CarName).ForbiddenCapacityCount;
     }
 
     /// <summary>

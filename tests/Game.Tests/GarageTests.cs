@@ -20,6 +20,20 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Starts the game and, from the garage that a new profile opens on, opens the cars or
+        /// upgrade panel as the tests above do.
+        /// </summary>
+        static GameObject OpenPanel<T>() where T : MenuControlBase
+        {
+            TestPlayer.Start();
+            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<GaragePanel>() != null, 600));
+            T panel = UnityEngine.Object.FindObjectOfType<UIRoot>().GetComponentInChildren<T>(true);
+            panel.Show();
+            StandInPlayer.RunFrames(2);
+            return panel.gameObject;
+        }
+
+        /// <summary>
         /// The player's cars as the game's save file holds them.
         /// </summary>
         static CarDataEntity Saved()
@@ -134,6 +148,54 @@ namespace Game.Tests
             Assert.Equal(24500, (int)UserResource.Instance.CoinCount);
             Assert.True(Saved().GetCurrentCar().Colors[1].Selected);
             Assert.Equal(Color.red, UnityEngine.Object.FindObjectOfType<PlayerCar>().BodyRenderer.material.color);
+        }
+
+        [Fact]
+        public void LeavingTheCarsPanelOnACarNotOwnedGoesBackToTheOwnedCarForTheGame()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject cars = OpenPanel<CarsPanel>();
+            ShowSepache(cars);
+
+            StandInPlayer.SetKey(KeyCode.Escape, true);
+            Assert.True(StandInPlayer.RunUntil(() => !cars.activeSelf, 60));
+
+            Assert.Equal("Nissan", GameManager.Instance.CurrentCarStatus.CarName);
+            Assert.Equal("Nissan", CarDataView.Instance.SelectedCarId);
+        }
+
+        [Fact]
+        public void TheCapacityShownCountsTheForbiddenSlotsWhicheverUpgradeIsChosen()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject upgrades = OpenPanel<UpgradePanel>();
+            CarAbilityWindow abilities = CarDataView.Instance.AbilityWindow;
+            Assert.Equal("4/6", abilities.CapacityAmountLabel.text);
+
+            Click(upgrades.GetComponentsInChildren<CenterOnClickUpgrades>().First(button => button.upgradeType == UpgradeType.Capacity));
+
+            Assert.Equal("4/6", abilities.CapacityAmountLabel.text);
+            Assert.Equal("+ 1", abilities.CapacityIncrementLabel.text);
+        }
+
+        [Fact]
+        public void WithAnOwnedColourChosenNoBuyButtonIsLeftAndNothingIsCharged()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject upgrades = OpenPanel<UpgradePanel>();
+            Click(upgrades.GetComponentsInChildren<CenterOnClickUpgrades>().First(button => button.upgradeType == UpgradeType.Paint));
+            UpgradeBuyWindow window = upgrades.GetComponentInChildren<UpgradeBuyWindow>();
+            ColorButton[] colors = window.ColorGrid.GetComponentsInChildren<ColorButton>();
+
+            Click(colors.First(button => button.ColorIndex == 1));
+            Click(colors.First(button => button.ColorIndex == 0));
+
+            Assert.False(window.BuySmallButton.gameObject.activeInHierarchy);
+            Assert.Equal(25000, (int)UserResource.Instance.CoinCount);
+            Assert.Equal(Color.white, UnityEngine.Object.FindObjectOfType<PlayerCar>().BodyRenderer.material.color);
         }
 
         [Fact]
