@@ -32,7 +32,7 @@ namespace Host
 
         /// <summary>
         /// A driver's avatar: a part root per part with a child per part name, a material per
-        /// coloured part, and voice clips for selecting it and starting a game.
+        /// coloured part, and voice clips for selecting it, starting a game and loading a box.
         /// </summary>
         static GameObject Driver(string name)
         {
@@ -58,6 +58,7 @@ namespace Host
             {
                 SelectCharacter = new[] { Voice(name + "Select1"), Voice(name + "Select2") },
                 GameStart = new[] { Voice(name + "GameStart") },
+                PickupLoad = new[] { Voice(name + "PickupLoad") },
             };
             return go;
         }

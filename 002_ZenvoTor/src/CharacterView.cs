@@ -7,8 +7,7 @@ using UnityEngine;
 /// The drivers' view: shows the current driver's avatar with its parts and colours (the current
 /// theme's textures where it forces them), browses, buys and selects drivers, and customises the
 /// current driver. Browsing makes the driver shown the current one; a part or colour not owned is
-/// only previewed until bought. Leaving the view goes back to the driver selected last when the
-/// one shown is not owned.
+/// only previewed until bought. Leaving the view goes back to the driver selected last.
 /// </summary>
 public class CharacterView : MonoBehaviour
 {
@@ -69,7 +68,7 @@ public class CharacterView : MonoBehaviour
     {
         _previewPart = null;
         _previewColor = -1;
-        if (!Current.Available)
+        if (Current.CharacterName != _selected)
             _controller.GotoCharacter(_selected);
     }
 

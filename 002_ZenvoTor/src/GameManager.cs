@@ -218,7 +218,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// A new game in MainLevel: the counters start again, and the player's selected car is
     /// placed in the truck with its colour, health and abilities; the car's own PlayerCar, which
-    /// paints it in the garage, gives way to the truck's.
+    /// paints it in the garage, gives way to the truck's. The current driver sits in it.
     /// </summary>
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
@@ -245,6 +245,7 @@ public class GameManager : MonoBehaviour
         PlayerCar model = Instantiate(carData.Prefab, _playerCar.Body, false).GetComponent<PlayerCar>();
         _playerCar.BodyRenderer = model.BodyRenderer;
         Destroy(model);
+        Instantiate(new CharacterController().CurrentCharacterData.Prefab, _playerCar.Body, false);
         int power, handling, braking, capacity;
         ColorUpgrade color = carData.SupportedColors[car.Colors.Find(item => item.Selected).ColorIndex];
         _playerCar.ChangeColor(color.Color, color.GetTexture);

@@ -33,6 +33,22 @@ namespace Game.Tests
             return new CharacterController().CurrentData;
         }
 
+        /// <summary>
+        /// Starts story level 1 from the level selector, opened as the level tests open it, and
+        /// closes its duty message; returns the truck.
+        /// </summary>
+        static GameObject StartStoryLevelOne()
+        {
+            Transform levels = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
+            levels.GetComponent<LevelSelectorPanel>().Show();
+            StandInPlayer.RunFrames(2);
+            levels.GetComponentsInChildren<LevelButton>(true)[0].Button.SendMessage("OnClick");
+            levels.Find("StartButton").SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>() != null, 300));
+            UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>().CenterButton.SendMessage("OnClick");
+            return GameObject.FindWithTag("Player");
+        }
+
         static void StartToMainMenu(string data = null)
         {
             List<string> loaded = TestPlayer.Start(data);
@@ -91,6 +107,47 @@ namespace Game.Tests
             Assert.False(Saved().GetCharacter("Akbar").Available);
             Click(view, "CloseButton");
             Assert.Equal("Jafar", Saved().CurrentCharacterName);
+        }
+
+        [Fact]
+        public void LeavingOnAnotherOwnedDriverGoesBackToTheSelectedOne()
+        {
+            if (Isolated.Run(this))
+                return;
+            StartToMainMenu();
+            CharacterView view = OpenDrivers();
+            Click(view, "NextButton");
+            Click(view, "BuyButton");
+
+            Click(view, "PreviousButton");
+            Click(view, "CloseButton");
+
+            Assert.Equal("Akbar", Saved().CurrentCharacterName);
+        }
+
+        /// <summary>
+        /// Story level 1 starts on the first box, straight ahead.
+        /// </summary>
+        [Fact]
+        public void TheCurrentDriverSitsInTheTruckAndSpeaksWhenABoxIsLoaded()
+        {
+            if (Isolated.Run(this))
+                return;
+            StartToMainMenu();
+            CharacterView view = OpenDrivers();
+            Click(view, "NextButton");
+            Click(view, "BuyButton");
+            Click(view, "CloseButton");
+            GameObject truck = StartStoryLevelOne();
+            CharacterManager driver = truck.GetComponentInChildren<CharacterManager>();
+            Assert.Equal("Akbar", driver.CharacterId);
+
+            HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
+            Assert.True(StandInPlayer.RunUntil(() => truck.GetComponent<CarLoadManager>().AmountLoaded == 1, 900));
+
+            AudioSource voice = driver.GetComponent<AudioSource>();
+            Assert.True(StandInPlayer.RunUntil(() => voice.isPlaying, 30));
+            Assert.Equal(driver.CharacterVoices.PickupLoad[0], voice.clip);
         }
 
         [Fact]
