@@ -20,6 +20,7 @@ namespace Host
 
         static void BuildMainLevel()
         {
+            BuildDatabases();
             GameObject uiRoot = BuildUIRoot();
             BuildHud(uiRoot);
             BuildPlayerTruck();

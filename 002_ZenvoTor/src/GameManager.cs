@@ -265,7 +265,11 @@ public class GameManager : MonoBehaviour
         {
             DistanceTraveled = Mathf.Max(DistanceTraveled, (_playerCar.transform.position.z - _startZ) / 1000f);
             if (Achievements.Instance != null)
+            {
                 Achievements.Instance.Distance = DistanceTraveled;
+                Achievements.Instance.NearMiss = TotalNearMiss;
+                Achievements.Instance.DodgeTruck = TotalDodgeTrucks;
+            }
         }
     }
 

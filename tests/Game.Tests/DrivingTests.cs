@@ -99,6 +99,8 @@ namespace Game.Tests
             Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.Wrecked), HUDPanel.Instance.HudDisplay.InfoLabel.text);
             Assert.True(UserManager.Instance.userProfile.UserRecordData.DistanceRecord > 0.05f);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 200));
+            StandInPlayer.RunFrames(1);
+            Assert.Equal(UserManager.Instance.userProfile.UserRecordData.DistanceRecord, Achievements.Instance.data.MaxDistanceTraveledInOneGame, 4);
         }
 
         [Fact]

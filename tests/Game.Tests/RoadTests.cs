@@ -151,6 +151,7 @@ namespace Game.Tests
             Assert.True(StandInPlayer.RunUntil(() => !HUDPanel.Instance.AlarmSprite.gameObject.activeSelf, 60));
             Assert.DoesNotContain(lines, line => line.activeSelf);
             Assert.Equal(incoming.IsOnPlayerLine() ? 0 : 1, GameManager.Instance.TotalDodgeTrucks);
+            Assert.Equal(GameManager.Instance.TotalDodgeTrucks, Achievements.Instance.data.MaxDodgeTruckInOneGame);
         }
 
         [Fact]
