@@ -37,6 +37,7 @@ public class AchievementCard : MonoBehaviour
 	{
 		if (Achievements.Instance != null)
 		{
+			rewardObj = Achievements.Instance.RewardDic[type];
 			OnLocalize();
 		}
 	}
