@@ -175,6 +175,7 @@ namespace Game.Tests
 
                 button.SendMessage("OnClick");
                 Assert.True(StandInPlayer.RunUntil(() => Count(ResourceType.Coin) == coins + 1000, 60));
+                Assert.Equal(1, UserManager.Instance.userProfile.TotalVidoeAdWatched);
                 Assert.False(button.isEnabled);
                 video.transform.parent.gameObject.SetActive(false);
                 OpenFreeCoinVideo();

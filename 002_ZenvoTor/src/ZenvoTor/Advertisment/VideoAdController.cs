@@ -8,8 +8,9 @@ namespace ZenvoTor.Advertisment
     /// <summary>
     /// The game's one door to video ads. Init asks the server which ad networks are on for the
     /// store and makes them in priority order; a show goes to the first one that is ready, with
-    /// BeganVideoAd before it and GlobalResultListener after it. An availability asked for before
-    /// the config has come is answered when it comes.
+    /// BeganVideoAd before it and GlobalResultListener after it; a completed one is counted in the
+    /// player's profile. An availability asked for before the config has come is answered when it
+    /// comes.
     /// </summary>
     public static class VideoAdController
     {
@@ -101,6 +102,11 @@ namespace ZenvoTor.Advertisment
                 BeganVideoAd();
             network.ShowVideoAdUnskippable((result, message) =>
             {
+                if (result == VideoAdResult.Completed)
+                {
+                    UserManager.Instance.userProfile.IncreaseTotalVideoAdWatched();
+                    UserManager.Instance.SaveToFile();
+                }
                 if (GlobalResultListener != null)
                     GlobalResultListener(result, message);
                 callback(result, message);
