@@ -48,6 +48,7 @@ public class StoryResultPanel : MonoBehaviour
             ItemMaster.GiveGem(gems);
             int oldLevel, newLevel;
             ItemMaster.GiveXp(stars * level.XpGivenEachStar, out oldLevel, out newLevel);
+            ItemMaster.CheckForLevelIncreased(oldLevel, newLevel);
             NextLevelButton.SetActive(levels.Data.NextLevelExistsAndAvailable());
             duration = PassedRoot.Activate();
         }
@@ -99,6 +100,7 @@ public class StoryResultPanel : MonoBehaviour
             MissionStatus next;
             int oldLevel, newLevel;
             data.TargetCompleted(i, out next, out oldLevel, out newLevel);
+            ItemMaster.CheckForLevelIncreased(oldLevel, newLevel);
         }
         missions.SaveData(data);
     }

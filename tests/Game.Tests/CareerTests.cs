@@ -106,11 +106,13 @@ namespace Game.Tests
 
         /// <summary>
         /// Plays story level 1: the first step's orange and apples are loaded and sold on its park
-        /// place; of the second step's five boxes four are loaded, the last one is kept off.
+        /// place; of the second step's five boxes four are loaded, the last one is kept off. The
+        /// player comes to it with the XP given.
         /// </summary>
-        StoryResultPanel PlayLevelOne()
+        StoryResultPanel PlayLevelOne(int xp = 0)
         {
             StartStoryLevel(1);
+            UserManager.Instance.userProfile.XP = xp;
             Assert.Equal(2, ParkPlace.ParkPlaces.Count);
             Assert.Equal(8, GameObject.FindGameObjectsWithTag("Goods").Length);
             DeliverApples();
@@ -166,6 +168,17 @@ namespace Game.Tests
             MissionStatus replaced = missions.MissionStatuses[missions.CurrentIndexes[2]];
             Assert.Equal(FruitType.Apple, replaced.FruitType);
             Assert.Equal(3, replaced.CurrentTarget);
+        }
+
+        [Fact]
+        public void StarsXpThatCrossesALevelShowsTheLevelUpBoxOnTheResultScreen()
+        {
+            if (Isolated.Run(this))
+                return;
+            PlayLevelOne(499);
+            EzLevelupMessageBox box = UnityEngine.Object.FindObjectOfType<EzLevelupMessageBox>();
+            Assert.Equal("1", box.OldLevelLabel.text);
+            Assert.Equal("2", box.NewLevelLabel.text);
         }
 
         [Fact]
