@@ -6,12 +6,15 @@ namespace Host
     {
         /// <summary>
         /// The Splash's payment start-up: the Soomla store with its listeners, and the Unity IAP
-        /// items from the price list.
+        /// items from the price list; the analytics, a purchase listener too, on the initializer's
+        /// object, which outlives the Splash.
         /// </summary>
         static partial void BuildPayments()
         {
             new GameObject("PaymentStartUp").AddComponent<PaymentStartUp>();
-            new GameObject("PurchaseItemInitializer").AddComponent<PurchaseItemInitializer>();
+            GameObject initializer = new GameObject("PurchaseItemInitializer");
+            initializer.AddComponent<PurchaseItemInitializer>();
+            initializer.AddComponent<AnalyticsIntegration>();
         }
 
         /// <summary>

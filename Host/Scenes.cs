@@ -59,7 +59,6 @@ namespace Host
             google.AddComponent<GooglePlaySaveHandler>();
             new GameObject("NotificationManager").AddComponent<NotificationManager>();
             new GameObject("StartAlarmService").AddComponent<StartAlarmService>();
-            new GameObject("AnalyticsIntegration").AddComponent<AnalyticsIntegration>();
             BuildThemes();
             BuildPayments();
             BuildDatabases();

@@ -52,6 +52,7 @@ namespace Game.Tests
             }
             Assert.True(ended);
             Assert.Equal(gems + 80, Gems());
+            Assert.Contains(UnityEngine.Analytics.Analytics.Events, e => e.Name == "Transaction" && (string)e.Data["productId"] == PaymentItems.GEM_PACK_1_ID);
             Assert.True(UserResource.Instance.HasPurchasedGem);
             Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzMessageBox>() != null, 30));
             Assert.Equal("PURCHASE_COMPLETED", UnityEngine.Object.FindObjectOfType<EzMessageBox>().MessageLabel.text);
