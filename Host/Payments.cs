@@ -18,18 +18,24 @@ namespace Host
         }
 
         /// <summary>
-        /// The shop's gem tab: a gem pack bought with real money.
+        /// The shop's gem tab: the six gem packs bought with real money, with their gems as
+        /// PaymentItems has them and their prices (toman) as the price list has them.
         /// </summary>
         static partial void BuildPaymentsMenu(GameObject uiRoot)
         {
             GameObject gemTab = uiRoot.GetComponentInChildren<ShopPanel>(true).transform.Find("GemTab").gameObject;
-            StoreBuyCard card = Prefabs.Child(gemTab, "GemPack1").AddComponent<StoreBuyCard>();
-            card.StoreID = PaymentItems.GEM_PACK_1_ID;
-            card.typeOfItem = ResourceType.Gem;
-            card.count = 80;
-            card.Price = 2450;
-            card.PriceLabel = Prefabs.Label(card.gameObject, "Price");
-            card.CountLabel = Prefabs.Label(card.gameObject, "Count");
+            Soomla.Store.VirtualCurrencyPack[] packs = new PaymentItems().GetCurrencyPacks();
+            int[] prices = { 999, 19999, 49999, 99999, 199999, 399999 };
+            for (int i = 0; i < packs.Length; i++)
+            {
+                StoreBuyCard card = Prefabs.Child(gemTab, "GemPack" + (i + 1)).AddComponent<StoreBuyCard>();
+                card.StoreID = packs[i].ItemId;
+                card.typeOfItem = ResourceType.Gem;
+                card.count = packs[i].CurrencyAmount;
+                card.Price = prices[i];
+                card.PriceLabel = Prefabs.Label(card.gameObject, "Price");
+                card.CountLabel = Prefabs.Label(card.gameObject, "Count");
+            }
         }
     }
 }
