@@ -22,11 +22,12 @@ namespace Host
         /// Two steps per level, each ending on the park place of its last track. The first
         /// delivers apples: a wrong orange lies on its first track and the apples on the last.
         /// The second delivers any fruit, with two boxes on each track and three on the last, one
-        /// more than the truck's room. On a boss level the opponent's truck comes with each step.
+        /// more than the truck's room. A step asks for no more than a truck can carry. On a boss
+        /// level the opponent's truck comes with each step.
         /// </summary>
         static StoryStep[] StorySteps(int level)
         {
-            int count = 2 + level / 3;
+            int count = Mathf.Min(2 + level / 3, TruckMaxCapacity);
             StoryStep[] steps = new StoryStep[2];
             for (int s = 0; s < steps.Length; s++)
             {

@@ -32,6 +32,9 @@ namespace Host
 
         static void BuildHud(GameObject uiRoot)
         {
+            GameObject camera = Prefabs.Child(uiRoot, "Camera");
+            camera.AddComponent<Camera>();
+            camera.AddComponent<UICamera>();
             HUDPanel hud = Prefabs.Child(uiRoot, "HUDPanel").AddComponent<HUDPanel>();
             hud.AlarmSprite = Prefabs.Child(hud.gameObject, "Alarm").AddComponent<UISprite>();
 

@@ -162,6 +162,8 @@ namespace Host
             return database.gameObject;
         }
 
+        const int TruckMaxCapacity = 4;
+
         static CarData Car(string name, bool free, int price)
         {
             return new CarData
@@ -173,7 +175,7 @@ namespace Host
                 Free = free,
                 PurchaseModes = new[] { new PurchaseMode { Price = price, PurchaseType = PurchaseType.GameMoney, ResourceType = ResourceType.Coin } },
                 SupportedColors = new List<ColorUpgrade> { new ColorUpgrade { Color = Color.white, Cost = 0, priceUnit = ResourceType.Coin, Texture = new DynamicTexture { Address = "" } }, new ColorUpgrade { Color = Color.red, Cost = 500, priceUnit = ResourceType.Coin, Texture = new DynamicTexture { Address = "" } } },
-                FirstPower = 4, MaxPower = 6, FirstHandling = 4, MaxHandling = 6, FirstBraking = 4, MaxBraking = 6, FirstCapacity = 2, MaxCapacity = 4,
+                FirstPower = 4, MaxPower = 6, FirstHandling = 4, MaxHandling = 6, FirstBraking = 4, MaxBraking = 6, FirstCapacity = 2, MaxCapacity = TruckMaxCapacity,
                 PowerUpgrades = Upgrades(2), HandlingUpgrades = Upgrades(2), BrakingUpgrades = Upgrades(2), CapacityUpgrades = Upgrades(2),
             };
         }
@@ -229,8 +231,9 @@ namespace Host
             MissionDatabase database = new GameObject("MissionDatabase").AddComponent<MissionDatabase>();
             database.Missions = new[]
             {
-                new Mission { MissionType = MissionType.Distance, FirstTarget = 1000 },
-                new Mission { MissionType = MissionType.Fruit, FirstTarget = 10, FruitType = FruitType.Any },
+                // Kilometres and fruit of one game: an endless game, or a story level's two full loads.
+                new Mission { MissionType = MissionType.Distance, FirstTarget = 1 },
+                new Mission { MissionType = MissionType.Fruit, FirstTarget = 8, FruitType = FruitType.Any },
                 new Mission { MissionType = MissionType.Discharge, FirstTarget = 1 },
                 new Mission { MissionType = MissionType.Fruit, FirstTarget = 3, FruitType = FruitType.Apple },
             };

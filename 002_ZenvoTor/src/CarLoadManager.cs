@@ -83,7 +83,7 @@ public class CarLoadManager : MonoBehaviour
         _playerCar = GetComponent<PlayerCar>();
         _carMove = GetComponent<CarMove>();
         _isPlayer = CompareTag("Player");
-        _showsDuties = _isPlayer && GameManager.Instance.GameMode == GameMode.Career;
+        _showsDuties = _isPlayer && (GameManager.Instance.GameMode == GameMode.Career || GameManager.Instance.GameMode == GameMode.Endless);
     }
 
     void Start()

@@ -528,6 +528,9 @@ public class CarScenarioManager : MonoBehaviour
         {
             GameManager.Instance.Resume();
             FindObjectOfType<InGameSoundManager>().SetSoundObjectsState(true);
+            // Then the missions, which the game also counts.
+            MissionEntity missions = new MissionController().Data;
+            EzMissionMessageBox.Show(missions.CurrentIndexes.Select(i => missions.MissionStatuses[i]).ToArray());
         };
     }
 

@@ -180,14 +180,22 @@ public class GameManager : MonoBehaviour
 
     IEnumerator ShowResult(EndGameReason reason, StoryLevelStatus status)
     {
-        HUDPanel.Instance.HudDisplay.ShowInfo(GetTitleFormEndGameReason(reason), false, status == StoryLevelStatus.Passed ? HUDDisplay.InfoType.Identity : HUDDisplay.InfoType.Bad);
+        HUDPanel hud = HUDPanel.Instance;
+        hud.HudDisplay.ShowInfo(GetTitleFormEndGameReason(reason), false, status == StoryLevelStatus.Passed ? HUDDisplay.InfoType.Identity : HUDDisplay.InfoType.Bad);
         yield return new WaitForSecondsRealtime(ResultDuration);
+        // The game's scene has gone meanwhile (the player left it): its result is no more.
+        if (hud == null)
+            yield break;
         Time.timeScale = 1;
         StoryResultPanel result = GameMode == GameMode.Career ? FindObjectOfType<UIRoot>().GetComponentInChildren<StoryResultPanel>(true) : null;
         if (result != null)
             result.Show(reason, status);
         else
+        {
+            if (GameMode == GameMode.Endless)
+                StoryResultPanel.ShowMissions(null);
             LevelChange.LoadLevelAsync("MainMenu", true);
+        }
     }
 
     public static string GetTitleFormEndGameReason(EndGameReason reason)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -24,7 +25,7 @@ public class HUDDisplay : MonoBehaviour
     public UILabel CoinIncreaseLabel;
     public UITimer Timer;
     /// <summary>
-    /// The duties of a story level's steps, a page each.
+    /// The duties of a story level's steps, a page each; in an endless game, the missions.
     /// </summary>
     public UIDutyPageList DutyPageList;
     public UILabel InfoLabel;
@@ -38,6 +39,7 @@ public class HUDDisplay : MonoBehaviour
     private CarMove _carMove;
     private CarFuelManager _fuelManager;
     private int _wantedStars;
+    private MissionStatus[] _missions = new MissionStatus[0];
 
     void Start()
     {
@@ -49,6 +51,21 @@ public class HUDDisplay : MonoBehaviour
         ClearInfo();
         HideHelperArrow();
         UpdateCoin();
+        if (GameManager.Instance.GameMode == GameMode.Endless)
+            ShowMissions();
+    }
+
+    /// <summary>
+    /// An endless game starts paused on its missions' box, and its duty page counts them.
+    /// </summary>
+    void ShowMissions()
+    {
+        MissionEntity data = new MissionController().Data;
+        _missions = data.CurrentIndexes.Select(i => data.MissionStatuses[i]).ToArray();
+        DutyPageList.Init(_missions);
+        GameManager.Instance.Pause();
+        EzDutyMessageBox.Show(_missions, GameManager.Instance.GetGameModeDesc(), Localization.Get("MISSION_MESSAGE"), GameManager.Instance.GetGameModeTitle())
+            .OnResult = button => GameManager.Instance.Resume();
     }
 
     void OnDestroy()
@@ -62,6 +79,10 @@ public class HUDDisplay : MonoBehaviour
         FuelMeterSprite.fillAmount = _fuelManager.CurrentFuel / 100f;
         for (int i = 0; i < Hearts.Length; i++)
             Hearts[i].gameObject.SetActive(i < GameManager.Instance.CurrentHealth);
+        // The fruit missions are counted as the fruit is loaded and sold.
+        foreach (MissionStatus mission in _missions)
+            if (mission.MissionType != MissionType.Fruit)
+                DutyPageList.UpdateDuty(mission.MissionType, mission.GetCurrentAmount());
     }
 
     public void UpdateCoin()

@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +10,7 @@ public class MessageButton : MonoBehaviour
 
     EzMessageBox _messageBox;
     EzMessageBox.Buttons _role;
+    float _enableTime;
 
     public void Init(EzMessageBox messageBox, EzMessageBox.Buttons role, string text)
     {
@@ -23,24 +23,28 @@ public class MessageButton : MonoBehaviour
 
     void OnClick()
     {
-        if (_messageBox != null)
+        if (_messageBox != null && (Button == null || Button.isEnabled))
             _messageBox.OnButtonClick(_role);
     }
 
     /// <summary>
-    /// Keeps the button from being clicked for a while, in real time.
+    /// Keeps the button from being clicked for a while, in real time. The box may hide and show
+    /// the button meanwhile, so the time is kept rather than a coroutine, which hiding stops.
     /// </summary>
     public void DeactivateForSeconds(float seconds)
     {
-        StartCoroutine(Deactivating(seconds));
-    }
-
-    IEnumerator Deactivating(float seconds)
-    {
+        _enableTime = Time.realtimeSinceStartup + seconds;
         if (Button != null)
             Button.isEnabled = false;
-        yield return new WaitForSecondsRealtime(seconds);
-        if (Button != null)
-            Button.isEnabled = true;
+    }
+
+    void Update()
+    {
+        if (_enableTime > 0 && Time.realtimeSinceStartup >= _enableTime)
+        {
+            _enableTime = 0;
+            if (Button != null)
+                Button.isEnabled = true;
+        }
     }
 }

@@ -14,7 +14,7 @@ public class MissionResult : MonoBehaviour
 
     public void ItemCompleted(MissionStatus status)
     {
-        DutyPage.SetDutyDone(status.MissionType);
+        DutyPage.SetDutyDone(status.MissionType, status.FruitType);
     }
 
     /// <summary>

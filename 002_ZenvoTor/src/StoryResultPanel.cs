@@ -39,6 +39,9 @@ public class StoryResultPanel : MonoBehaviour
             bool firstTime = !before.Completed;
             int stars = GiveStars();
             levels.LevelCompleted(stars);
+            // A passed story level ends the level selector's lesson.
+            UserManager.Instance.userProfile.Level1Learned = true;
+            UserManager.Instance.SaveToFile(false);
             gems = Mathf.Max(stars - oldStars, 0) * level.GemRewardEachStar;
             if (firstTime && level.LevelReward.TypeOfReward == StoryLevel.Reward.RewardType.Coin)
                 coins = level.LevelReward.RewardCount;
@@ -58,7 +61,7 @@ public class StoryResultPanel : MonoBehaviour
         }
         CoinLabel.text = ((int)GameManager.Instance.InGameCoin + coins).ToString();
         GemLabel.text = gems.ToString();
-        ShowMissions();
+        ShowMissions(MissionResult);
         Invoke("AnimationFinished", duration);
     }
 
@@ -78,7 +81,11 @@ public class StoryResultPanel : MonoBehaviour
         return stars;
     }
 
-    void ShowMissions()
+    /// <summary>
+    /// The missions' evaluation at the end of a game in every mode, shown on the result's mission
+    /// page where the game has one.
+    /// </summary>
+    public static void ShowMissions(MissionResult MissionResult)
     {
         MissionController missions = new MissionController();
         MissionEntity data = missions.Data;
@@ -90,12 +97,12 @@ public class StoryResultPanel : MonoBehaviour
             else
                 missions.MissionCountUpdated(mission.MissionType, mission.GetCurrentAmount());
         }
-        MissionResult.Init(current);
+        MissionResult?.Init(current);
         for (int i = 0; i < current.Length; i++)
         {
             if (!current[i].CurrentTargetCompleted)
                 continue;
-            MissionResult.ItemCompleted(current[i]);
+            MissionResult?.ItemCompleted(current[i]);
             MissionStatus next;
             int oldLevel, newLevel;
             data.TargetCompleted(i, out next, out oldLevel, out newLevel);

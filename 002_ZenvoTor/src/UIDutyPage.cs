@@ -66,9 +66,10 @@ public class UIDutyPage : MonoBehaviour
         }
     }
 
-    public void SetDutyDone(MissionType missionType)
+    public void SetDutyDone(MissionType missionType, FruitType fruitType)
     {
-        UIDutyItem item = DutyItemList.FirstOrDefault(x => x.Initialized && !x.IsDone && x.RelatedMissionType == missionType);
+        // A fruit mission's row is the one of its fruit: "any fruit" and "apple" are two rows.
+        UIDutyItem item = DutyItemList.FirstOrDefault(x => x.Initialized && !x.IsDone && x.RelatedMissionType == missionType && (missionType != MissionType.Fruit || x.RelatedFruitType == fruitType));
 
         if (item != null)
         {

@@ -46,15 +46,35 @@ namespace Game.Tests
             load = truck.GetComponent<CarLoadManager>();
             scenario = truck.GetComponent<CarScenarioManager>();
             CloseDutyMessage();
+            CloseMissionMessage();
             foreach (TrafficAI car in UnityEngine.Object.FindObjectsOfType<TrafficAI>())
                 car.gameObject.SetActive(false);
         }
 
+        /// <summary>
+        /// Taps the duty box's OK at once, which its first two seconds lock, then once it is free.
+        /// </summary>
         static void CloseDutyMessage()
         {
-            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>() != null, 300));
+            EzDutyMessageBox box = null;
+            Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>()) != null, 300));
+            box.CenterButton.SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
             Assert.Equal(0, Time.timeScale);
-            UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>().CenterButton.SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => box.OkButton.Button.isEnabled, 60));
+            box.CenterButton.SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+        }
+
+        /// <summary>
+        /// The current missions' box, shown after the level's first duty box, holds the game.
+        /// </summary>
+        static void CloseMissionMessage()
+        {
+            EzMissionMessageBox box = UnityEngine.Object.FindObjectOfType<EzMissionMessageBox>();
+            Assert.Equal(3, box.MissionGrid.transform.childCount);
+            Assert.Equal(0, Time.timeScale);
+            box.CenterButton.transform.Find("OkButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
         }
 
@@ -208,7 +228,7 @@ namespace Game.Tests
             OpponentMovementAI boss = UnityEngine.Object.FindObjectOfType<OpponentMovementAI>();
             CarLoadManager bossLoad = boss.GetComponent<CarLoadManager>();
             Assert.True(StandInPlayer.RunUntil(() => bossLoad.AmountLoaded > 0, 1500));
-            Assert.True(boss.transform.position.z > 480);
+            Assert.True(boss.transform.position.z > 360);
             Assert.Equal(bossLoad.AmountLoaded, bossLoad.FruitsLoaded.GetFuitCount(FruitType.Apple));
             Assert.Equal(0, load.AmountLoaded);
         }

@@ -21,6 +21,9 @@ namespace Game.Tests
             panel.Find("EndlessModeButton").SendMessage("OnClick");
             panel.Find("StartButton").SendMessage("OnClick");
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
+            EzDutyMessageBox missions = null;
+            Assert.True(StandInPlayer.RunUntil(() => (missions = Object.FindObjectOfType<EzDutyMessageBox>()) != null && missions.OkButton.Button.isEnabled, 90));
+            missions.CenterButton.SendMessage("OnClick");
             StandInPlayer.RunFrames(5);
             return GameObject.FindWithTag("Player");
         }

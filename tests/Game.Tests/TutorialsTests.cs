@@ -35,6 +35,17 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Taps the story level's duty box once its OK is free, then the missions' box.
+        /// </summary>
+        static void CloseLevelMessages()
+        {
+            EzDutyMessageBox box = null;
+            Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>()) != null && box.OkButton.Button.isEnabled, 300));
+            Click(box.CenterButton);
+            Click(UnityEngine.Object.FindObjectOfType<EzMissionMessageBox>().CenterButton.transform.Find("OkButton"));
+        }
+
+        /// <summary>
         /// Two runs, each in its own context, on one data folder: the second is the next start.
         /// </summary>
         [Fact]
@@ -120,8 +131,7 @@ namespace Game.Tests
             GameSettings.Data.AccerationType = AccelerationType.Manual;
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
             LevelDataView.Instance.StartGame(LevelDatabase.Instance.StoryLevels[0], false);
-            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>() != null, 300));
-            Click(UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>().CenterButton);
+            CloseLevelMessages();
             StandInPlayer.RunFrames(40);
             Vector3 position = GameObject.FindWithTag("Player").transform.position;
             TrafficAI car = UnityEngine.Object.FindObjectOfType<TrafficManager>().CarPool.Take().GetComponent<TrafficAI>();
@@ -155,7 +165,7 @@ namespace Game.Tests
         static void ClickBox(string message)
         {
             EzMessageBox box = null;
-            Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectsOfType<EzMessageBox>().FirstOrDefault(b => b.GetComponentsInChildren<UILabel>().Any(label => label.text == message))) != null, 90), message);
+            Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectsOfType<EzMessageBox>().FirstOrDefault(b => b.GetComponentsInChildren<UILabel>().Any(label => label.text == message))) != null && box.CenterButton.Button.isEnabled, 90), message);
             Click(box.CenterButton);
         }
 
@@ -174,11 +184,13 @@ namespace Game.Tests
             Assert.True(profile.GarageLearned);
             ClickBox("TUTORIAL_FIRST_CAR_PURCHASE");
             Assert.False(new CarDataController().Data.GetCar("Nissan").Available);
-            Click(root.GetComponentsInChildren<CenterOnClickCars>().First(car => car.CarId == "Sepache"));
 
+            // The cars' list opens on the Sepache that the walkthrough selected, and buys it.
+            int coins = (int)UserResource.Instance.CoinCount;
             ClickHighlight<CarBuyTutorial>(CarDataView.Instance.BuyButton.GetComponent<UIWidget>());
             Assert.True(profile.BuyCarLearned);
             Assert.True(new CarDataController().Data.GetCar("Sepache").Available);
+            Assert.Equal(coins - 20000, (int)UserResource.Instance.CoinCount);
             StandInPlayer.RunFrames(2);
             Assert.False(CarDataView.Instance.DidntAskForBuyingCar);
             ClickBox("RATE_US_DESC");
@@ -191,15 +203,14 @@ namespace Game.Tests
             Assert.False(UITopCollider.Instance.Activated);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 60));
             Assert.Equal(GameMode.Career, GameManager.Instance.GameMode);
-            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>() != null, 300));
-            Click(UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>().CenterButton);
+            CloseLevelMessages();
 
             LevelChange.LoadLevelAsync("MainMenu");
             Assert.True(StandInPlayer.RunUntil(() => loaded.Count(scene => scene == "MainMenu") == 2, 60));
             root = UnityEngine.Object.FindObjectOfType<UIRoot>();
             root.GetComponentInChildren<BlackBGPanel>(true).ShowPanel(MainMenuPanel.Upgrade);
             ClickBox("TUTORIAL_UPGRADES");
-            int coins = (int)UserResource.Instance.CoinCount;
+            coins = (int)UserResource.Instance.CoinCount;
             ClickHighlight<UpgradeTutorial>(CarDataView.Instance.UpgradeWindow.BuyButton.GetComponent<UIWidget>());
             Assert.True(UserResource.Instance.CoinCount < coins);
             Click(UnityEngine.Object.FindObjectOfType<UpgradeTutorial>().SelectSprite);
