@@ -19,9 +19,9 @@ namespace Game.Tests
         /// Starts the game and a story level through the level selector's map and start button,
         /// with manual gas; the level's duty message is closed and the traffic taken off the road.
         /// </summary>
-        void StartStoryLevel(int number, string serverUrl = "http://127.0.0.1:9/")
+        void StartStoryLevel(int number, string serverUrl = "http://127.0.0.1:9/", string data = null)
         {
-            loaded = TestPlayer.Start(serverUrl: serverUrl);
+            loaded = TestPlayer.Start(data, serverUrl);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
             GameSettings.Data.AccerationType = AccelerationType.Manual;
             if (number > 1)
@@ -128,9 +128,15 @@ namespace Game.Tests
         /// Plays story level 1: the first step's orange and apples are loaded and sold on its park
         /// place; of the second step's five boxes four are loaded, the last one is kept off.
         /// </summary>
-        StoryResultPanel PlayLevelOne()
+        StoryResultPanel PlayLevelOne(string data = null, params int[] missions)
         {
-            StartStoryLevel(1);
+            StartStoryLevel(1, data: data);
+            if (missions.Length > 0)
+            {
+                MissionController controller = new MissionController();
+                controller.Data.CurrentIndexes = missions;
+                controller.SaveData(controller.Data);
+            }
             Assert.Equal(2, ParkPlace.ParkPlaces.Count);
             Assert.Equal(8, GameObject.FindGameObjectsWithTag("Goods").Length);
             DeliverApples();
@@ -186,6 +192,88 @@ namespace Game.Tests
             MissionStatus replaced = missions.MissionStatuses[missions.CurrentIndexes[2]];
             Assert.Equal(FruitType.Apple, replaced.FruitType);
             Assert.Equal(3, replaced.CurrentTarget);
+        }
+
+        /// <summary>
+        /// With "any fruit" and "apple" both current, the apples sold complete the apple mission,
+        /// and the result strikes its row.
+        /// </summary>
+        [Fact]
+        public void TheResultStrikesTheRowOfTheMissionCompleted()
+        {
+            if (Isolated.Run(this))
+                return;
+            UIDutyItem[] items = PlayLevelOne(null, 0, 1, 3).MissionResult.DutyPage.DutyItemList;
+            Assert.Equal(new[] { FruitType.None, FruitType.Any, FruitType.Apple }, items.Select(x => x.RelatedFruitType));
+            Assert.Equal(new[] { false, false, true }, items.Select(x => x.IsDone));
+        }
+
+        /// <summary>
+        /// An endless game starts paused on its missions, counts them on the HUD's page as it
+        /// goes, and evaluates them at its end: the kilometre driven gives its XP and the next
+        /// target.
+        /// </summary>
+        [Fact]
+        public void AnEndlessGameShowsItsMissionsCountsThemAndEvaluatesThemAtItsEnd()
+        {
+            if (Isolated.Run(this))
+                return;
+            loaded = TestPlayer.Start();
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+            GameSettings.Data.AccerationType = AccelerationType.Manual;
+            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
+            panel.GetComponent<LevelSelectorPanel>().Show();
+            StandInPlayer.RunFrames(2);
+            panel.Find("EndlessModeButton").SendMessage("OnClick");
+            panel.Find("StartButton").SendMessage("OnClick");
+            EzDutyMessageBox box = null;
+            Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>()) != null, 60));
+            MissionType[] missions = { MissionType.Distance, MissionType.Fruit, MissionType.Discharge };
+            Assert.Equal(missions, box.DutyPage.DutyItemList.Select(x => x.RelatedMissionType));
+            CloseDutyMessage();
+            Assert.Equal(1, Time.timeScale);
+            UIDutyItem[] items = HUDPanel.Instance.HudDisplay.DutyPageList.CurrentPage.DutyItemList;
+            Assert.Equal(missions, items.Select(x => x.RelatedMissionType));
+            Assert.Equal("0/1", items[0].AmountLabel.text);
+
+            truck = GameObject.FindWithTag("Player");
+            HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
+            Assert.True(StandInPlayer.RunUntil(() => items[0].IsDone || GameManager.Instance.GameEnded, 3000));
+            Assert.Equal("1/1", items[0].AmountLabel.text);
+            truck.GetComponent<CarFuelManager>().CurrentFuel = 1;
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 300));
+            Assert.Equal(1, UserManager.Instance.userProfile.XP);
+            Assert.Equal(2, new MissionController().Data.MissionStatuses[0].CurrentTarget);
+        }
+
+        /// <summary>
+        /// Two runs on one data folder, the second the next start: a player who has had the
+        /// garage and car-buy walkthroughs passes the first story level, which ends the level
+        /// selector's lesson, and the next start goes on to the upgrade lesson.
+        /// </summary>
+        [Fact]
+        public void PassingTheFirstLevelEndsTheLevelLessonAndTheNextStartGoesOnToTheUpgradeLesson()
+        {
+            TestPlayer.SharedDataFolder = TestPlayer.NewDataFolder();
+            Isolated.Run(this, nameof(PassTheFirstLevel));
+            Isolated.Run(this, nameof(StartOnTheUpgradeLesson));
+        }
+
+        public void PassTheFirstLevel()
+        {
+            PlayLevelOne(TestPlayer.SharedDataFolder);
+            UserProfile profile = UserManager.Instance.userProfile;
+            Assert.True(profile.Level1Learned);
+            profile.PrimaryLearned = profile.GarageLearned = profile.BuyCarLearned = true;
+            UserManager.Instance.SaveToFile(false);
+            StandInPlayer.Quit();
+        }
+
+        public void StartOnTheUpgradeLesson()
+        {
+            loaded = TestPlayer.Start(TestPlayer.SharedDataFolder, tutorials: true);
+            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectsOfType<EzMessageBox>().Any(b => b.GetComponentsInChildren<UILabel>().Any(label => label.text == "TUTORIAL_UPGRADES")), 600));
+            Assert.True(UnityEngine.Object.FindObjectOfType<UpgradePanel>() != null);
         }
 
         [Fact]

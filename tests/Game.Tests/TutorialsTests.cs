@@ -79,6 +79,7 @@ namespace Game.Tests
 
             Click(WaitPopUp("TUTORIAL_TAKE_FRUIT_BOXES").OkObjectLeft.transform);
             Assert.Equal(1, Time.timeScale);
+            Assert.True(StandInPlayer.RunUntil(() => HUDPanel.Instance.HudDisplay.HelperArrow.activeSelf, 300));
             Assert.True(StandInPlayer.RunUntil(() => load.AmountLoaded > 4, 1500));
             truck.GetComponent<CarFuelManager>().CurrentFuel = 30;
             Click(WaitPopUp("TUTORIAL_CHECK_FUEL").OkObjectLeft.transform);
