@@ -2,11 +2,14 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// A panel of the main menu: the cars' list. Shown, the list centres on the car that was shown,
-/// once it has centred itself on the nearest car.
+/// A panel of the main menu.
 /// </summary>
 public class CarsPanel : MenuControlBase
 {
+    /// <summary>
+    /// The cars' list centres on the car shown before, once it has centred itself on the
+    /// nearest car.
+    /// </summary>
     public override void Show()
     {
         string carId = CarDataView.Instance.SelectedCarId;
