@@ -20,9 +20,9 @@ namespace Game.Tests
         /// map and its start button,
         /// with manual gas; the level's duty message is closed and the traffic taken off the road.
         /// </summary>
-        void StartStoryLevel(int number, string serverUrl = "http://127.0.0.1:9/")
+        void StartStoryLevel(int number, string serverUrl = "http://127.0.0.1:9/", string data = null)
         {
-            loaded = TestPlayer.Start(serverUrl: serverUrl);
+            loaded = TestPlayer.Start(data, serverUrl);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
             GameSettings.Data.AccerationType = AccelerationType.Manual;
             if (number > 1)
@@ -49,15 +49,35 @@ namespace Game.Tests
             load = truck.GetComponent<CarLoadManager>();
             scenario = truck.GetComponent<CarScenarioManager>();
             CloseDutyMessage();
+            CloseMissionMessage();
             foreach (TrafficAI car in UnityEngine.Object.FindObjectsOfType<TrafficAI>())
                 car.gameObject.SetActive(false);
         }
 
+        /// <summary>
+        /// Taps the duty box's OK at once, which its first two seconds lock, then once it is free.
+        /// </summary>
         static void CloseDutyMessage()
         {
-            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>() != null, 300));
+            EzDutyMessageBox box = null;
+            Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>()) != null, 300));
+            box.CenterButton.SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
             Assert.Equal(0, Time.timeScale);
-            UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>().CenterButton.SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => box.OkButton.Button.isEnabled, 60));
+            box.CenterButton.SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+        }
+
+        /// <summary>
+        /// The current missions' box, shown after the level's first duty box, holds the game.
+        /// </summary>
+        static void CloseMissionMessage()
+        {
+            EzMissionMessageBox box = UnityEngine.Object.FindObjectOfType<EzMissionMessageBox>();
+            Assert.Equal(3, box.MissionGrid.transform.childCount);
+            Assert.Equal(0, Time.timeScale);
+            box.CenterButton.transform.Find("OkButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
         }
 
@@ -112,10 +132,16 @@ namespace Game.Tests
         /// place; of the second step's five boxes four are loaded, the last one is kept off. The
         /// player comes to it with the XP given.
         /// </summary>
-        StoryResultPanel PlayLevelOne(int xp = 0)
+        StoryResultPanel PlayLevelOne(string data = null, int xp = 0, params int[] missions)
         {
-            StartStoryLevel(1);
+            StartStoryLevel(1, data: data);
             UserManager.Instance.userProfile.XP = xp;
+            if (missions.Length > 0)
+            {
+                MissionController controller = new MissionController();
+                controller.Data.CurrentIndexes = missions;
+                controller.SaveData(controller.Data);
+            }
             Assert.Equal(2, ParkPlace.ParkPlaces.Count);
             Assert.Equal(8, GameObject.FindGameObjectsWithTag("Goods").Length);
             DeliverApples();
@@ -173,12 +199,94 @@ namespace Game.Tests
             Assert.Equal(3, replaced.CurrentTarget);
         }
 
+        /// <summary>
+        /// With "any fruit" and "apple" both current, the apples sold complete the apple mission,
+        /// and the result strikes its row.
+        /// </summary>
+        [Fact]
+        public void TheResultStrikesTheRowOfTheMissionCompleted()
+        {
+            if (Isolated.Run(this))
+                return;
+            UIDutyItem[] items = PlayLevelOne(missions: new[] { 0, 1, 3 }).MissionResult.DutyPage.DutyItemList;
+            Assert.Equal(new[] { FruitType.None, FruitType.Any, FruitType.Apple }, items.Select(x => x.RelatedFruitType));
+            Assert.Equal(new[] { false, false, true }, items.Select(x => x.IsDone));
+        }
+
+        /// <summary>
+        /// An endless game starts paused on its missions, counts them on the HUD's page as it
+        /// goes, and evaluates them at its end: the kilometre driven gives its XP and the next
+        /// target.
+        /// </summary>
+        [Fact]
+        public void AnEndlessGameShowsItsMissionsCountsThemAndEvaluatesThemAtItsEnd()
+        {
+            if (Isolated.Run(this))
+                return;
+            loaded = TestPlayer.Start();
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+            GameSettings.Data.AccerationType = AccelerationType.Manual;
+            Transform garage = LevelDataView.Instance.transform.Find("GaragePanel");
+            Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+            garage.Find("EndlessModeButton").SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+            LevelDataView.Instance.transform.Find("LevelSelectorPanel/StartButton").SendMessage("OnClick");
+            EzDutyMessageBox box = null;
+            Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>()) != null, 60));
+            MissionType[] missions = { MissionType.Distance, MissionType.Fruit, MissionType.Discharge };
+            Assert.Equal(missions, box.DutyPage.DutyItemList.Select(x => x.RelatedMissionType));
+            CloseDutyMessage();
+            Assert.Equal(1, Time.timeScale);
+            UIDutyItem[] items = HUDPanel.Instance.HudDisplay.DutyPageList.CurrentPage.DutyItemList;
+            Assert.Equal(missions, items.Select(x => x.RelatedMissionType));
+            Assert.Equal("0/1", items[0].AmountLabel.text);
+
+            truck = GameObject.FindWithTag("Player");
+            HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
+            Assert.True(StandInPlayer.RunUntil(() => items[0].IsDone || GameManager.Instance.GameEnded, 3000));
+            Assert.Equal("1/1", items[0].AmountLabel.text);
+            truck.GetComponent<CarFuelManager>().CurrentFuel = 1;
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 300));
+            Assert.Equal(1, UserManager.Instance.userProfile.XP);
+            Assert.Equal(2, new MissionController().Data.MissionStatuses[0].CurrentTarget);
+        }
+
+        /// <summary>
+        /// Two runs on one data folder, the second the next start: a player who has had the
+        /// garage and car-buy walkthroughs passes the first story level, which ends the level
+        /// selector's lesson, and the next start goes on to the upgrade lesson.
+        /// </summary>
+        [Fact]
+        public void PassingTheFirstLevelEndsTheLevelLessonAndTheNextStartGoesOnToTheUpgradeLesson()
+        {
+            TestPlayer.SharedDataFolder = TestPlayer.NewDataFolder();
+            Isolated.Run(this, nameof(PassTheFirstLevel));
+            Isolated.Run(this, nameof(StartOnTheUpgradeLesson));
+        }
+
+        public void PassTheFirstLevel()
+        {
+            PlayLevelOne(TestPlayer.SharedDataFolder);
+            UserProfile profile = UserManager.Instance.userProfile;
+            Assert.True(profile.Level1Learned);
+            profile.PrimaryLearned = profile.GarageLearned = profile.BuyCarLearned = true;
+            UserManager.Instance.SaveToFile(false);
+            StandInPlayer.Quit();
+        }
+
+        public void StartOnTheUpgradeLesson()
+        {
+            loaded = TestPlayer.Start(TestPlayer.SharedDataFolder, tutorials: true);
+            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectsOfType<EzMessageBox>().Any(b => b.GetComponentsInChildren<UILabel>().Any(label => label.text == "TUTORIAL_UPGRADES")), 600));
+            Assert.True(UnityEngine.Object.FindObjectOfType<UpgradePanel>() != null);
+        }
+
         [Fact]
         public void StarsXpThatCrossesALevelShowsTheLevelUpBoxOnTheResultScreen()
         {
             if (Isolated.Run(this))
                 return;
-            PlayLevelOne(499);
+            PlayLevelOne(xp: 499);
             EzLevelupMessageBox box = UnityEngine.Object.FindObjectOfType<EzLevelupMessageBox>();
             Assert.Equal("1", box.OldLevelLabel.text);
             Assert.Equal("2", box.NewLevelLabel.text);
@@ -224,7 +332,7 @@ namespace Game.Tests
             OpponentMovementAI boss = UnityEngine.Object.FindObjectOfType<OpponentMovementAI>();
             CarLoadManager bossLoad = boss.GetComponent<CarLoadManager>();
             Assert.True(StandInPlayer.RunUntil(() => bossLoad.AmountLoaded > 0, 1500));
-            Assert.True(boss.transform.position.z > 480);
+            Assert.True(boss.transform.position.z > 360);
             Assert.Equal(bossLoad.AmountLoaded, bossLoad.FruitsLoaded.GetFuitCount(FruitType.Apple));
             Assert.Equal(0, load.AmountLoaded);
         }

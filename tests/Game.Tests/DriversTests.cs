@@ -34,18 +34,22 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Starts story level 1 from the level selector, opened as the level tests open it, and
-        /// closes its duty message; returns the truck.
+        /// Starts story level 1 from the garage's story button and the level selector, and closes
+        /// its duty and missions messages; returns the truck.
         /// </summary>
         static GameObject StartStoryLevelOne()
         {
-            Transform levels = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
-            levels.GetComponent<LevelSelectorPanel>().Show();
+            LevelDataView.Instance.transform.Find("GaragePanel/StoryModeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
+            Transform levels = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
             levels.GetComponentsInChildren<LevelButton>(true)[0].Button.SendMessage("OnClick");
             levels.Find("StartButton").SendMessage("OnClick");
-            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>() != null, 300));
-            UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>().CenterButton.SendMessage("OnClick");
+            EzDutyMessageBox box = null;
+            Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>()) != null && box.OkButton.Button.isEnabled, 300));
+            box.CenterButton.SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+            UnityEngine.Object.FindObjectOfType<EzMissionMessageBox>().CenterButton.transform.Find("OkButton").SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
             return GameObject.FindWithTag("Player");
         }
 

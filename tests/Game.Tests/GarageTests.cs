@@ -26,20 +26,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Starts the game and, from the garage that a new profile opens on, opens the cars or
-        /// upgrade panel as the tests above do.
-        /// </summary>
-        static GameObject OpenPanel<T>() where T : MenuControlBase
-        {
-            TestPlayer.Start();
-            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<GaragePanel>() != null, 600));
-            T panel = UnityEngine.Object.FindObjectOfType<UIRoot>().GetComponentInChildren<T>(true);
-            panel.Show();
-            StandInPlayer.RunFrames(2);
-            return panel.gameObject;
-        }
-
-        /// <summary>
         /// The player's cars as the game's save file holds them.
         /// </summary>
         static CarDataEntity Saved()
@@ -161,7 +147,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject cars = OpenPanel<CarsPanel>();
+            GameObject cars = StartInPanel<CarsPanel>();
             ShowSepache(cars);
 
             StandInPlayer.SetKey(KeyCode.Escape, true);
@@ -176,7 +162,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject upgrades = OpenPanel<UpgradePanel>();
+            GameObject upgrades = StartInPanel<UpgradePanel>();
             CarAbilityWindow abilities = CarDataView.Instance.AbilityWindow;
             Assert.Equal("4/6", abilities.CapacityAmountLabel.text);
 
@@ -191,7 +177,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject upgrades = OpenPanel<UpgradePanel>();
+            GameObject upgrades = StartInPanel<UpgradePanel>();
             Click(upgrades.GetComponentsInChildren<CenterOnClickUpgrades>().First(button => button.upgradeType == UpgradeType.Paint));
             UpgradeBuyWindow window = upgrades.GetComponentInChildren<UpgradeBuyWindow>();
             ColorButton[] colors = window.ColorGrid.GetComponentsInChildren<ColorButton>();
