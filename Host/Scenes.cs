@@ -234,7 +234,7 @@ namespace Host
                 new Mission { MissionType = MissionType.Distance, FirstTarget = 1 },
                 new Mission { MissionType = MissionType.Fruit, FirstTarget = 8, FruitType = FruitType.Any },
                 new Mission { MissionType = MissionType.Discharge, FirstTarget = 1 },
-                new Mission { MissionType = MissionType.Fruit, FirstTarget = 3, FruitType = FruitType.Apple },
+                new Mission { MissionType = MissionType.Fruit, FirstTarget = 2, FruitType = FruitType.Apple },
             };
             return database.gameObject;
         }

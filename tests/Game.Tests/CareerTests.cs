@@ -196,7 +196,7 @@ namespace Game.Tests
             MissionEntity missions = new MissionController().Data;
             MissionStatus replaced = missions.MissionStatuses[missions.CurrentIndexes[2]];
             Assert.Equal(FruitType.Apple, replaced.FruitType);
-            Assert.Equal(3, replaced.CurrentTarget);
+            Assert.Equal(2, replaced.CurrentTarget);
         }
 
         /// <summary>
