@@ -1,11 +1,10 @@
-using System;
 using UnityEngine;
 
 namespace Host
 {
     /// <summary>
     /// The levels part: the level database's story levels and season page, the level selector in
-    /// the main menu (game modes, season map, level details, start button) and the settings toggles.
+    /// the main menu (game modes, season map, level details, start button) and the settings panel.
     /// </summary>
     public static partial class Scenes
     {
@@ -56,11 +55,12 @@ namespace Host
             side.LoadRecordLabel = Prefabs.Label(side.gameObject, "LoadRecordValue");
             side.ItemsTweenAnimation = side.gameObject.AddComponent<TweenAlpha>();
 
-            // The settings screen's selectors change the settings through the game's settings.
-            GameObject settings = Prefabs.Child(uiRoot, "SettingsPanel");
-            SettingToggle(settings, "AccelerationToggle", SettingsEntity.GetAccelerationTypeNames(), (int)GameSettings.Data.AccerationType, GameSettings.Controller.AccelerationToggleChange);
-            SettingToggle(settings, "SteeringToggle", SettingsEntity.GetSteeringTypeNames(), (int)GameSettings.Data.SteeringType, GameSettings.Controller.SteeringToggleChange);
-            SettingToggle(settings, "QualityToggle", SettingsEntity.GetQualityTypeNames(), (int)GameSettings.Data.QulityType, GameSettings.Controller.QualityToggleChange);
+            SettingsPanel settings = Prefabs.Child(uiRoot, "SettingsPanel").AddComponent<SettingsPanel>();
+            settings.SoundSlider = Prefabs.Child(settings.gameObject, "SoundSlider").AddComponent<UISlider>();
+            settings.MusicSlider = Prefabs.Child(settings.gameObject, "MusicSlider").AddComponent<UISlider>();
+            settings.AccelerationToggle = SettingToggle(settings.gameObject, "AccelerationToggle");
+            settings.SteeringToggle = SettingToggle(settings.gameObject, "SteeringToggle");
+            settings.QualityToggle = SettingToggle(settings.gameObject, "QualityToggle");
         }
 
         static GameObject BuildLevelDatabase()
@@ -129,14 +129,12 @@ namespace Host
             button.GetFocusForward = new UITweener[] { button.gameObject.AddComponent<TweenScale>() };
         }
 
-        static void SettingToggle(GameObject parent, string name, string[] values, int index, Action<int> change)
+        static ToggleGroupController SettingToggle(GameObject parent, string name)
         {
             GameObject go = Prefabs.Child(parent, name);
             ToggleGroupController toggle = go.AddComponent<ToggleGroupController>();
             toggle.CurrentValueLable = Prefabs.Label(go, "Value");
-            toggle.Init(values);
-            toggle.Index = index;
-            toggle.onChange.Add(new EventDelegate(() => change(toggle.Index)));
+            return toggle;
         }
     }
 }

@@ -17,6 +17,9 @@ namespace Host
 
             MasterAudioMixer mixer = new GameObject("MasterAudioMixer").AddComponent<MasterAudioMixer>();
             mixer.MusicSource = mixer.gameObject.AddComponent<AudioSource>();
+            mixer.MusicSource.clip = AudioClip.Create("Music", 44100 * 60, 1, 44100, false);
+            mixer.MusicSource.loop = true;
+            mixer.gameObject.AddComponent<AudioVolumeControllerManualSource>().type = AudioSourceType.Music;
             SfxHelper sfx = new GameObject("SfxHelper").AddComponent<SfxHelper>();
             sfx.MissionCompleted = Prefabs.Sound(sfx.gameObject, "MissionCompleted");
             sfx.GameOver = Prefabs.Sound(sfx.gameObject, "GameOver");

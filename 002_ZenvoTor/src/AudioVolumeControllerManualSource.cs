@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Sets the volume of the source it is given: the source's own volume times LerpValue (a fade
-/// from 0 to 1) times the settings' level of its type.
+/// from 0 to 1) times the settings' level of its type, again whenever the settings change.
 /// </summary>
 public class AudioVolumeControllerManualSource : MonoBehaviour
 {
@@ -26,7 +26,18 @@ public class AudioVolumeControllerManualSource : MonoBehaviour
     {
         _source = source;
         _volume = source.volume;
+        GameSettings.Controller.OnDataChanged += OnSettingsChanged;
         UpdateVolume();
+    }
+
+    void OnSettingsChanged(SettingsEntity settings)
+    {
+        UpdateVolume();
+    }
+
+    void OnDestroy()
+    {
+        GameSettings.Controller.OnDataChanged -= OnSettingsChanged;
     }
 
     void UpdateVolume()

@@ -2,7 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Controls the music: LowMusicForSeconds turns it down while a sound effect plays over it.
+/// Controls the music: it plays for as long as the scene is open, at the volume its volume
+/// controller gives, and LowMusicForSeconds turns it down while a sound effect plays over it.
 /// </summary>
 public class MasterAudioMixer : MonoBehaviour
 {
@@ -17,6 +18,12 @@ public class MasterAudioMixer : MonoBehaviour
     void Awake()
     {
         Instance = this;
+    }
+
+    void Start()
+    {
+        GetComponent<AudioVolumeControllerManualSource>().Init(MusicSource);
+        MusicSource.Play();
     }
 
     public void LowMusicForSeconds(float seconds)

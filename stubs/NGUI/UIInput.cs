@@ -94,17 +94,21 @@ public class UIPlayTween : MonoBehaviour
 public class UIProgressBar : MonoBehaviour
 {
     public UIWidget foregroundWidget;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] float mValue = 1f;
 
-    // Setting the value fills the foreground sprite to the same fraction.
+    // Setting the value fills the foreground sprite to the same fraction; a change runs onChange,
+    // as a drag of the thumb does.
     public float value
     {
         get { return mValue; }
         set
         {
+            float before = mValue;
             mValue = Mathf.Clamp01(value);
             UISprite sprite = foregroundWidget as UISprite;
             if (sprite != null) sprite.fillAmount = mValue;
+            if (before != mValue) EventDelegate.Execute(onChange);
         }
     }
 }

@@ -75,19 +75,48 @@ namespace Game.Tests
             Assert.Null(GameManager.Instance.CurrentLevelProgress);
         }
 
+        /// <summary>
+        /// Two runs, each in its own context, on one data folder: the second is the next start.
+        /// </summary>
         [Fact]
-        public void AChangedSteeringSettingIsSavedAndReadBack()
+        public void TheSettingsPanelShowsTheSavedSettingsAndTheMusicPlaysAtTheChosenLevel()
         {
-            if (Isolated.Run(this))
-                return;
-            OpenLevelSelector();
-            Assert.Equal(SteeringType.Button, GameSettings.Data.SteeringType);
+            TestPlayer.SharedDataFolder = TestPlayer.NewDataFolder();
+            Isolated.Run(this, nameof(ChangeTheSettings));
+            Isolated.Run(this, nameof(TheChangedSettingsAreShown));
+        }
 
-            LevelDataView.Instance.transform.Find("SettingsPanel/SteeringToggle").SendMessage("OnClick");
+        static SettingsPanel StartSettings()
+        {
+            loaded = TestPlayer.Start(TestPlayer.SharedDataFolder);
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            StandInPlayer.RunFrames(2);
+            return LevelDataView.Instance.GetComponentInChildren<SettingsPanel>();
+        }
+
+        public void ChangeTheSettings()
+        {
+            SettingsPanel panel = StartSettings();
+            AudioSource music = MasterAudioMixer.Instance.MusicSource;
+            Assert.True(music.isPlaying && music.loop);
+            Assert.Equal((1f, 1f), (panel.MusicSlider.value, music.volume));
+            Assert.Equal("BUTTON", panel.SteeringToggle.CurrentValueLable.text);
+
+            panel.MusicSlider.value = 0.25f;
+            panel.SoundSlider.value = 0;
+            panel.SteeringToggle.SendMessage("OnClick");
+            Assert.Equal(0.25f, music.volume);
             Assert.Equal(SteeringType.Tilt, GameSettings.Data.SteeringType);
-            SettingsEntity saved = null;
-            new SettingsModel().LoadData().Done(x => saved = x);
-            Assert.Equal(SteeringType.Tilt, saved.SteeringType);
+            StandInPlayer.Quit();
+        }
+
+        public void TheChangedSettingsAreShown()
+        {
+            SettingsPanel panel = StartSettings();
+            Assert.Equal((0f, 0.25f), (panel.SoundSlider.value, panel.MusicSlider.value));
+            Assert.Equal(0.25f, MasterAudioMixer.Instance.MusicSource.volume);
+            Assert.Equal("TILT", panel.SteeringToggle.CurrentValueLable.text);
+            Assert.Equal(new[] { "AUTO", "GOOD" }, new[] { panel.AccelerationToggle, panel.QualityToggle }.Select(x => x.CurrentValueLable.text));
         }
 
         [Fact]
