@@ -135,6 +135,8 @@ namespace UnityEngine
             RunStarts();
             Send("Update");
             Resume(0);
+            // As in Unity, a behaviour enabled during Update gets its Start before its invokes run.
+            RunStarts();
             RunInvokes();
             RunStarts();
             Send("LateUpdate");
