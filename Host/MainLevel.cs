@@ -269,8 +269,8 @@ namespace Host
         {
             GameObject go = new GameObject(name);
             go.AddComponent<TrackObject>();
-            T bonus = Prefabs.Child(go, "Bonus").AddComponent<T>();
-            bonus.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            T bonus = go.AddComponent<T>();
+            go.AddComponent<BoxCollider>().isTrigger = true;
             if (bonus is Coin coin)
                 coin.Value = value;
             if (bonus is Gem gem)
@@ -311,6 +311,8 @@ namespace Host
             TrafficFlasherLight flasher = car.AddComponent<TrafficFlasherLight>();
             flasher.LeftLight = Prefabs.Child(car, "LeftLight");
             flasher.RightLight = Prefabs.Child(car, "RightLight");
+            flasher.LeftLight.SetActive(false);
+            flasher.RightLight.SetActive(false);
             DamageOnHit damage = car.AddComponent<DamageOnHit>();
             damage.Mask = LayerMask.GetMask("Player");
             damage.ComponentsToDisableOnHit = new Component[0];

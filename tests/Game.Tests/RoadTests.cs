@@ -68,13 +68,14 @@ namespace Game.Tests
                 return;
             GameObject truck = StartEndlessGame(TestPlayer.Start());
             int coins = ItemMaster.GetItemCount(ResourceType.Coin), gems = ItemMaster.GetItemCount(ResourceType.Gem);
-            Coin[] bigCoins = Object.FindObjectsOfType<Coin>().Where(c => c.Value == 10 && c.transform.position.z < -100).ToArray();
+            Coin bigCoin = Object.FindObjectsOfType<Coin>().First(c => c.Value == 10);
+            Coin parked = Object.FindObjectsOfType<Coin>().First(c => c.transform.position.z < -100);
             Gem gem = Object.FindObjectsOfType<Gem>().First(g => g.transform.position.z < -100);
-            bigCoins[0].transform.parent.position = truck.transform.position + Vector3.forward * 20;
-            gem.transform.parent.position = truck.transform.position + Vector3.forward * 40;
+            bigCoin.transform.position = truck.transform.position + Vector3.forward * 20;
+            gem.transform.position = truck.transform.position + Vector3.forward * 40;
             StandInPlayer.RunFrames(20);
-            Assert.True(bigCoins[0].GetComponent<Animator>().enabled);
-            Assert.False(bigCoins[1].GetComponent<Animator>().enabled);
+            Assert.True(bigCoin.GetComponent<Animator>().enabled);
+            Assert.False(parked.GetComponent<Animator>().enabled);
 
             Gas();
             Assert.True(StandInPlayer.RunUntil(() => ItemMaster.GetItemCount(ResourceType.Gem) == gems + 1, 200));
