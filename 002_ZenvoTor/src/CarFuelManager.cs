@@ -27,8 +27,10 @@ public class CarFuelManager : MonoBehaviour
         _lastZ = transform.position.z;
         if (GameManager.Instance.GameEnded)
             return;
-        if (driven > 0)
-            CurrentFuel = Mathf.Max(CurrentFuel - driven * FuelPerMeter, 0);
+        if (driven <= 0 || CurrentFuel <= 0)
+            return;
+        CurrentFuel = Mathf.Max(CurrentFuel - driven * FuelPerMeter, 0);
+        // The tank running dry ends the game once, so a continue offer it brings is not ended again.
         if (CurrentFuel <= 0)
             GameManager.Instance.EndGame(true, EndGameReason.RunOutOfFuel, true);
     }

@@ -161,6 +161,19 @@ public class GameManager : MonoBehaviour
             RestoreGameMessage.Instance.ShowTimeExpired();
             return;
         }
+        // A wreck or an empty tank offers to continue once a game; the game goes on until the
+        // offer comes up, and the offer's close ends the game.
+        bool offered = reason == EndGameReason.Wrecked || reason == EndGameReason.RunOutOfFuel;
+        if (offered && !GameRestoreShowed)
+        {
+            if (reason == EndGameReason.Wrecked)
+                RestoreGameMessage.Instance.ShowRunOutOfHealth();
+            else
+                RestoreGameMessage.Instance.ShowRunOutOfFuel();
+            return;
+        }
+        if (offered && RestoreGameMessage.Instance.IsInvoking("StartMessage"))
+            return;
         GameEnded = true;
         if (OnGameEnded != null)
             OnGameEnded();
@@ -171,6 +184,7 @@ public class GameManager : MonoBehaviour
         records.UpdateDodge(TotalDodgeTrucks);
         records.UpdateHorn(TotalHornCount);
         records.UpdateNearMiss(TotalNearMiss);
+        records.UpdateLoad(TotalFruitSold.GetFuitCount(FruitType.Any));
         UserManager.Instance.SaveToFile();
         new CarDataController().DistanceTraveled += DistanceTraveled;
         ItemMaster.GiveCoin(InGameCoin);

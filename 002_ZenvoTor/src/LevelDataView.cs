@@ -134,12 +134,18 @@ public class LevelDataView : MonoBehaviour
             else modeButton.LostFocus();
         }
 
-        // The story map and the level's details are for the story mode only.
+        // The story map and the level's details are for the story mode only; the endless mode's
+        // side panel shows the player's records.
         bool career = data.CurrentGameMode == GameMode.Career;
         LevelSelectorScrollView.gameObject.SetActive(career);
-        SidePanel.gameObject.SetActive(career);
         StoryLevel selected = LevelDatabase.Instance.GetById(data.CurrentID);
-        if (!career || selected == null) return;
+        if (!career)
+        {
+            UserProfile.RecordData records = UserManager.Instance.userProfile.UserRecordData;
+            SidePanel.FillInfo(records.DistanceRecord, records.LoadRecord);
+            return;
+        }
+        if (selected == null) return;
 
         SidePanel.FillInfo(LevelDatabase.Instance.GetIndexById(selected.LevelId), selected.LevelProgress.Sum(step => step.NumberOfTracks), (int)selected.LevelProgress.Sum(step => step.TimeLimit));
         LevelButton focused = _levelButtons.FirstOrDefault(x => x.TargetLevelID == selected.LevelId);

@@ -93,6 +93,7 @@ public class UserProfile
         public int DodgeRecord;
         public int HornRecord;
         public int NearMissRecord;
+        public int LoadRecord;
 
         /// <summary>
         /// Only a longer distance counts; it also pushes the value to the score manager and reports
@@ -123,6 +124,11 @@ public class UserProfile
         public void UpdateNearMiss(int value)
         {
             NearMissRecord = Mathf.Max(NearMissRecord, value);
+        }
+
+        public void UpdateLoad(int value)
+        {
+            LoadRecord = Mathf.Max(LoadRecord, value);
         }
     }
 
