@@ -72,7 +72,10 @@ namespace Game.Tests
             Assert.True(truck.transform.position.z > z);
 
             fuel.CurrentFuel = 1;
-            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.GameEnded, 300));
+            Assert.True(StandInPlayer.RunUntil(() => RestoreGameMessage.ShowingMessage, 300));
+            Assert.False(GameManager.Instance.GameEnded);
+            RestoreGameMessage.Instance.transform.Find("CloseButton").SendMessage("OnClick");
+            Assert.True(GameManager.Instance.GameEnded);
             Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.RunOutOfFuel), HUDPanel.Instance.HudDisplay.InfoLabel.text);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 200));
         }
@@ -99,6 +102,30 @@ namespace Game.Tests
             Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.Wrecked), HUDPanel.Instance.HudDisplay.InfoLabel.text);
             Assert.True(UserManager.Instance.userProfile.UserRecordData.DistanceRecord > 0.05f);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 200));
+        }
+
+        [Fact]
+        public void AWreckOffersToContinueOnceAndAfterPayingGemsTheGameGoesOnUntilTheTankIsEmpty()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            RestoreGameMessage restore = RestoreGameMessage.Instance;
+            GameManager.Instance.CurrentHealth = 1;
+            ObstaclePlacer.Instance.ObjectPool.Take().transform.position = truck.transform.position + Vector3.forward * 20;
+            HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
+            Assert.True(StandInPlayer.RunUntil(() => restore.gameObject.activeSelf, 300));
+            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.Wrecked), restore.LostReasonLabel.text);
+            Assert.Equal(0, Time.timeScale);
+
+            restore.RestoreWithGemButton.SendMessage("OnClick");
+            Assert.False(restore.gameObject.activeSelf);
+            Assert.Equal(1, GameManager.Instance.CurrentHealth);
+            Assert.False(GameManager.Instance.GameEnded);
+            truck.GetComponent<CarFuelManager>().CurrentFuel = 1;
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.GameEnded || restore.gameObject.activeSelf, 300));
+            Assert.True(GameManager.Instance.GameEnded);
+            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.RunOutOfFuel), HUDPanel.Instance.HudDisplay.InfoLabel.text);
         }
 
         [Fact]

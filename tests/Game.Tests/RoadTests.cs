@@ -155,6 +155,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBigCoinPlacerPutsAHeartOnTheRoadAndPickingItUpGivesAHealth()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameManager.Instance.CurrentHealth = 100;
+            Gas();
+            HealthItem heart = null;
+            Assert.True(StandInPlayer.RunUntil(() => (heart = BigCoinPlacer.Instance.ObjectPool.UsedIndexes.Keys.Select(o => o.GetComponent<HealthItem>()).FirstOrDefault(h => h != null && h.transform.position.z > truck.transform.position.z + 30)) != null, 1500));
+            Assert.Equal("BigCoin_Places", heart.transform.parent.parent.name);
+            Assert.True(StandInPlayer.RunUntil(() => heart.transform.position.z < truck.transform.position.z + 8, 600));
+            int health = GameManager.Instance.CurrentHealth;
+            truck.transform.position = new Vector3(heart.transform.position.x, 0, truck.transform.position.z);
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == health + 1, 60));
+        }
+
+        [Fact]
+        public void ThePoliceComesInItsWaveAndNoExceptionIsLogged()
+        {
+            if (Isolated.Run(this))
+                return;
+            List<string> errors = new List<string>();
+            Application.logMessageReceived += (message, stack, type) =>
+            {
+                if (type == LogType.Exception)
+                    errors.Add(message);
+            };
+            StartEndlessGame(TestPlayer.Start());
+            GameManager.Instance.CurrentHealth = 100;
+            Gas();
+            Assert.True(StandInPlayer.RunUntil(() => SpecialEventManager.Instance.PoliceIncoming.IsComming, 3000));
+            Assert.Equal("PoliceIncomingAlarm", HUDPanel.Instance.AlarmSprite.spriteName);
+            Assert.Empty(errors);
+        }
+
+        [Fact]
         public void ObstaclesBreakOnHit()
         {
             if (Isolated.Run(this))
