@@ -18,7 +18,8 @@ public class SettingsPanel : MonoBehaviour
     {
         SettingsController controller = GameSettings.Controller;
         SettingsEntity data = controller.Data;
-        // The saved values are shown before the change handlers are joined, so showing them saves nothing.
+        // The saved values are shown before the change handlers are joined, so showing them saves
+        // nothing.
         SoundSlider.value = data.SoundLevel;
         MusicSlider.value = data.MusicLevel;
         SoundSlider.onChange.Add(new EventDelegate(() => controller.SoundValueChange(SoundSlider.value)));
