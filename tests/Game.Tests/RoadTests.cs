@@ -71,13 +71,14 @@ namespace Game.Tests
                 return;
             GameObject truck = StartEndlessGame(TestPlayer.Start());
             int coins = ItemMaster.GetItemCount(ResourceType.Coin), gems = ItemMaster.GetItemCount(ResourceType.Gem);
-            Coin[] bigCoins = Object.FindObjectsOfType<Coin>().Where(c => c.Value == 10 && c.transform.position.z < -100).ToArray();
+            Coin bigCoin = Object.FindObjectsOfType<Coin>().First(c => c.Value == 10);
+            Coin parked = Object.FindObjectsOfType<Coin>().First(c => c.transform.position.z < -100);
             Gem gem = Object.FindObjectsOfType<Gem>().First(g => g.transform.position.z < -100);
-            bigCoins[0].transform.parent.position = truck.transform.position + Vector3.forward * 20;
-            gem.transform.parent.position = truck.transform.position + Vector3.forward * 40;
+            bigCoin.transform.position = truck.transform.position + Vector3.forward * 20;
+            gem.transform.position = truck.transform.position + Vector3.forward * 40;
             StandInPlayer.RunFrames(20);
-            Assert.True(bigCoins[0].GetComponent<Animator>().enabled);
-            Assert.False(bigCoins[1].GetComponent<Animator>().enabled);
+            Assert.True(bigCoin.GetComponent<Animator>().enabled);
+            Assert.False(parked.GetComponent<Animator>().enabled);
 
             Gas();
             Assert.True(StandInPlayer.RunUntil(() => ItemMaster.GetItemCount(ResourceType.Gem) == gems + 1, 200));
@@ -155,6 +156,42 @@ namespace Game.Tests
             Assert.DoesNotContain(lines, line => line.activeSelf);
             Assert.Equal(incoming.IsOnPlayerLine() ? 0 : 1, GameManager.Instance.TotalDodgeTrucks);
             Assert.Equal(GameManager.Instance.TotalDodgeTrucks, Achievements.Instance.data.MaxDodgeTruckInOneGame);
+        }
+
+        [Fact]
+        public void TheBigCoinPlacerPutsAHeartOnTheRoadAndPickingItUpGivesAHealth()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameManager.Instance.CurrentHealth = 100;
+            Gas();
+            HealthItem heart = null;
+            Assert.True(StandInPlayer.RunUntil(() => (heart = BigCoinPlacer.Instance.ObjectPool.UsedIndexes.Keys.Select(o => o.GetComponent<HealthItem>()).FirstOrDefault(h => h != null && h.transform.position.z > truck.transform.position.z + 30)) != null, 1500));
+            Assert.Equal("BigCoin_Places", heart.transform.parent.parent.name);
+            Assert.True(StandInPlayer.RunUntil(() => heart.transform.position.z < truck.transform.position.z + 8, 600));
+            int health = GameManager.Instance.CurrentHealth;
+            truck.transform.position = new Vector3(heart.transform.position.x, 0, truck.transform.position.z);
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == health + 1, 60));
+        }
+
+        [Fact]
+        public void ThePoliceComesInItsWaveAndNoExceptionIsLogged()
+        {
+            if (Isolated.Run(this))
+                return;
+            List<string> errors = new List<string>();
+            Application.logMessageReceived += (message, stack, type) =>
+            {
+                if (type == LogType.Exception)
+                    errors.Add(message);
+            };
+            StartEndlessGame(TestPlayer.Start());
+            GameManager.Instance.CurrentHealth = 100;
+            Gas();
+            Assert.True(StandInPlayer.RunUntil(() => SpecialEventManager.Instance.PoliceIncoming.IsComming, 3000));
+            Assert.Equal("PoliceIncomingAlarm", HUDPanel.Instance.AlarmSprite.spriteName);
+            Assert.Empty(errors);
         }
 
         [Fact]
