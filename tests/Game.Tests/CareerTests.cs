@@ -246,6 +246,8 @@ namespace Game.Tests
             Assert.True(StandInPlayer.RunUntil(() => items[0].IsDone || GameManager.Instance.GameEnded, 3000));
             Assert.Equal("1/1", items[0].AmountLabel.text);
             truck.GetComponent<CarFuelManager>().CurrentFuel = 1;
+            Assert.True(StandInPlayer.RunUntil(() => RestoreGameMessage.ShowingMessage, 300));
+            RestoreGameMessage.Instance.transform.Find("CloseButton").SendMessage("OnClick");
             Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 300));
             Assert.Equal(1, UserManager.Instance.userProfile.XP);
             Assert.Equal(2, new MissionController().Data.MissionStatuses[0].CurrentTarget);
