@@ -13,7 +13,7 @@ namespace Host
         /// </summary>
         static partial void BuildRewards(GameObject uiRoot)
         {
-            RewardsChild<AdsStatusInitializer>(uiRoot, "AdsStatusInitializer").ConfigUrl = ServerUrl + "vaneti/users/adsAgency";
+            RewardsChild<AdsStatusInitializer>(uiRoot, "AdsStatusInitializer").ConfigUrl = ServerUrl + "users/adsAgency";
             RewardsChild<CheckInternetConnection>(uiRoot, "CheckInternetConnection").ProbeUrl = ServerUrl;
             GameObject home = uiRoot.GetComponentInChildren<HomePanel>(true).gameObject;
             BuildDailyAwards(uiRoot);

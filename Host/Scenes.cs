@@ -50,7 +50,7 @@ namespace Host
         {
             BuildUIRoot();
             new GameObject("SplashController").AddComponent<SplashController>().TutorialLevelFirst = Tutorials;
-            Prefabs.SetField(new GameObject("HttpWebRequestSender").AddComponent<HttpWebRequestSender>(), "BaseUrl", ServerUrl + "vaneti/");
+            Prefabs.SetField(new GameObject("HttpWebRequestSender").AddComponent<HttpWebRequestSender>(), "BaseUrl", ServerUrl);
             new GameObject("CheckInternetConnection").AddComponent<CheckInternetConnection>().ProbeUrl = ServerUrl;
             new GameObject("FindCountry").AddComponent<FindCountry>();
             new GameObject("ShopPrices").AddComponent<ShopPrices>().DefualtJson = DefaultPriceList;

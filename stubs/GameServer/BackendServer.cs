@@ -65,8 +65,6 @@ namespace GameServer
 
         public int Port { get; private set; }
         public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
-        public string GameBaseUrl { get { return BaseUrl + "vaneti/"; } }
-        public bool IsRunning { get { return listener != null && listener.IsListening; } }
 
         public BackendServer Start(int port = 0)
         {
@@ -150,12 +148,10 @@ namespace GameServer
             catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException) { }
         }
 
-        // "/Vaneti/Users/ShopX/" -> "users/shopx": lower case, no slashes at the ends, no "vaneti/" prefix.
+        // "/Users/ShopX/" -> "users/shopx": lower case, no slashes at the ends.
         public static string Route(string path)
         {
-            string r = (path ?? "").Trim('/').ToLowerInvariant();
-            if (r == "vaneti") return "";
-            return r.StartsWith("vaneti/") ? r.Substring(7) : r;
+            return (path ?? "").Trim('/').ToLowerInvariant();
         }
 
         // Body "a=1&b=2&" (keys and values as the game joins them, not URL-encoded) -> fields.

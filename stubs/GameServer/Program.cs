@@ -19,7 +19,7 @@ namespace GameServer
                 return 2;
             }
             using var server = new BackendServer().Start(port);
-            Console.WriteLine("GameServer listening on " + server.BaseUrl + " (game base URL " + server.GameBaseUrl + ")");
+            Console.WriteLine("GameServer listening on " + server.BaseUrl);
             var stop = new ManualResetEventSlim();
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
             using var term = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c => { c.Cancel = true; stop.Set(); });

@@ -34,7 +34,7 @@ namespace UnityEngine
         public static bool IsQuit { get; private set; }
         public static readonly List<string> OpenedUrls = new List<string>();
         public static string Version = "1.0";
-        public static string Identifier = "com.ZenvoTor.Vaneti";
+        public static string Identifier = "com.example.game";
         public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage Language = SystemLanguage.English;
 
@@ -225,7 +225,7 @@ namespace UnityEngine
             Time.t = Time.ut = Time.dt = Time.udt = Time.fixedT = Time.levelStart = 0; Time.frames = 0; Time.timeScale = 1; Time.inFixed = false;
             Input.Clear();
             Time.fixedDeltaTime = 0.02f; FrameTime = 1f / 30f;
-            Version = "1.0"; Identifier = "com.ZenvoTor.Vaneti";
+            Version = "1.0"; Identifier = "com.example.game";
             Reachability = NetworkReachability.ReachableViaLocalAreaNetwork; Language = SystemLanguage.English;
             SceneManager.active = default;
             SceneManager.ClearHandlers();

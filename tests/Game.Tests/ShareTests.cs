@@ -42,7 +42,7 @@ namespace Game.Tests
             AndroidCall share = AndroidDevice.Calls.Single(x => x.Method == "ShareImage");
             byte[] png = File.ReadAllBytes((string)share.Args[1]);
             Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
-            Assert.Equal("SHARE_RECORD_STORY" + GameManager.Instance.GetLevelTitle() + "   http://cafebazaar.ir/app/?id=com.ZenvoTor.Vaneti", share.Args[2]);
+            Assert.Equal("SHARE_RECORD_STORY" + GameManager.Instance.GetLevelTitle() + "   http://cafebazaar.ir/app/?id=" + Application.identifier, share.Args[2]);
         }
 
         [Fact]
@@ -71,7 +71,7 @@ namespace Game.Tests
             StandInPlayer.RunFrames(1);
 
             Assert.True(!button);
-            Assert.Contains(AndroidDevice.Calls, x => x.Method == "parse" && (string)x.Args[0] == "bazaar://details?id=com.ZenvoTor.Vaneti");
+            Assert.Contains(AndroidDevice.Calls, x => x.Method == "parse" && (string)x.Args[0] == "bazaar://details?id=" + Application.identifier);
             Assert.Contains(AndroidDevice.Calls, x => x.Method == "startActivity");
             UserManager.Instance.UpdateData();
             Assert.True(UserManager.Instance.userProfile.RatedGame);
