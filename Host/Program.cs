@@ -9,8 +9,7 @@ namespace Host
     /// Starts the game as the engine would: registers the scenes, loads the first one and runs frames
     /// until the game quits, with the backend stand-in server started in-process unless GAME_SERVER_URL
     /// names one. Options: --data DIR (the player's data folder), --until SCENE (stop once
-    /// that scene has loaded and run a second), --frames N (stop after N frames), --give-coins N
-    /// (give coins when the main menu opens).
+    /// that scene has loaded and run a second), --frames N (stop after N frames).
     /// </summary>
     public static class Program
     {
@@ -19,7 +18,6 @@ namespace Host
             string data = Path.Combine(Directory.GetCurrentDirectory(), "PlayerData");
             string until = null;
             int frames = int.MaxValue;
-            int giveCoins = 0;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -27,7 +25,6 @@ namespace Host
                     case "--data": data = args[i + 1]; break;
                     case "--until": until = args[i + 1]; break;
                     case "--frames": frames = int.Parse(args[i + 1]); break;
-                    case "--give-coins": giveCoins = int.Parse(args[i + 1]); break;
                     default: Console.Error.WriteLine("Unknown option " + args[i]); return 2;
                 }
             }
@@ -48,11 +45,7 @@ namespace Host
             {
                 Console.WriteLine("Scene loaded: " + scene.name);
                 if (scene.name == "MainMenu")
-                {
-                    if (giveCoins != 0)
-                        ItemMaster.GiveCoin(giveCoins);
                     Console.WriteLine("Coins: " + UserResource.Instance.CoinCount + " Gems: " + UserResource.Instance.GemCount);
-                }
                 if (scene.name == until)
                     stopAt = Math.Min(stopAt, frame + (int)(1f / StandInPlayer.FrameTime));
             };

@@ -49,7 +49,7 @@ namespace Host
         static void BuildSplash()
         {
             BuildUIRoot();
-            new GameObject("SplashController").AddComponent<SplashController>().TutorialLevelFirst = Tutorials;
+            new GameObject("SplashController").AddComponent<SplashController>();
             Prefabs.SetField(new GameObject("HttpWebRequestSender").AddComponent<HttpWebRequestSender>(), "BaseUrl", ServerUrl);
             new GameObject("CheckInternetConnection").AddComponent<CheckInternetConnection>().ProbeUrl = ServerUrl;
             new GameObject("FindCountry").AddComponent<FindCountry>();

@@ -9,13 +9,6 @@ namespace Host
     /// </summary>
     public static partial class Scenes
     {
-        /// <summary>
-        /// Whether the game has its tutorials (the tutorial level first, then the walkthroughs and
-        /// the story levels' lessons). They start on any profile that has not learned them;
-        /// GAME_TUTORIALS=0 leaves them out, as the tests of the other parts do.
-        /// </summary>
-        public static bool Tutorials = System.Environment.GetEnvironmentVariable("GAME_TUTORIALS") != "0";
-
         static partial void RegisterTutorials()
         {
             StandInPlayer.RegisterPrefab("Tracks/TutorialTrackGenerator", BuildTutorialTrackGenerator);
@@ -23,8 +16,6 @@ namespace Host
 
         static partial void BuildTutorialsMenu(GameObject uiRoot)
         {
-            if (!Tutorials)
-                return;
             BlackBGPanel background = uiRoot.GetComponentInChildren<BlackBGPanel>(true);
             GameObject garage = uiRoot.GetComponentInChildren<GaragePanel>(true).gameObject;
             GarageTutorial garageTutorial = MenuTutorial<GarageTutorial>(garage, Item(Sprite(garage, "CarsButton"), "TUTORIAL_GARAGE_CARS", true));
@@ -102,16 +93,12 @@ namespace Host
 
             // The lessons of the tutorial level, and the lessons of the story levels beside them.
             GameObject lessons = new GameObject("Tutorials");
-            if (GameManager.Instance.IsTutorialLevel)
-                lessons.AddComponent<InGameTutorialController>();
-            if (Tutorials)
-            {
-                lessons.AddComponent<GameEventsTutorial>();
-                lessons.AddComponent<HealthTutorial>();
-                lessons.AddComponent<ParkPlaceTutorial>();
-                lessons.AddComponent<LowSpeedTutorial>();
-                lessons.AddComponent<ParkPlaceRejectTutorial>();
-            }
+            lessons.AddComponent<InGameTutorialController>();
+            lessons.AddComponent<GameEventsTutorial>();
+            lessons.AddComponent<HealthTutorial>();
+            lessons.AddComponent<ParkPlaceTutorial>();
+            lessons.AddComponent<LowSpeedTutorial>();
+            lessons.AddComponent<ParkPlaceRejectTutorial>();
             Object.FindObjectOfType<SeamlessTrackCreator>().TutorialTrackGeneratorPrefab = new DynamicGameObject { name = "TutorialTrackGenerator", Address = "Tracks/TutorialTrackGenerator" };
         }
 

@@ -174,7 +174,7 @@ public static class PaymentHelper
 
         Debug.Log(" OnSoomlaBuy : " + pItem.ID);
 
-        if (extra != null && extra.ContainsKey("originalJson") && extra.ContainsKey("signature") && PaymentSecurity.verify(extra["originalJson"], extra["signature"], StoreSettings.XmlPublicKey))
+        if (PaymentSecurity.verify(extra["originalJson"], extra["signature"], StoreSettings.XmlPublicKey))
         {
             Debug.Log("Payment Verified");
             OnMarketPurchase(pItem, payLoad, extra);

@@ -3,13 +3,12 @@ using UnityEngine;
 
 /// <summary>
 /// Holds the splash until the start-up jobs are done: each job raises LockLevel while it runs and
-/// lowers it when it ends. Then the main menu is loaded, or with TutorialLevelFirst the tutorial
-/// level for a player who has not had the first lessons.
+/// lowers it when it ends. Then the main menu is loaded, or the tutorial level for a player who has
+/// not had the first lessons.
 /// </summary>
 public class SplashController : MonoBehaviour
 {
     public static int LockLevel;
-    public bool TutorialLevelFirst;
 
     IEnumerator Start()
     {
@@ -18,7 +17,7 @@ public class SplashController : MonoBehaviour
         while (LockLevel > 0)
             yield return null;
         UserProfile profile = UserManager.Instance.userProfile;
-        if (TutorialLevelFirst && !profile.BasicLearnsCompleted && !profile.PrimaryLearned)
+        if (!profile.BasicLearnsCompleted && !profile.PrimaryLearned)
         {
             GameManager.Instance.IsTutorialLevel = true;
             LevelChange.LoadLevelAsync("MainLevel");

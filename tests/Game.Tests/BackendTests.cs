@@ -34,13 +34,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WithNoServerTheSplashEndsOnTheDefaultPriceListAndARequestShowsNoConnection()
+        public void WithNoServerTheSplashEndsOnTheDefaultPriceListWithTheDatabasesAndARequestShowsNoConnection()
         {
             if (Isolated.Run(this))
                 return;
             List<string> loaded = TestPlayer.Start();
 
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            Assert.Equal(new[] { "CheckPermissions", "Splash", "MainMenu" }, loaded);
+            Assert.Equal("MainMenu", LevelChange.LoadedLevelName);
+            Assert.Equal(5, CarDatabase.Instance.CarsData.Length);
+            Assert.Equal(2, CharacterDatabase.Instance.Characters.Length);
+            Assert.Equal(4, MissionDatabase.Instance.Missions.Length);
             Assert.Equal(" 2,450", ShopPrices.PriceList["gems"]["packs"]["gem_pack_1"].Price);
             Assert.False(ShopPrices.PriceList["gems"]["packs"].ContainsKey("gem_pack_6"));
 

@@ -7,24 +7,6 @@ namespace Game.Tests
 {
     public class DrivingTests
     {
-        /// <summary>
-        /// Starts the game, goes to MainLevel through the level selector's endless mode and start
-        /// button, with manual gas, and returns the player's truck.
-        /// </summary>
-        static GameObject StartEndlessGame(List<string> loaded)
-        {
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
-            GameSettings.Data.AccerationType = AccelerationType.Manual;
-            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
-            panel.GetComponent<LevelSelectorPanel>().Show();
-            StandInPlayer.RunFrames(2);
-            panel.Find("EndlessModeButton").SendMessage("OnClick");
-            panel.Find("StartButton").SendMessage("OnClick");
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
-            StandInPlayer.RunFrames(5);
-            return GameObject.FindWithTag("Player");
-        }
-
         static void Hold(GameObject button, int frames)
         {
             button.SendMessage("OnPress", true);
@@ -38,7 +20,7 @@ namespace Game.Tests
             if (Isolated.Run(this))
                 return;
             List<string> loaded = TestPlayer.Start();
-            GameObject truck = StartEndlessGame(loaded);
+            GameObject truck = TestPlayer.StartEndlessGame(loaded);
             CarMove move = truck.GetComponent<CarMove>();
             CarFuelManager fuel = truck.GetComponent<CarFuelManager>();
             HUDInput input = HUDPanel.Instance.HudInput;
@@ -83,7 +65,7 @@ namespace Game.Tests
             if (Isolated.Run(this))
                 return;
             List<string> loaded = TestPlayer.Start();
-            GameObject truck = StartEndlessGame(loaded);
+            GameObject truck = TestPlayer.StartEndlessGame(loaded);
             Assert.Equal(3, GameManager.Instance.CurrentHealth);
             for (int i = 1; i <= 3; i++)
             {
@@ -107,7 +89,7 @@ namespace Game.Tests
             if (Isolated.Run(this))
                 return;
             List<string> loaded = TestPlayer.Start();
-            GameObject truck = StartEndlessGame(loaded);
+            GameObject truck = TestPlayer.StartEndlessGame(loaded);
             CarFuelManager fuel = truck.GetComponent<CarFuelManager>();
             int fuelings = 0;
             fuel.OnFueling += () => fuelings++;

@@ -6,19 +6,11 @@ namespace Game.Tests
 {
     public class MenuTests
     {
-        static GameObject StartMenu()
-        {
-            List<string> loaded = TestPlayer.Start();
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
-            StandInPlayer.RunFrames(30);
-            return Object.FindObjectOfType<UIRoot>().gameObject;
-        }
-
         [Fact]
         public void YesNoBoxBlocksInputUntilYesGivesItsResultOnce()
         {
             if (Isolated.Run(this)) return;
-            StartMenu();
+            TestPlayer.StartMenu();
             List<EzMessageBox.Buttons> results = new List<EzMessageBox.Buttons>();
             EzMessageBox box = EzMessageBox.Show("QUESTION", "TITLE", EzMessageBox.ButtonsModes.YesNo);
             box.OnResult = results.Add;
@@ -38,7 +30,7 @@ namespace Game.Tests
         public void TutorialBoxWithoutButtonLeavesInputOpenInItsCorner()
         {
             if (Isolated.Run(this)) return;
-            StartMenu();
+            TestPlayer.StartMenu();
             EzTutorialMessageBox box = EzTutorialMessageBox.Show("TUTORIAL_BRAKE", true, MessageBoxPlace.TopRight, false);
             StandInPlayer.RunFrames(2);
 
@@ -51,22 +43,16 @@ namespace Game.Tests
         public void GarageOpensFromHomeAndBackReturnsHome()
         {
             if (Isolated.Run(this)) return;
-            GameObject root = StartMenu();
+            TestPlayer.StartMenu();
+            GameObject root = Object.FindObjectOfType<UIRoot>().gameObject;
             HomePanel home = root.GetComponentInChildren<HomePanel>(true);
             GaragePanel garage = root.GetComponentInChildren<GaragePanel>(true);
-            GameObject back = GameObject.Find("BackButton");
-            // A new player's menu opens on the garage for its lesson.
-            Assert.True(garage.gameObject.activeSelf);
-
-            back.SendMessage("OnClick");
-            StandInPlayer.RunFrames(30);
             Assert.True(home.gameObject.activeSelf);
-            Assert.False(garage.gameObject.activeSelf);
             home.transform.Find("GarageButton").gameObject.SendMessage("OnClick");
             StandInPlayer.RunFrames(30);
             Assert.True(garage.gameObject.activeSelf);
             Assert.False(home.gameObject.activeSelf);
-            back.SendMessage("OnClick");
+            GameObject.Find("BackButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
             Assert.True(home.gameObject.activeSelf);
             Assert.False(garage.gameObject.activeSelf);
@@ -76,7 +62,7 @@ namespace Game.Tests
         public void GivenCoinsAndXpFlyToTheCountersAndALevelUpShowsTheBox()
         {
             if (Isolated.Run(this)) return;
-            StartMenu();
+            TestPlayer.StartMenu();
             UIResourceManager coins = ShopMenu.Instance.ResourceManagers[0];
             UIXpManager xp = (UIXpManager)ShopMenu.Instance.ResourceManagers[2];
             Assert.Equal("25,000", coins.CountLabel.text);
@@ -99,7 +85,7 @@ namespace Game.Tests
         public void MenuTurnsFarsiWithItsFontAndTheLevelUpCheersOverLoweredMusic()
         {
             if (Isolated.Run(this)) return;
-            StartMenu();
+            TestPlayer.StartMenu();
             UILabel label = ShopMenu.Instance.ResourceManagers[0].CountLabel;
             Assert.Equal("Farsi", Localization.language);
             Assert.Same(FontHolder.Instance.FarsiFont, label.bitmapFont);

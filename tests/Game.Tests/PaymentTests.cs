@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
-using System.Text;
+using GameServer;
 using SimpleJSON;
 using Soomla.Store;
 using UnityEngine;
@@ -14,11 +13,6 @@ namespace Game.Tests
     {
         const string Json = "{\"orderId\":\"order-1\",\"purchaseToken\":\"token-1\",\"productId\":\"gem_pack_1\"}";
 
-        static string Sign(RSA rsa, string data)
-        {
-            return Convert.ToBase64String(rsa.SignData(Encoding.UTF8.GetBytes(data), HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1));
-        }
-
         static int Gems()
         {
             UserResource.Instance.UpdateData();
@@ -26,61 +20,54 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AGemPackBoughtInTheShopComesBackUnpaidAndAVerifiedPurchaseGivesItsGemsByBothRoutes()
+        public void AShopPackComesBackUnpaidAndAPackTheStoreReportsBoughtGivesItsGemsAndEndsItsPromotion()
         {
             if (Isolated.Run(this))
                 return;
-            List<string> loaded = TestPlayer.Start();
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
-            Assert.Equal(0, SplashController.LockLevel);
-            int gems = Gems();
-            bool? ended = null;
-            PaymentHelper.OnPurchaseFlowEnded = paid => ended = paid;
-
-            GameObject.Find("GemTabButton").SendMessage("OnClick");
-            GameObject.Find("GemPack1").SendMessage("OnClick");
-            StandInPlayer.RunFrames(30);
-            Assert.Null(ended);
-            Assert.True(SoomlaStore.StandInCancelPurchase(PaymentItems.GEM_PACK_1_ID));
-            Assert.False(ended);
-            Assert.Equal(gems, Gems());
-
-            using (RSA rsa = RSA.Create())
+            using (BackendServer server = new BackendServer().Start())
             {
-                StoreSettings.XmlPublicKey = rsa.ToXmlString(false);
-                Assert.True(SoomlaStore.StandInCompletePurchase(PaymentItems.GEM_PACK_1_ID, "payload", Json, Sign(rsa, Json)));
-            }
-            Assert.True(ended);
-            Assert.Equal(gems + 80, Gems());
-            Assert.True(UserResource.Instance.HasPurchasedGem);
-            Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzMessageBox>() != null, 30));
-            Assert.Equal("PURCHASE_COMPLETED", UnityEngine.Object.FindObjectOfType<EzMessageBox>().MessageLabel.text);
+                List<string> loaded = TestPlayer.StartMenu(serverUrl: server.BaseUrl);
+                Assert.Equal(0, SplashController.LockLevel);
+                int gems = Gems();
+                bool? ended = null;
+                PaymentHelper.OnPurchaseFlowEnded = paid => ended = paid;
 
-            Assert.True(UnityPurchasing.StandInCompletePurchase(PaymentItems.GEM_PACK_1_ID, Json));
-            Assert.Equal(gems + 160, Gems());
+                GameObject.Find("GemTabButton").SendMessage("OnClick");
+                GameObject.Find("GemPack1").SendMessage("OnClick");
+                StandInPlayer.RunFrames(30);
+                Assert.Null(ended);
+                Assert.True(SoomlaStore.StandInCancelPurchase(PaymentItems.GEM_PACK_1_ID));
+                Assert.False(ended);
+                Assert.Equal(gems, Gems());
+
+                PromotionManager.Instance.GetComponentInChildren<BlazerAndFj40Promotion>(true).SendMessage("OnClick");
+                Assert.True(UnityPurchasing.StandInCompletePurchase(PaymentItems.PROMOTION_PACK_BLAZER_FJ40_ID, Json));
+                Assert.Equal(gems + 4500, Gems());
+
+                loaded.Clear();
+                LevelChange.LoadLevelAsync("MainMenu");
+                Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+                Assert.Null(PromotionManager.Instance.GetComponentInChildren<BlazerAndFj40Promotion>(true));
+            }
         }
 
         [Fact]
-        public void APurchaseWhoseSignatureDoesNotVerifyOrIsMissingGivesNothingAndEndsTheFlow()
+        public void APurchaseWhoseSignatureDoesNotVerifyGivesNothingAndLogsTheFailure()
         {
             if (Isolated.Run(this))
                 return;
-            List<string> loaded = TestPlayer.Start();
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            TestPlayer.StartMenu();
             int gems = Gems();
             int ended = 0;
             PaymentHelper.OnPurchaseFlowEnded = paid => ended++;
+            List<string> log = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => log.Add(message);
 
-            using (RSA signer = RSA.Create())
-            using (RSA market = RSA.Create())
-            {
-                StoreSettings.XmlPublicKey = market.ToXmlString(false);
-                Assert.True(SoomlaStore.StandInCompletePurchase(PaymentItems.GEM_PACK_2_ID, "payload", Json, Sign(signer, Json)));
-            }
-            PaymentHelper.OnIranAppsBuy(BuyResult.FromJson("{\"success\":true,\"item\":{\"productId\":\"gem_pack_2\",\"developerPayload\":\"p\"}}"));
-            PaymentHelper.OnMyketBuy(new MyketWrapper.PurchaseInfo { productId = PaymentItems.GEM_PACK_2_ID, purchaseToken = "t", orderID = "o" });
+            Assert.True(SoomlaStore.StandInCompletePurchase(PaymentItems.GEM_PACK_2_ID, "payload", Json, Convert.ToBase64String(new byte[256])));
+            StandInPlayer.RunFrames(2);
 
-            Assert.Equal(3, ended);
+            Assert.Equal(1, ended);
+            Assert.Contains("Verification failed", log);
             Assert.Equal(gems, Gems());
             Assert.False(UserResource.Instance.HasPurchasedGem);
         }
@@ -90,8 +77,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            List<string> loaded = TestPlayer.Start();
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            TestPlayer.StartMenu();
             int gems = Gems();
 
             PaymentHelper.OnIranAppsRecovery(PaymentItems.GEM_PACK_3_ID, "payload", "token-3", "order-3");

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using GameServer;
 using Soomla.Store;
 using UnityEngine;
@@ -13,13 +11,6 @@ namespace Game.Tests
 {
     public class RewardsTests
     {
-        static List<string> StartMenu(BackendServer server = null)
-        {
-            List<string> loaded = server == null ? TestPlayer.Start() : TestPlayer.Start(serverUrl: server.BaseUrl);
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
-            return loaded;
-        }
-
         static void ReloadMenu(List<string> loaded)
         {
             loaded.Clear();
@@ -37,7 +28,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            StartMenu();
+            TestPlayer.StartMenu();
             int coins = Count(ResourceType.Coin), xp = Count(ResourceType.Xp);
             GameManager.Instance.GameMode = GameMode.Endless;
             Achievements.Instance.Distance = 5.2f;
@@ -62,7 +53,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            StartMenu();
+            TestPlayer.StartMenu();
             Achievements.Instance.AllDriversBuy();
             Achievements.Instance.UpdateData();
             Assert.True(Achievements.Instance.data[Achievements.NotificationType.Buy_All_Drivers].Got);
@@ -77,7 +68,7 @@ namespace Game.Tests
             {
                 DateTimeOffset now = new DateTimeOffset(2026, 3, 1, 9, 0, 0, TimeSpan.Zero);
                 server.Clock = () => now;
-                List<string> loaded = StartMenu(server);
+                List<string> loaded = TestPlayer.StartMenu(serverUrl: server.BaseUrl);
                 DailyAwards daily = Object.FindObjectOfType<DailyAwards>();
                 Assert.True(StandInPlayer.RunUntil(() => daily.Multiplier == 0, 300));
                 Assert.False(daily.DailyAwardUIObj.activeSelf);
@@ -111,7 +102,7 @@ namespace Game.Tests
             {
                 DateTimeOffset start = new DateTimeOffset(2026, 3, 1, 9, 0, 0, TimeSpan.Zero), now = start;
                 server.Clock = () => now;
-                List<string> loaded = StartMenu(server);
+                List<string> loaded = TestPlayer.StartMenu(serverUrl: server.BaseUrl);
                 TimelyAward timely = Object.FindObjectOfType<TimelyAward>();
                 Assert.True(StandInPlayer.RunUntil(() => timely.timeLabel.enabled, 300));
                 int gems = Count(ResourceType.Gem);
@@ -140,7 +131,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            StartMenu();
+            TestPlayer.StartMenu();
             FreeCoinMenu menu = Object.FindObjectOfType<UIRoot>().GetComponentInChildren<FreeCoinMenu>(true);
             menu.gameObject.SetActive(true);
             StandInPlayer.RunFrames(1);
@@ -167,7 +158,7 @@ namespace Game.Tests
                 return;
             using (BackendServer server = new BackendServer().Start())
             {
-                StartMenu(server);
+                TestPlayer.StartMenu(serverUrl: server.BaseUrl);
                 ShowVideoAdsAwards video = OpenFreeCoinVideo();
                 UIButton button = video.GetComponent<UIButton>();
                 Assert.True(StandInPlayer.RunUntil(() => video.statusLable.text == "FREE_COIN", 300));
@@ -189,7 +180,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            StartMenu();
+            TestPlayer.StartMenu();
             ShowVideoAdsAwards video = OpenFreeCoinVideo();
             Assert.True(StandInPlayer.RunUntil(() => video.statusLable.text == "NO_INTERNET_CONNECTION", 600));
             Assert.False(video.GetComponent<UIButton>().isEnabled);
@@ -204,7 +195,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            StartMenu();
+            TestPlayer.StartMenu();
             GlobalBuyCard card = Object.FindObjectOfType<GlobalBuyCard>();
             UserResource.Instance.GemCount = 15;
             int coins = Count(ResourceType.Coin);
@@ -218,28 +209,6 @@ namespace Game.Tests
             Object.FindObjectOfType<EzMessageBox>().CenterButton.SendMessage("OnClick");
             Assert.Equal(5, Count(ResourceType.Gem));
             Assert.True(GameObject.Find("GemTab").activeSelf);
-        }
-
-        [Fact]
-        public void ThePromotionShowsUntilItsPackIsBought()
-        {
-            if (Isolated.Run(this))
-                return;
-            List<string> loaded = StartMenu();
-            int gems = Count(ResourceType.Gem);
-            PromotionManager.Instance.GetComponentInChildren<BlazerAndFj40Promotion>(true).SendMessage("OnClick");
-
-            string json = "{\"orderId\":\"o\",\"purchaseToken\":\"t\",\"productId\":\"" + PaymentItems.PROMOTION_PACK_BLAZER_FJ40_ID + "\"}";
-            using (RSA rsa = RSA.Create())
-            {
-                StoreSettings.XmlPublicKey = rsa.ToXmlString(false);
-                string signature = Convert.ToBase64String(rsa.SignData(Encoding.UTF8.GetBytes(json), HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1));
-                Assert.True(SoomlaStore.StandInCompletePurchase(PaymentItems.PROMOTION_PACK_BLAZER_FJ40_ID, "payload", json, signature));
-            }
-            Assert.Equal(gems + 4500, Count(ResourceType.Gem));
-
-            ReloadMenu(loaded);
-            Assert.Null(PromotionManager.Instance.GetComponentInChildren<BlazerAndFj40Promotion>(true));
         }
     }
 }

@@ -7,21 +7,6 @@ namespace Game.Tests
 {
     public class RoadTests
     {
-        /// <summary>
-        /// Starts the game, goes to MainLevel in endless mode with manual gas, and returns the
-        /// player's truck.
-        /// </summary>
-        static GameObject StartEndlessGame(List<string> loaded)
-        {
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
-            GameSettings.Data.AccerationType = AccelerationType.Manual;
-            GameManager.Instance.GameMode = GameMode.Endless;
-            LevelChange.LoadLevelAsync("MainLevel");
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
-            StandInPlayer.RunFrames(5);
-            return GameObject.FindWithTag("Player");
-        }
-
         static void Gas()
         {
             HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
@@ -41,7 +26,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             float z = truck.transform.position.z;
             TrafficAI slow = Car(3, z + 80, 6), overtaking = Car(3, z + 60, 9);
             TrafficAI blocker = Car(-3, z + 185, 6), braking = Car(-3, z + 170, 9), beside = Car(3, z + 170, 9);
@@ -66,7 +51,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             int coins = ItemMaster.GetItemCount(ResourceType.Coin), gems = ItemMaster.GetItemCount(ResourceType.Gem);
             Coin[] bigCoins = Object.FindObjectsOfType<Coin>().Where(c => c.Value == 10 && c.transform.position.z < -100).ToArray();
             Gem gem = Object.FindObjectsOfType<Gem>().First(g => g.transform.position.z < -100);
@@ -93,7 +78,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             TrafficManager traffic = Object.FindObjectOfType<TrafficManager>();
             List<int> density = new List<int> { traffic.NumberOfCarsPerTracks.Max };
             SeamlessTrackCreator.Instance.OnTrackPlaced += track =>
@@ -116,7 +101,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             Transform stars = HUDPanel.Instance.HudDisplay.WantedStarRoot;
             Assert.False(stars.GetChild(0).gameObject.activeSelf);
             Car(0, truck.transform.position.z + 30, 1);
@@ -137,7 +122,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             CarIncoming incoming = SpecialEventManager.Instance.TruckIncoming;
             GameObject[] lines = TruckAlarmManager.Instance.Lines;
             Assert.True(StandInPlayer.RunUntil(() => incoming.IsComming, 600));
@@ -158,7 +143,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             GameObject obstacle = ObstaclePlacer.Instance.ObjectPool.Take();
             GameObject sideObstacle = SideObstaclePlacer.Instance.ObjectPool.Take();
             obstacle.transform.position = truck.transform.position + Vector3.forward * 20;

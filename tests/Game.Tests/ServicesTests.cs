@@ -25,7 +25,7 @@ namespace Game.Tests
             Directory.CreateDirectory(folder);
             Dictionary<string, string> save = new Dictionary<string, string>
             {
-                { "Profile.data", "{\"id\":5,\"UniqueId\":\"other-player\",\"XP\":40}" },
+                { "Profile.data", "{\"id\":5,\"UniqueId\":\"other-player\",\"XP\":40,\"BasicLearnsCompleted\":true}" },
                 { "UserResource_Data", "{\"Coin\":777,\"Gem\":3,\"purchasedGem\":false}" },
             };
             File.WriteAllBytes(Path.Combine(folder, "data"), Encoding.Unicode.GetBytes(JsonConvert.SerializeObject(save)));

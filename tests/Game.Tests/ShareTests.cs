@@ -8,14 +8,6 @@ namespace Game.Tests
 {
     public class ShareTests
     {
-        static GameObject StartMenu()
-        {
-            var loaded = TestPlayer.Start();
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
-            StandInPlayer.RunFrames(30);
-            return Object.FindObjectOfType<UIRoot>().gameObject;
-        }
-
         [Fact]
         public void AShotFromTheResultScreenIsSharedAsAPngWithTheLevel()
         {
@@ -60,7 +52,8 @@ namespace Game.Tests
                 spare.SetActive(false);
                 template = Object.Instantiate(Object.FindObjectOfType<UIRoot>().GetComponentInChildren<RateUsButton>(true).gameObject, spare.transform);
             };
-            GameObject root = StartMenu();
+            TestPlayer.StartMenu();
+            GameObject root = Object.FindObjectOfType<UIRoot>().gameObject;
             GameObject button = null;
             for (int i = 0; i < 40 && !button; i++)
             {
@@ -84,7 +77,8 @@ namespace Game.Tests
         public void CrossPromotionButtonsOpenTheirGamesLinks()
         {
             if (Isolated.Run(this)) return;
-            GameObject root = StartMenu();
+            TestPlayer.StartMenu();
+            GameObject root = Object.FindObjectOfType<UIRoot>().gameObject;
             Transform offer = root.GetComponentInChildren<GameOffer>(true).transform;
             foreach (string item in new[] { "Item1", "Item2", "Item3" })
                 offer.Find(item).SendMessage("OnClick");

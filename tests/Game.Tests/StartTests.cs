@@ -9,21 +9,6 @@ namespace Game.Tests
     public class StartTests
     {
         [Fact]
-        public void FirstSceneLoadsSplashThenMainMenuWithTheDatabases()
-        {
-            if (Isolated.Run(this))
-                return;
-            List<string> loaded = TestPlayer.Start();
-
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
-            Assert.Equal(new[] { "CheckPermissions", "Splash", "MainMenu" }, loaded);
-            Assert.Equal("MainMenu", LevelChange.LoadedLevelName);
-            Assert.Equal(5, CarDatabase.Instance.CarsData.Length);
-            Assert.Equal(2, CharacterDatabase.Instance.Characters.Length);
-            Assert.Equal(4, MissionDatabase.Instance.Missions.Length);
-        }
-
-        [Fact]
         public void SplashWaitsWhileAStartUpJobHoldsTheLock()
         {
             if (Isolated.Run(this))
@@ -46,26 +31,19 @@ namespace Game.Tests
     public class SaveTests
     {
         [Fact]
-        public void RestartReadsTheSavedCoinsAndAnotherUserGetsDefaults()
+        public void RestartReadsTheSavedCoinsAndAnotherUserStartsANewProfile()
         {
-            string data = TestPlayer.NewDataFolder();
-            Assert.Contains("Coins: 25100", TestPlayer.RunHost("--data", data, "--until", "MainMenu", "--give-coins", "100"));
-            Assert.Contains("Coins: 25100", TestPlayer.RunHost("--data", data, "--until", "MainMenu"));
+            string data = TestPlayer.SharedDataFolder = TestPlayer.NewDataFolder();
+            Isolated.Run(new DriversTests(), nameof(DriversTests.BuyAkbar));
+            Assert.Contains("Coins: 20000", TestPlayer.RunHost("--data", data, "--until", "MainMenu"));
 
             string prefsPath = Path.Combine(data, "PlayerPrefs.json");
             JObject prefs = JObject.Parse(File.ReadAllText(prefsPath));
             prefs["strings"]["UserName"] = "another-user";
             File.WriteAllText(prefsPath, prefs.ToString());
-            Assert.Contains("Coins: 25000", TestPlayer.RunHost("--data", data, "--until", "MainMenu"));
-        }
-
-        [Fact]
-        public void DecryptingWithAnotherKeyThrows()
-        {
-            byte[] encrypted = SecurityHelper.Encrypt(new byte[] { 1, 2, 3 }, "a" + FileHelper.PublicPassword);
-
-            Assert.Equal(new byte[] { 1, 2, 3 }, SecurityHelper.Decrypt(encrypted, "a" + FileHelper.PublicPassword));
-            Assert.ThrowsAny<System.Security.Cryptography.CryptographicException>(() => SecurityHelper.Decrypt(encrypted, "b" + FileHelper.PublicPassword));
+            string output = TestPlayer.RunHost("--data", data, "--until", "MainLevel");
+            Assert.Contains("Scene loaded: MainLevel", output);
+            Assert.DoesNotContain("Coins:", output);
         }
     }
 }

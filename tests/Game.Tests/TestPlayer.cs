@@ -35,16 +35,18 @@ namespace Game.Tests
 
         /// <summary>
         /// Starts the game through the host's scene builders. Call it inside Isolated.Run, so that
-        /// the game's static state is new as in a new process. The tutorials are left out unless
-        /// asked for, since they start on the fresh profile that most tests play. The random draws
-        /// (traffic, obstacles, box places) are the same in every run.
+        /// the game's static state is new as in a new process. Unless tutorials is asked for, the
+        /// profile is saved with its lessons learned before the first scene loads, so the game goes
+        /// to the main menu as for a player who has had them. The random draws (traffic, obstacles,
+        /// box places) are the same in every run.
         /// </summary>
         public static List<string> Start(string dataFolder = null, string serverUrl = "http://127.0.0.1:9/", bool tutorials = false)
         {
             UnityEngine.Random.InitState(7);
-            Host.Scenes.Tutorials = tutorials;
             Host.Scenes.ServerUrl = serverUrl;
             StandInPlayer.SetDataPath(dataFolder ?? NewDataFolder());
+            if (!tutorials)
+                SaveLessonsLearned();
             Host.Scenes.Register();
             List<string> loaded = new List<string>();
             SceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name);
@@ -52,11 +54,47 @@ namespace Game.Tests
             return loaded;
         }
 
+        static void SaveLessonsLearned()
+        {
+            UserProfile profile = UserManager.Instance.userProfile;
+            profile.PrimaryLearned = profile.TutorialLevelLearned = profile.BasicLearnsCompleted = true;
+            profile.GarageLearned = profile.BuyCarLearned = profile.UpgradeLearned = profile.Level1Learned = true;
+            profile.GameEventsTrained = profile.HealthTrained = profile.ParkPlaceTrained = profile.LowSpeedTrained = true;
+            UserManager.Instance.SaveToFile();
+        }
+
+        /// <summary>
+        /// Starts the game as Start does and waits for the main menu.
+        /// </summary>
+        public static List<string> StartMenu(string dataFolder = null, string serverUrl = "http://127.0.0.1:9/")
+        {
+            List<string> loaded = Start(dataFolder, serverUrl);
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            return loaded;
+        }
+
+        /// <summary>
+        /// From the start of the game, goes to MainLevel through the level selector's endless mode
+        /// and start button, with manual gas, and returns the player's truck.
+        /// </summary>
+        public static GameObject StartEndlessGame(List<string> loaded)
+        {
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            GameSettings.Data.AccerationType = AccelerationType.Manual;
+            Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
+            panel.GetComponent<LevelSelectorPanel>().Show();
+            StandInPlayer.RunFrames(2);
+            panel.Find("EndlessModeButton").SendMessage("OnClick");
+            panel.Find("StartButton").SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
+            StandInPlayer.RunFrames(5);
+            return GameObject.FindWithTag("Player");
+        }
+
         public static string RunHost(params string[] args)
         {
             string dll = typeof(Host.Program).Assembly.Location;
             ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
-            info.Environment["GAME_TUTORIALS"] = "0";
             info.ArgumentList.Add(dll);
             foreach (string arg in args)
                 info.ArgumentList.Add(arg);
