@@ -136,27 +136,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StoryLevelOneIsPlayedStepByStepAndPassedWithItsStarsSaved()
+        public void StoryLevelOneIsPlayedStepByStepAndPassedWithItsStarsSavedAndACompletedMissionGivesItsXpAndIsReplaced()
         {
             if (Isolated.Run(this))
                 return;
             StoryResultPanel result = PlayLevelOne();
             Assert.Equal(3, result.PassedRoot.RatedStars.Count(x => x.Given));
             Assert.True(result.NextLevelButton.activeSelf);
-            result.transform.Find("MenuButton").SendMessage("OnClick");
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 30));
-            StandInPlayer.RunFrames(30);
-            LevelButton[] buttons = LevelDataView.Instance.GetComponentsInChildren<LevelButton>(true);
-            Assert.Equal(3, buttons[0].StarsSprites.Count(x => x.gameObject.activeSelf));
-            Assert.False(buttons[1].Locked);
-        }
-
-        [Fact]
-        public void AfterTheGameTheMissionsShowAndACompletedOneGivesItsXpAndIsReplaced()
-        {
-            if (Isolated.Run(this))
-                return;
-            StoryResultPanel result = PlayLevelOne();
             UIDutyItem[] items = result.MissionResult.DutyPage.DutyItemList;
             Assert.Equal(new[] { MissionType.Distance, MissionType.Fruit, MissionType.Discharge }, items.Select(x => x.RelatedMissionType));
             Assert.Equal(new[] { false, false, true }, items.Select(x => x.IsDone));
@@ -166,6 +152,12 @@ namespace Game.Tests
             MissionStatus replaced = missions.MissionStatuses[missions.CurrentIndexes[2]];
             Assert.Equal(FruitType.Apple, replaced.FruitType);
             Assert.Equal(3, replaced.CurrentTarget);
+            result.transform.Find("MenuButton").SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 30));
+            StandInPlayer.RunFrames(30);
+            LevelButton[] buttons = LevelDataView.Instance.GetComponentsInChildren<LevelButton>(true);
+            Assert.Equal(3, buttons[0].StarsSprites.Count(x => x.gameObject.activeSelf));
+            Assert.False(buttons[1].Locked);
         }
 
         [Fact]

@@ -67,16 +67,19 @@ namespace Game.Tests
             List<string> loaded = TestPlayer.Start();
             GameObject truck = TestPlayer.StartEndlessGame(loaded);
             Assert.Equal(3, GameManager.Instance.CurrentHealth);
-            for (int i = 1; i <= 3; i++)
-            {
-                GameObject obstacle = ObstaclePlacer.Instance.ObjectPool.Take();
-                obstacle.transform.position = truck.transform.position + Vector3.forward * 20 * i;
-            }
+            GameObject obstacle = ObstaclePlacer.Instance.ObjectPool.Take();
+            obstacle.transform.position = truck.transform.position + Vector3.forward * 20;
+            ObstaclePlacer.Instance.ObjectPool.Take().transform.position = truck.transform.position + Vector3.forward * 40;
+            GameObject sideObstacle = SideObstaclePlacer.Instance.ObjectPool.Take();
+            sideObstacle.transform.position = truck.transform.position + Vector3.forward * 70;
 
             HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
             Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth < 3, 300));
+            Assert.True(obstacle.transform.position.x >= 1000);
             Assert.False(GameManager.Instance.GameEnded);
             Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.GameEnded, 300));
+            StandInPlayer.RunFrames(30);
+            Assert.InRange(Mathf.DeltaAngle(0, sideObstacle.transform.eulerAngles.z), -40, -30);
             Assert.Equal(0, GameManager.Instance.CurrentHealth);
             Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.Wrecked), HUDPanel.Instance.HudDisplay.InfoLabel.text);
             Assert.True(UserManager.Instance.userProfile.UserRecordData.DistanceRecord > 0.05f);

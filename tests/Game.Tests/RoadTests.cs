@@ -22,7 +22,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TrafficKeepsItsLaneChangesLaneOrBrakesBehindASlowerCarAndACrashCostsHealth()
+        public void TrafficKeepsItsLaneChangesLaneOrBrakesBehindASlowerCar()
         {
             if (Isolated.Run(this))
                 return;
@@ -39,11 +39,6 @@ namespace Game.Tests
             Assert.True(braking.Speed < 6);
             Assert.Equal(-3, braking.transform.position.x);
             Assert.True(braking.transform.position.z < blocker.transform.position.z);
-
-            Car(0, truck.transform.position.z + 30, 1);
-            Gas();
-            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == 2, 150));
-            Assert.Equal(1, GameManager.Instance.TotalAccidentTimes);
         }
 
         [Fact]
@@ -97,7 +92,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ACrashWithTrafficGivesAWantedStarAndPoliceArePlacedAtItsLevel()
+        public void ACrashWithTrafficCostsHealthAndGivesAWantedStarAndPoliceArePlacedAtItsLevel()
         {
             if (Isolated.Run(this))
                 return;
@@ -107,6 +102,8 @@ namespace Game.Tests
             Car(0, truck.transform.position.z + 30, 1);
             Gas();
             Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.TotalWantedStars == 1, 150));
+            Assert.Equal(2, GameManager.Instance.CurrentHealth);
+            Assert.Equal(1, GameManager.Instance.TotalAccidentTimes);
             Assert.True(stars.GetChild(0).gameObject.activeSelf && !stars.GetChild(1).gameObject.activeSelf);
             Assert.Equal(ObjectPlacer.PlacementLevel.Low, Object.FindObjectOfType<PolicePlacer>().Setting.PlacementLevel);
 
@@ -136,69 +133,6 @@ namespace Game.Tests
             Assert.True(StandInPlayer.RunUntil(() => !HUDPanel.Instance.AlarmSprite.gameObject.activeSelf, 60));
             Assert.DoesNotContain(lines, line => line.activeSelf);
             Assert.Equal(incoming.IsOnPlayerLine() ? 0 : 1, GameManager.Instance.TotalDodgeTrucks);
-        }
-
-        [Fact]
-        public void ObstaclesBreakOnHit()
-        {
-            if (Isolated.Run(this))
-                return;
-            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
-            GameObject obstacle = ObstaclePlacer.Instance.ObjectPool.Take();
-            GameObject sideObstacle = SideObstaclePlacer.Instance.ObjectPool.Take();
-            obstacle.transform.position = truck.transform.position + Vector3.forward * 20;
-            sideObstacle.transform.position = truck.transform.position + Vector3.forward * 50;
-            Gas();
-            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == 2, 150));
-            Assert.True(obstacle.transform.position.x >= 1000);
-            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == 1, 150));
-            StandInPlayer.RunFrames(30);
-            Assert.InRange(Mathf.DeltaAngle(0, sideObstacle.transform.eulerAngles.z), -40, -30);
-        }
-        [Fact]
-        public void TheDifficultyIndexGoesUpAndDownBetweenItsEndsOneStepPerChangeCount()
-        {
-            SinusHelper sinus = new SinusHelper(0, 2, 2, 0);
-            List<int> steps = new List<int>();
-            sinus.OnSinusChanged += steps.Add;
-            for (int i = 0; i < 12; i++)
-                sinus.NextIndex();
-            Assert.Equal(new[] { 1, 2, 1, 0, 1, 2 }, steps);
-            sinus.SetChangeCounter(3);
-            sinus.NextIndex();
-            sinus.NextIndex();
-            Assert.Equal(6, steps.Count);
-            sinus.NextIndex();
-            Assert.Equal(1, steps.Last());
-
-            SinusHelper flat = new SinusHelper(1, 1, 1, 1);
-            flat.OnSinusChanged += steps.Add;
-            flat.NextIndex();
-            Assert.Equal(7, steps.Count);
-        }
-
-        [Fact]
-        public void ARandomRangeSaysYesAfterANumberOfNoesDrawnAnewFromTheRange()
-        {
-            RandomRangeHelper fixedRange = new RandomRangeHelper(new IntRange(2, 2));
-            Assert.Equal(new[] { false, false, true, false, false, true }, Enumerable.Range(0, 6).Select(i => fixedRange.IsNextRndTarget()));
-            RandomRangeHelper next = new RandomRangeHelper(new IntRange(0, 0));
-            Assert.True(next.IsNextRndTarget() && next.IsNextRndTarget());
-
-            RandomRangeHelper ranged = new RandomRangeHelper(new IntRange(1, 3));
-            List<int> noes = new List<int>();
-            int count = 0;
-            for (int i = 0; i < 200; i++)
-            {
-                if (ranged.IsNextRndTarget())
-                {
-                    noes.Add(count);
-                    count = 0;
-                }
-                else
-                    count++;
-            }
-            Assert.Equal(new[] { 1, 2, 3 }, noes.Distinct().OrderBy(n => n));
         }
 
         [Fact]

@@ -71,16 +71,19 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            List<string> loaded = TestPlayer.Start();
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            List<string> loaded = TestPlayer.Start(tutorials: true);
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 600));
             string user = GameManager.Instance.UserName;
+            TutorialPopUp popUp = HUDPanel.Instance.TutorialPopup;
+            Assert.True(StandInPlayer.RunUntil(() => popUp.gameObject.activeSelf, 1500));
 
-            AnalyticsIntegration.Instance.ReportTutorialStarted();
+            HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
+            Assert.True(StandInPlayer.RunUntil(() => !popUp.gameObject.activeSelf, 30));
 
             Assert.Contains(Analytics.Events, e => e.Data.Values.Contains(user));
             Assert.Contains(Answers.Events, e => e.Data.Values.Contains(user));
-            Assert.Contains(Analytics.Events, e => e.Name == "New_TutorialStarted");
-            Assert.Contains(Answers.Events, e => e.Name == "New_TutorialStarted");
+            Assert.Contains(Analytics.Events, e => e.Name == "New_StepCompleted" && e.Data.Values.Contains("Accelerating"));
+            Assert.Contains(Answers.Events, e => e.Name == "New_StepCompleted" && e.Data.Values.Contains("Accelerating"));
         }
     }
 }
