@@ -72,10 +72,11 @@ namespace Game.Tests
             if (Isolated.Run(this))
                 return;
             List<string> loaded = TestPlayer.Start(tutorials: true);
+            GameSettings.Data.AccerationType = AccelerationType.Manual;
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 600));
             string user = GameManager.Instance.UserName;
             TutorialPopUp popUp = HUDPanel.Instance.TutorialPopup;
-            Assert.True(StandInPlayer.RunUntil(() => popUp.gameObject.activeSelf, 1500));
+            Assert.True(StandInPlayer.RunUntil(() => popUp.gameObject.activeSelf && popUp.MessageLabelLeft.text == "TUTORIAL_PUSH_ACCELERATE_BUTTON", 1500));
 
             HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
             Assert.True(StandInPlayer.RunUntil(() => !popUp.gameObject.activeSelf, 30));
