@@ -166,10 +166,10 @@ namespace Host
             restore.CenterPosition = Prefabs.Child(go, "Center").AddComponent<UIWidget>();
             restore.LeftPosition = Prefabs.Child(go, "Left").AddComponent<UIWidget>();
             restore.RightPosition = Prefabs.Child(go, "Right").AddComponent<UIWidget>();
-            restore.RestoreWithGemButton = Clickable(go, "GemButton", restore, "OnGemClick").GetComponent<UIButton>();
+            restore.RestoreWithGemButton = Prefabs.Clickable(Sprite(go, "GemButton").gameObject, restore, "OnGemClick");
             restore.RestoreWithGemLabel = Prefabs.Label(restore.RestoreWithGemButton.gameObject, "Price");
-            restore.RestoreWithVideoButton = Clickable(go, "VideoButton", restore, "OnAdsClick").GetComponent<UIButton>();
-            Clickable(go, "CloseButton", restore, "Close");
+            restore.RestoreWithVideoButton = Prefabs.Clickable(Sprite(go, "VideoButton").gameObject, restore, "OnAdsClick");
+            Prefabs.Clickable(Sprite(go, "CloseButton").gameObject, restore, "Close");
             restore.TimeSlider = Prefabs.Child(go, "TimeSlider").AddComponent<UISlider>();
         }
 
@@ -201,9 +201,9 @@ namespace Host
             panel.GemLabel = Prefabs.Label(go, "Gems");
             panel.MissionResult = Prefabs.Child(go, "MissionResult").AddComponent<MissionResult>();
             panel.MissionResult.DutyPage = Prefabs.DutyPage(panel.MissionResult.gameObject);
-            panel.NextLevelButton = Clickable(go, "NextLevelButton", panel, "OnNextLevelClick");
-            Clickable(go, "MenuButton", panel, "OnMenuClick");
-            Clickable(go, "RetryButton", panel, "OnRetryClick");
+            panel.NextLevelButton = Prefabs.Clickable(Sprite(go, "NextLevelButton").gameObject, panel, "OnNextLevelClick").gameObject;
+            Prefabs.Clickable(Sprite(go, "MenuButton").gameObject, panel, "OnMenuClick");
+            Prefabs.Clickable(Sprite(go, "RetryButton").gameObject, panel, "OnRetryClick");
             go.SetActive(false);
         }
     }

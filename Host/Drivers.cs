@@ -46,8 +46,8 @@ namespace Host
             manager.MustacheRoot = PartRoot(go, "Mustache");
             manager.ShoesRoot = PartRoot(go, "Shoes");
             manager.ScarfRoot = PartRoot(go, "Scarf");
-            manager.ShirtRenderer = DriversChild(go, "Shirt").AddComponent<SkinnedMeshRenderer>();
-            manager.PantsRenderer = DriversChild(go, "Pants").AddComponent<SkinnedMeshRenderer>();
+            manager.ShirtRenderer = Prefabs.Child(go, "Shirt").AddComponent<SkinnedMeshRenderer>();
+            manager.PantsRenderer = Prefabs.Child(go, "Pants").AddComponent<SkinnedMeshRenderer>();
             manager.SkinMaterial = new Material(Shader.Find("Standard"));
             manager.HairMaterial = new Material(Shader.Find("Standard"));
             manager.ShirtMaterial = manager.ShirtRenderer.sharedMaterial = new Material(Shader.Find("Standard"));
@@ -69,9 +69,9 @@ namespace Host
 
         static Transform PartRoot(GameObject avatar, string kind)
         {
-            Transform root = DriversChild(avatar, kind).transform;
+            Transform root = Prefabs.Child(avatar, kind).transform;
             for (int i = 1; i <= 2; i++)
-                DriversChild(root.gameObject, kind + i).AddComponent<SkinnedMeshRenderer>();
+                Prefabs.Child(root.gameObject, kind + i).AddComponent<SkinnedMeshRenderer>();
             return root;
         }
 
@@ -81,68 +81,54 @@ namespace Host
             paths.AddComponent<WaypointSystem>();
             foreach (string driver in DriverNames)
             {
-                GameObject path = DriversChild(paths, driver);
-                DriversChild(path, "Node1").AddComponent<WaypointNode>().transform.position = new Vector3(2, 0, 0);
-                DriversChild(path, "Node2").AddComponent<WaypointNode>().transform.position = new Vector3(2, 0, 3);
+                GameObject path = Prefabs.Child(paths, driver);
+                Prefabs.Child(path, "Node1").AddComponent<WaypointNode>().transform.position = new Vector3(2, 0, 0);
+                Prefabs.Child(path, "Node2").AddComponent<WaypointNode>().transform.position = new Vector3(2, 0, 3);
             }
 
             CharacterPanel panel = Panel<CharacterPanel>(uiRoot, "CharacterPanel", false);
             CharacterView view = panel.gameObject.AddComponent<CharacterView>();
-            ThemeChangeTexture background = DriversChild(panel.gameObject, "Background").AddComponent<UITexture>().gameObject.AddComponent<ThemeChangeTexture>();
+            ThemeChangeTexture background = Prefabs.Child(panel.gameObject, "Background").AddComponent<UITexture>().gameObject.AddComponent<ThemeChangeTexture>();
             background.NormalTexture = new Texture2D(1, 1) { name = "DriversBg" };
             background.MoharamTexture = new Texture2D(1, 1) { name = "DriversBgMoharam" };
-            DriversChild(panel.gameObject, "MoharamDecoration").AddComponent<ThemeObjectRoot>().RelatedTheme = GameThemeManager.Theme.Moharam;
-            view.AvatarRoot = DriversChild(panel.gameObject, "Avatar").transform;
-            view.NameLabel = DriversChild(panel.gameObject, "Name").AddComponent<UILabel>();
-            view.BuyButton = DriversButton(panel.gameObject, "BuyButton", view.Buy);
-            view.PriceLabel = DriversChild(view.BuyButton, "Price").AddComponent<UILabel>();
-            view.SelectButton = DriversButton(panel.gameObject, "SelectButton", view.SelectCharacter);
-            DriversButton(panel.gameObject, "NextButton", view.NextCharacter);
-            DriversButton(panel.gameObject, "PreviousButton", view.PreviousCharacter);
-            DriversButton(panel.gameObject, "CloseButton", () => panel.Close());
+            Prefabs.Child(panel.gameObject, "MoharamDecoration").AddComponent<ThemeObjectRoot>().RelatedTheme = GameThemeManager.Theme.Moharam;
+            view.AvatarRoot = Prefabs.Child(panel.gameObject, "Avatar").transform;
+            view.NameLabel = Prefabs.Child(panel.gameObject, "Name").AddComponent<UILabel>();
+            view.BuyButton = Prefabs.Clickable(Prefabs.Child(panel.gameObject, "BuyButton"), view, "Buy").gameObject;
+            view.PriceLabel = Prefabs.Child(view.BuyButton, "Price").AddComponent<UILabel>();
+            view.SelectButton = Prefabs.Clickable(Prefabs.Child(panel.gameObject, "SelectButton"), view, "SelectCharacter").gameObject;
+            Prefabs.Clickable(Prefabs.Child(panel.gameObject, "NextButton"), view, "NextCharacter");
+            Prefabs.Clickable(Prefabs.Child(panel.gameObject, "PreviousButton"), view, "PreviousCharacter");
+            Prefabs.Child(panel.gameObject, "CloseButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(() => panel.Close()));
 
             CharacterCustomizePanel customize = Panel<CharacterCustomizePanel>(panel.gameObject, "CharacterCustomizePanel", false);
-            DriversButton(panel.gameObject, "CustomizeButton", customize.Show);
-            DriversButton(customize.gameObject, "CloseButton", () => customize.Close());
-            DriversButton(customize.gameObject, "NextPartButton", view.NextPart);
-            DriversButton(customize.gameObject, "PreviousPartButton", view.PreviousPart);
-            view.CustomizeGrid = DriversChild(customize.gameObject, "Items").AddComponent<UIGrid>();
+            Prefabs.Clickable(Prefabs.Child(panel.gameObject, "CustomizeButton"), customize, "Show");
+            Prefabs.Child(customize.gameObject, "CloseButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(() => customize.Close()));
+            Prefabs.Clickable(Prefabs.Child(customize.gameObject, "NextPartButton"), view, "NextPart");
+            Prefabs.Clickable(Prefabs.Child(customize.gameObject, "PreviousPartButton"), view, "PreviousPart");
+            view.CustomizeGrid = Prefabs.Child(customize.gameObject, "Items").AddComponent<UIGrid>();
             view.CustomizeTabs = view.CustomizeGrid.gameObject.AddComponent<UITabController>();
             view.CustomizeButtonPrefab = StandInPlayer.MakePrefab(CustomizeItemButton).GetComponent<CustomizeButton>();
             view.ColorButtons = new ColorButton[2];
             for (int i = 0; i < view.ColorButtons.Length; i++)
             {
-                ColorButton color = view.ColorButtons[i] = DriversChild(customize.gameObject, "Color" + i).AddComponent<ColorButton>();
-                color.LockSprite = DriversChild(color.gameObject, "Lock").AddComponent<UISprite>();
-                color.SelectSprite = DriversChild(color.gameObject, "Select").AddComponent<UISprite>();
+                ColorButton color = view.ColorButtons[i] = Prefabs.Child(customize.gameObject, "Color" + i).AddComponent<ColorButton>();
+                color.LockSprite = Prefabs.Child(color.gameObject, "Lock").AddComponent<UISprite>();
+                color.SelectSprite = Prefabs.Child(color.gameObject, "Select").AddComponent<UISprite>();
                 color.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(color.SelectColor));
             }
 
-            DriversButton(uiRoot.transform.Find("GaragePanel").gameObject, "DriversButton", panel.Show);
+            Prefabs.Clickable(Prefabs.Child(uiRoot.transform.Find("GaragePanel").gameObject, "DriversButton"), panel, "Show");
         }
 
         static GameObject CustomizeItemButton()
         {
             GameObject go = new GameObject("CustomizeButton");
             CustomizeButton button = go.AddComponent<CustomizeButton>();
-            button.Label = DriversChild(go, "Label").AddComponent<UILabel>();
-            button.GlowTweener = DriversChild(go, "Glow").AddComponent<TweenAlpha>();
+            button.Label = Prefabs.Child(go, "Label").AddComponent<UILabel>();
+            button.GlowTweener = Prefabs.Child(go, "Glow").AddComponent<TweenAlpha>();
             go.AddComponent<UIChangeTab>();
             go.AddComponent<UIButton>();
-            return go;
-        }
-
-        static GameObject DriversButton(GameObject parent, string name, EventDelegate.Callback onClick)
-        {
-            GameObject go = DriversChild(parent, name);
-            go.AddComponent<UIButton>().onClick.Add(new EventDelegate(onClick));
-            return go;
-        }
-
-        static GameObject DriversChild(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
             return go;
         }
     }

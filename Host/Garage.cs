@@ -29,13 +29,13 @@ namespace Host
             view.AbilityWindow = AbilityWindow(uiRoot);
 
             GameObject cars = uiRoot.GetComponentInChildren<CarsPanel>(true).gameObject;
-            view.CarNameLabel = Child(cars, "CarName").AddComponent<UILabel>();
+            view.CarNameLabel = Prefabs.Child(cars, "CarName").AddComponent<UILabel>();
             view.BuyButton = BuyButton(cars, view);
             GameObject carList = List(cars, "Cars");
             carList.AddComponent<UICenterOnChild>();
             carList.AddComponent<DynamicScrlItmSizeCars>();
             foreach (string car in new[] { "Nissan", "Sepache" })
-                Child(carList, car).AddComponent<CenterOnClickCars>().CarId = car;
+                Prefabs.Child(carList, car).AddComponent<CenterOnClickCars>().CarId = car;
 
             GameObject upgrades = uiRoot.GetComponentInChildren<UpgradePanel>(true).gameObject;
             view.UpgradeWindow = UpgradeWindow(upgrades);
@@ -43,25 +43,11 @@ namespace Host
             GameObject upgradeList = List(upgrades, "Upgrades");
             upgradeList.AddComponent<UIWrapContent>();
             DynamicScrollItemSize size = upgradeList.AddComponent<DynamicScrollItemSize>();
-            size.Sample = Child(upgrades, "Sample").AddComponent<UISprite>();
+            size.Sample = Prefabs.Child(upgrades, "Sample").AddComponent<UISprite>();
             size.Sample.width = 200;
             upgradeList.AddComponent<UICenterOnChild>();
             foreach (UpgradeType type in new[] { UpgradeType.Power, UpgradeType.Handling, UpgradeType.Braking, UpgradeType.Capacity, UpgradeType.Paint })
-                Child(upgradeList, type.ToString()).AddComponent<CenterOnClickUpgrades>().upgradeType = type;
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        }
-
-        static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method)
-        {
-            UIButton button = Child(parent, name).AddComponent<UIButton>();
-            button.onClick.Add(new EventDelegate(target, method));
-            return button;
+                Prefabs.Child(upgradeList, type.ToString()).AddComponent<CenterOnClickUpgrades>().upgradeType = type;
         }
 
         /// <summary>
@@ -69,10 +55,10 @@ namespace Host
         /// </summary>
         static GameObject List(GameObject parent, string name)
         {
-            GameObject view = Child(parent, name);
+            GameObject view = Prefabs.Child(parent, name);
             view.AddComponent<UIPanel>();
             view.AddComponent<UIScrollView>();
-            GameObject grid = Child(view, "Grid");
+            GameObject grid = Prefabs.Child(view, "Grid");
             grid.AddComponent<UIGrid>();
             return grid;
         }
@@ -80,7 +66,7 @@ namespace Host
         static void ShowroomCamera()
         {
             GameObject showroom = new GameObject("UI3dCamera");
-            Child(showroom, "Camera").AddComponent<Camera>();
+            Prefabs.Child(showroom, "Camera").AddComponent<Camera>();
             UI3dCamera camera = showroom.AddComponent<UI3dCamera>();
             CameraSetting Setting(Rect rect) => new CameraSetting(new Vector3(0, 2, -6), rect, 60, -1);
             camera.CenterSetting = Setting(new Rect(0f, 0f, 1f, 1f));
@@ -96,23 +82,23 @@ namespace Host
         /// </summary>
         static CarAbilityWindow AbilityWindow(GameObject uiRoot)
         {
-            GameObject go = Child(uiRoot, "CarAbilityWindow");
+            GameObject go = Prefabs.Child(uiRoot, "CarAbilityWindow");
             CarAbilityWindow window = go.AddComponent<CarAbilityWindow>();
             foreach (string ability in new[] { "Power", "Handling", "Braking", "Capacity" })
             {
-                GameObject row = Child(go, ability);
+                GameObject row = Prefabs.Child(go, ability);
                 foreach (string part in new[] { "Slider", "GreenSlider", "TotalSlider" })
                 {
-                    UISlider slider = Child(row, part).AddComponent<UISlider>();
+                    UISlider slider = Prefabs.Child(row, part).AddComponent<UISlider>();
                     slider.value = 0;
                     slider.gameObject.SetActive(part != "GreenSlider");
                     Prefabs.SetField(window, ability + part, slider);
                 }
-                Prefabs.SetField(window, ability + "AmountLabel", Child(row, "Amount").AddComponent<UILabel>());
-                UILabel increment = Child(row, "Increment").AddComponent<UILabel>();
+                Prefabs.SetField(window, ability + "AmountLabel", Prefabs.Child(row, "Amount").AddComponent<UILabel>());
+                UILabel increment = Prefabs.Child(row, "Increment").AddComponent<UILabel>();
                 increment.gameObject.SetActive(false);
                 Prefabs.SetField(window, ability + "IncrementLabel", increment);
-                GameObject particle = Child(row, "Particle");
+                GameObject particle = Prefabs.Child(row, "Particle");
                 particle.AddComponent<ParticleSystem>();
                 particle.SetActive(false);
                 Prefabs.SetField(window, ability + "Particle", particle);
@@ -122,35 +108,35 @@ namespace Host
 
         static BuyButton BuyButton(GameObject parent, CarDataView view)
         {
-            UIButton button = Button(parent, "BuyButton", view, "BuyCar");
+            UIButton button = Prefabs.Clickable(Prefabs.Child(parent, "BuyButton"), view, "BuyCar");
             BuyButton buy = button.gameObject.AddComponent<BuyButton>();
             buy.Button = button;
-            buy.CountLabel = Child(button.gameObject, "Count").AddComponent<UILabel>();
+            buy.CountLabel = Prefabs.Child(button.gameObject, "Count").AddComponent<UILabel>();
             buy.LargeCountLabels = new UILabel[0];
-            buy.ResourceTypeSprites = new[] { Child(button.gameObject, "Resource").AddComponent<UISprite>() };
+            buy.ResourceTypeSprites = new[] { Prefabs.Child(button.gameObject, "Resource").AddComponent<UISprite>() };
             return buy;
         }
 
         static UpgradeBuyWindow UpgradeWindow(GameObject parent)
         {
-            GameObject go = Child(parent, "UpgradeBuyWindow");
+            GameObject go = Prefabs.Child(parent, "UpgradeBuyWindow");
             UpgradeBuyWindow window = go.AddComponent<UpgradeBuyWindow>();
-            window.UpgradeTypeSprite = Child(go, "UpgradeType").AddComponent<UISprite>();
-            window.UpgradeTypeLabel = Child(go, "UpgradeName").AddComponent<UILabel>();
-            window.LevelFrame = Child(go, "LevelFrame");
-            window.UpgradeLevelLabel = Child(window.LevelFrame, "Level").AddComponent<UILabel>();
-            window.BuyButton = Child(go, "BuyButton").AddComponent<UIButton>();
-            window.BuySmallButton = Child(go, "BuySmallButton").AddComponent<UIButton>();
-            window.CostLabel = Child(window.BuyButton.gameObject, "Cost").AddComponent<UILabel>();
-            window.PriceUnitSprite = Child(window.BuyButton.gameObject, "PriceUnit").AddComponent<UISprite>();
-            window.ColorGrid = Child(go, "ColorGrid").AddComponent<UIGrid>();
+            window.UpgradeTypeSprite = Prefabs.Child(go, "UpgradeType").AddComponent<UISprite>();
+            window.UpgradeTypeLabel = Prefabs.Child(go, "UpgradeName").AddComponent<UILabel>();
+            window.LevelFrame = Prefabs.Child(go, "LevelFrame");
+            window.UpgradeLevelLabel = Prefabs.Child(window.LevelFrame, "Level").AddComponent<UILabel>();
+            window.BuyButton = Prefabs.Child(go, "BuyButton").AddComponent<UIButton>();
+            window.BuySmallButton = Prefabs.Child(go, "BuySmallButton").AddComponent<UIButton>();
+            window.CostLabel = Prefabs.Child(window.BuyButton.gameObject, "Cost").AddComponent<UILabel>();
+            window.PriceUnitSprite = Prefabs.Child(window.BuyButton.gameObject, "PriceUnit").AddComponent<UISprite>();
+            window.ColorGrid = Prefabs.Child(go, "ColorGrid").AddComponent<UIGrid>();
             window.ColorFramePrefab = StandInPlayer.MakePrefab(() =>
             {
                 GameObject frame = new GameObject("ColorFrame");
-                frame.AddComponent<ColorFrame>().Bg = Child(frame, "Bg").AddComponent<UITexture>();
+                frame.AddComponent<ColorFrame>().Bg = Prefabs.Child(frame, "Bg").AddComponent<UITexture>();
                 ColorButton color = frame.AddComponent<ColorButton>();
-                color.LockSprite = Child(frame, "Lock").AddComponent<UISprite>();
-                color.SelectSprite = Child(frame, "Select").AddComponent<UISprite>();
+                color.LockSprite = Prefabs.Child(frame, "Lock").AddComponent<UISprite>();
+                color.SelectSprite = Prefabs.Child(frame, "Select").AddComponent<UISprite>();
                 frame.AddComponent<UIButton>().onClick.Add(new EventDelegate(color, "SelectColor"));
                 return frame;
             });

@@ -40,9 +40,9 @@ namespace Host
             input.BrakeButton = Control(input, "BrakeButton", "BrakePress", "BrakeRelease");
             input.LeftSteerButton = Control(input, "LeftSteerButton", "LeftPress", "LeftRelease");
             input.RightSteerButton = Control(input, "RightSteerButton", "RightPress", "RightRelease");
-            input.PauseButton = Clickable(input.gameObject, "PauseButton", input, "OnPauseClick");
+            input.PauseButton = Prefabs.Clickable(Sprite(input.gameObject, "PauseButton").gameObject, input, "OnPauseClick").gameObject;
             input.PausePanel = Prefabs.Child(input.gameObject, "PausePanel");
-            Clickable(input.PausePanel, "ResumeButton", input, "OnResumeClick");
+            Prefabs.Clickable(Sprite(input.PausePanel, "ResumeButton").gameObject, input, "OnResumeClick");
             input.SelectSprite = Sprite(input.gameObject, "SelectSprite");
             input.CurrentGasSprite = input.GasButton.GetComponent<UISprite>();
             input.CurrentGasPointer = Sprite(input.GasButton, "Pointer");
@@ -77,13 +77,6 @@ namespace Host
             GameControlsEvents events = go.AddComponent<GameControlsEvents>();
             events.OnPressEvents.Add(new EventDelegate(input, press));
             events.OnReleaseEvents.Add(new EventDelegate(input, release));
-            return go;
-        }
-
-        static GameObject Clickable(GameObject parent, string name, MonoBehaviour target, string method)
-        {
-            GameObject go = Sprite(parent, name).gameObject;
-            go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
             return go;
         }
 

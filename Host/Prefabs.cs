@@ -205,6 +205,17 @@ namespace Host
             return button;
         }
 
+        /// <summary>
+        /// Makes go a button: a click calls target's method.
+        /// </summary>
+        public static UIButton Clickable(GameObject go, MonoBehaviour target, string method)
+        {
+            go.AddComponent<BoxCollider>();
+            UIButton button = go.AddComponent<UIButton>();
+            button.onClick.Add(new EventDelegate(target, method));
+            return button;
+        }
+
         public static UILabel Label(GameObject parent, string name)
         {
             return Child(parent, name).AddComponent<UILabel>();

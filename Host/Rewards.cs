@@ -20,13 +20,13 @@ namespace Host
 
             TimelyAward timely = RewardsChild<TimelyAward>(home, "TimelyAward");
             timely.timeLabel = Prefabs.Label(timely.gameObject, "Time");
-            timely.button = RewardsButton(timely.gameObject, timely, "OnClaimButton");
+            timely.button = Prefabs.Clickable(timely.gameObject, timely, "OnClaimButton");
             timely.clamingTween = Prefabs.Tween<TweenScale>(timely.gameObject, 0.5f);
 
             EydAward eyd = RewardsChild<EydAward>(home, "EydAward");
             eyd.gameObject.SetActive(false);
             eyd.timeLabel = Prefabs.Label(eyd.gameObject, "Time");
-            eyd.button = RewardsButton(eyd.gameObject, eyd, "OnClaimButton");
+            eyd.button = Prefabs.Clickable(eyd.gameObject, eyd, "OnClaimButton");
             eyd.clamingTween = Prefabs.Tween<TweenScale>(eyd.gameObject, 0.5f);
             RewardsChild<NowroozObjectActive>(uiRoot, "NowroozObjectActive").objs = new[] { eyd.gameObject };
 
@@ -88,7 +88,7 @@ namespace Host
                 card.TitleLabel = Prefabs.Label(card.gameObject, "Title");
                 card.LockObj = Prefabs.Child(card.gameObject, "Lock");
                 card.ClaimButton = Prefabs.Child(card.gameObject, "Claim");
-                RewardsButton(card.ClaimButton, card, "OnRewardButton");
+                Prefabs.Clickable(card.ClaimButton, card, "OnRewardButton");
                 card.ClaimLabel = Prefabs.Label(card.ClaimButton, "Label");
                 card.RewardIcon = RewardsChild<UISprite>(card.gameObject, "RewardIcon");
                 card.RewardLabel = Prefabs.Label(card.gameObject, "Reward");
@@ -114,7 +114,7 @@ namespace Host
             AdsAwardButton ads = menu.gameObject.AddComponent<AdsAwardButton>();
             ads.VideoReady = Prefabs.Tween<TweenAlpha>(RewardsChild<UISprite>(menu.gameObject, "VideoReady").gameObject, 0.3f);
             ShowVideoAdsAwards video = RewardsChild<ShowVideoAdsAwards>(menu.gameObject, "FreeCoinVideo");
-            RewardsButton(video.gameObject, video, "ShowVideoAds");
+            Prefabs.Clickable(video.gameObject, video, "ShowVideoAds");
             video.sprite = video.gameObject.AddComponent<UISprite>();
             video.statusLable = Prefabs.Label(video.gameObject, "Status");
             video.TimeLabel = Prefabs.Label(video.gameObject, "Time");
@@ -131,7 +131,7 @@ namespace Host
                 item.ResourceUnitSprite = RewardsChild<UISprite>(item.gameObject, "CoinIcon");
                 item.FirstColor = Color.white;
                 item.FollowedColor = Color.green;
-                RewardsButton(item.gameObject, menu, "On" + (types[i] == FreeCoinItemUnitScr.PrizeType.Instagram ? "Insta" : types[i].ToString()) + "Button");
+                Prefabs.Clickable(item.gameObject, menu, "On" + (types[i] == FreeCoinItemUnitScr.PrizeType.Instagram ? "Insta" : types[i].ToString()) + "Button");
                 menu.FreeCoinItems[i] = item;
             }
         }
@@ -161,14 +161,6 @@ namespace Host
                 go.AddComponent<T>();
                 return go;
             }).GetComponent<T>();
-        }
-
-        static UIButton RewardsButton(GameObject go, MonoBehaviour target, string method)
-        {
-            go.AddComponent<BoxCollider>();
-            UIButton button = go.AddComponent<UIButton>();
-            button.onClick.Add(new EventDelegate(target, method));
-            return button;
         }
 
         static T RewardsChild<T>(GameObject parent, string name) where T : Component

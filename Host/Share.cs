@@ -17,7 +17,7 @@ namespace Host
 
             GameOffer offer = Prefabs.Child(home, "GameOffer").AddComponent<GameOffer>();
             foreach (string item in new[] { "Item1", "Item2", "Item3" })
-                Clickable(offer.gameObject, item, offer, item);
+                Prefabs.Clickable(Sprite(offer.gameObject, item).gameObject, offer, item);
         }
 
         /// <summary>

@@ -83,8 +83,8 @@ namespace Host
             popUp.RightMsgBox = Prefabs.Child(go, "Right");
             popUp.MessageLabelLeft = Prefabs.Label(popUp.LeftMsgBox, "Message");
             popUp.MessageLabelRight = Prefabs.Label(popUp.RightMsgBox, "Message");
-            popUp.OkObjectLeft = Clickable(popUp.LeftMsgBox, "Ok", popUp, "OnButton");
-            popUp.OkObjectRight = Clickable(popUp.RightMsgBox, "Ok", popUp, "OnButton");
+            popUp.OkObjectLeft = Prefabs.Clickable(Sprite(popUp.LeftMsgBox, "Ok").gameObject, popUp, "OnButton").gameObject;
+            popUp.OkObjectRight = Prefabs.Clickable(Sprite(popUp.RightMsgBox, "Ok").gameObject, popUp, "OnButton").gameObject;
 
             HUDDisplay display = hud.HudDisplay;
             display.BoxCountSlider = Prefabs.Child(display.gameObject, "BoxCount").AddComponent<UISlider>();
