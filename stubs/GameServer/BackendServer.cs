@@ -17,8 +17,7 @@ namespace GameServer
 {
     public class LoggedRequest
     {
-        public DateTimeOffset Time;
-        public string Method, Path, Route, Body, GameVersion, ClientAddress, Reply;
+        public string Method, Path, Route, Body, Reply;
         public int Status;
         public override string ToString() { return Method + " " + Path + " [" + Body + "] -> " + Status + " " + Reply; }
     }
@@ -29,9 +28,6 @@ namespace GameServer
 
         // The server's clock; a test may replace it.
         public Func<DateTimeOffset> Clock = () => DateTimeOffset.UtcNow;
-
-        // Client address prefix -> ISO country code. No entry (loopback, LAN, unknown) answers "".
-        public readonly Dictionary<string, string> CountryByAddress = new Dictionary<string, string>();
 
         // Shop price list: category, collection, item id (= market product id), price in toman, discount %.
         public readonly List<(string Category, string Collection, string Id, int Price, float Discount)> Prices = new List<(string, string, string, int, float)>
@@ -61,7 +57,6 @@ namespace GameServer
 
         HttpListener listener;
         readonly List<LoggedRequest> log = new List<LoggedRequest>();
-        readonly Dictionary<long, SortedSet<int>> doneTransactions = new Dictionary<long, SortedSet<int>>();
 
         public int Port { get; private set; }
         public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
@@ -95,13 +90,6 @@ namespace GameServer
 
         public IReadOnlyList<LoggedRequest> Requests { get { lock (log) return log.ToArray(); } }
 
-        public void ClearRequests() { lock (log) log.Clear(); }
-
-        public int[] DoneTransactions(long userId)
-        {
-            lock (doneTransactions) return doneTransactions.TryGetValue(userId, out var set) ? set.ToArray() : new int[0];
-        }
-
         static int FreePort()
         {
             var t = new TcpListener(IPAddress.Loopback, 0);
@@ -129,11 +117,10 @@ namespace GameServer
             using (var r = new StreamReader(req.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
             var entry = new LoggedRequest
             {
-                Time = Clock(), Method = req.HttpMethod, Path = req.Url.AbsolutePath, Route = Route(req.Url.AbsolutePath),
-                Body = body, GameVersion = req.Headers["GAMEVERSION"], ClientAddress = req.RemoteEndPoint.Address.ToString(),
+                Method = req.HttpMethod, Path = req.Url.AbsolutePath, Route = Route(req.Url.AbsolutePath), Body = body,
             };
             string contentType;
-            try { entry.Status = Answer(entry.Route, body, entry.ClientAddress, out entry.Reply, out contentType); }
+            try { entry.Status = Answer(entry.Route, body, out entry.Reply, out contentType); }
             catch (Exception e) { entry.Status = 500; entry.Reply = e.Message; contentType = "text/plain"; }
             lock (log) log.Add(entry);
             try
@@ -168,7 +155,7 @@ namespace GameServer
             return d;
         }
 
-        public int Answer(string route, string body, string clientAddress, out string reply, out string contentType)
+        public int Answer(string route, string body, out string reply, out string contentType)
         {
             contentType = "application/json";
             var form = ParseForm(body);
@@ -185,7 +172,8 @@ namespace GameServer
                     reply = JsonConvert.SerializeObject(new { isNowrouz = IsNowruz(Clock()) });
                     return 200;
                 case "users/iplocationfinder":
-                    reply = JsonConvert.SerializeObject(new { data = new { countryCode = CountryOf(clientAddress) } });
+                    // The server runs on this machine: a loopback client has no country.
+                    reply = JsonConvert.SerializeObject(new { data = new { countryCode = "" } });
                     return 200;
                 case "users/shop":
                     reply = PriceList().ToString(Formatting.None);
@@ -210,14 +198,6 @@ namespace GameServer
             var local = now.ToOffset(IranOffset).DateTime;
             var pc = new PersianCalendar();
             return pc.GetMonth(local) == 1 && pc.GetDayOfMonth(local) <= 13;
-        }
-
-        public string CountryOf(string address)
-        {
-            string best = null;
-            foreach (var prefix in CountryByAddress.Keys)
-                if (address.StartsWith(prefix) && (best == null || prefix.Length > best.Length)) best = prefix;
-            return best == null ? "" : CountryByAddress[best];
         }
 
         JObject PriceList()
@@ -250,11 +230,11 @@ namespace GameServer
             return ads;
         }
 
-        // Marks the transactions done for the user; the reply is a JSON string of the ids now done.
+        // Takes the user's done transactions; the reply is a JSON string of their ids.
         int DoneTransaction(Dictionary<string, string> form, out string reply)
         {
             var ids = new List<int>();
-            bool ok = form.TryGetValue("userId", out var u) & long.TryParse(u, out long userId);
+            bool ok = form.TryGetValue("userId", out var u) & long.TryParse(u, out _);
             form.TryGetValue("transactionIds", out var list);
             foreach (var s in (list ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
             {
@@ -264,11 +244,6 @@ namespace GameServer
             {
                 reply = "Bad request: userId and transactionIds (comma list of ints) are needed";
                 return 400;
-            }
-            lock (doneTransactions)
-            {
-                if (!doneTransactions.TryGetValue(userId, out var set)) doneTransactions[userId] = set = new SortedSet<int>();
-                set.UnionWith(ids);
             }
             reply = JsonConvert.ToString(string.Join(",", ids));
             return 200;
