@@ -47,7 +47,6 @@ public class EventDelegate
 
     public MonoBehaviour target { get { return mTarget; } }
     public string methodName { get { return mMethodName; } }
-    public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
     public Parameter[] parameters
     {

@@ -132,13 +132,6 @@ public abstract class UITweener : MonoBehaviour
         Update();
     }
 
-    public void ResetToBeginning()
-    {
-        mStarted = false;
-        mFactor = (amountPerDelta < 0f) ? 1f : 0f;
-        Sample(mFactor, false);
-    }
-
     protected abstract void OnUpdate(float factor, bool isFinished);
 }
 

@@ -110,7 +110,6 @@ public class UIPanel : UIRect
 
     public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
     public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
-    public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
 
     // Centre of the visible (clipped) area in world space.
     internal Vector3 WorldCenter()

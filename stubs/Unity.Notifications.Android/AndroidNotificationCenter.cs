@@ -52,11 +52,6 @@ namespace Unity.Notifications.Android
             channels[channel.Id] = channel;
         }
 
-        public static AndroidNotificationChannel[] GetNotificationChannels()
-        {
-            return channels.Values.ToArray();
-        }
-
         public static void SendNotificationWithExplicitID(AndroidNotification notification, string channelId, int id)
         {
             if (!channels.ContainsKey(channelId ?? ""))

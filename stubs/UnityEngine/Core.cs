@@ -20,11 +20,9 @@ namespace UnityEngine
         public static float unscaledTime => ut;
         public static float unscaledDeltaTime => udt;
         public static float realtimeSinceStartup => ut;
-        public static float fixedTime => fixedT;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount => frames;
-        public static float timeSinceLevelLoad => t - levelStart;
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -50,7 +48,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static ILogger unityLogger { get; } = new Logger();
-        public static bool isDebugBuild => true;
 
         internal static void Write(LogType type, object message, string stack = "")
         {
@@ -61,10 +58,8 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
@@ -84,35 +79,22 @@ namespace UnityEngine
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
         public static bool isPlaying => true;
         public static bool genuine => true;
         public static string persistentDataPath => StandInPlayer.dataPath;
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Data");
-        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "standin-cache");
         public static string version => StandInPlayer.Version;
         public static string identifier => StandInPlayer.Identifier;
-        public static string bundleIdentifier => StandInPlayer.Identifier;
-        public static NetworkReachability internetReachability => StandInPlayer.Reachability;
-        public static SystemLanguage systemLanguage => StandInPlayer.Language;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); StandInPlayer.OpenedUrls.Add(url); }
         public static void Quit() => StandInPlayer.Quit();
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi { get; set; } = 320;
-        public static int sleepTimeout { get; set; } = -2;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
     public class ScriptableObject : Object
     {
@@ -156,15 +138,10 @@ namespace UnityEngine
             System.IO.File.WriteAllText(File, JsonConvert.SerializeObject(s));
         }
         static void Del(string k) { s.ints.Remove(k); s.floats.Remove(k); s.strings.Remove(k); }
-        public static void SetInt(string key, int value) { Del(key); s.ints[key] = value; }
-        public static void SetFloat(string key, float value) { Del(key); s.floats[key] = value; }
         public static void SetString(string key, string value) { Del(key); s.strings[key] = value; }
-        public static int GetInt(string key, int defaultValue = 0) => s.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => s.floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => s.strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static bool HasKey(string key) => s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
         public static void DeleteKey(string key) => Del(key);
-        public static void DeleteAll() => s = new Store();
     }
 
     public static class JsonUtility
@@ -194,12 +171,8 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace
         };
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) =>
-            obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
         public static object FromJson(string json, Type type) =>
             string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, settings);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, settings);
     }
 }

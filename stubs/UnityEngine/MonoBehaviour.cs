@@ -118,8 +118,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => StandInPlayer.invokes.Add(new InvokeCall { owner = this, method = methodName, due = Time.time + time, rate = repeatRate });
         public void CancelInvoke() { foreach (var i in StandInPlayer.invokes) if (i.owner == this) i.cancelled = true; }
         public void CancelInvoke(string methodName) { foreach (var i in StandInPlayer.invokes) if (i.owner == this && i.method == methodName) i.cancelled = true; }
-        public bool IsInvoking() => StandInPlayer.invokes.Any(i => i.owner == this && !i.cancelled);
-        public bool IsInvoking(string methodName) => StandInPlayer.invokes.Any(i => i.owner == this && !i.cancelled && i.method == methodName);
     }
 
     internal class InvokeCall
@@ -213,8 +211,6 @@ namespace UnityEngine
     {
         internal bool done;
         public bool isDone => done;
-        public float progress => done ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Finish() { done = true; completed?.Invoke(this); }

@@ -143,7 +143,6 @@ namespace UnityEngine
             destroyQueue.RemoveAll(d => d.time <= Time.t);
             foreach (var d in due) if (d.obj) d.obj.DestroyNow();
             behaviours.RemoveAll(b => b.destroyed || b.shut);
-            Input.EndFrame();
         }
 
         static void RunStarts()
@@ -200,7 +199,6 @@ namespace UnityEngine
         }
 
         public static void SetFocus(bool focus) => SendAll("OnApplicationFocus", focus);
-        public static void SetPause(bool pause) => SendAll("OnApplicationPause", pause);
 
         public static void Quit()
         {
@@ -210,10 +208,6 @@ namespace UnityEngine
             IsQuit = true;
         }
 
-        public static void SetKey(KeyCode key, bool down) { if (down) Input.keys.Add(key); else Input.keys.Remove(key); }
-        public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
-        public static void SetMouseButton(int button, bool down) => Input.mouse[button] = down;
-        public static void SetMousePosition(Vector3 position) => Input.mousePos = position;
         public static void SetTouches(params Touch[] touches) { Input.touchList.Clear(); Input.touchList.AddRange(touches); }
 
         public static void Reset()

@@ -63,11 +63,9 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone => task.IsCompleted && Time.frameCount > startFrame;
-        public float progress => isDone ? 1f : 0f;
         public string error => isDone ? err : null;
         public byte[] bytes => isDone ? data : new byte[0];
         public string text => isDone ? Encoding.UTF8.GetString(data) : "";
-        public Dictionary<string, string> responseHeaders => isDone ? respHeaders : new Dictionary<string, string>();
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public Texture2D textureNonReadable => texture;
         public override bool keepWaiting => !isDone;

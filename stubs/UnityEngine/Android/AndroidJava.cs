@@ -28,7 +28,6 @@ namespace UnityEngine
         public T Get<T>(string fieldName) => AndroidDevice.GetField<T>(fields, fieldName);
         public void Set<T>(string fieldName, T val) => fields[fieldName] = val;
         public T GetStatic<T>(string fieldName) => AndroidDevice.GetField<T>(AndroidDevice.Statics(className), fieldName);
-        public void SetStatic<T>(string fieldName, T val) => AndroidDevice.Statics(className)[fieldName] = val;
         public void Dispose() { }
         public override string ToString() => ctorArgs.Length == 0 ? className : className + "(" + string.Join(", ", ctorArgs) + ")";
     }

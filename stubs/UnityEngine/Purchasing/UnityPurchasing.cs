@@ -80,7 +80,6 @@ namespace UnityEngine.Purchasing
         public Product[] all { get { return products; } }
         public HashSet<Product> set { get { return new HashSet<Product>(products); } }
         public Product WithID(string id) { return products.FirstOrDefault(p => p.definition.id == id); }
-        public Product WithStoreSpecificID(string id) { return products.FirstOrDefault(p => p.definition.storeSpecificId == id); }
     }
 
     public class PurchaseEventArgs
@@ -180,11 +179,6 @@ namespace UnityEngine.Purchasing
             return current != null && current.Complete(productId, payload, transactionId ?? Guid.NewGuid().ToString("N"));
         }
 
-        // Test hook: the purchase of productId that InitiatePurchase started fails (by default the player cancels it).
-        public static bool StandInFailPurchase(string productId, PurchaseFailureReason reason = PurchaseFailureReason.UserCancelled)
-        {
-            return current != null && current.Fail(productId, reason);
-        }
     }
 
     internal class StandInStoreController : IStoreController, IExtensionProvider
@@ -251,14 +245,5 @@ namespace UnityEngine.Purchasing
             return true;
         }
 
-        internal bool Fail(string productId, PurchaseFailureReason reason)
-        {
-            var product = products.WithID(productId);
-            if (product == null || purchasing != product)
-                return false;
-            purchasing = null;
-            listener.OnPurchaseFailed(product, reason);
-            return true;
-        }
     }
 }

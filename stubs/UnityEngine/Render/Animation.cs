@@ -4,40 +4,24 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class RuntimeAnimatorController : Object { }
-
-    public struct AnimatorStateInfo
-    {
-        internal string state;
-        public bool IsName(string name) => state == name;
-    }
 
     // Parameters and the last Play request are kept and can be read back.
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
         public string currentState;
         public int rebindCount;
         public void SetTrigger(string name) => parameters[name] = true;
         public void ResetTrigger(string name) => parameters[name] = false;
-        public void SetBool(string name, bool v) => parameters[name] = v;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var o) && o is bool b && b;
-        public void SetInteger(string name, int v) => parameters[name] = v;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var o) && o is int i ? i : 0;
-        public void SetFloat(string name, float v) => parameters[name] = v;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var o) && o is float f ? f : 0f;
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => currentState = stateName;
         public void Rebind() { parameters.Clear(); currentState = null; rebindCount++; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = currentState };
     }
 
     public class AnimationClip : Object
     {
         public float length = 1f, frameRate = 60f;
         public WrapMode wrapMode;
-        public bool legacy = true;
     }
 
     public class AnimationState
@@ -59,7 +43,6 @@ namespace UnityEngine
     {
         readonly List<AnimationState> states = new List<AnimationState>();
         AnimationClip _clip;
-        public bool playAutomatically = true;
         public WrapMode wrapMode;
         public AnimationClip clip { get => _clip; set { _clip = value; if (value != null && this[value.name] == null) AddClip(value, value.name); } }
         public AnimationState this[string name] => states.Find(s => s.name == name);

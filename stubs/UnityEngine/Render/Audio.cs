@@ -17,7 +17,6 @@ namespace UnityEngine
     public static class AudioListener
     {
         public static float volume = 1f;
-        public static bool pause;
     }
 
     // Playback runs on unscaled time: a clip plays for length / |pitch| seconds unless it loops.

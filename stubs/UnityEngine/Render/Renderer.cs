@@ -137,10 +137,6 @@ namespace UnityEngine
         T Get<T>(string n, T def) => props.TryGetValue(n, out var o) && o is T t ? t : def;
         public void SetColor(string n, Color c) => props[n] = c;
         public Color GetColor(string n) => Get(n, Color.white);
-        public void SetFloat(string n, float f) => props[n] = f;
-        public float GetFloat(string n) => Get(n, 0f);
-        public void SetInt(string n, int i) => props[n] = (float)i;
-        public int GetInt(string n) => (int)Get(n, 0f);
         public void SetTexture(string n, Texture t) => props[n] = t;
         public Texture GetTexture(string n) => Get<Texture>(n, null);
     }

@@ -13,10 +13,6 @@ namespace UnityEngine.SceneManagement
         public Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
         public string name { get; }
         public int buildIndex { get; }
-        public bool isLoaded => name != null;
-        public bool IsValid() => name != null;
-        public GameObject[] GetRootGameObjects() =>
-            StandInPlayer.objects.Where(g => g.transform.parentT == null && !g.dontDestroy).ToArray();
     }
 
     public static class SceneManager
@@ -25,7 +21,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         internal static void RaiseLoaded(Scene s, LoadSceneMode m) => sceneLoaded?.Invoke(s, m);
         internal static void ClearHandlers() => sceneLoaded = null;
-        public static int sceneCountInBuildSettings => StandInPlayer.scenes.Count;
         public static Scene GetActiveScene() => active;
 
         static int Index(string name) => StandInPlayer.scenes.FindIndex(s => s.name == name);
