@@ -25,8 +25,6 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args) => AndroidDevice.Invoke<T>(this, methodName, args);
         public void CallStatic(string methodName, params object[] args) => AndroidDevice.Invoke<object>(this, methodName, args);
         public T CallStatic<T>(string methodName, params object[] args) => AndroidDevice.Invoke<T>(this, methodName, args);
-        public T Get<T>(string fieldName) => AndroidDevice.GetField<T>(fields, fieldName);
-        public void Set<T>(string fieldName, T val) => fields[fieldName] = val;
         public T GetStatic<T>(string fieldName) => AndroidDevice.GetField<T>(AndroidDevice.Statics(className), fieldName);
         public void Dispose() { }
         public override string ToString() => ctorArgs.Length == 0 ? className : className + "(" + string.Join(", ", ctorArgs) + ")";

@@ -48,7 +48,6 @@ namespace UnityEngine
         public AnimationState this[string name] => states.Find(s => s.name == name);
         public void AddClip(AnimationClip c, string name) { states.RemoveAll(s => s.name == name); states.Add(new AnimationState { clip = c, name = name, wrapMode = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode }); }
         public bool isPlaying { get { bool any = false; foreach (var s in states) any |= s.Running(); return any; } }
-        public bool IsPlaying(string name) => this[name]?.Running() ?? false;
         public bool Play() => _clip != null && Play(_clip.name);
         public bool Play(string name)
         {
@@ -79,7 +78,6 @@ namespace UnityEngine
         IEnumerable<ParticleSystem> Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
         public void Play(bool withChildren = true) { foreach (var p in Systems(withChildren)) { p.Advance(); if (!p.playing) p.elapsed = 0; p.playing = true; p.paused = false; } }
         public void Stop(bool withChildren = true) { foreach (var p in Systems(withChildren)) { p.Advance(); p.playing = p.paused = false; p.elapsed = 0; } }
-        public void Pause(bool withChildren = true) { foreach (var p in Systems(withChildren)) { p.Advance(); if (p.playing) p.paused = true; } }
         public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
         {
             foreach (var p in Systems(withChildren)) { p.Advance(); p.elapsed = restart ? t : p.elapsed + t; p.playing = p.paused = true; }

@@ -61,7 +61,6 @@ namespace UnityEngine
     public static class Gizmos
     {
         public static Color color = Color.white;
-        public static Matrix4x4 matrix = Matrix4x4.identity;
         public static void DrawCube(Vector3 center, Vector3 size) { }
     }
 }
