@@ -87,7 +87,7 @@ namespace Host
             MenuControlBase achievements = Prefabs.Child(garage.gameObject, "Achievements").AddComponent<MenuControlBase>();
             achievements.gameObject.SetActive(false);
             achievements.BackPanel = garage;
-            Clickable(garage.gameObject, "AchievementButton", achievements, "Show");
+            Prefabs.Clickable(Prefabs.Child(garage.gameObject, "AchievementButton"), achievements, "Show");
 
             OpenMainPanel opener = Prefabs.Child(uiRoot, "OpenMainPanel").AddComponent<OpenMainPanel>();
             opener.panel = home;
@@ -99,7 +99,7 @@ namespace Host
 
         static GameObject PanelButton(GaragePanel garage, string name, BlackBGPanel background, MainMenuPanel panel)
         {
-            GameObject go = Clickable(garage.gameObject, name, garage, "Close");
+            GameObject go = Prefabs.Clickable(Prefabs.Child(garage.gameObject, name), garage, "Close").gameObject;
             EventDelegate show = new EventDelegate(background, "ShowPanel");
             show.parameters[0].value = panel;
             go.GetComponent<UIButton>().onClick.Add(show);

@@ -13,20 +13,20 @@ namespace Host
         /// </summary>
         static partial void BuildRewards(GameObject uiRoot)
         {
-            RewardsChild<AdsStatusInitializer>(uiRoot, "AdsStatusInitializer").ConfigUrl = ServerUrl + "vaneti/users/adsAgency";
+            RewardsChild<AdsStatusInitializer>(uiRoot, "AdsStatusInitializer").ConfigUrl = ServerUrl + "users/adsAgency";
             RewardsChild<CheckInternetConnection>(uiRoot, "CheckInternetConnection").ProbeUrl = ServerUrl;
             GameObject home = uiRoot.GetComponentInChildren<HomePanel>(true).gameObject;
             BuildDailyAwards(uiRoot);
 
             TimelyAward timely = RewardsChild<TimelyAward>(home, "TimelyAward");
             timely.timeLabel = Prefabs.Label(timely.gameObject, "Time");
-            timely.button = RewardsButton(timely.gameObject, timely, "OnClaimButton");
+            timely.button = Prefabs.Clickable(timely.gameObject, timely, "OnClaimButton");
             timely.clamingTween = Prefabs.Tween<TweenScale>(timely.gameObject, 0.5f);
 
             EydAward eyd = RewardsChild<EydAward>(home, "EydAward");
             eyd.gameObject.SetActive(false);
             eyd.timeLabel = Prefabs.Label(eyd.gameObject, "Time");
-            eyd.button = RewardsButton(eyd.gameObject, eyd, "OnClaimButton");
+            eyd.button = Prefabs.Clickable(eyd.gameObject, eyd, "OnClaimButton");
             eyd.clamingTween = Prefabs.Tween<TweenScale>(eyd.gameObject, 0.5f);
             RewardsChild<NowroozObjectActive>(uiRoot, "NowroozObjectActive").objs = new[] { eyd.gameObject };
 
@@ -43,7 +43,7 @@ namespace Host
                 GameObject go = new GameObject("DiscountManager");
                 go.AddComponent<BoxCollider>();
                 DiscountManager discount = go.AddComponent<DiscountManager>();
-                RewardsButton(Prefabs.Child(go, "CloseButton"), discount, "Close");
+                Prefabs.Clickable(Prefabs.Child(go, "CloseButton"), discount, "Close");
                 return go;
             }).GetComponent<DiscountManager>();
         }
@@ -53,7 +53,7 @@ namespace Host
             DailyAwards daily = RewardsChild<DailyAwards>(uiRoot, "DailyAwards");
             daily.DailyAwardUIObj = Prefabs.Child(daily.gameObject, "Popup");
             daily.MultiplierLabel = Prefabs.Label(daily.DailyAwardUIObj, "Multiplier");
-            RewardsButton(Prefabs.Child(daily.DailyAwardUIObj, "CloseButton"), daily, "Close");
+            Prefabs.Clickable(Prefabs.Child(daily.DailyAwardUIObj, "CloseButton"), daily, "Close");
             var rewards = new (ResourceType type, float min, float max, int from, int to)[] { (ResourceType.Coin, 0f, 0.6f, 200, 500), (ResourceType.Gem, 0.6f, 0.9f, 2, 5), (ResourceType.Gem, 0.9f, 1f, 10, 20) };
             daily.Items = new DailyAwardItem[rewards.Length];
             for (int i = 0; i < rewards.Length; i++)
@@ -96,7 +96,7 @@ namespace Host
                 card.TitleLabel = Prefabs.Label(card.gameObject, "Title");
                 card.LockObj = Prefabs.Child(card.gameObject, "Lock");
                 card.ClaimButton = Prefabs.Child(card.gameObject, "Claim");
-                RewardsButton(card.ClaimButton, card, "OnRewardButton");
+                Prefabs.Clickable(card.ClaimButton, card, "OnRewardButton");
                 card.ClaimLabel = Prefabs.Label(card.ClaimButton, "Label");
                 card.RewardIcon = RewardsChild<UISprite>(card.gameObject, "RewardIcon");
                 card.RewardLabel = Prefabs.Label(card.gameObject, "Reward");
@@ -121,13 +121,13 @@ namespace Host
             menu.gameObject.SetActive(false);
             MenuControlBase panel = menu.gameObject.AddComponent<MenuControlBase>();
             panel.BackPanel = home;
-            RewardsButton(Prefabs.Child(home.gameObject, "FreeCoinsButton"), home, "ShowPanelAfterAnimation").onClick[0].parameters[0].obj = panel;
-            RewardsButton(Prefabs.Child(menu.gameObject, "CloseButton"), menu, "OnBackButton");
+            Prefabs.Clickable(Prefabs.Child(home.gameObject, "FreeCoinsButton"), home, "ShowPanelAfterAnimation").onClick[0].parameters[0].obj = panel;
+            Prefabs.Clickable(Prefabs.Child(menu.gameObject, "CloseButton"), menu, "OnBackButton");
             menu.proftisAgent = menu.gameObject.AddComponent<FreeProfits>();
             AdsAwardButton ads = menu.gameObject.AddComponent<AdsAwardButton>();
             ads.VideoReady = Prefabs.Tween<TweenAlpha>(RewardsChild<UISprite>(menu.gameObject, "VideoReady").gameObject, 0.3f);
             ShowVideoAdsAwards video = RewardsChild<ShowVideoAdsAwards>(menu.gameObject, "FreeCoinVideo");
-            RewardsButton(video.gameObject, video, "ShowVideoAds");
+            Prefabs.Clickable(video.gameObject, video, "ShowVideoAds");
             video.sprite = video.gameObject.AddComponent<UISprite>();
             video.statusLable = Prefabs.Label(video.gameObject, "Status");
             video.TimeLabel = Prefabs.Label(video.gameObject, "Time");
@@ -144,7 +144,7 @@ namespace Host
                 item.ResourceUnitSprite = RewardsChild<UISprite>(item.gameObject, "CoinIcon");
                 item.FirstColor = Color.white;
                 item.FollowedColor = Color.green;
-                RewardsButton(item.gameObject, menu, "On" + (types[i] == FreeCoinItemUnitScr.PrizeType.Instagram ? "Insta" : types[i].ToString()) + "Button");
+                Prefabs.Clickable(item.gameObject, menu, "On" + (types[i] == FreeCoinItemUnitScr.PrizeType.Instagram ? "Insta" : types[i].ToString()) + "Button");
                 menu.FreeCoinItems[i] = item;
             }
         }
@@ -174,14 +174,6 @@ namespace Host
                 go.AddComponent<T>();
                 return go;
             }).GetComponent<T>();
-        }
-
-        static UIButton RewardsButton(GameObject go, MonoBehaviour target, string method)
-        {
-            go.AddComponent<BoxCollider>();
-            UIButton button = go.AddComponent<UIButton>();
-            button.onClick.Add(new EventDelegate(target, method));
-            return button;
         }
 
         static T RewardsChild<T>(GameObject parent, string name) where T : Component

@@ -49,8 +49,8 @@ namespace Host
         static void BuildSplash()
         {
             BuildUIRoot();
-            new GameObject("SplashController").AddComponent<SplashController>().TutorialLevelFirst = Tutorials;
-            Prefabs.SetField(new GameObject("HttpWebRequestSender").AddComponent<HttpWebRequestSender>(), "BaseUrl", ServerUrl + "vaneti/");
+            new GameObject("SplashController").AddComponent<SplashController>();
+            Prefabs.SetField(new GameObject("HttpWebRequestSender").AddComponent<HttpWebRequestSender>(), "BaseUrl", ServerUrl);
             new GameObject("CheckInternetConnection").AddComponent<CheckInternetConnection>().ProbeUrl = ServerUrl;
             new GameObject("FindCountry").AddComponent<FindCountry>();
             new GameObject("ShopPrices").AddComponent<ShopPrices>().DefualtJson = DefaultPriceList;

@@ -34,7 +34,7 @@ namespace UnityEngine
         public static bool IsQuit { get; private set; }
         public static readonly List<string> OpenedUrls = new List<string>();
         public static string Version = "1.0";
-        public static string Identifier = "com.ZenvoTor.Vaneti";
+        public static string Identifier = "com.example.game";
         public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage Language = SystemLanguage.English;
 
@@ -145,7 +145,6 @@ namespace UnityEngine
             destroyQueue.RemoveAll(d => d.time <= Time.t);
             foreach (var d in due) if (d.obj) d.obj.DestroyNow();
             behaviours.RemoveAll(b => b.destroyed || b.shut);
-            Input.EndFrame();
         }
 
         static void RunStarts()
@@ -202,7 +201,6 @@ namespace UnityEngine
         }
 
         public static void SetFocus(bool focus) => SendAll("OnApplicationFocus", focus);
-        public static void SetPause(bool pause) => SendAll("OnApplicationPause", pause);
 
         public static void Quit()
         {
@@ -212,10 +210,6 @@ namespace UnityEngine
             IsQuit = true;
         }
 
-        public static void SetKey(KeyCode key, bool down) { if (down) Input.keys.Add(key); else Input.keys.Remove(key); }
-        public static void SetAxis(string axis, float value) => Input.axes[axis] = value;
-        public static void SetMouseButton(int button, bool down) => Input.mouse[button] = down;
-        public static void SetMousePosition(Vector3 position) => Input.mousePos = position;
         public static void SetTouches(params Touch[] touches) { Input.touchList.Clear(); Input.touchList.AddRange(touches); }
 
         public static void Reset()
@@ -227,7 +221,7 @@ namespace UnityEngine
             Time.t = Time.ut = Time.dt = Time.udt = Time.fixedT = Time.levelStart = 0; Time.frames = 0; Time.timeScale = 1; Time.inFixed = false;
             Input.Clear();
             Time.fixedDeltaTime = 0.02f; FrameTime = 1f / 30f;
-            Version = "1.0"; Identifier = "com.ZenvoTor.Vaneti";
+            Version = "1.0"; Identifier = "com.example.game";
             Reachability = NetworkReachability.ReachableViaLocalAreaNetwork; Language = SystemLanguage.English;
             SceneManager.active = default;
             SceneManager.ClearHandlers();

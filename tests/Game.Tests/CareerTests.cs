@@ -31,8 +31,7 @@ namespace Game.Tests
                 LevelChange.LoadLevel("MainMenu");
                 StandInPlayer.RunFrames(2);
             }
-            Transform garage = LevelDataView.Instance.transform.Find("GaragePanel");
-            Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+            Transform garage = TestPlayer.OpenGarage();
             garage.Find("StoryModeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
             Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
@@ -132,10 +131,10 @@ namespace Game.Tests
         /// place; of the second step's five boxes four are loaded, the last one is kept off. The
         /// player comes to it with the XP given.
         /// </summary>
-        StoryResultPanel PlayLevelOne(string data = null, int xp = 0, params int[] missions)
+        StoryResultPanel PlayLevelOne(string data = null, Action<UserProfile> profile = null, params int[] missions)
         {
             StartStoryLevel(1, data: data);
-            UserManager.Instance.userProfile.XP = xp;
+            profile?.Invoke(UserManager.Instance.userProfile);
             if (missions.Length > 0)
             {
                 MissionController controller = new MissionController();
@@ -167,27 +166,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StoryLevelOneIsPlayedStepByStepAndPassedWithItsStarsSaved()
+        public void StoryLevelOneIsPlayedStepByStepAndPassedWithItsStarsSavedAndACompletedMissionGivesItsXpAndIsReplaced()
         {
             if (Isolated.Run(this))
                 return;
             StoryResultPanel result = PlayLevelOne();
             Assert.Equal(3, result.PassedRoot.RatedStars.Count(x => x.Given));
             Assert.True(result.NextLevelButton.activeSelf);
-            result.transform.Find("MenuButton").SendMessage("OnClick");
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 30));
-            StandInPlayer.RunFrames(30);
-            LevelButton[] buttons = LevelDataView.Instance.GetComponentsInChildren<LevelButton>(true);
-            Assert.Equal(3, buttons[0].StarsSprites.Count(x => x.gameObject.activeSelf));
-            Assert.False(buttons[1].Locked);
-        }
-
-        [Fact]
-        public void AfterTheGameTheMissionsShowAndACompletedOneGivesItsXpAndIsReplaced()
-        {
-            if (Isolated.Run(this))
-                return;
-            StoryResultPanel result = PlayLevelOne();
             UIDutyItem[] items = result.MissionResult.DutyPage.DutyItemList;
             Assert.Equal(new[] { MissionType.Distance, MissionType.Fruit, MissionType.Discharge }, items.Select(x => x.RelatedMissionType));
             Assert.Equal(new[] { false, false, true }, items.Select(x => x.IsDone));
@@ -197,6 +182,12 @@ namespace Game.Tests
             MissionStatus replaced = missions.MissionStatuses[missions.CurrentIndexes[2]];
             Assert.Equal(FruitType.Apple, replaced.FruitType);
             Assert.Equal(2, replaced.CurrentTarget);
+            result.transform.Find("MenuButton").SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 30));
+            StandInPlayer.RunFrames(30);
+            LevelButton[] buttons = LevelDataView.Instance.GetComponentsInChildren<LevelButton>(true);
+            Assert.Equal(3, buttons[0].StarsSprites.Count(x => x.gameObject.activeSelf));
+            Assert.False(buttons[1].Locked);
         }
 
         /// <summary>
@@ -226,8 +217,7 @@ namespace Game.Tests
             loaded = TestPlayer.Start();
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
             GameSettings.Data.AccerationType = AccelerationType.Manual;
-            Transform garage = LevelDataView.Instance.transform.Find("GaragePanel");
-            Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+            Transform garage = TestPlayer.OpenGarage();
             garage.Find("EndlessModeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
             LevelDataView.Instance.transform.Find("LevelSelectorPanel/StartButton").SendMessage("OnClick");
@@ -268,11 +258,8 @@ namespace Game.Tests
 
         public void PassTheFirstLevel()
         {
-            PlayLevelOne(TestPlayer.SharedDataFolder);
-            UserProfile profile = UserManager.Instance.userProfile;
-            Assert.True(profile.Level1Learned);
-            profile.PrimaryLearned = profile.GarageLearned = profile.BuyCarLearned = true;
-            UserManager.Instance.SaveToFile(false);
+            PlayLevelOne(TestPlayer.SharedDataFolder, player => player.Level1Learned = player.UpgradeLearned = player.BasicLearnsCompleted = false);
+            Assert.True(UserManager.Instance.userProfile.Level1Learned);
             StandInPlayer.Quit();
         }
 
@@ -288,7 +275,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            PlayLevelOne(xp: 499);
+            PlayLevelOne(profile: player => player.XP = 499);
             EzLevelupMessageBox box = UnityEngine.Object.FindObjectOfType<EzLevelupMessageBox>();
             Assert.Equal("1", box.OldLevelLabel.text);
             Assert.Equal("2", box.NewLevelLabel.text);

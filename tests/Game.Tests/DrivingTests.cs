@@ -7,27 +7,6 @@ namespace Game.Tests
 {
     public class DrivingTests
     {
-        /// <summary>
-        /// Starts the game, goes to MainLevel through the garage's endless button and the level
-        /// selector's start button, with manual gas, and returns the player's truck.
-        /// </summary>
-        static GameObject StartEndlessGame(List<string> loaded)
-        {
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
-            GameSettings.Data.AccerationType = AccelerationType.Manual;
-            Transform garage = LevelDataView.Instance.transform.Find("GaragePanel");
-            Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
-            garage.Find("EndlessModeButton").SendMessage("OnClick");
-            StandInPlayer.RunFrames(2);
-            LevelDataView.Instance.transform.Find("LevelSelectorPanel/StartButton").SendMessage("OnClick");
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
-            EzDutyMessageBox missions = null;
-            Assert.True(StandInPlayer.RunUntil(() => (missions = Object.FindObjectOfType<EzDutyMessageBox>()) != null && missions.OkButton.Button.isEnabled, 90));
-            missions.CenterButton.SendMessage("OnClick");
-            StandInPlayer.RunFrames(5);
-            return GameObject.FindWithTag("Player");
-        }
-
         static void Hold(GameObject button, int frames)
         {
             button.SendMessage("OnPress", true);
@@ -41,7 +20,7 @@ namespace Game.Tests
             if (Isolated.Run(this))
                 return;
             List<string> loaded = TestPlayer.Start();
-            GameObject truck = StartEndlessGame(loaded);
+            GameObject truck = TestPlayer.StartEndlessGame(loaded);
             CarMove move = truck.GetComponent<CarMove>();
             CarFuelManager fuel = truck.GetComponent<CarFuelManager>();
             HUDInput input = HUDPanel.Instance.HudInput;
@@ -89,18 +68,21 @@ namespace Game.Tests
             if (Isolated.Run(this))
                 return;
             List<string> loaded = TestPlayer.Start();
-            GameObject truck = StartEndlessGame(loaded);
+            GameObject truck = TestPlayer.StartEndlessGame(loaded);
             Assert.Equal(3, GameManager.Instance.CurrentHealth);
-            for (int i = 1; i <= 3; i++)
-            {
-                GameObject obstacle = ObstaclePlacer.Instance.ObjectPool.Take();
-                obstacle.transform.position = truck.transform.position + Vector3.forward * 20 * i;
-            }
+            GameObject obstacle = ObstaclePlacer.Instance.ObjectPool.Take();
+            obstacle.transform.position = truck.transform.position + Vector3.forward * 20;
+            ObstaclePlacer.Instance.ObjectPool.Take().transform.position = truck.transform.position + Vector3.forward * 40;
+            GameObject sideObstacle = SideObstaclePlacer.Instance.ObjectPool.Take();
+            sideObstacle.transform.position = truck.transform.position + Vector3.forward * 70;
 
             HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
             Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth < 3, 300));
+            Assert.True(obstacle.transform.position.x >= 1000);
             Assert.False(GameManager.Instance.GameEnded);
             Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.GameEnded, 300));
+            StandInPlayer.RunFrames(30);
+            Assert.InRange(Mathf.DeltaAngle(0, sideObstacle.transform.eulerAngles.z), -40, -30);
             Assert.Equal(0, GameManager.Instance.CurrentHealth);
             Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.Wrecked), HUDPanel.Instance.HudDisplay.InfoLabel.text);
             Assert.True(UserManager.Instance.userProfile.UserRecordData.DistanceRecord > 0.05f);
@@ -139,7 +121,7 @@ namespace Game.Tests
             if (Isolated.Run(this))
                 return;
             List<string> loaded = TestPlayer.Start();
-            GameObject truck = StartEndlessGame(loaded);
+            GameObject truck = TestPlayer.StartEndlessGame(loaded);
             CarFuelManager fuel = truck.GetComponent<CarFuelManager>();
             int fuelings = 0;
             fuel.OnFueling += () => fuelings++;

@@ -14,13 +14,11 @@ namespace Game.Tests
         /// </summary>
         static GameObject StartInPanel<T>(string data = null) where T : MenuControlBase
         {
-            List<string> loaded = TestPlayer.Start(data);
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            TestPlayer.StartMenu(data);
             UIRoot root = UnityEngine.Object.FindObjectOfType<UIRoot>();
-            GaragePanel garage = root.GetComponentInChildren<GaragePanel>(true);
-            Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+            Transform garage = TestPlayer.OpenGarage();
             if (typeof(T) != typeof(GaragePanel))
-                garage.transform.Find(typeof(T) == typeof(CarsPanel) ? "CarsButton" : "UpgradeButton").SendMessage("OnClick");
+                garage.Find(typeof(T) == typeof(CarsPanel) ? "CarsButton" : "UpgradeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
             return root.GetComponentInChildren<T>(true).gameObject;
         }

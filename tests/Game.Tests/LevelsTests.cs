@@ -16,8 +16,7 @@ namespace Game.Tests
         {
             loaded = TestPlayer.Start();
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
-            Transform garage = LevelDataView.Instance.transform.Find("GaragePanel");
-            Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+            Transform garage = TestPlayer.OpenGarage();
             garage.Find("StoryModeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
             return LevelDataView.Instance.transform.Find("LevelSelectorPanel");

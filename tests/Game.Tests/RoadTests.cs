@@ -7,24 +7,6 @@ namespace Game.Tests
 {
     public class RoadTests
     {
-        /// <summary>
-        /// Starts the game, goes to MainLevel in endless mode with manual gas, and returns the
-        /// player's truck.
-        /// </summary>
-        static GameObject StartEndlessGame(List<string> loaded)
-        {
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
-            GameSettings.Data.AccerationType = AccelerationType.Manual;
-            GameManager.Instance.GameMode = GameMode.Endless;
-            LevelChange.LoadLevelAsync("MainLevel");
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 30));
-            EzDutyMessageBox missions = null;
-            Assert.True(StandInPlayer.RunUntil(() => (missions = Object.FindObjectOfType<EzDutyMessageBox>()) != null && missions.OkButton.Button.isEnabled, 90));
-            missions.CenterButton.SendMessage("OnClick");
-            StandInPlayer.RunFrames(5);
-            return GameObject.FindWithTag("Player");
-        }
-
         static void Gas()
         {
             HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
@@ -40,11 +22,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TrafficKeepsItsLaneChangesLaneOrBrakesBehindASlowerCarAndACrashCostsHealth()
+        public void TrafficKeepsItsLaneChangesLaneOrBrakesBehindASlowerCar()
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             float z = truck.transform.position.z;
             TrafficAI slow = Car(3, z + 80, 6), overtaking = Car(3, z + 60, 9);
             TrafficAI blocker = Car(-3, z + 185, 6), braking = Car(-3, z + 170, 9), beside = Car(3, z + 170, 9);
@@ -57,11 +39,6 @@ namespace Game.Tests
             Assert.True(braking.Speed < 6);
             Assert.Equal(-3, braking.transform.position.x);
             Assert.True(braking.transform.position.z < blocker.transform.position.z);
-
-            Car(0, truck.transform.position.z + 30, 1);
-            Gas();
-            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == 2, 150));
-            Assert.Equal(1, GameManager.Instance.TotalAccidentTimes);
         }
 
         [Fact]
@@ -69,7 +46,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             int coins = ItemMaster.GetItemCount(ResourceType.Coin), gems = ItemMaster.GetItemCount(ResourceType.Gem);
             Coin bigCoin = Object.FindObjectsOfType<Coin>().First(c => c.Value == 10);
             Coin parked = Object.FindObjectsOfType<Coin>().First(c => c.transform.position.z < -100);
@@ -97,7 +74,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             TrafficManager traffic = Object.FindObjectOfType<TrafficManager>();
             List<int> density = new List<int> { traffic.NumberOfCarsPerTracks.Max };
             SeamlessTrackCreator.Instance.OnTrackPlaced += track =>
@@ -116,16 +93,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ACrashWithTrafficGivesAWantedStarAndPoliceArePlacedAtItsLevel()
+        public void ACrashWithTrafficCostsHealthAndGivesAWantedStarAndPoliceArePlacedAtItsLevel()
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             Transform stars = HUDPanel.Instance.HudDisplay.WantedStarRoot;
             Assert.False(stars.GetChild(0).gameObject.activeSelf);
             Car(0, truck.transform.position.z + 30, 1);
             Gas();
             Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.TotalWantedStars == 1, 150));
+            Assert.Equal(2, GameManager.Instance.CurrentHealth);
+            Assert.Equal(1, GameManager.Instance.TotalAccidentTimes);
             Assert.True(stars.GetChild(0).gameObject.activeSelf && !stars.GetChild(1).gameObject.activeSelf);
             Assert.Equal(ObjectPlacer.PlacementLevel.Low, Object.FindObjectOfType<PolicePlacer>().Setting.PlacementLevel);
 
@@ -141,7 +120,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             CarIncoming incoming = SpecialEventManager.Instance.TruckIncoming;
             GameObject[] lines = TruckAlarmManager.Instance.Lines;
             Assert.True(StandInPlayer.RunUntil(() => incoming.IsComming, 600));
@@ -163,7 +142,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             GameManager.Instance.CurrentHealth = 100;
             Gas();
             HealthItem heart = null;
@@ -186,75 +165,12 @@ namespace Game.Tests
                 if (type == LogType.Exception)
                     errors.Add(message);
             };
-            StartEndlessGame(TestPlayer.Start());
+            TestPlayer.StartEndlessGame(TestPlayer.Start());
             GameManager.Instance.CurrentHealth = 100;
             Gas();
             Assert.True(StandInPlayer.RunUntil(() => SpecialEventManager.Instance.PoliceIncoming.IsComming, 3000));
             Assert.Equal("PoliceIncomingAlarm", HUDPanel.Instance.AlarmSprite.spriteName);
             Assert.Empty(errors);
-        }
-
-        [Fact]
-        public void ObstaclesBreakOnHit()
-        {
-            if (Isolated.Run(this))
-                return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
-            GameObject obstacle = ObstaclePlacer.Instance.ObjectPool.Take();
-            GameObject sideObstacle = SideObstaclePlacer.Instance.ObjectPool.Take();
-            obstacle.transform.position = truck.transform.position + Vector3.forward * 20;
-            sideObstacle.transform.position = truck.transform.position + Vector3.forward * 50;
-            Gas();
-            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == 2, 150));
-            Assert.True(obstacle.transform.position.x >= 1000);
-            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == 1, 150));
-            StandInPlayer.RunFrames(30);
-            Assert.InRange(Mathf.DeltaAngle(0, sideObstacle.transform.eulerAngles.z), -40, -30);
-        }
-        [Fact]
-        public void TheDifficultyIndexGoesUpAndDownBetweenItsEndsOneStepPerChangeCount()
-        {
-            SinusHelper sinus = new SinusHelper(0, 2, 2, 0);
-            List<int> steps = new List<int>();
-            sinus.OnSinusChanged += steps.Add;
-            for (int i = 0; i < 12; i++)
-                sinus.NextIndex();
-            Assert.Equal(new[] { 1, 2, 1, 0, 1, 2 }, steps);
-            sinus.SetChangeCounter(3);
-            sinus.NextIndex();
-            sinus.NextIndex();
-            Assert.Equal(6, steps.Count);
-            sinus.NextIndex();
-            Assert.Equal(1, steps.Last());
-
-            SinusHelper flat = new SinusHelper(1, 1, 1, 1);
-            flat.OnSinusChanged += steps.Add;
-            flat.NextIndex();
-            Assert.Equal(7, steps.Count);
-        }
-
-        [Fact]
-        public void ARandomRangeSaysYesAfterANumberOfNoesDrawnAnewFromTheRange()
-        {
-            RandomRangeHelper fixedRange = new RandomRangeHelper(new IntRange(2, 2));
-            Assert.Equal(new[] { false, false, true, false, false, true }, Enumerable.Range(0, 6).Select(i => fixedRange.IsNextRndTarget()));
-            RandomRangeHelper next = new RandomRangeHelper(new IntRange(0, 0));
-            Assert.True(next.IsNextRndTarget() && next.IsNextRndTarget());
-
-            RandomRangeHelper ranged = new RandomRangeHelper(new IntRange(1, 3));
-            List<int> noes = new List<int>();
-            int count = 0;
-            for (int i = 0; i < 200; i++)
-            {
-                if (ranged.IsNextRndTarget())
-                {
-                    noes.Add(count);
-                    count = 0;
-                }
-                else
-                    count++;
-            }
-            Assert.Equal(new[] { 1, 2, 3 }, noes.Distinct().OrderBy(n => n));
         }
 
         [Fact]

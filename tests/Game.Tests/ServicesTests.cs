@@ -25,7 +25,7 @@ namespace Game.Tests
             Directory.CreateDirectory(folder);
             Dictionary<string, string> save = new Dictionary<string, string>
             {
-                { "Profile.data", "{\"id\":5,\"UniqueId\":\"other-player\",\"XP\":40}" },
+                { "Profile.data", "{\"id\":5,\"UniqueId\":\"other-player\",\"XP\":40,\"BasicLearnsCompleted\":true}" },
                 { "UserResource_Data", "{\"Coin\":777,\"Gem\":3,\"purchasedGem\":false}" },
             };
             File.WriteAllBytes(Path.Combine(folder, "data"), Encoding.Unicode.GetBytes(JsonConvert.SerializeObject(save)));
@@ -71,16 +71,20 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            List<string> loaded = TestPlayer.Start();
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            List<string> loaded = TestPlayer.Start(tutorials: true);
+            GameSettings.Data.AccerationType = AccelerationType.Manual;
+            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 600));
             string user = GameManager.Instance.UserName;
+            TutorialPopUp popUp = HUDPanel.Instance.TutorialPopup;
+            Assert.True(StandInPlayer.RunUntil(() => popUp.gameObject.activeSelf && popUp.MessageLabelLeft.text == "TUTORIAL_PUSH_ACCELERATE_BUTTON", 1500));
 
-            AnalyticsIntegration.Instance.ReportTutorialStarted();
+            HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
+            Assert.True(StandInPlayer.RunUntil(() => !popUp.gameObject.activeSelf, 30));
 
             Assert.Contains(Analytics.Events, e => e.Data.Values.Contains(user));
             Assert.Contains(Answers.Events, e => e.Data.Values.Contains(user));
-            Assert.Contains(Analytics.Events, e => e.Name == "New_TutorialStarted");
-            Assert.Contains(Answers.Events, e => e.Name == "New_TutorialStarted");
+            Assert.Contains(Analytics.Events, e => e.Name == "New_StepCompleted" && e.Data.Values.Contains("Accelerating"));
+            Assert.Contains(Answers.Events, e => e.Name == "New_StepCompleted" && e.Data.Values.Contains("Accelerating"));
         }
     }
 }

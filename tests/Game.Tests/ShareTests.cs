@@ -8,22 +8,13 @@ namespace Game.Tests
 {
     public class ShareTests
     {
-        static GameObject StartMenu()
-        {
-            var loaded = TestPlayer.Start();
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
-            StandInPlayer.RunFrames(30);
-            return Object.FindObjectOfType<UIRoot>().gameObject;
-        }
-
         [Fact]
         public void AShotFromTheResultScreenIsSharedAsAPngWithTheLevel()
         {
             if (Isolated.Run(this)) return;
             var loaded = TestPlayer.Start();
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
-            Transform garage = LevelDataView.Instance.transform.Find("GaragePanel");
-            Assert.True(StandInPlayer.RunUntil(() => garage.gameObject.activeSelf, 60));
+            Transform garage = TestPlayer.OpenGarage();
             garage.Find("StoryModeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
             Transform panel = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
@@ -44,7 +35,7 @@ namespace Game.Tests
             AndroidCall share = AndroidDevice.Calls.Single(x => x.Method == "ShareImage");
             byte[] png = File.ReadAllBytes((string)share.Args[1]);
             Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
-            Assert.Equal("SHARE_RECORD_STORY" + GameManager.Instance.GetLevelTitle() + "   http://cafebazaar.ir/app/?id=com.ZenvoTor.Vaneti", share.Args[2]);
+            Assert.Equal("SHARE_RECORD_STORY" + GameManager.Instance.GetLevelTitle() + "   http://cafebazaar.ir/app/?id=" + Application.identifier, share.Args[2]);
         }
 
         [Fact]
@@ -62,7 +53,8 @@ namespace Game.Tests
                 spare.SetActive(false);
                 template = Object.Instantiate(Object.FindObjectOfType<UIRoot>().GetComponentInChildren<RateUsButton>(true).gameObject, spare.transform);
             };
-            GameObject root = StartMenu();
+            TestPlayer.StartMenu();
+            GameObject root = Object.FindObjectOfType<UIRoot>().gameObject;
             GameObject button = null;
             for (int i = 0; i < 40 && !button; i++)
             {
@@ -73,7 +65,7 @@ namespace Game.Tests
             StandInPlayer.RunFrames(1);
 
             Assert.True(!button);
-            Assert.Contains(AndroidDevice.Calls, x => x.Method == "parse" && (string)x.Args[0] == "bazaar://details?id=com.ZenvoTor.Vaneti");
+            Assert.Contains(AndroidDevice.Calls, x => x.Method == "parse" && (string)x.Args[0] == "bazaar://details?id=" + Application.identifier);
             Assert.Contains(AndroidDevice.Calls, x => x.Method == "startActivity");
             UserManager.Instance.UpdateData();
             Assert.True(UserManager.Instance.userProfile.RatedGame);
@@ -86,7 +78,8 @@ namespace Game.Tests
         public void CrossPromotionButtonsOpenTheirGamesLinks()
         {
             if (Isolated.Run(this)) return;
-            GameObject root = StartMenu();
+            TestPlayer.StartMenu();
+            GameObject root = Object.FindObjectOfType<UIRoot>().gameObject;
             Transform offer = root.GetComponentInChildren<GameOffer>(true).transform;
             foreach (string item in new[] { "Item1", "Item2", "Item3" })
                 offer.Find(item).SendMessage("OnClick");
