@@ -210,6 +210,7 @@ namespace UnityEngine
             IsQuit = true;
         }
 
+        public static void SetKey(KeyCode key, bool down) { if (down) Input.keys.Add(key); else Input.keys.Remove(key); }
         public static void SetTouches(params Touch[] touches) { Input.touchList.Clear(); Input.touchList.AddRange(touches); }
 
         public static void Reset()

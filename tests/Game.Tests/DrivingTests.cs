@@ -80,7 +80,9 @@ namespace Game.Tests
             Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth < 3, 300));
             Assert.True(obstacle.transform.position.x >= 1000);
             Assert.False(GameManager.Instance.GameEnded);
-            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.GameEnded, 300));
+            Assert.True(StandInPlayer.RunUntil(() => RestoreGameMessage.ShowingMessage, 300));
+            RestoreGameMessage.Instance.transform.Find("CloseButton").SendMessage("OnClick");
+            Assert.True(GameManager.Instance.GameEnded);
             StandInPlayer.RunFrames(30);
             Assert.InRange(Mathf.DeltaAngle(0, sideObstacle.transform.eulerAngles.z), -40, -30);
             Assert.Equal(0, GameManager.Instance.CurrentHealth);
@@ -96,7 +98,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            GameObject truck = StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             RestoreGameMessage restore = RestoreGameMessage.Instance;
             GameManager.Instance.CurrentHealth = 1;
             ObstaclePlacer.Instance.ObjectPool.Take().transform.position = truck.transform.position + Vector3.forward * 20;

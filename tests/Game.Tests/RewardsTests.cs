@@ -33,9 +33,7 @@ namespace Game.Tests
             GameManager.Instance.GameMode = GameMode.Endless;
             Achievements.Instance.Distance = 5.2f;
 
-            GameObject button = null;
-            Assert.True(StandInPlayer.RunUntil(() => (button = GameObject.Find("AchievementButton")) != null, 120));
-            button.SendMessage("OnClick");
+            TestPlayer.OpenGarage().Find("AchievementButton").SendMessage("OnClick");
             AchievementCard card = null;
             Assert.True(StandInPlayer.RunUntil(() => (card = Object.FindObjectsOfType<AchievementCard>().FirstOrDefault(c => c.type == Achievements.NotificationType.Go_5_KM)) != null, 120));
             StandInPlayer.RunFrames(2);
@@ -145,16 +143,16 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Goes home with the back button, from the garage where a new player's menu opens or from
-        /// the free-coin menu, and taps the home panel's free-coins button.
+        /// From the home panel that the menu opens on, or home with the back button from the
+        /// free-coin menu, taps the home panel's free-coins button.
         /// </summary>
         static ShowVideoAdsAwards OpenFreeCoinVideo()
         {
             UIRoot root = Object.FindObjectOfType<UIRoot>();
             HomePanel home = root.GetComponentInChildren<HomePanel>(true);
-            Assert.True(StandInPlayer.RunUntil(() => !home.gameObject.activeSelf, 60));
             StandInPlayer.RunFrames(20);
-            GameObject.Find("BackButton").SendMessage("OnClick");
+            if (!home.gameObject.activeSelf)
+                GameObject.Find("BackButton").SendMessage("OnClick");
             home.transform.Find("FreeCoinsButton").SendMessage("OnClick");
             FreeCoinMenu menu = root.GetComponentInChildren<FreeCoinMenu>(true);
             Assert.True(StandInPlayer.RunUntil(() => menu.gameObject.activeSelf, 60));
