@@ -24,6 +24,8 @@ namespace Host
             GameObject uiRoot = BuildUIRoot();
             BuildHud(uiRoot);
             BuildPlayerTruck();
+            // The driver in the truck is the menu's model, whose CharacterManager joins the paths.
+            new GameObject("WaypointSystem").AddComponent<WaypointSystem>();
             BuildCameraRig();
             BuildRoad();
             BuildCareer(uiRoot);

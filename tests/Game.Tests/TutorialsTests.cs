@@ -58,6 +58,12 @@ namespace Game.Tests
 
         public void PlayTheTutorialLevel()
         {
+            List<string> errors = new List<string>();
+            Application.logMessageReceived += (message, stack, type) =>
+            {
+                if (type == LogType.Exception)
+                    errors.Add(message);
+            };
             List<string> loaded = Start(TestPlayer.SharedDataFolder);
             GameSettings.Data.AccerationType = AccelerationType.Manual;
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 600));
@@ -68,6 +74,8 @@ namespace Game.Tests
             UserProfile profile = UserManager.Instance.userProfile;
 
             TutorialPopUp popUp = WaitPopUp("TUTORIAL_PUSH_ACCELERATE_BUTTON");
+            // The driver sits in the truck of the first game too.
+            Assert.Empty(errors);
             input.GasButton.SendMessage("OnPress", true);
             Assert.True(StandInPlayer.RunUntil(() => !popUp.gameObject.activeSelf, 30));
             Assert.Equal(1, Time.timeScale);
