@@ -18,9 +18,7 @@ namespace Game.Tests
             {
                 DateTimeOffset serverTime = new DateTimeOffset(2026, 3, 1, 8, 30, 0, TimeSpan.Zero);
                 server.Clock = () => serverTime;
-                List<string> loaded = TestPlayer.Start(serverUrl: server.BaseUrl);
-
-                Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+                List<string> loaded = TestPlayer.StartMenu(serverUrl: server.BaseUrl);
                 Assert.True(ShopPrices.PriceList["gems"]["packs"].ContainsKey("gem_pack_6"));
                 Assert.Contains(server.Requests, r => r.Route.Equals("users/shop", StringComparison.OrdinalIgnoreCase) && r.Body == "storename=" + VersionCheck.marketName);
 
@@ -38,9 +36,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            List<string> loaded = TestPlayer.Start();
-
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            List<string> loaded = TestPlayer.StartMenu();
             Assert.Equal(new[] { "CheckPermissions", "Splash", "MainMenu" }, loaded);
             Assert.Equal("MainMenu", LevelChange.LoadedLevelName);
             Assert.Equal(5, CarDatabase.Instance.CarsData.Length);

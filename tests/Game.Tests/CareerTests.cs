@@ -22,8 +22,7 @@ namespace Game.Tests
         /// </summary>
         void StartStoryLevel(int number, string serverUrl = "http://127.0.0.1:9/", string data = null)
         {
-            loaded = TestPlayer.Start(data, serverUrl);
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+            loaded = TestPlayer.StartMenu(data, serverUrl);
             GameSettings.Data.AccerationType = AccelerationType.Manual;
             if (number > 1)
             {
@@ -214,8 +213,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            loaded = TestPlayer.Start();
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+            loaded = TestPlayer.StartMenu();
             GameSettings.Data.AccerationType = AccelerationType.Manual;
             Transform garage = TestPlayer.OpenGarage();
             garage.Find("EndlessModeButton").SendMessage("OnClick");

@@ -53,12 +53,6 @@ namespace Game.Tests
             return GameObject.FindWithTag("Player");
         }
 
-        static void StartToMainMenu(string data = null)
-        {
-            List<string> loaded = TestPlayer.Start(data);
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
-        }
-
         [Fact]
         public void BuyingADriverTakesItsPriceOwnsAndSelectsItAndTheNextStartStillHasIt()
         {
@@ -69,7 +63,7 @@ namespace Game.Tests
 
         public void BuyAkbar()
         {
-            StartToMainMenu(TestPlayer.SharedDataFolder);
+            TestPlayer.StartMenu(TestPlayer.SharedDataFolder);
             CharacterView view = OpenDrivers();
             int coins = UserResource.Instance.CoinCount;
 
@@ -87,7 +81,7 @@ namespace Game.Tests
 
         public void AkbarIsStillOwnedAndSelected()
         {
-            StartToMainMenu(TestPlayer.SharedDataFolder);
+            TestPlayer.StartMenu(TestPlayer.SharedDataFolder);
             CharacterEntity saved = Saved();
             Assert.Equal("Akbar", saved.CurrentCharacterName);
             Assert.True(saved.GetCharacter("Akbar").Available);
@@ -99,7 +93,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            StartToMainMenu();
+            TestPlayer.StartMenu();
             ItemMaster.GiveCoin(4999 - UserResource.Instance.CoinCount);
             CharacterView view = OpenDrivers();
 
@@ -118,7 +112,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            StartToMainMenu();
+            TestPlayer.StartMenu();
             CharacterView view = OpenDrivers();
             Click(view, "NextButton");
             Click(view, "BuyButton");
@@ -137,7 +131,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            StartToMainMenu();
+            TestPlayer.StartMenu();
             CharacterView view = OpenDrivers();
             Click(view, "NextButton");
             Click(view, "BuyButton");
@@ -159,7 +153,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            StartToMainMenu();
+            TestPlayer.StartMenu();
             CharacterView view = OpenDrivers();
             int coins = UserResource.Instance.CoinCount;
             Click(view, "CustomizeButton");
@@ -190,7 +184,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            StartToMainMenu();
+            TestPlayer.StartMenu();
             CharacterView view = OpenDrivers();
             Click(view, "NextButton");
             Click(view, "BuyButton");
@@ -216,7 +210,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            StartToMainMenu();
+            TestPlayer.StartMenu();
             CharacterView view = OpenDrivers();
             Assert.Equal("ColorDetail", Avatar(view).ShirtMaterial.GetTexture("_DetailTex").name);
             Click(view, "CloseButton");

@@ -14,8 +14,7 @@ namespace Game.Tests
 
         static Transform OpenLevelSelector()
         {
-            loaded = TestPlayer.Start();
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            loaded = TestPlayer.StartMenu();
             Transform garage = TestPlayer.OpenGarage();
             garage.Find("StoryModeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
@@ -88,8 +87,7 @@ namespace Game.Tests
 
         static SettingsPanel StartSettings()
         {
-            loaded = TestPlayer.Start(TestPlayer.SharedDataFolder);
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
+            loaded = TestPlayer.StartMenu(TestPlayer.SharedDataFolder);
             StandInPlayer.RunFrames(2);
             return LevelDataView.Instance.GetComponentInChildren<SettingsPanel>();
         }

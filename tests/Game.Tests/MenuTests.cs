@@ -98,8 +98,7 @@ namespace Game.Tests
             {
                 DateTimeOffset now = new DateTimeOffset(2026, 3, 1, 9, 0, 0, TimeSpan.Zero);
                 server.Clock = () => now;
-                List<string> loaded = TestPlayer.Start(serverUrl: server.BaseUrl);
-                Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+                List<string> loaded = TestPlayer.StartMenu(serverUrl: server.BaseUrl);
                 UIRoot root = Object.FindObjectOfType<UIRoot>();
                 HomePanel home = root.GetComponentInChildren<HomePanel>(true);
                 GaragePanel garage = root.GetComponentInChildren<GaragePanel>(true);

@@ -12,8 +12,7 @@ namespace Game.Tests
         public void AShotFromTheResultScreenIsSharedAsAPngWithTheLevel()
         {
             if (Isolated.Run(this)) return;
-            var loaded = TestPlayer.Start();
-            Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 300));
+            var loaded = TestPlayer.StartMenu();
             Transform garage = TestPlayer.OpenGarage();
             garage.Find("StoryModeButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
