@@ -20,7 +20,7 @@ namespace UnityEngine
         public static float unscaledTime => ut;
         public static float unscaledDeltaTime => udt;
         public static float realtimeSinceStartup => ut;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount => frames;
     }
@@ -30,19 +30,13 @@ namespace UnityEngine
     public interface ILogger
     {
         void Log(object message);
-        void Log(string tag, object message);
-        void LogWarning(string tag, object message);
         void LogError(string tag, object message);
-        void LogException(Exception exception);
     }
 
     public class Logger : ILogger
     {
         public void Log(object message) => Debug.Write(LogType.Log, message);
-        public void Log(string tag, object message) => Debug.Write(LogType.Log, tag + ": " + message);
-        public void LogWarning(string tag, object message) => Debug.Write(LogType.Warning, tag + ": " + message);
         public void LogError(string tag, object message) => Debug.Write(LogType.Error, tag + ": " + message);
-        public void LogException(Exception exception) => Debug.LogException(exception);
     }
 
     public static class Debug
@@ -57,14 +51,10 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception, exception?.StackTrace ?? "");
-        public static void LogException(Exception exception, Object context) => LogException(exception);
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
@@ -79,27 +69,23 @@ namespace UnityEngine
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static bool genuine => true;
         public static string persistentDataPath => StandInPlayer.dataPath;
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Data");
         public static string version => StandInPlayer.Version;
         public static string identifier => StandInPlayer.Identifier;
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); StandInPlayer.OpenedUrls.Add(url); }
-        public static void Quit() => StandInPlayer.Quit();
     }
 
 
     public static class Screen
     {
-        public static int width { get; set; } = 1280;
-        public static int height { get; set; } = 720;
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }
 
     public static class Resources

@@ -83,7 +83,6 @@ namespace UnityEngine
 
         // ---- coroutines ----
         public Coroutine StartCoroutine(IEnumerator routine) => Begin(routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = FindMethods(GetType(), methodName).FirstOrDefault(x => typeof(IEnumerator).IsAssignableFrom(x.ReturnType));
@@ -107,7 +106,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Mine()) if (c.root == routine) c.done = true; }
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
         public void StopCoroutine(string methodName) { foreach (var c in Mine()) if (c.name == methodName) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in Mine()) c.done = true; }
@@ -212,9 +210,7 @@ namespace UnityEngine
     {
         internal bool done;
         public bool isDone => done;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
-        internal void Finish() { done = true; completed?.Invoke(this); }
+        internal void Finish() { done = true; }
     }
 
     public class ResourceRequest : AsyncOperation

@@ -200,8 +200,6 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.cancelled);
         }
 
-        public static void SetFocus(bool focus) => SendAll("OnApplicationFocus", focus);
-
         public static void Quit()
         {
             if (IsQuit) return;
@@ -212,21 +210,5 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool down) { if (down) Input.keys.Add(key); else Input.keys.Remove(key); }
         public static void SetTouches(params Touch[] touches) { Input.touchList.Clear(); Input.touchList.AddRange(touches); }
-
-        public static void Reset()
-        {
-            foreach (var g in objects.ToArray()) if (!g.destroyed && g.transform.parentT == null) g.DestroyNow();
-            objects.Clear(); behaviours.Clear(); pendingStart.Clear(); routines.Clear(); invokes.Clear();
-            destroyQueue.Clear(); requests.Clear(); scenes.Clear(); assetBuilders.Clear(); assets.Clear(); OpenedUrls.Clear();
-            defer = buildingAsset = 0; fixedSteps = 0; fixedAcc = 0; pendingLoad = null; IsQuit = false;
-            Time.t = Time.ut = Time.dt = Time.udt = Time.fixedT = Time.levelStart = 0; Time.frames = 0; Time.timeScale = 1; Time.inFixed = false;
-            Input.Clear();
-            Time.fixedDeltaTime = 0.02f; FrameTime = 1f / 30f;
-            Version = "1.0"; Identifier = "com.example.game";
-            Reachability = NetworkReachability.ReachableViaLocalAreaNetwork; Language = SystemLanguage.English;
-            SceneManager.active = default;
-            SceneManager.ClearHandlers();
-            PlayerPrefs.Load();
-        }
     }
 }

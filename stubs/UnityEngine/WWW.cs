@@ -22,10 +22,8 @@ namespace UnityEngine
         readonly Dictionary<string, string> respHeaders = new Dictionary<string, string>();
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             task = Send(url, postData, headers);
             StandInPlayer.requests.Add(task);
         }
@@ -61,7 +59,6 @@ namespace UnityEngine
             catch (Exception e) { err = "java.io.IOException: " + e.Message; }
         }
 
-        public string url { get; }
         public bool isDone => task.IsCompleted && Time.frameCount > startFrame;
         public string error => isDone ? err : null;
         public byte[] bytes => isDone ? data : new byte[0];

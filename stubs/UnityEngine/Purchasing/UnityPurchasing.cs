@@ -37,7 +37,6 @@ namespace UnityEngine.Purchasing
             this.type = type;
         }
 
-        public ProductDefinition(string id, ProductType type) : this(id, id, type) { }
     }
 
     public class ProductMetadata
@@ -62,8 +61,8 @@ namespace UnityEngine.Purchasing
     {
         public ProductDefinition definition { get; private set; }
         // The stand-in store has no price details, so the metadata is empty.
-        public ProductMetadata metadata { get; internal set; } = new ProductMetadata("", "", "", "", 0);
-        public bool availableToPurchase { get; internal set; } = true;
+        public ProductMetadata metadata { get; } = new ProductMetadata("", "", "", "", 0);
+        public bool availableToPurchase { get; } = true;
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
         public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
@@ -78,7 +77,6 @@ namespace UnityEngine.Purchasing
         internal ProductCollection(Product[] products) { this.products = products; }
 
         public Product[] all { get { return products; } }
-        public HashSet<Product> set { get { return new HashSet<Product>(products); } }
         public Product WithID(string id) { return products.FirstOrDefault(p => p.definition.id == id); }
     }
 
@@ -90,18 +88,10 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreExtension { }
 
-    public interface IExtensionProvider
-    {
-        T GetExtension<T>() where T : IStoreExtension;
-    }
+    public interface IExtensionProvider { }
 
     public interface IStoreController
     {
-        ProductCollection products { get; }
-        void InitiatePurchase(Product product, string payload);
-        void InitiatePurchase(string productId, string payload);
-        void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
         void ConfirmPendingPurchase(Product product);
     }
 
@@ -123,12 +113,6 @@ namespace UnityEngine.Purchasing
     {
         readonly Dictionary<string, string> storeToId = new Dictionary<string, string>();
 
-        public void Add(string id, params string[] stores)
-        {
-            foreach (var store in stores)
-                storeToId[store] = id;
-        }
-
         internal string For(string store) { string id; return storeToId.TryGetValue(store, out id) ? id : null; }
         public IEnumerator<KeyValuePair<string, string>> GetEnumerator() { return storeToId.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -137,7 +121,7 @@ namespace UnityEngine.Purchasing
     public class ConfigurationBuilder
     {
         internal const string StoreName = "GooglePlay";
-        public HashSet<ProductDefinition> products { get; private set; } = new HashSet<ProductDefinition>();
+        public HashSet<ProductDefinition> products { get; } = new HashSet<ProductDefinition>();
 
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
         {
@@ -185,7 +169,6 @@ namespace UnityEngine.Purchasing
     {
         readonly IStoreListener listener;
         readonly HashSet<Product> pending = new HashSet<Product>();
-        Product purchasing;
 
         public ProductCollection products { get; private set; }
 
@@ -195,39 +178,9 @@ namespace UnityEngine.Purchasing
             this.products = new ProductCollection(products);
         }
 
-        public void InitiatePurchase(Product product) { InitiatePurchase(product, ""); }
-        public void InitiatePurchase(string productId) { InitiatePurchase(productId, ""); }
-
-        public void InitiatePurchase(string productId, string payload)
-        {
-            var product = products.WithID(productId);
-            if (product == null)
-                Debug.LogWarning("Unable to purchase unknown product with id: " + productId);
-            InitiatePurchase(product, payload);
-        }
-
-        public void InitiatePurchase(Product product, string payload)
-        {
-            if (product == null)
-                return;
-            if (!product.availableToPurchase || purchasing != null)
-            {
-                var reason = purchasing != null ? PurchaseFailureReason.ExistingPurchasePending : PurchaseFailureReason.ProductUnavailable;
-                StandInSdkHost.NextFrame(() => listener.OnPurchaseFailed(product, reason));
-                return;
-            }
-            purchasing = product;
-            Debug.Log("[Unity IAP stand-in] purchase of " + product.definition.id + " started; it stays unpaid unless a test completes it");
-        }
-
         public void ConfirmPendingPurchase(Product product)
         {
             pending.Remove(product);
-        }
-
-        public T GetExtension<T>() where T : IStoreExtension
-        {
-            return default(T);
         }
 
         internal bool Complete(string productId, string payload, string transactionId)
@@ -235,8 +188,6 @@ namespace UnityEngine.Purchasing
             var product = products.WithID(productId);
             if (product == null)
                 return false;
-            if (purchasing == product)
-                purchasing = null;
             product.transactionID = transactionId;
             product.receipt = new JObject { ["Store"] = ConfigurationBuilder.StoreName, ["TransactionID"] = transactionId, ["Payload"] = payload ?? "" }
                 .ToString(Newtonsoft.Json.Formatting.None);

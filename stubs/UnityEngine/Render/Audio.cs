@@ -24,13 +24,13 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f, spatialBlend, minDistance = 1f, maxDistance = 500f;
-        public bool loop, mute, playOnAwake = true, bypassReverbZones;
+        public bool loop, playOnAwake = true, bypassReverbZones;
         public AudioRolloffMode rolloffMode;
         public AudioMixerGroup outputAudioMixerGroup;
         public AudioClip lastOneShot;
         public int playCount;
         bool playing, paused;
-        float start, pausedAt, oneShotEnd = float.NegativeInfinity;
+        float start, oneShotEnd = float.NegativeInfinity;
 
         static float Now => Time.unscaledTime;
         float Duration => clip == null ? 0f : clip.length / Math.Max(Math.Abs(pitch), 1e-6f);
@@ -43,19 +43,12 @@ namespace UnityEngine
                 return playing || Now < oneShotEnd;
             }
         }
-        public float time
-        {
-            get { if (!playing) return 0f; float t = Math.Max(0f, (paused ? pausedAt : Now) - start) * Math.Abs(pitch); return loop && clip != null && clip.length > 0 ? t % clip.length : Math.Min(t, clip?.length ?? 0f); }
-            set { float now = paused ? pausedAt : Now; start = now - value / Math.Max(Math.Abs(pitch), 1e-6f); }
-        }
         public void Play() => PlayDelayed(0f);
-        public void Play(ulong delaySamples) => PlayDelayed(clip != null && clip.frequency > 0 ? (float)delaySamples / clip.frequency : 0f);
         public void PlayDelayed(float delay)
         {
             if (clip == null) return;
             playing = true; paused = false; start = Now + delay; playCount++;
         }
-        public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
         public void PlayOneShot(AudioClip c, float volumeScale)
         {
             if (c == null) return;
@@ -63,8 +56,6 @@ namespace UnityEngine
             oneShotEnd = Math.Max(oneShotEnd, Now + c.length / Math.Max(Math.Abs(pitch), 1e-6f));
         }
         public void Stop() { playing = false; paused = false; oneShotEnd = float.NegativeInfinity; }
-        public void Pause() { if (playing && !paused) { paused = true; pausedAt = Now; } }
-        public void UnPause() { if (paused) { paused = false; start += Now - pausedAt; } }
     }
 }
 

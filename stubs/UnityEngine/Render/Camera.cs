@@ -12,25 +12,21 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-        public float depth;
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public Rect rect = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture;
-        float? _aspect;
 
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.activeInHierarchy && c.CompareTag("MainCamera"));
-        public static Camera current;
 
         int TargetW => targetTexture != null ? targetTexture.width : Screen.width;
         int TargetH => targetTexture != null ? targetTexture.height : Screen.height;
         public Rect pixelRect
         {
             get => new Rect(rect.x * TargetW, rect.y * TargetH, rect.width * TargetW, rect.height * TargetH);
-            set => rect = new Rect(value.x / TargetW, value.y / TargetH, value.width / TargetW, value.height / TargetH);
         }
-        public float aspect { get => _aspect ?? (pixelRect.height > 0 ? pixelRect.width / pixelRect.height : 1f); set => _aspect = value; }
+        public float aspect => pixelRect.height > 0 ? pixelRect.width / pixelRect.height : 1f;
 
         float HalfH(float dist) => orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * dist;
 

@@ -25,37 +25,22 @@ namespace UnityEngine
             set { sharedMaterials = value; for (int i = 0; i < _own.Length; i++) _own[i] = true; }
         }
         void Own(int i) { if (!_own[i] && _shared[i] != null) _shared[i] = new Material(_shared[i]); _own[i] = true; }
-        protected virtual Mesh LocalMesh => GetComponent<MeshFilter>()?.sharedMesh;
-        // World AABB of the mesh's bounds (a unit box where there is no mesh) through the transform.
-        public Bounds bounds
-        {
-            get
-            {
-                var m = LocalMesh;
-                var lb = m != null && m.vertexCount > 0 ? m.bounds : new Bounds(Vector3.zero, Vector3.one);
-                return Physics.WorldBox(transform, lb.center, lb.size);
-            }
-        }
     }
 
     public class MeshRenderer : Renderer { }
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh;
-        protected override Mesh LocalMesh => sharedMesh;
     }
 
     public class MeshFilter : Component
     {
         Mesh _mesh;
         bool _own;
-        public Mesh sharedMesh { get => _mesh; set { _mesh = value; _own = false; } }
         // Reading mesh gives this filter its own copy (a new empty mesh where there is none), as in Unity.
         public Mesh mesh
         {
             get { if (_mesh == null) { _mesh = new Mesh(); _own = true; } else if (!_own) { _mesh = _mesh.Copy(); _own = true; } return _mesh; }
-            set { _mesh = value; _own = true; }
         }
     }
 

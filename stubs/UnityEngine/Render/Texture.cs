@@ -8,21 +8,17 @@ namespace UnityEngine
     public class Texture : Object
     {
         protected int w, h;
-        public virtual int width { get => w; set => w = value; }
-        public virtual int height { get => h; set => h = value; }
+        public virtual int width { get => w; }
+        public virtual int height { get => h; }
     }
 
-    public class RenderTexture : Texture
-    {
-        public int depth;
-        public RenderTexture(int width, int height, int depth) { w = width; h = height; this.depth = depth; name = ""; }
-    }
+    public class RenderTexture : Texture { }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { name = ""; w = width; h = height; }
-        public override int width { get => w; set { } }
-        public override int height { get => h; set { } }
+        public override int width { get => w; }
+        public override int height { get => h; }
         public void Compress(bool highQuality) { }
 
         // Writes a blank (transparent) 8-bit RGBA PNG of the texture's size.
