@@ -20,12 +20,8 @@ namespace Deema
         public delegate void OnVideoReadyDelegate();
 
         internal string placementId;
-        internal bool preloadDisabled;
         internal Action<bool> onComplete;
-        internal Action<Exception> onError;
         internal OnVideoReadyDelegate onReady;
-        internal Action onDismiss;
-        internal Action onCancel;
 
         public BuilderVideo SetPlacementId(string placementId)
         {
@@ -35,17 +31,13 @@ namespace Deema
 
         public BuilderVideo SetPreloadDisabled(bool disabled)
         {
-            preloadDisabled = disabled;
             return this;
         }
 
         public BuilderVideo SetVideoCallback(Action<bool> onComplete, Action<Exception> onError, OnVideoReadyDelegate onReady, Action onDismiss, Action onCancel)
         {
             this.onComplete = onComplete;
-            this.onError = onError;
             this.onReady = onReady;
-            this.onDismiss = onDismiss;
-            this.onCancel = onCancel;
             return this;
         }
 

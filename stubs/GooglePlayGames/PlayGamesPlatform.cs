@@ -84,7 +84,6 @@ namespace GooglePlayGames
     {
         public bool authenticated { get; internal set; }
         public string id { get { return authenticated ? PlayGamesPlatform.LocalPlayerId : string.Empty; } }
-        public string userName { get { return authenticated ? "Local Player" : string.Empty; } }
 
         public void Authenticate(Action<bool> callback)
         {

@@ -32,8 +32,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
         bool IsOpen { get; }
         string Filename { get; }
         string Description { get; }
-        TimeSpan TotalTimePlayed { get; }
-        DateTime LastModifiedTimestamp { get; }
     }
 
     public interface ISavedGameClient

@@ -41,7 +41,7 @@ public class BetterList<T>
     public T[] buffer = new T[8];
     public int size;
 
-    public T this[int i] { get { return buffer[i]; } set { buffer[i] = value; } }
+    public T this[int i] { get { return buffer[i]; } }
 
     public IEnumerator<T> GetEnumerator()
     {

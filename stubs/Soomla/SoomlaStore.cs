@@ -15,14 +15,10 @@ namespace Soomla.Store
 {
     public class VirtualItem
     {
-        public string Name;
-        public string Description;
         public string ItemId;
 
         protected VirtualItem(string name, string description, string itemId)
         {
-            Name = name;
-            Description = description;
             ItemId = itemId;
         }
 
@@ -70,17 +66,7 @@ namespace Soomla.Store
         }
     }
 
-    public class VirtualCategory
-    {
-        public string Name;
-        public List<string> GoodItemIds;
-
-        public VirtualCategory(string name, List<string> goodItemIds)
-        {
-            Name = name;
-            GoodItemIds = goodItemIds;
-        }
-    }
+    public class VirtualCategory { }
 
     public abstract class PurchaseType { }
 
@@ -95,24 +81,20 @@ namespace Soomla.Store
     public class MarketItem
     {
         public string ProductId;
-        public double Price;
         // Filled by the market's price details; the stand-in market has none, so it stays empty.
         public string MarketPriceAndCurrency = "";
 
         public MarketItem(string productId, double price)
         {
             ProductId = productId;
-            Price = price;
         }
     }
 
     public interface IStoreAssets
     {
-        int GetVersion();
         VirtualCurrency[] GetCurrencies();
         VirtualGood[] GetGoods();
         VirtualCurrencyPack[] GetCurrencyPacks();
-        VirtualCategory[] GetCategories();
     }
 
     public class VirtualItemNotFoundException : Exception
@@ -176,11 +158,6 @@ namespace Soomla.Store
 
     public static class StoreInventory
     {
-        public static void BuyItem(string itemId)
-        {
-            BuyItem(itemId, "");
-        }
-
         public static void BuyItem(string itemId, string payload)
         {
             var market = (StoreInfo.GetItemByItemId(itemId) as PurchasableVirtualItem)?.PurchaseType as PurchaseWithMarket;

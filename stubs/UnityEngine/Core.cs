@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float t, ut, dt, udt, fixedT, levelStart;
+        internal static float t, ut, dt, udt, fixedT;
         internal static int frames;
         internal static bool inFixed;
         public static float time => inFixed ? fixedT : t;
@@ -58,8 +58,6 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { Arabic = 1, Chinese = 6, English = 10, French = 14, German = 15, Russian = 30, Spanish = 34, Turkish = 37, Unknown = 42 }
 
     public static class Application
     {

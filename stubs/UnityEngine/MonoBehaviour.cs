@@ -99,7 +99,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + gameObject.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = this, root = routine, name = name };
+            var co = new Coroutine { owner = this, name = name };
             co.stack.Push(routine);
             StandInPlayer.routines.Add(co);
             co.Step();
@@ -132,7 +132,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal string name;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;

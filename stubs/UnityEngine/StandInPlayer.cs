@@ -35,8 +35,6 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
         public static string Version = "1.0";
         public static string Identifier = "com.example.game";
-        public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static SystemLanguage Language = SystemLanguage.English;
 
         public static void SetDataPath(string path)
         {
@@ -85,7 +83,6 @@ namespace UnityEngine
                     if (!g.destroyed && g.transform.parentT == null && !g.dontDestroy) g.DestroyNow();
             var scene = new Scene(scenes[index].name, index);
             SceneManager.active = scene;
-            Time.levelStart = Time.t;
             defer++;
             try { scenes[index].build(); }
             catch (Exception e) { Debug.LogException(e); }

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         internal readonly string className;
         internal readonly object[] ctorArgs;
-        internal readonly Dictionary<string, object> fields = new Dictionary<string, object>();
         internal AndroidJavaObject(string className, bool record, object[] args)
         {
             this.className = className; ctorArgs = args ?? new object[0];
@@ -56,7 +55,6 @@ namespace UnityEngine
         public static int VersionCode
         {
             get { if (versionCode == null) { var d = new string((Application.version ?? "").Where(char.IsDigit).ToArray()); versionCode = int.TryParse(d, out var v) ? v : 1; } return versionCode.Value; }
-            set => versionCode = value;
         }
 
         public static Dictionary<string, object> Prefs

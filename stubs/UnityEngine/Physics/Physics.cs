@@ -80,12 +80,6 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint
-    {
-        public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
-    }
-
     public class Collision
     {
         public Collider collider;
@@ -93,12 +87,11 @@ namespace UnityEngine
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider?.transform;
         public Vector3 relativeVelocity;
-        public ContactPoint[] contacts = new ContactPoint[0];
     }
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
+        public Vector3 point;
         public float distance;
         public Collider collider;
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
@@ -172,20 +165,11 @@ namespace UnityEngine
 
         static Collision MakeCollision(Collider self, Collider other)
         {
-            Bounds s = self.bounds, o = other.bounds;
-            Vector3 lo = Vector3.Max(s.min, o.min), hi = Vector3.Min(s.max, o.max), normal = Vector3.zero;
-            float best = float.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                float depth = hi[i] - lo[i];
-                if (depth < best) { best = depth; normal = Vector3.zero; normal[i] = s.center[i] >= o.center[i] ? 1 : -1; }
-            }
             Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
             return new Collision
             {
                 collider = other,
-                relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero),
-                contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = normal, thisCollider = self, otherCollider = other } }
+                relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero)
             };
         }
 
@@ -215,14 +199,7 @@ namespace UnityEngine
                 var b = c.bounds;
                 if (b.Contains(ray.origin) || !b.IntersectRay(ray, out float d) || d > maxDistance) continue;
                 var p = ray.GetPoint(d);
-                Vector3 n = Vector3.zero; float best = float.PositiveInfinity;
-                for (int i = 0; i < 3; i++)
-                {
-                    float dl = Math.Abs(p[i] - b.min[i]), dh = Math.Abs(p[i] - b.max[i]);
-                    if (dl < best) { best = dl; n = Vector3.zero; n[i] = -1; }
-                    if (dh < best) { best = dh; n = Vector3.zero; n[i] = 1; }
-                }
-                hits.Add(new RaycastHit { point = p, normal = n, distance = d, collider = c });
+                hits.Add(new RaycastHit { point = p, distance = d, collider = c });
             }
             return hits.ToArray();
         }

@@ -62,7 +62,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; private set; }
         // The stand-in store has no price details, so the metadata is empty.
         public ProductMetadata metadata { get; } = new ProductMetadata("", "", "", "", 0);
-        public bool availableToPurchase { get; } = true;
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
         public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
@@ -86,8 +85,6 @@ namespace UnityEngine.Purchasing
         internal PurchaseEventArgs(Product product) { purchasedProduct = product; }
     }
 
-    public interface IStoreExtension { }
-
     public interface IExtensionProvider { }
 
     public interface IStoreController
@@ -99,7 +96,6 @@ namespace UnityEngine.Purchasing
     {
         void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
-        void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
     }
 

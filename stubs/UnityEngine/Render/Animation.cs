@@ -5,16 +5,14 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 
-    // Parameters and the last Play request are kept and can be read back.
+    // Parameters are kept.
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public float speed = 1f;
-        public string currentState;
-        public int rebindCount;
         public void SetTrigger(string name) => parameters[name] = true;
         public void ResetTrigger(string name) => parameters[name] = false;
-        public void Rebind() { parameters.Clear(); currentState = null; rebindCount++; }
+        public void Rebind() => parameters.Clear();
     }
 
     public class Animation : Behaviour { }

@@ -27,7 +27,6 @@ namespace UnityEngine
         public bool loop, playOnAwake = true, bypassReverbZones;
         public AudioRolloffMode rolloffMode;
         public AudioMixerGroup outputAudioMixerGroup;
-        public AudioClip lastOneShot;
         public int playCount;
         bool playing, paused;
         float start, oneShotEnd = float.NegativeInfinity;
@@ -52,7 +51,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c, float volumeScale)
         {
             if (c == null) return;
-            lastOneShot = c; playCount++;
+            playCount++;
             oneShotEnd = Math.Max(oneShotEnd, Now + c.length / Math.Max(Math.Abs(pitch), 1e-6f));
         }
         public void Stop() { playing = false; paused = false; oneShotEnd = float.NegativeInfinity; }

@@ -22,6 +22,5 @@ namespace UnityEngine.UI
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEngine.Events.UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 }

@@ -26,11 +26,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
+    public interface IUserProfile { }
 
     public interface ILocalUser : IUserProfile
     {
@@ -58,8 +54,6 @@ namespace UnityEngine.SocialPlatforms
         class LocalUser : ILocalUser
         {
             public bool authenticated { get; private set; }
-            public string userName { get { return "Local User"; } }
-            public string id { get { return "0"; } }
 
             public void Authenticate(Action<bool> callback)
             {
