@@ -83,7 +83,6 @@ namespace UnityEngine
 
         // ---- coroutines ----
         public Coroutine StartCoroutine(IEnumerator routine) => Begin(routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = FindMethods(GetType(), methodName).FirstOrDefault(x => typeof(IEnumerator).IsAssignableFrom(x.ReturnType));
@@ -100,14 +99,13 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + gameObject.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = this, root = routine, name = name };
+            var co = new Coroutine { owner = this, name = name };
             co.stack.Push(routine);
             StandInPlayer.routines.Add(co);
             co.Step();
             return co;
         }
 
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Mine()) if (c.root == routine) c.done = true; }
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
         public void StopCoroutine(string methodName) { foreach (var c in Mine()) if (c.name == methodName) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in Mine()) c.done = true; }
@@ -134,7 +132,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal string name;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
@@ -212,9 +209,7 @@ namespace UnityEngine
     {
         internal bool done;
         public bool isDone => done;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
-        internal void Finish() { done = true; completed?.Invoke(this); }
+        internal void Finish() { done = true; }
     }
 
     public class ResourceRequest : AsyncOperation

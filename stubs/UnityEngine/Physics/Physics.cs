@@ -47,7 +47,6 @@ namespace UnityEngine
             set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
         }
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
         public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
         public void Sleep() { _v = _w = Vector3.zero; sleeping = true; }
         public void WakeUp() => sleeping = false;
@@ -60,7 +59,6 @@ namespace UnityEngine
             _ => f
         };
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) { if (!isKinematic) velocity += Delta(f, mass, mode); }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
         // No inertia tensor is kept: torque is divided by mass.
         public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += Delta(t, mass, mode); }
         public void AddForceAtPosition(Vector3 f, Vector3 pos, ForceMode mode = ForceMode.Force) { AddForce(f, mode); AddTorque(Vector3.Cross(pos - worldCenterOfMass, f), mode); }
@@ -82,12 +80,6 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint
-    {
-        public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
-    }
-
     public class Collision
     {
         public Collider collider;
@@ -95,15 +87,13 @@ namespace UnityEngine
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider?.transform;
         public Vector3 relativeVelocity;
-        public ContactPoint[] contacts = new ContactPoint[0];
     }
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
+        public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform => collider != null ? collider.transform : null;
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
@@ -175,20 +165,11 @@ namespace UnityEngine
 
         static Collision MakeCollision(Collider self, Collider other)
         {
-            Bounds s = self.bounds, o = other.bounds;
-            Vector3 lo = Vector3.Max(s.min, o.min), hi = Vector3.Min(s.max, o.max), normal = Vector3.zero;
-            float best = float.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                float depth = hi[i] - lo[i];
-                if (depth < best) { best = depth; normal = Vector3.zero; normal[i] = s.center[i] >= o.center[i] ? 1 : -1; }
-            }
             Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
             return new Collision
             {
                 collider = other,
-                relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero),
-                contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = normal, thisCollider = self, otherCollider = other } }
+                relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero)
             };
         }
 
@@ -218,14 +199,7 @@ namespace UnityEngine
                 var b = c.bounds;
                 if (b.Contains(ray.origin) || !b.IntersectRay(ray, out float d) || d > maxDistance) continue;
                 var p = ray.GetPoint(d);
-                Vector3 n = Vector3.zero; float best = float.PositiveInfinity;
-                for (int i = 0; i < 3; i++)
-                {
-                    float dl = Math.Abs(p[i] - b.min[i]), dh = Math.Abs(p[i] - b.max[i]);
-                    if (dl < best) { best = dl; n = Vector3.zero; n[i] = -1; }
-                    if (dh < best) { best = dh; n = Vector3.zero; n[i] = 1; }
-                }
-                hits.Add(new RaycastHit { point = p, normal = n, distance = d, collider = c });
+                hits.Add(new RaycastHit { point = p, distance = d, collider = c });
             }
             return hits.ToArray();
         }
@@ -239,11 +213,6 @@ namespace UnityEngine
             hitInfo = all.OrderBy(h => h.distance).First();
             return true;
         }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Raycast(ray, out _, maxDistance, layerMask, q);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
-            Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, q);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
-            Raycast(new Ray(origin, direction), out _, maxDistance, layerMask, q);
         // The colliders whose world box overlaps the box (boxes are axis-aligned here, so the orientation is not used).
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         {
