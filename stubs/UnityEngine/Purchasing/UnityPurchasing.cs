@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a store that answers unpaid. Initialize succeeds a frame later
 // with the configured products; a purchase started with InitiatePurchase never completes by itself, only a test's
-// call to UnityPurchasing.StandInCompletePurchase or StandInFailPurchase reports its end.
+// call to UnityPurchasing.StandInCompletePurchase reports its end.
 using System;
 using System.Collections;
 using System.Collections.Generic;
