@@ -118,7 +118,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ThreeStarsOnEveryLevelOfASeasonMakeItPerfectAndALockedLevelDoesNotStart()
+        public void ThreeStarsOnEveryLevelOfASeasonMakeItPerfectAndALockedLevelIsNotSelected()
         {
             if (Isolated.Run(this))
                 return;
@@ -126,8 +126,8 @@ namespace Game.Tests
             LevelDataController controller = new LevelDataController();
             Assert.False(new LevelDataEntity { CurrentID = 99 }.NextLevelExists());
 
-            LevelDataView.Instance.StartGame(LevelDatabase.Instance.StoryLevels[1], false);
-            Assert.Equal("MainMenu", LevelChange.LoadedLevelName);
+            Buttons(panel)[1].Button.SendMessage("OnClick");
+            Assert.Equal(LevelDatabase.Instance.StoryLevels[0].LevelId, controller.Data.CurrentID);
 
             for (int i = 0; i < 10; i++)
             {

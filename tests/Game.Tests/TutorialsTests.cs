@@ -139,7 +139,10 @@ namespace Game.Tests
             UserManager.Instance.userProfile.PrimaryLearned = true;
             GameSettings.Data.AccerationType = AccelerationType.Manual;
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainMenu"), 600));
-            LevelDataView.Instance.StartGame(LevelDatabase.Instance.StoryLevels[0], false);
+            UIRoot root = UnityEngine.Object.FindObjectOfType<UIRoot>();
+            Assert.True(StandInPlayer.RunUntil(() => root.GetComponentInChildren<GaragePanel>() != null, 60));
+            Click(root.GetComponentsInChildren<GameModeButton>().First(button => button.name == "StoryModeButton"));
+            Click(root.GetComponentInChildren<LevelSelectorPanel>().transform.Find("StartButton"));
             CloseLevelMessages();
             StandInPlayer.RunFrames(40);
             Vector3 position = GameObject.FindWithTag("Player").transform.position;
