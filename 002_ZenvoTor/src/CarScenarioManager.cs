@@ -529,8 +529,7 @@ public class CarScenarioManager : MonoBehaviour
             GameManager.Instance.Resume();
             FindObjectOfType<InGameSoundManager>().SetSoundObjectsState(true);
             // Then the current missions, evaluated at the level's end.
-            MissionEntity missions = new MissionController().Data;
-            EzMissionMessageBox.Show(missions.CurrentIndexes.Select(i => missions.MissionStatuses[i]).ToArray());
+            EzMissionMessageBox.Show(new MissionController().Data.GetCurrentMissions());
         };
     }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -60,8 +59,7 @@ public class HUDDisplay : MonoBehaviour
     /// </summary>
     void ShowMissions()
     {
-        MissionEntity data = new MissionController().Data;
-        _missions = data.CurrentIndexes.Select(i => data.MissionStatuses[i]).ToArray();
+        _missions = new MissionController().Data.GetCurrentMissions();
         DutyPageList.Init(_missions);
         GameManager.Instance.Pause();
         EzDutyMessageBox.Show(_missions, GameManager.Instance.GetGameModeDesc(), Localization.Get("MISSION_MESSAGE"), GameManager.Instance.GetGameModeTitle())

@@ -12,6 +12,14 @@ public class MissionEntity
     public MissionStatus[] MissionStatuses = new MissionStatus[0];
 
     /// <summary>
+    /// The missions of the three slots.
+    /// </summary>
+    public MissionStatus[] GetCurrentMissions()
+    {
+        return CurrentIndexes.Select(i => MissionStatuses[i]).ToArray();
+    }
+
+    /// <summary>
     /// XP equal to the finished target is granted before the target grows, so the reward uses the
     /// old amount.
     /// </summary>

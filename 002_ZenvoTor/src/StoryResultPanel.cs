@@ -90,7 +90,7 @@ public class StoryResultPanel : MonoBehaviour
     {
         MissionController missions = new MissionController();
         MissionEntity data = missions.Data;
-        MissionStatus[] current = data.CurrentIndexes.Select(i => data.MissionStatuses[i]).ToArray();
+        MissionStatus[] current = data.GetCurrentMissions();
         foreach (MissionStatus mission in current)
         {
             if (mission.MissionType == MissionType.Fruit)
