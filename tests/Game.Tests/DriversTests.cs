@@ -44,12 +44,7 @@ namespace Game.Tests
             Transform levels = LevelDataView.Instance.transform.Find("LevelSelectorPanel");
             levels.GetComponentsInChildren<LevelButton>(true)[0].Button.SendMessage("OnClick");
             levels.Find("StartButton").SendMessage("OnClick");
-            EzDutyMessageBox box = null;
-            Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>()) != null && box.OkButton.Button.isEnabled, 300));
-            box.CenterButton.SendMessage("OnClick");
-            StandInPlayer.RunFrames(2);
-            UnityEngine.Object.FindObjectOfType<EzMissionMessageBox>().CenterButton.transform.Find("OkButton").SendMessage("OnClick");
-            StandInPlayer.RunFrames(2);
+            TestPlayer.CloseLevelMessages();
             return GameObject.FindWithTag("Player");
         }
 

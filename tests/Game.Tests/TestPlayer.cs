@@ -107,6 +107,19 @@ namespace Game.Tests
             return GameObject.FindWithTag("Player");
         }
 
+        /// <summary>
+        /// Taps the story level's duty box once its OK is free, then the missions' box.
+        /// </summary>
+        public static void CloseLevelMessages()
+        {
+            EzDutyMessageBox box = null;
+            Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>()) != null && box.OkButton.Button.isEnabled, 300));
+            box.CenterButton.SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+            UnityEngine.Object.FindObjectOfType<EzMissionMessageBox>().CenterButton.transform.Find("OkButton").SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+        }
+
         public static string RunHost(params string[] args)
         {
             string dll = typeof(Host.Program).Assembly.Location;

@@ -35,17 +35,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Taps the story level's duty box once its OK is free, then the missions' box.
-        /// </summary>
-        static void CloseLevelMessages()
-        {
-            EzDutyMessageBox box = null;
-            Assert.True(StandInPlayer.RunUntil(() => (box = UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>()) != null && box.OkButton.Button.isEnabled, 300));
-            Click(box.CenterButton);
-            Click(UnityEngine.Object.FindObjectOfType<EzMissionMessageBox>().CenterButton.transform.Find("OkButton"));
-        }
-
-        /// <summary>
         /// Two runs, each in its own context, on one data folder: the second is the next start.
         /// </summary>
         [Fact]
@@ -143,7 +132,7 @@ namespace Game.Tests
             Assert.True(StandInPlayer.RunUntil(() => root.GetComponentInChildren<GaragePanel>() != null, 60));
             Click(root.GetComponentsInChildren<GameModeButton>().First(button => button.name == "StoryModeButton"));
             Click(root.GetComponentInChildren<LevelSelectorPanel>().transform.Find("StartButton"));
-            CloseLevelMessages();
+            TestPlayer.CloseLevelMessages();
             StandInPlayer.RunFrames(40);
             Vector3 position = GameObject.FindWithTag("Player").transform.position;
             TrafficAI car = UnityEngine.Object.FindObjectOfType<TrafficManager>().CarPool.Take().GetComponent<TrafficAI>();
@@ -215,7 +204,7 @@ namespace Game.Tests
             Assert.False(UITopCollider.Instance.Activated);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 60));
             Assert.Equal(GameMode.Career, GameManager.Instance.GameMode);
-            CloseLevelMessages();
+            TestPlayer.CloseLevelMessages();
 
             LevelChange.LoadLevelAsync("MainMenu");
             Assert.True(StandInPlayer.RunUntil(() => loaded.Count(scene => scene == "MainMenu") == 2, 60));
