@@ -167,6 +167,7 @@ public class CarDataView : MonoBehaviour
 
         EzMessageBox.ShowBuyMessage(carData.Describe, Localization.Get(carData.LocalizationKey), mode.ResourceType, mode.Price, mode.PurchaseType).OnResult = button =>
         {
+            UI3dCamera.Instance.SetState(false);
             if (button == EzMessageBox.Buttons.YesButton) PayForCar(mode);
         };
     }

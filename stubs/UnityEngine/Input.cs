@@ -8,7 +8,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public Vector2 position { get; }
+        public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
         public TouchPhase phase { get; set; }
@@ -21,6 +21,7 @@ namespace UnityEngine
         internal static bool[] mouse = new bool[3];
         internal static readonly List<Touch> touchList = new List<Touch>();
         internal static Vector3 mousePos;
+        internal static Vector3 tilt;
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
@@ -29,7 +30,7 @@ namespace UnityEngine
         public static int touchCount => touchList.Count;
         public static Touch[] touches => touchList.ToArray();
         public static Touch GetTouch(int index) => touchList[index];
-        public static Vector3 acceleration { get; }
+        public static Vector3 acceleration => tilt;
     }
 
     public enum KeyCode

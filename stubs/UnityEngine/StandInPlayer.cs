@@ -207,5 +207,9 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool down) { if (down) Input.keys.Add(key); else Input.keys.Remove(key); }
         public static void SetTouches(params Touch[] touches) { Input.touchList.Clear(); Input.touchList.AddRange(touches); }
+        public static void SetAcceleration(Vector3 tilt) { Input.tilt = tilt; }
+        public static void SetMouseButton(int button, bool down) { Input.mouse[button] = down; }
+        public static void SetMousePosition(Vector3 position) { Input.mousePos = position; }
+        public static void SetAxis(string axisName, float value) { Input.axes[axisName] = value; }
     }
 }

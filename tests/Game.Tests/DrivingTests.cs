@@ -62,6 +62,55 @@ namespace Game.Tests
             Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 200));
         }
 
+        /// <summary>
+        /// From the menu, taps the settings' steering toggle, starts an endless game with the gas
+        /// held, and leans the truck to the right for half a second, then as long to the left:
+        /// it moves right, then comes back.
+        /// </summary>
+        static void SteerAfterSteeringTaps(int taps, System.Action<int> lean)
+        {
+            List<string> loaded = TestPlayer.StartMenu();
+            for (int i = 0; i < taps; i++)
+                LevelDataView.Instance.GetComponentInChildren<SettingsPanel>().SteeringToggle.SendMessage("OnClick");
+            GameObject truck = TestPlayer.StartEndlessGame(loaded);
+            HUDInput input = HUDPanel.Instance.HudInput;
+            Assert.False(input.LeftSteerButton.activeSelf || input.RightSteerButton.activeSelf);
+            input.GasButton.SendMessage("OnPress", true);
+            StandInPlayer.RunFrames(60);
+            float x = truck.transform.position.x;
+            foreach (int side in new[] { 1, -1 })
+            {
+                lean(side);
+                StandInPlayer.RunFrames(15);
+                lean(0);
+                if (side > 0)
+                    Assert.True(truck.transform.position.x > x + 1);
+            }
+            Assert.True(Mathf.Abs(truck.transform.position.x - x) < 0.5f);
+        }
+
+        [Fact]
+        public void WithTiltSteeringTheTruckFollowsThePhonesTilt()
+        {
+            if (Isolated.Run(this))
+                return;
+            SteerAfterSteeringTaps(1, side => StandInPlayer.SetAcceleration(new Vector3(side * 0.5f, 0, 0)));
+        }
+
+        [Fact]
+        public void WithTouchSteeringTheTruckFollowsATouchOnEitherHalfOfTheScreen()
+        {
+            if (Isolated.Run(this))
+                return;
+            SteerAfterSteeringTaps(2, side =>
+            {
+                if (side == 0)
+                    StandInPlayer.SetTouches();
+                else
+                    StandInPlayer.SetTouches(new Touch { position = new Vector2(side > 0 ? Screen.width - 100 : 100, Screen.height / 2) });
+            });
+        }
+
         [Fact]
         public void HittingObstaclesUntilNoHealthIsLeftWrecksTheTruckAndKeepsTheDistanceRecord()
         {

@@ -60,8 +60,15 @@ namespace Game.Tests
             GameObject cars = StartInPanel<CarsPanel>(TestPlayer.SharedDataFolder);
             ShowSepache(cars);
 
+            // The buy box shows the car through the showroom camera, which either answer turns off.
+            Click(CarDataView.Instance.BuyButton);
+            Assert.True(UI3dCamera.Instance.gameObject.activeSelf);
+            Click(UnityEngine.Object.FindObjectsOfType<EzMessageBox>().First(box => box.BuyButton != null).CloseButton);
+            Assert.False(UI3dCamera.Instance.gameObject.activeSelf);
+            Assert.False(Saved().GetCar("Sepache").Available);
             Click(CarDataView.Instance.BuyButton);
             Click(UnityEngine.Object.FindObjectsOfType<EzMessageBox>().First(box => box.BuyButton != null).BuyButton);
+            Assert.False(UI3dCamera.Instance.gameObject.activeSelf);
 
             Assert.Equal(25000 - 20000, (int)UserResource.Instance.CoinCount);
             Assert.True(Saved().GetCar("Sepache").Available);
