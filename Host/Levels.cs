@@ -68,6 +68,7 @@ namespace Host
             LevelDatabase database = new GameObject("LevelDatabase").AddComponent<LevelDatabase>();
             database.SeasonPrefabs = new[] { new DynamicGameObject { name = "Season1", Address = "Seasons/Season1" } };
             database.StoryLevels = new StoryLevel[StoryLevelCount];
+            database.MaxLevelAvailable = StoryLevelCount;
             for (int i = 0; i < StoryLevelCount; i++)
             {
                 database.StoryLevels[i] = new StoryLevel

@@ -154,14 +154,14 @@ namespace Host
             manager.SideObstaclePlacer = Placer<SideObstaclePlacer>(managerObject, () => Obstacle("SideObstacle", DamageObjectOnHit.DamageType.BendToWall), 30);
             manager.FruitBoxPlacer = Placer<FruitBoxPlacer>(managerObject, () => Item<FruitBox>("FruitBox"), 10);
             manager.FuelPlacer = Placer<FuelPlacer>(managerObject, () => Item<BoxCollider>("Fuel", "Fuel"), 6);
-            manager.PolicePlacer = Placer<PolicePlacer>(managerObject, Police, 4);
+            manager.PolicePlacer = Placer<PolicePlacer>(managerObject, Police, 6);
             manager.PolicePlacer.PlaceRange = new IntRange(1, 2);
             manager.NoHornPlacer = Placer<NoHornPlacer>(managerObject, () => Item<BoxCollider>("NoHornSign"), 2);
             manager.NoHornPlacer.PlaceRange = new IntRange(2, 4);
             manager.SpeedLimitPlacer = Placer<SpeedLimitPlacer>(managerObject, () => Item<BoxCollider>("SpeedLimitSign"), 2);
             manager.BonusPlacer = Placer<BonusPlacer>(managerObject, () => Bonus<Coin>("CoinLine", 1), 6);
             manager.BonusPlacer.ObjectPool.Prefabs = new[] { manager.BonusPlacer.ObjectPool.Prefabs[0], new Pool.PoolPrefab { Prefab = StandInPlayer.MakePrefab(() => Bonus<Gem>("Gem", 1)), Count = 2 } };
-            manager.BigCoinPlacer = Placer<BigCoinPlacer>(managerObject, () => Bonus<Coin>("BigCoin", 10), 2);
+            manager.BigCoinPlacer = Placer<BigCoinPlacer>(managerObject, () => Bonus<Coin>("BigCoin", 10), 4);
             manager.BigCoinPlacer.HealthPrefab = new Pool.PoolPrefab { Prefab = StandInPlayer.MakePrefab(() => Bonus<HealthItem>("Health", 0)), Count = 1 };
             int seasons = LevelDatabase.Instance.SeasonPrefabs.Length;
             manager.BigCoinPlacer.PowerupItems = new Pool.PoolPrefab[seasons];

@@ -100,6 +100,7 @@ namespace Host
         static GameObject PanelButton(GaragePanel garage, string name, BlackBGPanel background, MainMenuPanel panel)
         {
             GameObject go = Prefabs.Clickable(Prefabs.Child(garage.gameObject, name), garage, "Close").gameObject;
+            go.AddComponent<UISprite>();
             EventDelegate show = new EventDelegate(background, "ShowPanel");
             show.parameters[0].value = panel;
             go.GetComponent<UIButton>().onClick.Add(show);

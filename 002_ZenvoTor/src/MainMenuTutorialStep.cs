@@ -15,6 +15,7 @@ public class MainMenuTutorialStep : TutorialStep
     public bool DontHideMessage;
     bool result;
     bool isShowing;
+    EzTutorialMessageBox messageBox;
 
     public override void Init(CarMove carmove)
     {
@@ -37,7 +38,8 @@ public class MainMenuTutorialStep : TutorialStep
                 Pointer.gameObject.SetActive(true);
             }
 
-            EzTutorialMessageBox.Show(Message, DisableButton, Place, true).OnResult += OnResult;
+            messageBox = EzTutorialMessageBox.Show(Message, DisableButton, Place, true);
+            messageBox.OnResult += OnResult;
         }
 
         return result;
@@ -46,7 +48,11 @@ public class MainMenuTutorialStep : TutorialStep
 
     public void OnResult(EzMessageBox.Buttons button)
     {
-        // With DontHideMessage the marker and pointer stay visible into the next step.
+        // With DontHideMessage the message, marker and pointer stay visible into the next step.
+        if (messageBox != null && !DontHideMessage)
+        {
+            messageBox.gameObject.SetActive(false);
+        }
         if (Marker != null && !DontHideMessage)
         {
             Marker.gameObject.SetActive(false);

@@ -268,6 +268,55 @@ namespace Game.Tests
             Assert.True(UnityEngine.Object.FindObjectOfType<UpgradePanel>() != null);
         }
 
+        /// <summary>
+        /// Two runs on one data folder, the second the next start: the last level is passed, its
+        /// boss overtaken in the outer lane in each step, with no next level offered and its
+        /// missions evaluated; the next start's map shows each level's saved stars.
+        /// </summary>
+        [Fact]
+        public void PassingTheLastLevelOffersNoNextLevelAndTheNextStartsMapShowsTheSavedStars()
+        {
+            TestPlayer.SharedDataFolder = TestPlayer.NewDataFolder();
+            Isolated.Run(this, nameof(PassTheLastLevel));
+            Isolated.Run(this, nameof(TheMapShowsTheSavedStars));
+        }
+
+        public void PassTheLastLevel()
+        {
+            List<string> errors = new List<string>();
+            Application.logMessageReceived += (message, stack, type) =>
+            {
+                if (type == LogType.Exception)
+                    errors.Add(message);
+            };
+            StartStoryLevel(10, data: TestPlayer.SharedDataFolder);
+            for (int step = 0; step < 2; step++)
+            {
+                if (step > 0)
+                    CloseDutyMessage();
+                Transform boss = UnityEngine.Object.FindObjectOfType<OpponentMovementAI>().transform;
+                Assert.True(Drive(3, 100, float.MaxValue, () => truck.transform.position.z > boss.position.z + 20));
+                Assert.True(Drive(0, 20, float.MaxValue, () => load.AmountLoaded == 4));
+                float park = ParkPlace.ParkPlaces.Values.Select(place => place.transform.position.z).Where(z => z > truck.transform.position.z).Min();
+                Assert.True(Drive(6, 12, park - 22, () => load.Parked));
+            }
+            StoryResultPanel result = WaitForResult();
+            Assert.True(result.PassedRoot.gameObject.activeSelf);
+            Assert.False(result.NextLevelButton.activeSelf);
+            Assert.True(result.MissionResult.DutyPage.DutyItemList.Single(x => x.RelatedMissionType == MissionType.Discharge).IsDone);
+            Assert.Empty(errors);
+            StandInPlayer.Quit();
+        }
+
+        public void TheMapShowsTheSavedStars()
+        {
+            loaded = TestPlayer.StartMenu(TestPlayer.SharedDataFolder);
+            StandInPlayer.RunFrames(30);
+            int[] saved = new LevelDataController().Data.LevelsStatus.Select(level => level.RatedStars).ToArray();
+            Assert.Equal(10, saved.Count(stars => stars > 0));
+            Assert.Equal(saved, LevelDataView.Instance.GetComponentsInChildren<LevelButton>(true).Select(button => button.StarsSprites.Count(x => x.gameObject.activeSelf)));
+        }
+
         [Fact]
         public void StarsXpThatCrossesALevelShowsTheLevelUpBoxOnTheResultScreen()
         {

@@ -146,7 +146,7 @@ namespace Game.Tests
             GameManager.Instance.CurrentHealth = 100;
             Gas();
             HealthItem heart = null;
-            Assert.True(StandInPlayer.RunUntil(() => (heart = BigCoinPlacer.Instance.ObjectPool.UsedIndexes.Keys.Select(o => o.GetComponent<HealthItem>()).FirstOrDefault(h => h != null && h.transform.position.z > truck.transform.position.z + 30)) != null, 1500));
+            Assert.True(StandInPlayer.RunUntil(() => (heart = BigCoinPlacer.Instance.ObjectPool.UsedIndexes.Keys.Select(o => o.GetComponent<HealthItem>()).FirstOrDefault(h => h != null && h.transform.position.z > truck.transform.position.z + 30)) != null, 4500));
             Assert.Equal("BigCoin_Places", heart.transform.parent.parent.name);
             Assert.True(StandInPlayer.RunUntil(() => heart.transform.position.z < truck.transform.position.z + 8, 600));
             int health = GameManager.Instance.CurrentHealth;
@@ -154,8 +154,12 @@ namespace Game.Tests
             Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == health + 1, 60));
         }
 
+        /// <summary>
+        /// The police comes in its wave, and five kilometres, many times the tracks that the road
+        /// holds at once, go by with the road's pools giving out no more than they hold.
+        /// </summary>
         [Fact]
-        public void ThePoliceComesInItsWaveAndNoExceptionIsLogged()
+        public void ThePoliceComesInItsWaveAndFiveKilometresGoByWithNoExceptionLogged()
         {
             if (Isolated.Run(this))
                 return;
@@ -165,11 +169,17 @@ namespace Game.Tests
                 if (type == LogType.Exception)
                     errors.Add(message);
             };
-            TestPlayer.StartEndlessGame(TestPlayer.Start());
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             GameManager.Instance.CurrentHealth = 100;
             Gas();
             Assert.True(StandInPlayer.RunUntil(() => SpecialEventManager.Instance.PoliceIncoming.IsComming, 3000));
             Assert.Equal("PoliceIncomingAlarm", HUDPanel.Instance.AlarmSprite.spriteName);
+            for (int km = 1; km <= 5; km++)
+            {
+                truck.GetComponent<CarFuelManager>().CurrentFuel = 100;
+                Assert.True(StandInPlayer.RunUntil(() => truck.transform.position.z > km * 1000, 1200));
+            }
+            Assert.False(GameManager.Instance.GameEnded);
             Assert.Empty(errors);
         }
 

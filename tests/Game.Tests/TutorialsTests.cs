@@ -153,13 +153,16 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Waits for the walkthrough's highlight over its target, then clicks it.
+        /// Waits for the walkthrough's highlight over its target, with its step's message the only
+        /// one shown, then clicks it.
         /// </summary>
         static void ClickHighlight<T>(UIWidget target) where T : MainMenuTutorial
         {
             UISprite highlight = null;
             Assert.True(StandInPlayer.RunUntil(() => (highlight = UnityEngine.Object.FindObjectsOfType<T>().Select(t => t.SelectSprite).FirstOrDefault()) != null && highlight.gameObject.activeInHierarchy, 60));
             Assert.Equal(target.transform.position, highlight.transform.position);
+            StandInPlayer.RunFrames(2);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<EzTutorialMessageBox>());
             Click(highlight);
         }
 
@@ -175,6 +178,12 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
+            List<string> errors = new List<string>();
+            Application.logMessageReceived += (message, stack, type) =>
+            {
+                if (type == LogType.Exception)
+                    errors.Add(message);
+            };
             List<string> loaded = Start();
             UserProfile profile = UserManager.Instance.userProfile;
             profile.PrimaryLearned = true;
@@ -222,6 +231,7 @@ namespace Game.Tests
             Assert.True(new CarDataController().Data.GetCar("PrideVanet").Available);
             Assert.True(root.GetComponentInChildren<GaragePanel>() != null);
             Assert.False(UITopCollider.Instance.Activated);
+            Assert.Empty(errors);
         }
     }
 }
