@@ -41,7 +41,6 @@ namespace Host
             RewardsChild<DiscountInitializer>(uiRoot, "DiscountInitializer").DiscountManager = StandInPlayer.MakePrefab(() =>
             {
                 GameObject go = new GameObject("DiscountManager");
-                go.AddComponent<BoxCollider>();
                 DiscountManager discount = go.AddComponent<DiscountManager>();
                 Prefabs.Clickable(Prefabs.Child(go, "CloseButton"), discount, "Close");
                 return go;

@@ -5,6 +5,6 @@ public enum SfxEvent
     BuyItems,
     OkButton,
     Cheers,
-    ItemPurchased,
-    Confirm
+    ItemPurchased = BuyItems,
+    Confirm = OkButton
 }

@@ -208,8 +208,12 @@ namespace Game.Tests
             Assert.Equal("100/1000", xp.NextLevelXpLabel.text);
         }
 
+        /// <summary>
+        /// The menu's sounds: the level-up box cheers over lowered music and its OK plays the OK
+        /// sound; the car buy box's Yes plays the purchase sound.
+        /// </summary>
         [Fact]
-        public void MenuTurnsFarsiWithItsFontAndTheLevelUpCheersOverLoweredMusic()
+        public void MenuTurnsFarsiWithItsFontAndTheLevelUpCheersOverLoweredMusicAndTheBoxesButtonsPlayTheirSounds()
         {
             if (Isolated.Run(this)) return;
             TestPlayer.StartMenu();
@@ -222,6 +226,19 @@ namespace Game.Tests
             EzLevelupMessageBox box = EzLevelupMessageBox.Show(1, 2);
             Assert.True(StandInPlayer.RunUntil(() => SfxHelper.Instance.CheersSfx.IsPlaying && box.BeatSound.IsPlaying, 60));
             Assert.True(MasterAudioMixer.Instance.MusicSource.volume < 1);
+            Assert.False(SfxHelper.Instance.OkButton.IsPlaying);
+            box.CenterButton.SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => SfxHelper.Instance.OkButton.IsPlaying, 30));
+
+            TestPlayer.OpenGarage().Find("CarsButton").SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+            Object.FindObjectsOfType<CenterOnClickCars>().First(button => button.CarId == "Sepache").SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+            CarDataView.Instance.BuyButton.SendMessage("OnClick");
+            StandInPlayer.RunFrames(2);
+            Assert.False(SfxHelper.Instance.BuyItems.IsPlaying);
+            Object.FindObjectsOfType<EzMessageBox>().First(buyBox => buyBox.BuyButton != null).BuyButton.SendMessage("OnClick");
+            Assert.True(StandInPlayer.RunUntil(() => SfxHelper.Instance.BuyItems.IsPlaying, 30));
         }
 
         [Fact]
