@@ -283,12 +283,7 @@ namespace Game.Tests
 
         public void PassTheLastLevel()
         {
-            List<string> errors = new List<string>();
-            Application.logMessageReceived += (message, stack, type) =>
-            {
-                if (type == LogType.Exception)
-                    errors.Add(message);
-            };
+            List<string> errors = TestPlayer.LoggedExceptions();
             StartStoryLevel(10, data: TestPlayer.SharedDataFolder);
             for (int step = 0; step < 2; step++)
             {

@@ -163,12 +163,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            List<string> errors = new List<string>();
-            Application.logMessageReceived += (message, stack, type) =>
-            {
-                if (type == LogType.Exception)
-                    errors.Add(message);
-            };
+            List<string> errors = TestPlayer.LoggedExceptions();
             GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
             GameManager.Instance.CurrentHealth = 100;
             Gas();

@@ -120,6 +120,20 @@ namespace Game.Tests
             StandInPlayer.RunFrames(2);
         }
 
+        /// <summary>
+        /// The exceptions that the game logs from now on.
+        /// </summary>
+        public static List<string> LoggedExceptions()
+        {
+            List<string> errors = new List<string>();
+            Application.logMessageReceived += (message, stack, type) =>
+            {
+                if (type == LogType.Exception)
+                    errors.Add(message);
+            };
+            return errors;
+        }
+
         public static string RunHost(params string[] args)
         {
             string dll = typeof(Host.Program).Assembly.Location;

@@ -47,12 +47,7 @@ namespace Game.Tests
 
         public void PlayTheTutorialLevel()
         {
-            List<string> errors = new List<string>();
-            Application.logMessageReceived += (message, stack, type) =>
-            {
-                if (type == LogType.Exception)
-                    errors.Add(message);
-            };
+            List<string> errors = TestPlayer.LoggedExceptions();
             List<string> loaded = Start(TestPlayer.SharedDataFolder);
             GameSettings.Data.AccerationType = AccelerationType.Manual;
             Assert.True(StandInPlayer.RunUntil(() => loaded.Contains("MainLevel"), 600));
@@ -178,12 +173,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            List<string> errors = new List<string>();
-            Application.logMessageReceived += (message, stack, type) =>
-            {
-                if (type == LogType.Exception)
-                    errors.Add(message);
-            };
+            List<string> errors = TestPlayer.LoggedExceptions();
             List<string> loaded = Start();
             UserProfile profile = UserManager.Instance.userProfile;
             profile.PrimaryLearned = true;
