@@ -63,11 +63,11 @@ namespace Game.Tests
             // The buy box shows the car through the showroom camera, which either answer turns off.
             Click(CarDataView.Instance.BuyButton);
             Assert.True(UI3dCamera.Instance.gameObject.activeSelf);
-            Click(UnityEngine.Object.FindObjectsOfType<EzMessageBox>().First(box => box.BuyButton != null).CloseButton);
+            Click(TestPlayer.BuyBox().CloseButton);
             Assert.False(UI3dCamera.Instance.gameObject.activeSelf);
             Assert.False(Saved().GetCar("Sepache").Available);
             Click(CarDataView.Instance.BuyButton);
-            Click(UnityEngine.Object.FindObjectsOfType<EzMessageBox>().First(box => box.BuyButton != null).BuyButton);
+            Click(TestPlayer.BuyBox().BuyButton);
             Assert.False(UI3dCamera.Instance.gameObject.activeSelf);
 
             Assert.Equal(25000 - 20000, (int)UserResource.Instance.CoinCount);

@@ -110,7 +110,7 @@ namespace Game.Tests
                 cars.GetComponentsInChildren<CenterOnClickCars>().First(car => car.CarId == "Sepache").SendMessage("OnClick");
                 CarDataView.Instance.BuyButton.SendMessage("OnClick");
                 StandInPlayer.RunFrames(2);
-                Object.FindObjectsOfType<EzMessageBox>().First(box => box.BuyButton != null).BuyButton.SendMessage("OnClick");
+                TestPlayer.BuyBox().BuyButton.SendMessage("OnClick");
                 StandInPlayer.RunFrames(2);
                 Assert.Equal("Sepache", new CarDataController().Data.CurrentCarName);
                 Escape();
@@ -230,14 +230,13 @@ namespace Game.Tests
             box.CenterButton.SendMessage("OnClick");
             Assert.True(StandInPlayer.RunUntil(() => SfxHelper.Instance.OkButton.IsPlaying, 30));
 
-            TestPlayer.OpenGarage().Find("CarsButton").SendMessage("OnClick");
-            StandInPlayer.RunFrames(2);
+            Tap(TestPlayer.OpenGarage(), "CarsButton");
             Object.FindObjectsOfType<CenterOnClickCars>().First(button => button.CarId == "Sepache").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
             CarDataView.Instance.BuyButton.SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
             Assert.False(SfxHelper.Instance.BuyItems.IsPlaying);
-            Object.FindObjectsOfType<EzMessageBox>().First(buyBox => buyBox.BuyButton != null).BuyButton.SendMessage("OnClick");
+            TestPlayer.BuyBox().BuyButton.SendMessage("OnClick");
             Assert.True(StandInPlayer.RunUntil(() => SfxHelper.Instance.BuyItems.IsPlaying, 30));
         }
 

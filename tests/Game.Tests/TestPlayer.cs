@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -118,6 +119,14 @@ namespace Game.Tests
             StandInPlayer.RunFrames(2);
             UnityEngine.Object.FindObjectOfType<EzMissionMessageBox>().CenterButton.transform.Find("OkButton").SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
+        }
+
+        /// <summary>
+        /// The car buy box on screen: the message box with a buy button.
+        /// </summary>
+        public static EzMessageBox BuyBox()
+        {
+            return UnityEngine.Object.FindObjectsOfType<EzMessageBox>().First(box => box.BuyButton != null);
         }
 
         /// <summary>
