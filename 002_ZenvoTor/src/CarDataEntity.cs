@@ -47,11 +47,13 @@ public class CarDataEntity
 
     private CarStatus CreateCar(string carId)
 	{
-		// Because GetByCarName falls back, an unknown id stores the first car's name, and a second
-		// lookup with the same id adds another copy.
+		// GetByCarName falls back to the first car for an unknown id, so that car's own status is
+		// used rather than a copy stored under its name.
 		var carData = CarDatabase.Instance.GetByCarName(carId);
 		if (carData == null)
 			return null;
+		if (carData.Prefab.name != carId)
+			return GetCar(carData.Prefab.name);
 
         // Resize CarStatus
         Array.Resize(ref CarsStatus, CarsStatus.Length + 1);

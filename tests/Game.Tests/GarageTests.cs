@@ -86,6 +86,22 @@ namespace Game.Tests
             Assert.Equal(5000, (int)UserResource.Instance.CoinCount);
         }
 
+        /// <summary>
+        /// A save whose current car the catalogue no longer holds: the game uses the first car.
+        /// </summary>
+        [Fact]
+        public void ACurrentCarNoLongerSoldAddsNoCopiesOfTheFirstCar()
+        {
+            if (Isolated.Run(this))
+                return;
+            string data = TestPlayer.NewDataFolder();
+            StandInPlayer.SetDataPath(data);
+            new CarDataModel().SaveData(new CarDataEntity { CurrentCarName = "Removed" });
+            StartInPanel<GaragePanel>(data);
+
+            Assert.Single(Saved().CarsStatus);
+        }
+
         [Fact]
         public void WithTooFewCoinsBuyingACarShowsTheNotEnoughMessageAndTakesNothing()
         {
