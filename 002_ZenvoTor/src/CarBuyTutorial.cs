@@ -44,7 +44,10 @@ public class CarBuyTutorial : MainMenuTutorial
             // EventDelegate finds EndofTutorial by name, so keep that method's name in step with
             // this string.
             tr.onClick = new System.Collections.Generic.List<EventDelegate>{new EventDelegate(this, "EndofTutorial"), btn.onClick[0]};
-            SelectSprite.transform.parent = UITopCollider.Instance.transform;
+            if (UITopCollider.Instance != null)
+            {
+                SelectSprite.transform.parent = UITopCollider.Instance.transform;
+            }
         }
         else if (CurrentStep == Steps.Length)
         {

@@ -155,7 +155,7 @@ public class CarDataController : BaseController<CarDataEntity>
         {
             AnalyticsIntegration.Instance.LogCustomEvent("Cars", new Dictionary<string, object>
             {
-                { "CarName", carId },
+                { "CarName", targetCar.CarName },
                 { "UserName", GameManager.Instance.UserName }
             });
         }

@@ -155,8 +155,7 @@ public class GarageCamera : MonoBehaviour
     {
         while (true)
         {
-            // This keeps the orbit angle in 0–360 while auto-rotating.
-            _targetTeta = (_targetTeta + speed * Time.deltaTime) % 360;
+            _targetTeta += speed * Time.deltaTime;
             yield return null;
         }
     }
@@ -215,9 +214,7 @@ public class GarageCamera : MonoBehaviour
                         deltaFactor = 1;
                     }
 
-                    // Stopping a coroutine by name does not stop one started from a Coroutine
-                    // handle, as MoveToSpetialPolarPosition does.
-                    StopCoroutine("MoveToSpetialPolarPositionRotine");
+                    if (MoveToSpetial != null) StopCoroutine(MoveToSpetial);
                     if (!LimitTeta)
                     {
                         _targetTeta += -Input.touches[0].deltaPosition.x * deltaFactor * TouchMoveSensitivity * TetaSpeedMultiplayer;
@@ -241,7 +238,7 @@ public class GarageCamera : MonoBehaviour
                         deltaFactor = 1;
                     }
 
-                    StopCoroutine("MoveToSpetialPolarPositionRotine");
+                    if (MoveToSpetial != null) StopCoroutine(MoveToSpetial);
 
 
                     Touch touchZero = Input.GetTouch(0);
@@ -274,7 +271,7 @@ public class GarageCamera : MonoBehaviour
                     {
                         if (Input.GetAxis("Mouse X") != 0 || Input.GetAxis("Mouse Y") != 0)
                         {
-                            StopCoroutine("MoveToSpetialPolarPositionRotine");
+                            if (MoveToSpetial != null) StopCoroutine(MoveToSpetial);
                             if (!LimitTeta)
                             {
                                 _targetTeta += -Input.GetAxis("Mouse X") * TetaSpeedMultiplayer * MoveSensitivity;
@@ -291,7 +288,7 @@ public class GarageCamera : MonoBehaviour
 
                     if (Input.GetAxis("Mouse ScrollWheel") != 0f)
                     {
-                        StopCoroutine("MoveToSpetialPolarPositionRotine");
+                        if (MoveToSpetial != null) StopCoroutine(MoveToSpetial);
                         _targetRadius = Mathf.Clamp(_targetRadius - Input.GetAxis("Mouse ScrollWheel") * ZoomSensitivity, MinRadius, MaxRadius);
 
                         if (OnZoomValueChanged != null)
@@ -304,7 +301,7 @@ public class GarageCamera : MonoBehaviour
                 // for PC Key Board
                 if (Input.GetAxis("Vertical") != 0 || Input.GetAxis("Horizontal") != 0)
                 {
-                    StopCoroutine("MoveToSpetialPolarPositionRotine");
+                    if (MoveToSpetial != null) StopCoroutine(MoveToSpetial);
                     if (!LimitTeta)
                     {
                         _targetTeta += Input.GetAxis("Horizontal") * MoveSensitivity * TetaSpeedMultiplayer;
@@ -319,7 +316,7 @@ public class GarageCamera : MonoBehaviour
 
                 if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl))
                 {
-                    StopCoroutine("MoveToSpetialPolarPositionRotine");
+                    if (MoveToSpetial != null) StopCoroutine(MoveToSpetial);
 
                     // Ctrl with = zooms in and Ctrl with - zooms out, by 0.05 × ZoomSensitivity
                     // per frame.

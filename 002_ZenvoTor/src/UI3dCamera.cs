@@ -55,10 +55,11 @@ public class UI3dCamera : MonoBehaviour
 
     public void ApplySetting(CameraSetting setting, bool withAnimation = false)
     {
+        // Stops an animation still running so it doesn't fight over the viewport or end on its
+        // own preset.
+        if (_settingCameraRoutine != null) StopCoroutine(_settingCameraRoutine);
         if (withAnimation)
         {
-            // Stops an animation still running so two don't fight over the viewport.
-            if (_settingCameraRoutine != null) StopCoroutine(_settingCameraRoutine);
             _settingCameraRoutine = StartCoroutine(setting.SetToCameraWithAnimation(_camera));
         }
         else setting.SetToCamera(_camera);

@@ -110,9 +110,10 @@ public class UpgradeBuyWindow : MonoBehaviour {
         BuyButton.isEnabled = false;
         BuySmallButton.isEnabled = true;
 
-        // The buttons are built only when the grid is empty; after that they are reused and only
-        // their state is refreshed.
-        if ( ColorGrid.transform.childCount < 1 ) {
+        // The buttons are built when the grid is empty or holds another car's colours; after that
+        // they are reused and only their state is refreshed.
+        if ( ColorGrid.transform.childCount < 1 || Colors != _lastColorDatas ) {
+            NGUITools.DestroyChildren(ColorGrid.transform);
             _colorButtons.Clear();
             for ( int i = 0; i < Colors.Count; i++ ) {
                 // Find returns null when a colour index has no item, and the next lines would then
@@ -133,8 +134,7 @@ public class UpgradeBuyWindow : MonoBehaviour {
 
             for ( int i = 0; i < Colors.Count; i++ ) {
                 ColorItem ci = ColorItems.Find(itm => itm.ColorIndex == i);
-                // Expects the cached buttons to line up one to one with Colors; a list longer than
-                // when it was built goes out of range.
+                // The cached buttons line up one to one with Colors, the list they were built for.
                 _colorButtons[i].SetColor(i, !ci.Available, ci.Selected);
             }
         }
