@@ -21,8 +21,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The level's camera button: a white flash that fades out, and the loading sprite shown
-        /// while the shot is saved.
+        /// The level's camera button: a white flash that fades out, the loading sprite shown
+        /// while the shot is saved, and the result's menu and retry buttons hidden in the shot.
         /// </summary>
         static partial void BuildShareLevel(GameObject uiRoot)
         {
@@ -31,6 +31,7 @@ namespace Host
             TakePicture picture = Sprite(result, "ShareButton").gameObject.AddComponent<TakePicture>();
             picture.gameObject.AddComponent<BoxCollider>();
             picture.LoadingSprite = Sprite(picture.gameObject, "Loading");
+            picture.HideInShot = new[] { result.transform.Find("MenuButton").gameObject, result.transform.Find("RetryButton").gameObject };
             picture.WhiteFlash = Sprite(hud, "WhiteFlash").gameObject;
             TweenAlpha fade = Prefabs.Tween<TweenAlpha>(picture.WhiteFlash, 0.3f);
             fade.to = 0;

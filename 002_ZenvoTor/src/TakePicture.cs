@@ -71,6 +71,10 @@ public class TakePicture : MonoBehaviour {
     {
         button.enabled = true;
         Debug.Log("OnFinish take picture was called.");
+        for (int i = 0; HideInShot != null && i < HideInShot.Length; i++)
+        {
+            HideInShot[i].SetActive(true);
+        }
         if (LoadingSprite != null)
             LoadingSprite.enabled = false;
         var messageBox = EzMessageBox.Show(Localization.Get("PHOTO_TAKEN"), string.Empty, EzMessageBox.ButtonsModes.OkOnly, null, null, false);

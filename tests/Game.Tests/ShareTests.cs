@@ -30,6 +30,7 @@ namespace Game.Tests
             Object.FindObjectsOfType<EzMessageBox>().First(x => x.MessageLabel.text == "PHOTO_TAKEN").CenterButton.SendMessage("OnClick");
             StandInPlayer.RunFrames(2);
             Assert.Null(GameObject.Find("WhiteFlash"));
+            Assert.True(shareButton.transform.parent.Find("MenuButton").gameObject.activeSelf);
 
             AndroidCall share = AndroidDevice.Calls.Single(x => x.Method == "ShareImage");
             byte[] png = File.ReadAllBytes((string)share.Args[1]);
