@@ -109,8 +109,8 @@ public class PlaySFX : MonoBehaviour
         _audioSource.playOnAwake = false;
 
         // StartCoroutine fails on an inactive object, so the clip and loop flag are set but
-        // nothing plays while disabled.
-        if (isActiveAndEnabled)
+        // nothing plays while the object is inactive; a disabled component still plays.
+        if (gameObject.activeInHierarchy)
         {
             if (Loop)
             {
@@ -129,8 +129,8 @@ public class PlaySFX : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits Delay, then replays the clip times times. The wait before each replay grows with i, so
-    /// with a 2 s clip and times 3 the waits are 0, 2 and 4 s.
+    /// Waits Delay, then plays the clip times times, one after another, so with a 2 s clip and
+    /// times 3 the waits are 0, 2 and 2 s.
     /// </summary>
     private System.Collections.IEnumerator PlayRoutine(AudioClip clip, int times)
     {
@@ -138,7 +138,7 @@ public class PlaySFX : MonoBehaviour
         
         for (int i = 0; i < times; i++)
         {
-            yield return new WaitForSeconds(clip.length * i);
+            yield return new WaitForSeconds(i == 0 ? 0f : clip.length);
 			_audioSource.Play();
         }
 
