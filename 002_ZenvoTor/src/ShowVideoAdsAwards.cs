@@ -44,7 +44,7 @@ public class ShowVideoAdsAwards : MonoBehaviour, IEzSaver
         public DateTime lastGottenTime = DateTime.Now.Subtract(TimeSpan.FromHours(8));
     }
 
-    private FreeAward data;
+    private static FreeAward data;
     private bool _gameFocused = true;
 
     public bool HideIfDisable
@@ -210,7 +210,8 @@ public class ShowVideoAdsAwards : MonoBehaviour, IEzSaver
 
     void RefreshTime()
     {
-        // The file is read only once per instance; after that the cached data is used.
+        // The file is read only once; after that every instance uses the shared data, which
+        // SaveTime keeps current.
         if (data == null)
             data = this.ReadFromFile<FreeAward>(FileName);
 
