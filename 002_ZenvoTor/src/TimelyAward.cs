@@ -59,10 +59,9 @@ public class TimelyAward : MonoBehaviour, IEzSaver
 			// The callback can arrive after the component is destroyed; Unity's overloaded ==
 			// reports a destroyed object as null.
 			if (this == null) return;
-			if (severTime == null) return;
 
 			this.timeRequest = null;
-			if (code == HttpStatusCode.OK)
+			if (code == HttpStatusCode.OK && severTime != null)
 			{
 				Debug.unityLogger.Log("TimelyAward TimeRequest : done");
 
@@ -98,6 +97,8 @@ public class TimelyAward : MonoBehaviour, IEzSaver
 			else
 			{
 				Debug.unityLogger.Log("TimelyAward TimeRequest : failed");
+				// Asked again a minute later, so a failed reply does not leave the button off.
+				base.Invoke("UpdateTime", 60);
 			}
 		}).Fire(false, true, 5000) as TimeRequest;
 	}
@@ -221,6 +222,10 @@ public class TimelyAward : MonoBehaviour, IEzSaver
 							   TimeSpan.FromHours(TimelyAward.INTERVAL) - dif
 						   );
 						}
+					}
+					else
+					{
+						this.timeLabel.enabled = false;
 					}
 				}
 			).Fire(false, true, 5000);
