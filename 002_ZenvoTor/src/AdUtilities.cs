@@ -16,7 +16,15 @@ public static class AdUtilities
                     {
                         // convert to json and return
                         ZenvoTor.AdProject.Helper.Adlogger.Log("ConfigFrom Server: " + resp.Response);
-                        var json = UnityEngine.JsonUtility.FromJson<ZenvoTor.Advertisment.AdsConfig>(resp.Response);
+                        ZenvoTor.Advertisment.AdsConfig json = null;
+                        try
+                        {
+                            json = UnityEngine.JsonUtility.FromJson<ZenvoTor.Advertisment.AdsConfig>(resp.Response);
+                        }
+                        catch (Exception)
+                        {
+                            // A body that is not the config's JSON is answered as no config.
+                        }
 
                         var result = json;
                         onComplete(result);

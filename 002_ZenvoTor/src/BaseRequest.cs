@@ -29,9 +29,9 @@ public class BaseRequest<T> where T : class {
         var en = fields.GetEnumerator();
 
         while (en.MoveNext()) {
-            // Keys and values are joined without URL encoding, and a trailing "&" is always left
-            // after the last pair.
-            data += en.Key + "=" + en.Value + "&";
+            // Keys and values are URL-encoded, and a trailing "&" is always left after the last
+            // pair.
+            data += Uri.EscapeDataString(Convert.ToString(en.Key)) + "=" + Uri.EscapeDataString(Convert.ToString(en.Value)) + "&";
         }
 
         return this;
@@ -60,8 +60,11 @@ public class BaseRequest<T> where T : class {
                 }
             }
         } catch (ArgumentNullException) {
-            // A null body throws here before any callback, so the caller gets no reply at all.
+            // A null body (a request that timed out) is reported with its status and no object.
             Debug.LogErrorFormat("Response is null for : {0}", path);
+            if (callback != null) {
+                callback(resp.StatusCode, null);
+            }
         }
     }
 

@@ -35,8 +35,6 @@ public class HttpWebRequestSender : MonoBehaviour
 
     public static int RetryCount = 3;
 
-    private float StartTime;
-
     [SerializeField]
     private string BaseUrl = "http://www.game-backend.example/vaneti/";
 
@@ -85,8 +83,8 @@ public class HttpWebRequestSender : MonoBehaviour
                     });
 
             // The timeout is measured in unscaled time, so pausing or slowing Time.timeScale does
-            // not stretch it.
-            StartTime = Time.unscaledTime;
+            // not stretch it. Each request keeps its own start time.
+            float StartTime = Time.unscaledTime;
 
             
 
@@ -182,13 +180,20 @@ public class HttpWebRequestSender : MonoBehaviour
                             else
                             {
                                 Debug.LogError("{\"error\":1} URL: " + data.URL);
-                                
+                                // A body of exactly {"error":1} counts as an attempt; after the last
+                                // one the caller gets it as a server error.
+                                if (i == RetryCount - 1)
+                                {
+                                    if (connectingUI != null)
+                                        Destroy(connectingUI);
+                                    if (data.OnComplete.Target == null || !data.OnComplete.Target.ToString().Equals("null"))
+                                    {
+                                        data.OnComplete(new HttpPostResponseData(HttpStatusCode.InternalServerError, w.text, data.OnComplete));
+                                    }
+                                    else Debug.Log("Delegation Object null exception handled");
+                                    yield break;
+                                }
                                 yield return new WaitForSeconds(1);
-                                // A body of exactly {"error":1} does not count as an attempt,
-                                // because the decrement cancels the loop's increment; the server
-                                // answering this way keeps the retries going with one second
-                                // between them.
-                                i--;
                                 break;
                             }
                         }

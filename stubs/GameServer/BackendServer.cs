@@ -141,7 +141,7 @@ namespace GameServer
             return (path ?? "").Trim('/').ToLowerInvariant();
         }
 
-        // Body "a=1&b=2&" (keys and values as the game joins them, not URL-encoded) -> fields.
+        // Body "a=1&b=2&" (keys and values as the game joins them, URL-encoded or not) -> fields.
         public static Dictionary<string, string> ParseForm(string body)
         {
             var d = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -28,6 +31,49 @@ namespace Game.Tests
                 Assert.True(StandInPlayer.RunUntil(() => time != null, 300));
                 Assert.Equal(HttpStatusCode.OK, status);
                 Assert.Equal(serverTime.UtcDateTime, time.time.ToUniversalTime());
+
+                bool answered = false;
+                new ManageAdsRequest((code, resp) => answered = true).SetData("cafe+bazaar").Fire();
+                Assert.True(StandInPlayer.RunUntil(() => answered, 300));
+                Assert.Contains(server.Requests, r => r.Route == "users/adsagency" && BackendServer.ParseForm(r.Body)["storename"] == "cafe+bazaar");
+            }
+        }
+
+        [Fact]
+        public void ARequestThatTheServerAnswersWithItsErrorOrLeavesUnansweredEndsWithThatStatus()
+        {
+            if (Isolated.Run(this))
+                return;
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            bool answer = true;
+            using (HttpListener server = new HttpListener())
+            {
+                server.Prefixes.Add(url);
+                server.Start();
+                Task.Run(async () =>
+                {
+                    while (true)
+                    {
+                        HttpListenerContext context = await server.GetContextAsync();
+                        if (answer)
+                            context.Response.Close(Encoding.UTF8.GetBytes("{\"error\":1}"), false);
+                    }
+                });
+                TestPlayer.StartMenu(serverUrl: url);
+
+                HttpStatusCode status = 0;
+                new TimeRequest((code, resp) => status = code).Fire();
+                Assert.True(StandInPlayer.RunUntil(() => status != 0, 300));
+                Assert.Equal(HttpStatusCode.InternalServerError, status);
+
+                answer = false;
+                status = 0;
+                new TimeRequest((code, resp) => status = code).Fire(timeout: 100);
+                Assert.True(StandInPlayer.RunUntil(() => status != 0, 300));
+                Assert.Equal(HttpStatusCode.RequestTimeout, status);
             }
         }
 
