@@ -41,7 +41,9 @@ public class AdsStatusInitializer : MonoBehaviour
                 item.enabled = true;
         }
         disabledList2.Clear();
-        adCam.SetActive(false);
+        // No black camera yet, or a scene change destroyed it.
+        if (adCam != null)
+            adCam.SetActive(false);
     }
 
     static private void OnStatVideo()

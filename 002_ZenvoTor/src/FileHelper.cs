@@ -106,8 +106,9 @@ public class FileHelper
 
         byte[] bytesToEncode = Encoding.UTF8.GetBytes(_dataToServer);
         string compressedData = Convert.ToBase64String(bytesToEncode);
-        // The payload is cleared once it has been encoded.
+        // The payload is cleared once it has been encoded, and the sync ends.
         _dataToServer = string.Empty;
+        _isSyncing = false;
     }
 
     private static void SynkFileWithServerAsynk<T, U>(Dictionary<string, string> dic)
@@ -266,6 +267,8 @@ public class FileHelper
 
     public static void ReWriteMasterFile(string data)
     {
+        // The local file is loaded first, so no later first read loads it over the new data.
+        InitalizeMasterFileIfNeeded();
         try
         {
             // Replaces all stored data, for example a restored save, and drops every cached object

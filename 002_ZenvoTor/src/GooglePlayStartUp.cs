@@ -53,8 +53,8 @@ public class GooglePlayStartUp : MonoBehaviour
 
     private void StartTimeout()
     {
-        // After 15 seconds without an opened save the loading sprite is hidden and any later
-        // result is dropped.
+        // After 15 seconds without an opened save the loading sprite is hidden; a later result is
+        // still handled.
         Invoke("OnTimeoutReached", 15.0f);
     }
 
@@ -87,11 +87,11 @@ public class GooglePlayStartUp : MonoBehaviour
             GooglePlaySaveHandler.OpenSavedGame((status, game) =>
             {
                 Opened = true;
-                // A late result after the timeout is ignored, including its LockLevel decrement.
+                // A late result after the timeout is handled as any other, so the splash lock is
+                // released and the save handle kept.
                 if (TimedOut)
                 {
                     Debug.Log("Googel play time out");
-                    return;
                 }
                 GooglePlaySaveHandler.OnSavedGameOpened(status, game, (overwrite, json) =>
                 {

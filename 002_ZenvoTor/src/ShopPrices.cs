@@ -94,6 +94,8 @@ public class ShopPrices : MonoBehaviour
 
     public static void UpdateData()
     {    
+        // Each update waits for its own reply or timeout.
+        HandledTimeout = false;
         HttpWebRequestSender.Instance.SendPostRequest("users/shop",
                                                       "storename=" + VersionCheck.marketName,
                                                       GetshopData, true, false, 5000);
