@@ -67,6 +67,7 @@ public class CarScenarioManager : MonoBehaviour
     private void OnDestroy()
     {
         GameManager.Instance.OnDodgeTruck -= OnDodgeTruck;
+        GetComponent<CarOvertakeChecker>().OnOvertake -= OnOvertake;
     }
 
     private void StartTimer()
@@ -105,7 +106,7 @@ public class CarScenarioManager : MonoBehaviour
 
     /// <summary>
     /// Only career mode runs scenarios. In any other mode the component removes itself before
-    /// subscribing to anything.
+    /// subscribing to the loads, and OnDestroy drops the handlers that Awake added.
     /// </summary>
     public void Init()
     {
