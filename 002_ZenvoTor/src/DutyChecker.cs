@@ -96,13 +96,13 @@ public class DutyChecker
         }
 
         /// <summary>
-        /// Keeps counting past the quota and reports done again on each later call; an Amount of
-        /// zero or less is done on the first delivery.
+        /// Keeps counting past the quota and reports done only on the call that meets it; an
+        /// Amount of zero or less is done on the first delivery.
         /// </summary>
         public void Obtain(out bool isDone)
         {
             _obtained++;
-            if (_obtained >= _needed)
+            if (!Done && _obtained >= _needed)
             {
                 Done = true;
                 isDone = true;
