@@ -36,9 +36,8 @@ public class ForceParking : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks the park place whose z lies ahead of the car. A zero distance is treated as "nothing
-    /// found yet", so a place at exactly the car's z never sticks as the minimum. The result is
-    /// null when every place is behind.
+    /// Picks the nearest park place whose z lies ahead of the car; places behind are skipped. The
+    /// result is null when every place is behind.
     /// </summary>
     private ParkPlace GetNearestParkPlace()
     {
@@ -49,13 +48,10 @@ public class ForceParking : MonoBehaviour
         foreach (var place in places)
         {
             float distance = place.transform.position.z - transform.position.z;
-            if (minDistance == 0 || distance < minDistance)
+            if (distance >= 0 && (result == null || distance < minDistance))
             {
-                minDistance = distance < 0 ? 0 : distance;
-                if (distance >= 0)
-                {
-                    result = place;
-                }
+                minDistance = distance;
+                result = place;
             }
         }
 

@@ -43,9 +43,8 @@ public class LoadAFruitBoxStep: TutorialStep
 
             foreach (GameObject go in allOranges)
             {
-                // A z of exactly 0 is treated as "no candidate yet". A box sitting at z == 0 is
-                // not recorded there, and the next box replaces it.
-                if (dist == 0)
+                // The first box is the candidate until a box with a lower z replaces it.
+                if (nearest == null)
                 {
                     nearest = go;
                     dist = go.transform.position.z;
