@@ -151,8 +151,8 @@ public class LevelDataController : BaseController<LevelDataEntity> {
             LevelStatus levelStatus = data.LevelsStatus.FirstOrDefault(x => x.LevelID == levelData.LevelId);
             var notCompletedBefore = !levelStatus.Completed;
             levelStatus.LevelCompleted();
-            // Bulk unlock sets exactly one star, even overwriting a higher score.
-            levelStatus.RatedStars = 1;
+            // Bulk unlock gives at least one star, keeping a higher score.
+            levelStatus.RatedStars = Mathf.Max(levelStatus.RatedStars, 1);
 
             //check if level done -> to rescue / unlock new season
             CheckIfSeasonCompleted(levelData.LevelId, notCompletedBefore);
