@@ -118,12 +118,13 @@ public class UIDutyItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Blank reset of the row; the page calls this on every row before the filling Init. It leaves
-    /// Initialized untouched, so rows never filled stay out of the lookups and the all-done check.
+    /// Blank reset of the row; the page calls this on every row before the filling Init. It clears
+    /// Initialized, so rows not filled again stay out of the lookups and the all-done check.
     /// </summary>
     public void Init() 
     {
         IsDone = false;
+        Initialized = false;
         _twoStepDuty = false;
         foreach (UITweener tweener in Lines)
         {
