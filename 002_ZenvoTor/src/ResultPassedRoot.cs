@@ -27,7 +27,13 @@ public class ResultPassedRoot : MonoBehaviour
         {
             if (star.Given)
             {
-                returnValue += star.Tweener.delay + star.Tweener.duration;
+                // Each star waits for its own tween or the label's, whichever is longer.
+                var starDuration = star.Tweener.delay + star.Tweener.duration;
+                foreach (var tweener in InfoLabelTweeners)
+                {
+                    starDuration = Mathf.Max(tweener.delay + tweener.duration, starDuration);
+                }
+                returnValue += starDuration;
             }
         }
         var labelFactor = 0f;
