@@ -27,11 +27,11 @@ public class MissionResultItem : MonoBehaviour
         ShopMenu.Instance.UpdateResourceWithEffect(ResourceType.Xp, transform.position, null);
     }
 
-    public void ReplaceNewMission()
+    public void ReplaceNewMission(string nextMissionText)
     {
         // Clearing the delay makes the reverse tween start at once.
         Tweener.delay = 0f;
-        // _nextMissionText is never assigned here, so the label gets its default value.
+        _nextMissionText = nextMissionText;
         MissionLabel.text = _nextMissionText;
         CheckBoxSprite.alpha = 0f;
         Tweener.PlayReverse();

@@ -42,7 +42,7 @@ public class UIShowPointer : MonoBehaviour {
 	public bool IsInRange { get { return ShowRange.IsInRange(Target.position.z - PlayerTransform.position.z); } }
 
 	void Update () {
-		if (UICamera.currentCamera == null)
+		if (UICamera.currentCamera == null || GameManager.Instance.GameEnded)
 			return;
 
 		if (IsInRange) {
