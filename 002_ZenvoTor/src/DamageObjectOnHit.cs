@@ -12,6 +12,7 @@ public class DamageObjectOnHit : MonoBehaviour
 
     private Collider _collider;
     private TrackObject _trackObject;
+    private Vector3[] _particlePositions;
 
     private void Awake()
     {
@@ -38,8 +39,12 @@ public class DamageObjectOnHit : MonoBehaviour
 
     public void Reset()
     {
-        // Cancels running damage motions so they cannot move the object after the reset.
+        // Cancels running damage motions so they cannot move the object after the reset, and with
+        // them a hit's particle wait, so its particles go back and the collider is on again here.
         StopAllCoroutines();
+        if (_particlePositions != null)
+            AttachParticles(_particlePositions);
+        _collider.enabled = true;
         StartCoroutine(ResetRoutine());
     }
 
@@ -59,7 +64,7 @@ public class DamageObjectOnHit : MonoBehaviour
     public void Damage()
     {
         StartCoroutine(PlayParticles());
-        // Stays off until PlayParticles finishes, so repeated contacts do nothing.
+        // Stays off until PlayParticles finishes or a reset, so repeated contacts do nothing.
         _collider.enabled = false;
         switch (Type)
         {
@@ -89,9 +94,8 @@ public class DamageObjectOnHit : MonoBehaviour
     {
         // Particles are unparented so they stay where the hit happened while the object moves or
         // hides. They are later put back at their saved local positions.
-        DetachParticles();
         var duration = 0f;
-        var lastLocalPositions = new Vector3[DamageParticles.Length];
+        var lastLocalPositions = _particlePositions = new Vector3[DamageParticles.Length];
         for (int i = 0; i < DamageParticles.Length; i++)
         {
             lastLocalPositions[i] = DamageParticles[i].transform.localPosition;
@@ -103,6 +107,7 @@ public class DamageObjectOnHit : MonoBehaviour
             // it is 0.
             duration = Mathf.Max(duration, DamageParticles[i].duration);
         }
+        DetachParticles();
 
         yield return new WaitForSeconds(duration); // Wait for some seconds
 
@@ -142,8 +147,9 @@ public class DamageObjectOnHit : MonoBehaviour
             targetAngle = this.transform.localEulerAngles.z + (!isLeftSide ? UnityEngine.Random.Range(35f, 40) : UnityEngine.Random.Range(-40, -35f));
 
         var currentAngle = this.transform.localEulerAngles.z;
-        // The loop direction comes from the sign of the target, not from the current angle.
-        while (targetAngle > 0 ? currentAngle < targetAngle : currentAngle > targetAngle)
+        // The loop direction comes from the sign of the target, not from the current angle. The
+        // lerp only nears the target, so the loop ends within a tenth of a degree of it.
+        while (targetAngle > 0 ? currentAngle < targetAngle - 0.1f : currentAngle > targetAngle + 0.1f)
         {
             // Each frame closes deltaTime * 5 of the remaining gap.
             currentAngle = Mathf.LerpAngle(currentAngle, targetAngle, Time.deltaTime * 5);
@@ -157,10 +163,11 @@ public class DamageObjectOnHit : MonoBehaviour
     private IEnumerator ThrownOffRoutine()
     {
         var isLeftSide = this.transform.position.x < 0;
-        // Moves 10 units in local x: +10 on the right side, -10 on the left.
+        // Moves 10 units in local x: +10 on the right side, -10 on the left, ending within 0.01 of
+        // it, as the slerp only nears it.
         var targetX = this.transform.localPosition.x + (!isLeftSide ? 10 : -10);
         var targetPosition = new Vector3(targetX, this.transform.localPosition.y, this.transform.localPosition.z);
-        while (isLeftSide ? this.transform.localPosition.z > targetX : this.transform.localPosition.z < targetX)
+        while (isLeftSide ? this.transform.localPosition.x > targetX + 0.01f : this.transform.localPosition.x < targetX - 0.01f)
         {
             this.transform.localPosition = Vector3.Slerp(this.transform.localPosition, targetPosition, Time.deltaTime * 2f);
             yield return null;
@@ -169,9 +176,10 @@ public class DamageObjectOnHit : MonoBehaviour
 
     private IEnumerator DropToFrontRoutine()
     {
-        // Tips forward to 90 degrees on local x, keeping y and z.
+        // Tips forward to 90 degrees on local x, keeping y and z. The slerp only nears 90 and x
+        // reads back just under it, so the loop ends half a degree short.
         var targetAngle = new Vector3(90, this.transform.localEulerAngles.y, this.transform.localEulerAngles.z);
-        while (this.transform.localEulerAngles.x < 90f)
+        while (this.transform.localEulerAngles.x < 89.5f)
         {
             this.transform.localEulerAngles = Vector3.Slerp(this.transform.localEulerAngles, targetAngle, Time.deltaTime * 10f);
             yield return null;

@@ -142,6 +142,29 @@ namespace Game.Tests
             Assert.Equal(UserManager.Instance.userProfile.UserRecordData.DistanceRecord, Achievements.Instance.data.MaxDistanceTraveledInOneGame, 4);
         }
 
+        /// <summary>
+        /// An obstacle placed again while its hit's particles still play has them back and takes
+        /// the next hit.
+        /// </summary>
+        [Fact]
+        public void AnObstaclePlacedAgainSoonAfterItsHitTakesTheNextHit()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
+            GameObject obstacle = ObstaclePlacer.Instance.ObjectPool.Take();
+            ParticleSystem particles = obstacle.GetComponentInChildren<ParticleSystem>();
+            obstacle.transform.position = truck.transform.position + Vector3.forward * 20;
+            HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == 2, 300));
+            Transform place = new GameObject("Place").transform;
+            place.position = truck.transform.position + Vector3.forward * 30;
+            obstacle.GetComponent<TrackObject>().Place(place);
+            Assert.Same(obstacle.transform, particles.transform.parent);
+            Assert.Equal(Vector3.zero, particles.transform.localPosition);
+            Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == 1, 120));
+        }
+
         [Fact]
         public void AWreckOffersToContinueOnceAndAfterPayingGemsTheGameGoesOnUntilTheTankIsEmpty()
         {
