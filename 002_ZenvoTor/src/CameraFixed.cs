@@ -127,7 +127,7 @@ public class CameraFixed : MonoBehaviour
 
     public void UnzoomForMoment()
     {
-        myTransform.position = new Vector3(Offset.x, BaseY + target.position.y, target.position.z + Offset.z);
+        myTransform.position = new Vector3(target.position.x + Offset.x, BaseY + Offset.y, target.position.z + Offset.z);
         myTransform.localEulerAngles = originalRotation;
 
     }

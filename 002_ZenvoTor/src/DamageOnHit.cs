@@ -104,7 +104,7 @@ public class DamageOnHit : MonoBehaviour
                         // and speed 30 give (500, 600, 600).
                         _myRigidBody.AddForceAtPosition(
                             new Vector3(1000f * dif, 20f * enemyVelocity, 20f * enemyVelocity),
-                            ForcePosition.localPosition);
+                            ForcePosition.position);
                         StartCoroutine(DestroyMe(true));
                         return;
                     }
@@ -165,7 +165,7 @@ public class DamageOnHit : MonoBehaviour
                     var dif = transform.position.x - col.transform.position.x;
                     _myRigidBody.AddForceAtPosition(
                         new Vector3(1000f * dif, 20f * enemyVelocity, 20f * enemyVelocity),
-                        ForcePosition.localPosition);
+                        ForcePosition.position);
                     StartCoroutine(DestroyMe(true));
                 }
 
@@ -205,7 +205,8 @@ public class DamageOnHit : MonoBehaviour
 
     void OnCollisionExit(Collision col)
     {
-        if (col.gameObject.layer == LayerMask.NameToLayer("Player"))
+        if (col.gameObject.layer == LayerMask.NameToLayer("Player") ||
+            col.gameObject.layer == LayerMask.NameToLayer("Opponent"))
         {
             _collidedWithPlayer = false;
         }

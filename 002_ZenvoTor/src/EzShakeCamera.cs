@@ -49,11 +49,12 @@ public class EzShakeCamera : MonoBehaviour
     public void Shake(float scale)
     {
 
-        w = 1;
+        // The rest position is captured only when no shake is running, so calling again mid-shake
+        // keeps the rest it had.
+        if (w <= 0)
+            originalPosition = transform.localPosition;
 
-        // The rest position is captured at the call, so calling again mid-shake stores a displaced
-        // position as the new rest.
-        originalPosition = transform.localPosition;
+        w = 1;
 
         // Every call starts a new coroutine. Overlapping calls share w and run side by side until
         // w reaches 0.

@@ -6,10 +6,14 @@ public class EzShakeObject : MonoBehaviour
     public float ShakeScale;
 
     Vector3 originalPosition;
+    int shakes;
 
     public void Shake()
     {
-        originalPosition = transform.localPosition;
+        // The rest position is captured only when no shake is running, so a shake started
+        // mid-shake keeps the rest it had.
+        if (shakes++ == 0)
+            originalPosition = transform.localPosition;
         StartCoroutine(Shaking());
     }
 
@@ -36,5 +40,6 @@ public class EzShakeObject : MonoBehaviour
         }
 
         transform.localPosition = originalPosition;
+        shakes--;
     }
 }

@@ -100,21 +100,21 @@ public class MeshCombiner : MonoBehaviour
                 continue;
             }
 
-            // The first renderer found for a material becomes that group's head. The combined mesh
-            // is attached to the head and expressed in its local space.
+            MeshFilter mf = item.GetComponent<MeshFilter>();
+            if (mf == null || mf.mesh == null)
+            {
+                Debug.LogWarning(item.name + " has no meshfilter or mesh is null");
+                continue;
+            }
+
+            // The first renderer with a mesh found for a material becomes that group's head. The
+            // combined mesh is attached to the head and expressed in its local space.
             if (!meshHolders.ContainsKey(item.sharedMaterial))
             {
                 meshHolders.Add(item.sharedMaterial, new MeshDataHolder()
                 {
                     head = item.transform
                 });
-            }
-
-            MeshFilter mf = item.GetComponent<MeshFilter>();
-            if (mf == null || mf.mesh == null)
-            {
-                Debug.LogWarning(item.name + " has no meshfilter or mesh is null");
-                continue;
             }
 
             meshHolders[item.sharedMaterial].meshdataList.Add(mf);

@@ -37,8 +37,8 @@ public class TrainSound : MonoBehaviour
     }
 
     /// <summary>
-    /// The loop exits as soon as time reaches FADE_TIME, so the target value is never written and
-    /// the final value is close to it but not exact.
+    /// The loop exits as soon as time reaches FADE_TIME, and the target value is then written
+    /// exactly.
     /// </summary>
     private IEnumerator FadeVolume(float fromVolume, float targetVolume)
     {
@@ -51,5 +51,6 @@ public class TrainSound : MonoBehaviour
             time += Time.deltaTime;
             yield return null;
         }
+        volumeController.LerpValue = targetVolume;
     }
 }
