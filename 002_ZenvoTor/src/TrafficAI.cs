@@ -196,11 +196,11 @@ public class TrafficAI : MonoBehaviour
                     otherAI = scanInfo.collider.GetComponent<TrafficAI>();
                     if (otherAI != null && otherAI.transform != null && PlayerTransform != null)
                     {
-                        // A car hit ahead of the player is switched on; one behind the player
-                        // disables both cars.
+                        // A car hit ahead of the player is switched on unless crashed; one behind
+                        // the player disables both cars.
                         if (otherAI.transform.position.z > PlayerTransform.position.z)
                         {
-                            if (!otherAI.enabled) otherAI.enabled = true;
+                            if (!otherAI.enabled && !otherAI.IsCrashed) otherAI.enabled = true;
                             if (!otherAI.IsCrashed) otherAI.enabled = true;
                         }
                         else

@@ -116,6 +116,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACrashedCarStaysStillWhenTheCarBehindScansIt()
+        {
+            if (Isolated.Run(this))
+                return;
+            GameObject truck = TestPlayer.StartEndlessGame(TestPlayer.Start());
+            float z = truck.transform.position.z;
+            TrafficAI front = Car(-3, z + 60, 1), rear = Car(3, z + 57, 1);
+            StandInPlayer.RunFrames(20);
+            rear.transform.position = front.transform.position - Vector3.forward * 3;
+            Assert.True(StandInPlayer.RunUntil(() => rear.IsCrashed, 5));
+            float crashedAt = rear.transform.position.z;
+            TrafficAI behind = Car(-3, crashedAt - 12, 9);
+            Assert.True(StandInPlayer.RunUntil(() => behind.isBraking || behind.IsChangingLine, 150));
+            StandInPlayer.RunFrames(30);
+            Assert.True(rear.IsCrashed && rear.transform.position.z == crashedAt);
+        }
+
+        [Fact]
         public void AnIncomingTruckShowsItsLaneAlarmAndThenDrivesIn()
         {
             if (Isolated.Run(this))
@@ -150,7 +168,7 @@ namespace Game.Tests
             Assert.Equal("BigCoin_Places", heart.transform.parent.parent.name);
             Assert.True(StandInPlayer.RunUntil(() => heart.transform.position.z < truck.transform.position.z + 8, 600));
             int health = GameManager.Instance.CurrentHealth;
-            truck.transform.position = new Vector3(heart.transform.position.x, 0, truck.transform.position.z);
+            truck.transform.position = new Vector3(heart.transform.position.x, 0, heart.transform.position.z - 4);
             Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.CurrentHealth == health + 1, 60));
         }
 
