@@ -27,6 +27,10 @@ public class BigCoinPlacer : ObjectPlacer {
 
 
   protected override void Start() {
+    if (ObjectPool.IsInitialized) {
+      return;
+    }
+
     int tlastUnlockedCharacter = UserManager.Instance.userProfile.LastSeasonUnlocked;
     int teslim = LevelDatabase.Instance.SeasonPrefabs.Length;
     for (int i = 0; i < teslim; i++) {
@@ -51,7 +55,7 @@ public class BigCoinPlacer : ObjectPlacer {
       ObjectPool.Prefabs[ObjectPool.Prefabs.Length - 1] = HealthPrefab;
     }
 
-    // Only the first init registers the pool, but the prefabs above are appended on every Start.
+    // Only the first init registers the pool; the prefabs above are appended before it.
     if (!ObjectPool.IsInitialized) {
       ObjectPool.Init();
 
@@ -116,8 +120,9 @@ public class BigCoinPlacer : ObjectPlacer {
     var spawnedBigCoinObj = ObjectPool.Take().GetComponent<TrackObject>();
     var bonus = spawnedBigCoinObj.GetComponent<Bonus>();
 
-    // The item has already been taken from the pool when this check fails.
+    // The item has already been taken from the pool when this check fails, so it goes back.
     if (bonus == null || (!_powerupEnabled && bonus.GetType() == typeof(BecomeTruckItem))) {
+      ObjectPool.Rebound(spawnedBigCoinObj.gameObject);
       return;
     }
 
