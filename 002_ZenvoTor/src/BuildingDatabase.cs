@@ -45,9 +45,10 @@ public class BuildingDatabase : MonoBehaviour {
                     BuildingObject mustBld = instance.BuildingList.Find((BuildingObject bld) => bld.Type == MustType);
                     if (len >= MustTypePosition)
                     {
+                        mustBld = new BuildingObject { Type = mustBld.Type, BuildingLength = mustBld.BuildingLength };
                         buildings.Add(mustBld);
-                        // This sets the flag on the shared database entry, not on a copy, so it
-                        // stays set for later calls.
+                        // The flag is set on a copy, so the shared database entry stays unmarked
+                        // for later calls.
                         mustBld.GoalParkPlaceHere = true;
                         len += mustBld.BuildingLength;
                         MustType = BuildingType.All;
@@ -84,8 +85,7 @@ public class BuildingDatabase : MonoBehaviour {
 
     /// <summary>
     /// Re-rolls until the index differs from the last two picks, so the same building never shows
-    /// up within three picks in a row. With two or fewer buildings in the list this can spin
-    /// forever.
+    /// up within three picks in a row. With two or fewer buildings in the list any pick is taken.
     /// </summary>
     private int GetRandomIndexFromDatabase(BuildingDatabase DatabaseInstance)
     {
@@ -99,7 +99,7 @@ public class BuildingDatabase : MonoBehaviour {
 
             foreach (var i in LastBuildingIndexes)
             {
-                if (index == i)
+                if (index == i && DatabaseInstance.BuildingList.Count > LastBuildingIndexes.Length)
                 {
                     isSucceed = false;
                     break;
