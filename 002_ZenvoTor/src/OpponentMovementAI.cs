@@ -34,6 +34,7 @@ public class OpponentMovementAI : MonoBehaviour
     Transform MyTransfrom;
     
     private FruitType[] _fruitTypeFilter;
+    System.Action<GameObject> _onTruckComming;
     /// <summary>
     /// Nearest lane to the current X; recomputed on every read, so it can change between two reads
     /// in the same method.
@@ -57,10 +58,16 @@ public class OpponentMovementAI : MonoBehaviour
         
        // Only the latest truck announced by the event is tracked; each new one replaces the
        // previous reference.
-       SpecialEventManager.Instance.TruckIncoming.OnComming += (go) =>
+       _onTruckComming = (go) =>
         {
             otherMonster = go.transform;
         };
+       SpecialEventManager.Instance.TruckIncoming.OnComming += _onTruckComming;
+    }
+
+    void OnDestroy()
+    {
+        SpecialEventManager.Instance.TruckIncoming.OnComming -= _onTruckComming;
     }
 
     private void OnCollisionEnter(Collision collision)

@@ -85,7 +85,7 @@ public class SeamlessTrackCreator : MonoBehaviour
                     break;
             }
             sw.Stop();
-            UnityEngine.Debug.unityLogger.Log("Load endless mode tracks operation duration : " + sw.Elapsed.Milliseconds + " milliseconds. current quality: " + GameManager.Instance.GameQuality);
+            UnityEngine.Debug.unityLogger.Log("Load endless mode tracks operation duration : " + sw.ElapsedMilliseconds + " milliseconds. current quality: " + GameManager.Instance.GameQuality);
 
         }
         SerialTrackGenerator.Instance = serialTrackGenerator.GetComponent<SerialTrackGenerator>();

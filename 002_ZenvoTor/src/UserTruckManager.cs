@@ -47,7 +47,7 @@ public class UserTruckManager : MonoBehaviour
 
         s.Stop();
 
-        UnityEngine.Debug.Log("Creation of user trucks operation duration : " + s.Elapsed.Milliseconds + " milliseconds");
+        UnityEngine.Debug.Log("Creation of user trucks operation duration : " + s.ElapsedMilliseconds + " milliseconds");
         Instance = this;
     }
 
@@ -69,11 +69,11 @@ public class UserTruckManager : MonoBehaviour
     /// <param name="truckObject">the truck to be hide</param>
     public void DeactivateTruck(GameObject truckObject)
     {
-        // Detaches the truck before moving it so the new x is in world space, then parks it at x =
-        // 100, which is the first truck's slot.
+        // Detaches the truck before moving it so the new x is in world space, then parks it back in
+        // its own slot on x.
         truckObject.transform.parent = null;
         Vector3 p = truckObject.transform.position;
-        p.x = 100;
+        p.x = (System.Array.IndexOf(_trucks, truckObject) + 1) * 100;
         truckObject.transform.position = p;
     }
 
