@@ -39,6 +39,11 @@ public class UIFundManager : UIResourceManager
                 }
                 _countingUpRoutine = StartCoroutine(Utilities.CountingUp(LastValue, ItemMaster.GetItemCount(this.ResourceType), Delay, CountingSpeed, CountLabel, TweenForCounting, CountingAudio, onFinish));
             }
+            // A count that did not rise has nothing to count up, so onFinish runs at once.
+            if (ItemMaster.GetItemCount(this.ResourceType) <= LastValue && onFinish != null)
+            {
+                onFinish();
+            }
             LastValue = ItemMaster.GetItemCount(this.ResourceType);
         }
         else

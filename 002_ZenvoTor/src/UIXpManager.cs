@@ -34,7 +34,8 @@ public class UIXpManager : UIResourceManager
     {
         if (withAnimation)
         {
-            // Only a rise in XP animates. Any other change just records the new values.
+            // Only a rise in XP animates. Any other change just records the new values, and
+            // onFinish runs at once.
             if (ItemMaster.GetItemCount(this.ResourceType) > _xpLastValue)
             {
                 if (_fillingUpRoutine != null)
@@ -43,6 +44,10 @@ public class UIXpManager : UIResourceManager
                     StopCoroutine(_fillingUpRoutine);
                 }
                 _fillingUpRoutine = StartCoroutine(FillingUp(_xpLastValue, ItemMaster.GetItemCount(this.ResourceType), FillingSpeed, onFinish));
+            }
+            else if (onFinish != null)
+            {
+                onFinish();
             }
             _xpLastValue = ItemMaster.GetItemCount(this.ResourceType);
 
@@ -90,8 +95,8 @@ public class UIXpManager : UIResourceManager
         UITweenerExtention.PlayForwardGroup(TweenForFilling);
 
         var current = (float)from;
-        // Stops within 1 of to. If from is already that close, no filling frame runs.
-        while (current < to - 1)
+        // Runs until the fill reaches to, so the last frame shows the final XP.
+        while (current < to)
         {
             current = Mathf.MoveTowards(current, to, speed * Time.unscaledDeltaTime);
             UpdateXpUI((int)current);

@@ -199,6 +199,15 @@ namespace Game.Tests
             ShopMenu.Instance.UpdateResourceWithEffect(ResourceType.Coin, Vector3.zero);
             Assert.True(StandInPlayer.RunUntil(() => coins.CountLabel.text == "25,100", 120));
 
+            // Two rewards in flight: the second finds its coins counted already and still goes on,
+            // as an achievement's goes on to its XP.
+            bool finished = false;
+            ItemMaster.GiveCoin(100);
+            ShopMenu.Instance.UpdateResourceWithEffect(ResourceType.Coin, Vector3.zero);
+            ItemMaster.GiveCoin(100);
+            ShopMenu.Instance.UpdateResourceWithEffect(ResourceType.Coin, Vector3.zero, () => ShopMenu.Instance.UpdateResourceWithEffect(ResourceType.Xp, Vector3.zero, () => finished = true));
+            Assert.True(StandInPlayer.RunUntil(() => finished, 120));
+
             ItemMaster.GiveXp(600, out int oldLevel, out int newLevel);
             ShopMenu.Instance.UpdateResourceWithEffect(ResourceType.Xp, Vector3.zero, () => ItemMaster.CheckForLevelIncreased(oldLevel, newLevel));
             Assert.True(StandInPlayer.RunUntil(() => Object.FindObjectOfType<EzLevelupMessageBox>() != null, 120));
