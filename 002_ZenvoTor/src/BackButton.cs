@@ -15,7 +15,7 @@ public class BackButton : MonoBehaviour
     void Update()
     {
         // Ignored while the top collider blocks input.
-        if (Input.GetKey(KeyCode.Escape) && !UITopCollider.Instance.Activated)
+        if (Input.GetKeyDown(KeyCode.Escape) && !UITopCollider.Instance.Activated)
         {
             OnBackButton();
         }
@@ -23,7 +23,7 @@ public class BackButton : MonoBehaviour
 
     void OnBackButton()
     {
-        // GetKey fires every frame while held, so repeats inside 0.5 s are dropped.
+        // Presses inside 0.5 s of the last one are dropped.
         if (Time.time - _lastTimeClicked > 0.5f)
         {
             _lastTimeClicked = Time.time;

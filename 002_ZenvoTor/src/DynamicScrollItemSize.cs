@@ -30,6 +30,8 @@ public class DynamicScrollItemSize : MonoBehaviour
 
     void OnChildCenter(GameObject CenteredObject)
     {
+        if (CenteredObject == null)
+            return;
         UpgradeType type = CenteredObject.GetComponent<CenterOnClickUpgrades>().upgradeType;
         _carDataView.SetUpgradeType(type);
     }

@@ -365,7 +365,6 @@ public class EzMessageBox : MonoBehaviour
 
     public void GotoMainMenuPanel(MainMenuPanel panel, UpgradeType targetUpgradeType = UpgradeType.None)
     {
-        OnButtonClick(Buttons.OkButton);
         GameManager.Instance.UpgradePanelTargetUpgrade = targetUpgradeType;
 
         if (LevelChange.LoadedLevelName == "MainMenu")

@@ -17,7 +17,7 @@ public class GlobalBuyCard : MonoBehaviour
     protected bool Deactive = false;
 
 	// Use this for initialization
-	void Start ()
+	void OnEnable ()
 	{
 	    UpdateUI();
         // Removing the handler in both OnDisable and OnDestroy does no harm, because removing an

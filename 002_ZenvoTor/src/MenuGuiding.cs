@@ -16,10 +16,11 @@ public class MenuGuiding : MonoBehaviour
 
     public void Awake()
     {
-        // An empty array is only logged; StartStep then throws on index 0.
+        // An empty array is only logged, with no step to start.
         if (Steps.Length == 0)
         {
             Debug.Log("There is no step to execute.");
+            return;
         }
 
         _panel = GetComponent<UIPanel>();

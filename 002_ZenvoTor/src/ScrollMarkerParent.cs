@@ -19,11 +19,9 @@ public class ScrollMarkerParent : MonoBehaviour
     {
         if (transform.childCount > 0)
         {
-            // Old markers are removed before new ones are built for the current item count.
-            for (int i = 0; i < transform.childCount; i++)
-            {
-                Destroy(transform.GetChild(i).gameObject);
-            }
+            // Old markers are taken off and removed before new ones are built for the current item
+            // count, so the pages below are the new markers.
+            transform.DestroyChildren();
         }
 
         // The count is fixed here; GotoPage checks its bounds against it.

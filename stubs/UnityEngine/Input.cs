@@ -17,6 +17,7 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        internal static readonly Dictionary<KeyCode, int> downFrames = new Dictionary<KeyCode, int>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static bool[] mouse = new bool[3];
         internal static readonly List<Touch> touchList = new List<Touch>();
@@ -24,6 +25,7 @@ namespace UnityEngine
         internal static Vector3 tilt;
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && downFrames.TryGetValue(key, out int frame) && frame == Time.frameCount;
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
         public static bool GetMouseButton(int button) => mouse[button];
         public static Vector3 mousePosition => mousePos;

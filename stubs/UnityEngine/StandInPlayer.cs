@@ -205,7 +205,8 @@ namespace UnityEngine
             IsQuit = true;
         }
 
-        public static void SetKey(KeyCode key, bool down) { if (down) Input.keys.Add(key); else Input.keys.Remove(key); }
+        // A key set down between frames is down (GetKeyDown) in the next frame.
+        public static void SetKey(KeyCode key, bool down) { if (!down) Input.keys.Remove(key); else if (Input.keys.Add(key)) Input.downFrames[key] = Time.frameCount + 1; }
         public static void SetTouches(params Touch[] touches) { Input.touchList.Clear(); Input.touchList.AddRange(touches); }
         public static void SetAcceleration(Vector3 tilt) { Input.tilt = tilt; }
         public static void SetMouseButton(int button, bool down) { Input.mouse[button] = down; }
