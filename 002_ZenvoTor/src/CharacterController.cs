@@ -158,7 +158,8 @@ public class CharacterController : BaseController<CharacterEntity> {
             var selected = colorItems.FirstOrDefault(x => x.Selected);
             // ColorIndex is used as a position in the buy list, so both lists must line up by
             // index.
-            return colorBuys[selected.ColorIndex];
+            if (selected != null)
+                return colorBuys[selected.ColorIndex];
         }
         return null;
     }
@@ -178,7 +179,7 @@ public class CharacterController : BaseController<CharacterEntity> {
         List<CharacterPartData> partBuys = GetCurrentPartBuyList(type);
         List<PartItem> partItem = GetCurrentPartItemList(type);
         if (partItem != null && partBuys != null)
-            return partBuys.FirstOrDefault(p => p.Name == partItem.FirstOrDefault(x => x.Selected).PartName);
+            return partBuys.FirstOrDefault(p => p.Name == partItem.FirstOrDefault(x => x.Selected)?.PartName);
         return null;
     }
 

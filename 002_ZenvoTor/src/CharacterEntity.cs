@@ -214,15 +214,14 @@ public class CharacterEntity
 
     private CharacterStatus CreateCharacter(string CharacterId)
     {
-        Array.Resize(ref CharactersStatus, CharactersStatus.Length + 1);
-
-        var characterStatus = CharactersStatus[CharactersStatus.Length - 1] = new CharacterStatus();
-
         var characterData = CharacterDatabase.Instance.GetByCharacterName(CharacterId);
 
         if(characterData == null)
             return null;
-            
+
+        Array.Resize(ref CharactersStatus, CharactersStatus.Length + 1);
+
+        var characterStatus = CharactersStatus[CharactersStatus.Length - 1] = new CharacterStatus();
 
         // The prefab name is the key every lookup here matches on, so it must equal the id used by
         // callers.
