@@ -291,12 +291,11 @@ namespace Host
             GameObject car = new GameObject(name) { tag = "Traffic", layer = Layer("Traffic") };
             car.AddComponent<Rigidbody>().useGravity = false;
             car.AddComponent<BoxCollider>().size = new Vector3(2, 2, 4);
-            ComponentControllerOnVisible visible = car.AddComponent<ComponentControllerOnVisible>();
+            car.AddComponent<ComponentControllerOnVisible>();
             TrafficAI ai = car.AddComponent<TrafficAI>();
             ai.minSpeed = minSpeed;
             ai.maxSpeed = maxSpeed;
             ai.ScanMask = LayerMask.GetMask("Traffic", "Player");
-            visible.component = ai;
             foreach (string side in new[] { "RightTrigger", "LeftTrigger" })
             {
                 GameObject trigger = Prefabs.Child(car, side);

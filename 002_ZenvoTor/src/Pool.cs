@@ -57,9 +57,7 @@ public class Pool {
         IsInitialized = true;
 
         stopWatch.Stop();
-        // Elapsed.Milliseconds is only the milliseconds part, so a run of over a second shows a
-        // smaller number.
-        UnityEngine.Debug.Log("Initialization of pool operation duration : " + stopWatch.Elapsed.Milliseconds + " milliseconds - " + Prefabs[0].Prefab.name);
+        UnityEngine.Debug.Log("Initialization of pool operation duration : " + stopWatch.ElapsedMilliseconds + " milliseconds - " + Prefabs[0].Prefab.name);
     }
 
     /// <summary>
