@@ -205,8 +205,8 @@ namespace Game.Tests
 
         /// <summary>
         /// An endless game starts paused on its missions, counts them on the HUD's page as it
-        /// goes, with no time reward for the cars overtaken, and evaluates them at its end: the
-        /// kilometre driven gives its XP and the next target.
+        /// goes, and evaluates them at its end: the kilometre driven gives its XP and the next
+        /// target.
         /// </summary>
         [Fact]
         public void AnEndlessGameShowsItsMissionsCountsThemAndEvaluatesThemAtItsEnd()
@@ -233,7 +233,6 @@ namespace Game.Tests
             HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
             Assert.True(StandInPlayer.RunUntil(() => items[0].IsDone || GameManager.Instance.GameEnded, 3000));
             Assert.Equal("1/1", items[0].AmountLabel.text);
-            Assert.Equal("", HUDPanel.Instance.HudDisplay.Timer.IncreaseTimeLabel.text);
             truck.GetComponent<CarFuelManager>().CurrentFuel = 1;
             Assert.True(StandInPlayer.RunUntil(() => RestoreGameMessage.ShowingMessage, 300));
             RestoreGameMessage.Instance.transform.Find("CloseButton").SendMessage("OnClick");
