@@ -55,12 +55,10 @@ public class BigCoinPlacer : ObjectPlacer {
       ObjectPool.Prefabs[ObjectPool.Prefabs.Length - 1] = HealthPrefab;
     }
 
-    // Only the first init registers the pool; the prefabs above are appended before it.
-    if (!ObjectPool.IsInitialized) {
-      ObjectPool.Init();
+    // Only the first Start gets here: the prefabs above are appended, then the pool registered.
+    ObjectPool.Init();
 
-      PoolRebounder.AddPool(ObjectPool);
-    }
+    PoolRebounder.AddPool(ObjectPool);
   }
 
   public void SetPowerupState(bool state) {

@@ -23,23 +23,18 @@ public class ResultPassedRoot : MonoBehaviour
     {
         var returnValue = 0f;
         returnValue += InfoFrameTweener.delay + InfoFrameTweener.duration;
+        var labelFactor = 0f;
+        foreach (var tweener in InfoLabelTweeners)
+        {
+            labelFactor = Mathf.Max(tweener.delay + tweener.duration, labelFactor);
+        }
         foreach (var star in RatedStars)
         {
             if (star.Given)
             {
                 // Each star waits for its own tween or the label's, whichever is longer.
-                var starDuration = star.Tweener.delay + star.Tweener.duration;
-                foreach (var tweener in InfoLabelTweeners)
-                {
-                    starDuration = Mathf.Max(tweener.delay + tweener.duration, starDuration);
-                }
-                returnValue += starDuration;
+                returnValue += Mathf.Max(star.Tweener.delay + star.Tweener.duration, labelFactor);
             }
-        }
-        var labelFactor = 0f;
-        foreach (var tweener in InfoLabelTweeners)
-        {
-            labelFactor = Mathf.Max(tweener.delay + tweener.duration, labelFactor);
         }
         returnValue += labelFactor;
         // 1.5 seconds of padding: the 0.5 second shake pause plus one second of slack.
