@@ -14,8 +14,7 @@ public class CharacterEntity
     public CharacterStatus[] CharactersStatus = new CharacterStatus[0];
 
     /// <summary>
-    /// An empty name falls back to the first character in the database. The result can be null when
-    /// the database has no entry for the name.
+    /// An empty or unknown name falls back to the first character in the database.
     /// </summary>
     public CharacterStatus GetCurrentCharacter()
     {
@@ -218,6 +217,9 @@ public class CharacterEntity
 
         if(characterData == null)
             return null;
+        // An unknown id resolves to the database's fallback, whose own status is used, not a copy.
+        if (characterData.Prefab.name != CharacterId)
+            return GetCharacter(characterData.Prefab.name);
 
         Array.Resize(ref CharactersStatus, CharactersStatus.Length + 1);
 

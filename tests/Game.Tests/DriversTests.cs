@@ -119,6 +119,27 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A save whose current driver is no longer sold shows the first driver, and paging on saves
+        /// that driver's one status, not a copy of it per look-up.
+        /// </summary>
+        [Fact]
+        public void ASavedDriverNoLongerSoldShowsTheFirstOneAndSavesNoCopiesOfIt()
+        {
+            if (Isolated.Run(this))
+                return;
+            TestPlayer.StartMenu();
+            CharacterController save = new CharacterController();
+            save.CurrentData.CurrentCharacterName = "Removed";
+            save.UpdateView();
+            CharacterView view = OpenDrivers();
+
+            Assert.Equal("Jafar", Avatar(view).CharacterId);
+            Click(view, "NextButton");
+            Assert.Equal("Akbar", Saved().CurrentCharacterName);
+            Assert.Single(Saved().CharactersStatus, status => status.CharacterName == "Jafar");
+        }
+
+        /// <summary>
         /// Story level 1 starts on the first box, straight ahead.
         /// </summary>
         [Fact]
