@@ -51,11 +51,11 @@ public class AchievementCard : MonoBehaviour
 	private void UpdateTexts()
 	{
 		TitleLabel.text = Achievements.GetTitleFromAchievement(type);
-		int val = Achievements.GetProgressTarget(type);
+		int target = Achievements.GetProgressTarget(type);
 		// A target of 0 hides the progress bar and avoids dividing by zero below.
-		if (val != 0)
+		if (target != 0)
 		{
-			float num = Achievements.GetProgressCount(type);
+			float count = Achievements.GetProgressCount(type);
 			switch (type)
 			{
 			case Achievements.NotificationType.NearMiss_50:
@@ -68,14 +68,14 @@ public class AchievementCard : MonoBehaviour
 			case Achievements.NotificationType.Watch_50_Video:
 				// These counters are shown as counts; other types show one decimal, such as
 				// "12.5/100".
-				ProgressLabel.text = num + "/" + val;
+				ProgressLabel.text = count + "/" + target;
 				break;
 			default:
-				ProgressLabel.text = num.ToString("0.0") + "/" + val;
+				ProgressLabel.text = count.ToString("0.0") + "/" + target;
 				break;
 			}
 			// For example, 30 of 50 gives 0.6.
-			ProgressSlider.value = num / (float)val;
+			ProgressSlider.value = count / (float)target;
 		}
 		else
 		{
@@ -97,14 +97,14 @@ public class AchievementCard : MonoBehaviour
 		Achievements.Instance.data[type].Claimed = true;
 		Achievements.Instance.CalculateNotClaimed();
 		Achievements.Instance.Save();
-		ItemMaster.GiveItem(rewardObj.itemType, (int)rewardObj.Count);
+		ItemMaster.GiveItem(rewardObj.itemType, rewardObj.Count);
 		UpdateUI();
 		// The old and new levels are captured now, but the level-up check waits until both
 		// resource effects have finished, reward first, then XP.
-		ItemMaster.GiveXp((int)rewardObj.XpAmount, out int oldLevel, out int newLevel);
-		ShopMenu.Instance.UpdateResourceWithEffect(rewardObj.itemType, ((Component)RewardIcon).transform.position, delegate
+		ItemMaster.GiveXp(rewardObj.XpAmount, out int oldLevel, out int newLevel);
+		ShopMenu.Instance.UpdateResourceWithEffect(rewardObj.itemType, RewardIcon.transform.position, delegate
 		{
-			ShopMenu.Instance.UpdateResourceWithEffect(ResourceType.Xp, ((Component)XpIcon).transform.position, delegate
+			ShopMenu.Instance.UpdateResourceWithEffect(ResourceType.Xp, XpIcon.transform.position, delegate
 			{
 				ItemMaster.CheckForLevelIncreased(oldLevel, newLevel);
 			});

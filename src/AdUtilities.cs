@@ -26,8 +26,7 @@ public static class AdUtilities
                             // A body that is not the config's JSON is answered as no config.
                         }
 
-                        var result = json;
-                        onComplete(result);
+                        onComplete(json);
                     }
                     else
                     {

@@ -26,7 +26,7 @@ public class AdsAwardButton : MonoBehaviour, IEzSaver
         // The saved time of the last claimed free-coin video sets the cooldown; ads are only
         // queried once more than three hours have passed.
         RefreshTime();
-        if (_passedTime > TimeSpan.FromHours(3))
+        if (_passedTime > TimeSpan.FromHours(ShowVideoAdsAwards.DelayInHour))
         {
             VideoAdController.SetCurrentZone(VideoAdZone.freeCoin);
             // The callback can arrive later, so it checks the tween's current value and plays only
@@ -57,7 +57,7 @@ public class AdsAwardButton : MonoBehaviour, IEzSaver
 
     void RefreshTime()
     {
-        ShowVideoAdsAwards.FreeAward _savedRewardedTime = this.ReadFromFile<ShowVideoAdsAwards.FreeAward>("FreeAwardVideo.data");
+        ShowVideoAdsAwards.FreeAward _savedRewardedTime = this.ReadFromFile<ShowVideoAdsAwards.FreeAward>(ShowVideoAdsAwards.FileName);
         // Uses local time, so a change to the device clock shifts the cooldown.
         _passedTime = DateTime.Now - _savedRewardedTime.lastGottenTime;
     }

@@ -12,7 +12,7 @@ public class AdsStatusInitializer : MonoBehaviour
     /// Static lists record exactly what was turned off, so the result callback restores only those.
     /// </summary>
     static BetterList<GameObject> disabledList = new BetterList<GameObject>();
-    static BetterList<Behaviour> disabledList2 = new BetterList<Behaviour>();
+    static BetterList<Behaviour> disabledCameras = new BetterList<Behaviour>();
     static GameObject adCam;
     /// <summary>
     /// Where the ads config is asked for.
@@ -25,7 +25,7 @@ public class AdsStatusInitializer : MonoBehaviour
         VideoAdController.GlobalResultListener += OnVideoResultListener;
     }
 
-    private static void OnVideoResultListener(VideoAdResult arg1, string arg2)
+    private static void OnVideoResultListener(VideoAdResult result, string message)
     {
         AudioListener.volume = 1;
         foreach (var item in disabledList)
@@ -35,12 +35,12 @@ public class AdsStatusInitializer : MonoBehaviour
                 item.SetActive(true);
         }
         disabledList.Clear();
-        foreach (var item in disabledList2)
+        foreach (var item in disabledCameras)
         {
             if (item != null)
                 item.enabled = true;
         }
-        disabledList2.Clear();
+        disabledCameras.Clear();
         // No black camera yet, or a scene change destroyed it.
         if (adCam != null)
             adCam.SetActive(false);
@@ -60,7 +60,7 @@ public class AdsStatusInitializer : MonoBehaviour
             // afterwards.
             if (item.enabled)
             {
-                disabledList2.Add(item);
+                disabledCameras.Add(item);
                 item.enabled = false;
             }
         }

@@ -68,7 +68,7 @@ public class BaseRequest<T> where T : class {
         }
     }
 
-    public BaseRequest<T> Fire(bool encrypted = false, bool silent = false, int timeout = 5000) {
+    public BaseRequest<T> Fire(bool encrypted = false, bool silent = false, int timeout = HttpWebRequestSender.DefaultTimeOut) {
         HttpWebRequestSender.Instance.SendPostRequest(path, data, OnResp, silent, encrypted, timeout);
         return this;
     }

@@ -23,7 +23,7 @@ public class BecomeTruckItem : Bonus {
         return;
       }
 
-      GameObject truckObj = UserTruckManager.Instance.GeTruck(IdInDatabase);
+      GameObject truckObj = UserTruckManager.Instance.GetTruck(IdInDatabase);
 
       PlayerTruck playerTruck = truckObj.GetComponent<PlayerTruck>();
 

@@ -31,23 +31,23 @@ public class BigCoinPlacer : ObjectPlacer {
       return;
     }
 
-    int tlastUnlockedCharacter = UserManager.Instance.userProfile.LastSeasonUnlocked;
-    int teslim = LevelDatabase.Instance.SeasonPrefabs.Length;
-    for (int i = 0; i < teslim; i++) {
-      Pool.PoolPrefab obj;
+    int lastSeasonUnlocked = UserManager.Instance.userProfile.LastSeasonUnlocked;
+    int seasonCount = LevelDatabase.Instance.SeasonPrefabs.Length;
+    for (int i = 0; i < seasonCount; i++) {
+      Pool.PoolPrefab prefab;
       // Seasons beyond the last unlocked one get the lock prefab at i - 1, so PowerupLocks is
       // indexed one lower than the season.
-      if (i >= tlastUnlockedCharacter + 1) {
-        obj = PowerupLocks[i - 1];
+      if (i >= lastSeasonUnlocked + 1) {
+        prefab = PowerupLocks[i - 1];
       }
       else {
-        obj = PowerupItems[i];
+        prefab = PowerupItems[i];
       }
 
       // Prefabs are added before the pool is first initialized, and the health prefab is skipped
       // in special levels.
       System.Array.Resize(ref ObjectPool.Prefabs, ObjectPool.Prefabs.Length + 1);
-      ObjectPool.Prefabs[ObjectPool.Prefabs.Length - 1] = obj;
+      ObjectPool.Prefabs[ObjectPool.Prefabs.Length - 1] = prefab;
     }
 
     if (!GameManager.Instance.IsSpecialLevel) {

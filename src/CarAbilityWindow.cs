@@ -121,14 +121,14 @@ public class CarAbilityWindow : MonoBehaviour
             fill = (float)amount / (float)max;
         }
 
-        float fill2;
+        float greenFill;
         if (increment < 1)
         {
-            fill2 = 0;
+            greenFill = 0;
         }
         else
         {
-            fill2 = (float)(amount + increment) / (float)max;
+            greenFill = (float)(amount + increment) / (float)max;
         }
 
 
@@ -159,7 +159,7 @@ public class CarAbilityWindow : MonoBehaviour
             slider.value = fill;
             if (incrementLabel != null)
             {
-                greenSlider.value = fill2;
+                greenSlider.value = greenFill;
             }
         }
         else
@@ -177,7 +177,7 @@ public class CarAbilityWindow : MonoBehaviour
                     {
                         StopCoroutine(PowerSliderRoutine);
                     }
-                    PowerSliderRoutine = StartCoroutine(SliderAnimation(slider, fill, greenSlider, fill2, upgradeType));
+                    PowerSliderRoutine = StartCoroutine(SliderAnimation(slider, fill, greenSlider, greenFill, upgradeType));
                 }
                 else if(slider == HandlingSlider)
                 {
@@ -186,7 +186,7 @@ public class CarAbilityWindow : MonoBehaviour
                     {
                         StopCoroutine(HandlingSliderRoutine);
                     }
-                    HandlingSliderRoutine = StartCoroutine(SliderAnimation(slider, fill, greenSlider, fill2, upgradeType));
+                    HandlingSliderRoutine = StartCoroutine(SliderAnimation(slider, fill, greenSlider, greenFill, upgradeType));
                 }
                 else if (slider == BrakingSlider)
                 {
@@ -195,7 +195,7 @@ public class CarAbilityWindow : MonoBehaviour
                     {
                         StopCoroutine(BrakingSliderRoutine);
                     }
-                    BrakingSliderRoutine = StartCoroutine(SliderAnimation(slider, fill, greenSlider, fill2, upgradeType));
+                    BrakingSliderRoutine = StartCoroutine(SliderAnimation(slider, fill, greenSlider, greenFill, upgradeType));
                 }
                 else if (slider == CapacitySlider)
                 {
@@ -204,7 +204,7 @@ public class CarAbilityWindow : MonoBehaviour
                     {
                         StopCoroutine(CapacitySliderRoutine);
                     }
-                    CapacitySliderRoutine = StartCoroutine(SliderAnimation(slider, fill, greenSlider, fill2, upgradeType));
+                    CapacitySliderRoutine = StartCoroutine(SliderAnimation(slider, fill, greenSlider, greenFill, upgradeType));
                 }
 
             }
@@ -253,7 +253,7 @@ public class CarAbilityWindow : MonoBehaviour
     /// Animates both bars upward only; the loop ends once neither is below its target, so a lower
     /// target leaves the bar where it is.
     /// </summary>
-    IEnumerator SliderAnimation(UISlider slider, float target, UISlider slider2, float target2, UpgradeType type)
+    IEnumerator SliderAnimation(UISlider slider, float target, UISlider greenSlider, float greenTarget, UpgradeType type)
     {
         var upgradePanel = FindObjectOfType<UpgradePanel>();
         // The particle plays only when the bar actually rises and the stat is the one just
@@ -295,12 +295,12 @@ public class CarAbilityWindow : MonoBehaviour
             }, 1f);
         }
         
-        while (slider.value < target || slider2.value < target2)
+        while (slider.value < target || greenSlider.value < greenTarget)
         {
             // Unscaled time keeps the animation running while the game is paused; the green bar
             // moves faster than the main bar.
             slider.value = Mathf.Lerp(slider.value, target, Time.unscaledDeltaTime * 2f);
-            slider2.value = Mathf.Lerp(slider2.value, target2, Time.unscaledDeltaTime * 5f);
+            greenSlider.value = Mathf.Lerp(greenSlider.value, greenTarget, Time.unscaledDeltaTime * 5f);
             yield return null;
         }
     }

@@ -72,14 +72,14 @@ public class CarDataView : MonoBehaviour
         AbilityWindow.UpdateInformations(car, _upgradeType);
         // The upgrade window is filled when its panel is shown, as the upgrade list centres.
         if (UpgradeWindow.isActiveAndEnabled)
-            UpgradeWindow.UpdateIndormations(_upgradeType, car);
+            UpgradeWindow.UpdateInformations(_upgradeType, car);
     }
 
     void ShowCar(CarStatus car, CarData carData)
     {
         if (_carModel != null)
             Destroy(_carModel);
-        _carModel = (GameObject)Instantiate(carData.Prefab, CarPlace);
+        _carModel = Instantiate(carData.Prefab, CarPlace);
         SelectedCarId = car.CarName;
 
         ColorUpgrade color = carData.SupportedColors[car.Colors.Find(item => item.Selected).ColorIndex];

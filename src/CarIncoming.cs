@@ -84,7 +84,7 @@ public class CarIncoming : MonoBehaviour
         SetNextTimeincoming();
         _mainCamera = Camera.main;
         // Create car prefab
-        CarInstance = Instantiate(CarPrefab, Vector3.one * UnityEngine.Random.Range(-500f, -50000f), CarPrefab.transform.rotation) as GameObject;
+        CarInstance = Instantiate(CarPrefab, Vector3.one * UnityEngine.Random.Range(-500f, -50000f), CarPrefab.transform.rotation);
         CarInstance.transform.parent = transform;
 
         _trafficAI = CarInstance.GetComponent<TrafficAI>();

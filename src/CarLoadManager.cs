@@ -88,7 +88,7 @@ public class CarLoadManager : MonoBehaviour
 
     void Start()
     {
-        GetComponentInChildren<FruitBoxFinder>().FruitBoxFinded += Load;
+        GetComponentInChildren<FruitBoxFinder>().FruitBoxFound += Load;
     }
 
     void Load(FruitBox box)
@@ -104,7 +104,7 @@ public class CarLoadManager : MonoBehaviour
         if (_isPlayer)
             GameManager.Instance.PlayCharacterSound(CharacterEvent.PickupLoad);
         if (_showsDuties)
-            HUDPanel.Instance.HudDisplay.DutyPageList.UpdateDuty(box.Type, FruitsLoaded.GetFuitCount(box.Type), AmountLoaded);
+            HUDPanel.Instance.HudDisplay.DutyPageList.UpdateDuty(box.Type, FruitsLoaded.GetFruitCount(box.Type), AmountLoaded);
         OnLoadBox(box.Type);
     }
 
@@ -134,7 +134,7 @@ public class CarLoadManager : MonoBehaviour
         FruitSolds.Add(box.Type);
         GameManager.Instance.TotalFruitSold.Add(box.Type);
         if (_showsDuties)
-            HUDPanel.Instance.HudDisplay.DutyPageList.UpdateStepTwoDuty(box.Type, FruitSolds.GetFuitCount(box.Type), FruitSolds.GetFuitCount(FruitType.Any));
+            HUDPanel.Instance.HudDisplay.DutyPageList.UpdateStepTwoDuty(box.Type, FruitSolds.GetFruitCount(box.Type), FruitSolds.GetFruitCount(FruitType.Any));
         Destroy(box.gameObject);
     }
 

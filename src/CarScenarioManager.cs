@@ -194,7 +194,7 @@ public class CarScenarioManager : MonoBehaviour
 
         for (int i = 0; i < dutyList.Length; i++)
         {
-            int fruitCount = myCar.FruitSolds.GetFuitCount(dutyList[i].Type);
+            int fruitCount = myCar.FruitSolds.GetFruitCount(dutyList[i].Type);
             if (fruitCount < dutyList[i].Amount)
             {
                 isCompleted = false;
@@ -292,7 +292,7 @@ public class CarScenarioManager : MonoBehaviour
                     enoughDutyIsMissing = false;
 
                     FruitLoadDuty anyType = CurrentProgressStep.FruitLoadDuties.FirstOrDefault(d => d.Type == FruitType.Any);
-                    if (_carLoadManager.FruitsLoaded.GetFuitCount(lastBoxType) > duty.Amount && anyType == null)
+                    if (_carLoadManager.FruitsLoaded.GetFruitCount(lastBoxType) > duty.Amount && anyType == null)
                     {
                         FruitsLoadedIsEnough = true;
                     }

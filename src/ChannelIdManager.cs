@@ -16,7 +16,7 @@ public static class ChannelIdManager
         }
     };
 
-    public static NotiFicationChannel[] ServerChannels;
+    public static NotificationChannel[] ServerChannels;
 
 
     public static void GetServerChannels()
@@ -38,7 +38,7 @@ public static class ChannelIdManager
         }
     }
 
-    public class NotiFicationChannel
+    public class NotificationChannel
     {
         public string id;
         public virtual string name { get; set; }

@@ -18,9 +18,9 @@ public class CheckPermissions : MonoBehaviour {
 	/// <summary>
 	/// Returning to focus after a permission dialog re-runs the checks until unlocked.
 	/// </summary>
-	void OnApplicationFocus(bool b) {
+	void OnApplicationFocus(bool hasFocus) {
 		if (_locked == false) return;
-		if (b)
+		if (hasFocus)
 			Awake();
 	}
 }

@@ -22,27 +22,27 @@ public class CollisionHandling : MonoBehaviour {
   private void OnCollisionStay(Collision other) {
     // Only pushes when the other object's root has a non-trigger collider with the matching tag;
     // that root also needs a Rigidbody and an ImpactMomentum.
-    var rootComp = other.transform.root.GetComponent<Collider>();
-    if (rootComp == null) {
+    var rootCollider = other.transform.root.GetComponent<Collider>();
+    if (rootCollider == null) {
       return;
     }
 
-    if (!rootComp.CompareTag(OtherTag) || rootComp.isTrigger) {
+    if (!rootCollider.CompareTag(OtherTag) || rootCollider.isTrigger) {
       return;
     }
 
-    var direction = rootComp.transform.position - transform.position;
+    var direction = rootCollider.transform.position - transform.position;
 
 
     direction.Normalize();
-    var newMass = rootComp.GetComponent<Rigidbody>().mass + GetComponent<Rigidbody>().mass;
-    var inter = other.relativeVelocity.magnitude;
+    var totalMass = rootCollider.GetComponent<Rigidbody>().mass + GetComponent<Rigidbody>().mass;
+    var impact = other.relativeVelocity.magnitude;
     // Relative speed is normalized by 15 and clamped; for example a speed of 6 gives 0.4, and 30
     // gives 1.
-    inter /= 15f;
+    impact /= 15f;
 
 
-    inter = Mathf.Clamp(inter, 0.3f, 1f);
+    impact = Mathf.Clamp(impact, 0.3f, 1f);
     direction.x = direction.x * XIntensity;
     direction.z = direction.z * ZIntensity;
     // Vertical push is removed, so impacts act only on the ground plane.
@@ -50,7 +50,7 @@ public class CollisionHandling : MonoBehaviour {
 
     // Each side is pushed in proportion to the other's mass share; for example masses 1 and 3 give
     // the lighter car 0.75 of the push and the heavier 0.25.
-    rootComp.GetComponent<ImpactMomentum>().Momentum = inter * (GetComponent<Rigidbody>().mass / newMass) * direction;
-    MyMomentum.Momentum = inter * -direction * (rootComp.GetComponent<Rigidbody>().mass / newMass);
+    rootCollider.GetComponent<ImpactMomentum>().Momentum = impact * (GetComponent<Rigidbody>().mass / totalMass) * direction;
+    MyMomentum.Momentum = impact * -direction * (rootCollider.GetComponent<Rigidbody>().mass / totalMass);
   }
 }

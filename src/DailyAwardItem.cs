@@ -80,8 +80,7 @@ public class DailyAwardItem : MonoBehaviour, IEzSaver
         yield return new WaitForSeconds(1);
        while( Mathf.Abs( tr.localPosition.x) > 0.05f)
         {
-            var currentPosition = tr.localPosition;
-            var currentX = currentPosition.x;
+            var currentX = tr.localPosition.x;
             var startX = tr.localPosition.x;
             // Speed covers the remaining distance in about 0.45 s, but never under 60 units/s, so
             // small gaps still close fast.
@@ -109,7 +108,7 @@ public class DailyAwardItem : MonoBehaviour, IEzSaver
 
         if (InstantiateOnOpen != null)
         {
-            GameObject go = Instantiate(InstantiateOnOpen, tr.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(InstantiateOnOpen, tr.position, Quaternion.identity);
             go.transform.SetParent(tr.parent);
             // Resets time scale when the opening effect is spawned.
             Time.timeScale = 1;

@@ -50,8 +50,7 @@ public class DailyAwards : MonoBehaviour, IEzSaver
     {
         DateTime baseTs = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         // Converts Unix seconds to local time, so the day boundary follows the device's time zone.
-        DateTime result = baseTs.AddSeconds(timeStamp).ToLocalTime();
-        return result;
+        return baseTs.AddSeconds(timeStamp).ToLocalTime();
     }
 
     public void GiveItem(DailyAwardItem item)

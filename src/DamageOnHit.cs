@@ -36,11 +36,11 @@ public class DamageOnHit : MonoBehaviour
         _myAnimation = GetComponentInChildren<Animation>();
         _checkVisible = GetComponentInChildren<ComponentControllerOnVisible>();
         // If there are several non-trigger colliders, the last one returned is used.
-        foreach (var VARIABLE in GetComponents<Collider>())
+        foreach (var ownCollider in GetComponents<Collider>())
         {
-            if (!VARIABLE.isTrigger)
+            if (!ownCollider.isTrigger)
             {
-                _myCollider = VARIABLE;
+                _myCollider = ownCollider;
             }
         }
 
@@ -118,17 +118,17 @@ public class DamageOnHit : MonoBehaviour
             {
                 foreach (var componentToDisableOnHit in ComponentsToDisableOnHit)
                 {
-                    var cmp = componentToDisableOnHit as MonoBehaviour;
-                    if (cmp != null)
+                    var behaviour = componentToDisableOnHit as MonoBehaviour;
+                    if (behaviour != null)
                     {
-                        cmp.enabled = false;
+                        behaviour.enabled = false;
                     }
                     else
                     {
-                        var col2 = componentToDisableOnHit as Collider;
-                        if (col2 != null)
+                        var colliderToDisable = componentToDisableOnHit as Collider;
+                        if (colliderToDisable != null)
                         {
-                            col2.enabled = false;
+                            colliderToDisable.enabled = false;
                         }
                     }
                 }
@@ -149,12 +149,12 @@ public class DamageOnHit : MonoBehaviour
                 }
 
                 var hitdir = Utilities.ReturnCollisionDirection(transform, col, bounds);
-                // A hit from behind calls Crach on TrafficAI and does not launch the prop.
+                // A hit from behind calls Crash on TrafficAI and does not launch the prop.
                 if (hitdir == Utilities.HitDirection.Back)
                 {
                     if (GetComponent<TrafficAI>())
                     {
-                        GetComponent<TrafficAI>().Crach(true);
+                        GetComponent<TrafficAI>().Crash(true);
                     }
 
                     _lastCollidedObject = col.gameObject;

@@ -26,8 +26,8 @@ public class DragPage : MonoBehaviour
 
         // A nonzero time scale below 0.01 ignores presses; a time scale of exactly zero still
         // accepts them.
-        float num = Time.timeScale;
-        if (num < 0.01f && num != 0f)
+        float timeScale = Time.timeScale;
+        if (timeScale < 0.01f && timeScale != 0f)
         {
             return;
         }

@@ -11,9 +11,9 @@ public class DutyChecker
 
     public DutyChecker(FruitLoadDuty[] duties)
     {
-        var l = duties.Length;
-        _duties = new Duty[l];
-        for (var i = 0; i < l; i++)
+        var count = duties.Length;
+        _duties = new Duty[count];
+        for (var i = 0; i < count; i++)
         {
             _duties[i] = new Duty(duties[i]);
         }
@@ -45,7 +45,7 @@ public class DutyChecker
     public void Obtain(FruitType type)
     {
         var duties = GetDutiesFruitFilter(type);
-        var id = false;
+        var anyDone = false;
         foreach (var duty in duties)
         {
             duty.Obtain(out var done);
@@ -54,12 +54,12 @@ public class DutyChecker
                 // Remove drops only one matching entry, so duplicate types in the list shrink one
                 // at a time.
                 RemoveFromNeededFruitTypes(duty.Type);
-                id = true;
+                anyDone = true;
             }
         }
 
         // Completion is checked only when a duty finishes on this call, not on every delivery.
-        if (id)
+        if (anyDone)
             CheckDone();
     }
 

@@ -56,14 +56,14 @@ public class EmptyFruitBoxStep: TutorialStep
 
         if (unloadTarget != null)
         {
-            float distf = unloadTarget.transform.position.z - 
+            float distance = unloadTarget.transform.position.z - 
                 carMove.transform.position.z;
 
             // The hint fires when the park place is 0 to 150 units ahead of the car. The distance
             // is truncated to int first, e.g. 150.9 becomes 150.
             IntRange indicationRange = new IntRange(0, 150);
 
-            needToIndicateUnloading = indicationRange.IsInRange((int)distf);
+            needToIndicateUnloading = indicationRange.IsInRange((int)distance);
         }
 
         if (needToIndicateUnloading)

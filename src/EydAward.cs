@@ -45,12 +45,12 @@ public class EydAward : MonoBehaviour, IEzSaver {
 
     void RefreshServerTime()
     {
-        timeRequest = new TimeRequest((code, severTime) =>
+        timeRequest = new TimeRequest((code, serverTime) =>
         {
             // The callback can arrive after the object is destroyed; Unity's null check stops it
             // then.
             if (this == null) return;
-            if (severTime == null) return;
+            if (serverTime == null) return;
             timeRequest = null;
 
             if (code == HttpStatusCode.OK)
@@ -59,7 +59,7 @@ public class EydAward : MonoBehaviour, IEzSaver {
                 if (data.lastGottenTime == default(DateTime))
                 {
                     // First run starts the one-hour wait instead of giving gems at once.
-                    data.lastGottenTime = severTime.time;
+                    data.lastGottenTime = serverTime.time;
                     SaveData();
 
                     Disable();
@@ -67,8 +67,8 @@ public class EydAward : MonoBehaviour, IEzSaver {
                 }
                 else
                 {
-                    TimeSpan physicTime = (severTime.time - data.lastGottenTime);
-                    if (physicTime.TotalHours > 1)
+                    TimeSpan elapsedTime = (serverTime.time - data.lastGottenTime);
+                    if (elapsedTime.TotalHours > 1)
                     {
                         StopCounting();
                         Enable();
@@ -77,7 +77,7 @@ public class EydAward : MonoBehaviour, IEzSaver {
                     {
                         Disable();
                         // Counts down what is left, e.g. 20 minutes elapsed leaves 40.
-                        StartCounting(TimeSpan.FromHours(1) - physicTime);
+                        StartCounting(TimeSpan.FromHours(1) - elapsedTime);
                     }
                 }
             }
@@ -177,7 +177,7 @@ public class EydAward : MonoBehaviour, IEzSaver {
             timeLabel.text = Localization.Get("CLAIMING");
             claiming = true;
 
-            new TimeRequest((code, severTime) =>
+            new TimeRequest((code, serverTime) =>
             {
                 if (this == null) return;
                 claiming = false;
@@ -185,12 +185,12 @@ public class EydAward : MonoBehaviour, IEzSaver {
                 {
                     // The claim is checked again against fresh server time, so device clock
                     // changes cannot grant gems early.
-                    TimeSpan physicTimeSpan = (severTime.time - data.lastGottenTime);
-                    if (physicTimeSpan.TotalHours > 1)
+                    TimeSpan elapsedTime = (serverTime.time - data.lastGottenTime);
+                    if (elapsedTime.TotalHours > 1)
                     {
                         GiveAward();
 
-                        data.lastGottenTime = severTime.time;
+                        data.lastGottenTime = serverTime.time;
                         SaveData();
 
                         Disable();
@@ -199,7 +199,7 @@ public class EydAward : MonoBehaviour, IEzSaver {
                     else
                     {
                         Disable();
-                        StartCounting(TimeSpan.FromHours(1) - physicTimeSpan);
+                        StartCounting(TimeSpan.FromHours(1) - elapsedTime);
                     }
                 }
             }).Fire();

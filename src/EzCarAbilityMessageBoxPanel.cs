@@ -30,9 +30,9 @@ public class EzCarAbilityMessageBoxPanel : EzMessageBox {
         // Old items are cleared so reusing the box never shows the previous list.
         NGUITools.DestroyChildren(AbilityGrid.transform);
         foreach ( var item in abilities ) {
-            var obj = Instantiate(ItemPrefab);
-            obj.Show(item);
-            AbilityGrid.AddChild(obj.transform);
+            var abilityItem = Instantiate(ItemPrefab);
+            abilityItem.Show(item);
+            AbilityGrid.AddChild(abilityItem.transform);
         }
         // The grid is told to lay out again once all the new items are added.
         AbilityGrid.repositionNow = true; //force to reposition the panel manually

@@ -202,7 +202,7 @@ public class EzMessageBox : MonoBehaviour
         return MessageBox;
     }
 
-    public static EzMessageBox ShowXpGuid()
+    public static EzMessageBox ShowXpGuide()
     {
         EzMessageBox MessageBox = Instantiate(Resources.Load<EzMessageBox>("Prefabs/XpGuideMessageBoxPanel"));
         MessageBox.Init(string.Empty, string.Empty, ButtonsModes.OkOnly, true, null, MessageBoxPlace.Default);

@@ -28,7 +28,7 @@ public class EzMissionMessageBox : EzMessageBox {
     public void SetupMissions(MissionStatus[] missions) {
         foreach (var item in missions) {
             // The items are not cleared first, so calling this again adds to the list.
-            var listItem = Instantiate(MissionMessageItemPrefab, MissionGrid.transform) as GameObject;
+            var listItem = Instantiate(MissionMessageItemPrefab, MissionGrid.transform);
             listItem.transform.localScale = Vector3.one;
             string message = EzPopupMessageBox.GetTextFromMission(item);
             listItem.GetComponent<DutyMessageItem>().Init(message);

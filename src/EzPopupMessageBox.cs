@@ -15,7 +15,7 @@ public static class EzPopupMessageBox
     /// <summary>
     /// The target alone, as a line under the mission's picture shows it.
     /// </summary>
-    public static string GetTextFromMissionType2(MissionStatus mission)
+    public static string GetCountTextFromMission(MissionStatus mission)
     {
         return string.Format(Localization.Get("MISSION_" + mission.MissionType.ToString().ToUpperInvariant() + "_COUNT"), mission.CurrentTarget);
     }

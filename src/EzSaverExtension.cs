@@ -30,15 +30,15 @@ public static class EzSaverExtension
 
 
     static Queue<Work> works = new Queue<Work>();
-    static Thread Wacher;
-    public static void WriteToFile<T>( this IEzSaver myInterface , T obj, string fileName, bool syncSaveing = false ) where T : new()
+    static Thread Watcher;
+    public static void WriteToFile<T>( this IEzSaver myInterface , T obj, string fileName, bool syncSaving = false ) where T : new()
     {
         FileHelper.WriteToMasterFile(obj, fileName);
     }
 
     /// <summary>
     /// Data must be a WriteToFileData. On a missing folder it creates DataPath and retries once,
-    /// and a second failure reaches WorkWacher, which logs it.
+    /// and a second failure reaches WorkWatcher, which logs it.
     /// </summary>
     static void WriteToFilee<T>(object Data)
     {
@@ -102,8 +102,8 @@ public static class EzSaverExtension
         try
         {
             // Aborting the worker and clearing the queue drops any pending writes.
-            if (Wacher != null && Wacher.IsAlive)
-                Wacher.Abort();
+            if (Watcher != null && Watcher.IsAlive)
+                Watcher.Abort();
             works.Clear();
         }
         catch { }
@@ -118,18 +118,18 @@ public static class EzSaverExtension
         works.Enqueue(new Work() { callback = callback, parameter = arg });
 
         // Starts a worker when this item is the only one queued or the previous worker has ended.
-        if (works.Count == 1 || !Wacher.IsAlive)
+        if (works.Count == 1 || !Watcher.IsAlive)
         {
-            if (wacheerthreadstart == null)
-                wacheerthreadstart = new ThreadStart(() => { WorkWacher(); });
-            Wacher = new Thread(wacheerthreadstart);
-            Wacher.Start();
+            if (watcherThreadStart == null)
+                watcherThreadStart = new ThreadStart(() => { WorkWatcher(); });
+            Watcher = new Thread(watcherThreadStart);
+            Watcher.Start();
         }
     }
 
-    static ThreadStart wacheerthreadstart;
+    static ThreadStart watcherThreadStart;
 
-    static void WorkWacher()
+    static void WorkWatcher()
     {
         while (works.Count > 0)
         {

@@ -16,13 +16,13 @@ public class FileHelper
         public object obj;
         public bool MustWriteToDisk { get; private set; }
 
-        public DataUnit(object obje)
+        public DataUnit(object value)
         {
-            obj = obje;
+            obj = value;
             MustWriteToDisk = true;
         }
 
-        public void NotifWritten()
+        public void NotifyWritten()
         {
             MustWriteToDisk = false;
         }
@@ -52,7 +52,7 @@ public class FileHelper
     {
     }
 
-    public static void SynkFileWithServer(OnHttpWebRequestComplete cb)
+    public static void SyncFileWithServer(OnHttpWebRequestComplete cb)
     {
         // A second call while a sync is in progress is ignored, including its callback.
         if (_isSyncing)
@@ -69,7 +69,7 @@ public class FileHelper
 
         Dictionary<string, string> dic = new Dictionary<string, string>();
 
-        InitalizeMasterFileIfNeeded();
+        InitializeMasterFileIfNeeded();
 
         try
         {
@@ -111,11 +111,11 @@ public class FileHelper
         _isSyncing = false;
     }
 
-    private static void SynkFileWithServerAsynk<T, U>(Dictionary<string, string> dic)
+    private static void SyncFileWithServerAsync<T, U>(Dictionary<string, string> dic)
     {
         Dictionary<string, string> outDic = new Dictionary<string, string>();
 
-        InitalizeMasterFileIfNeeded();
+        InitializeMasterFileIfNeeded();
 
         try
         {
@@ -147,7 +147,7 @@ public class FileHelper
         }
     }
 
-    private static void InitalizeMasterFileIfNeeded()
+    private static void InitializeMasterFileIfNeeded()
     {
         // The flag is set before the load so any re-entry during loading skips it.
         if (!_initialized)
@@ -268,7 +268,7 @@ public class FileHelper
     public static void ReWriteMasterFile(string data)
     {
         // The local file is loaded first, so no later first read loads it over the new data.
-        InitalizeMasterFileIfNeeded();
+        InitializeMasterFileIfNeeded();
         try
         {
             // Replaces all stored data, for example a restored save, and drops every cached object
@@ -311,7 +311,7 @@ public class FileHelper
 
     public static void WriteToMasterFile<T>(T data, string Key)
     {
-        InitalizeMasterFileIfNeeded();
+        InitializeMasterFileIfNeeded();
         // Stores the reference, not a copy, so later changes to the object are also saved on the
         // next flush.
         ramFiles[Key] = new DataUnit(data); //This is not good dude, value reference copy ram size!!!
@@ -324,7 +324,7 @@ public class FileHelper
     /// </summary>
     public static T ReadFromMasterFile<T>(string Key) where T : new()
     {
-        InitalizeMasterFileIfNeeded();
+        InitializeMasterFileIfNeeded();
         DataUnit output;
         if (ramFiles.TryGetValue(Key, out output))
         {
@@ -347,7 +347,7 @@ public class FileHelper
                 ramFiles[Key] = new DataUnit(obj);
                 // Marked clean because it matches diskFiles already, so reading alone never causes
                 // a write.
-                ramFiles[Key].NotifWritten();
+                ramFiles[Key].NotifyWritten();
                 return (T)obj;
             }
             else
@@ -367,7 +367,7 @@ public class FileHelper
                 if (pair.Value.MustWriteToDisk)
                 {
                     diskFiles[pair.Key] = ConvertToJson(pair.Value.obj);
-                    pair.Value.NotifWritten();
+                    pair.Value.NotifyWritten();
                 }
             }
 
@@ -404,7 +404,7 @@ public class FileHelper
                 if (pair.Value.MustWriteToDisk)
                 {
                     diskFiles[pair.Key] = ConvertToJson(pair.Value.obj);
-                    pair.Value.NotifWritten();
+                    pair.Value.NotifyWritten();
                 }
             }
         }

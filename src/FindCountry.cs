@@ -43,7 +43,7 @@ public class FindCountry : MonoBehaviour
                 _countryCode = resp.data.countryCode;
             }
             isFinished = true;
-        }).SetData().Fire(false, true, 5000);
+        }).SetData().Fire(false, true, HttpWebRequestSender.DefaultTimeOut);
     }
 
     #endregion

@@ -34,15 +34,15 @@ public class ForbiddenLoadStep: TutorialStep
         }
         GameObject target = null;
 
-        List<GameObject> allOranges = Utilities.FindVisibleGameObjectsWithTag("Goods");
-        allOranges = allOranges.Where(x => x.GetComponent<FruitBox>() != null &&
+        List<GameObject> fruitBoxes = Utilities.FindVisibleGameObjectsWithTag("Goods");
+        fruitBoxes = fruitBoxes.Where(x => x.GetComponent<FruitBox>() != null &&
             x.GetComponent<FruitBox>().CurrentPositionMode == FruitBox.PositionMode.Normal).ToList();
-        if (allOranges.Count > 0)
+        if (fruitBoxes.Count > 0)
         {
             GameObject nearest = null;
             float dist = 0;
 
-            foreach (GameObject go in allOranges)
+            foreach (GameObject go in fruitBoxes)
             {
                 if (dist == 0)
                 {

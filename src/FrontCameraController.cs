@@ -17,8 +17,7 @@ public class FrontCameraController : ThirdCameraController
     public override void UpdateCamPos(Transform cameraTransform, Transform Target)
     {
 
-        Vector3 Pos = Target.position + (Offset);
-        cameraTransform.position = Pos;
+        cameraTransform.position = Target.position + Offset;
     }
 
 

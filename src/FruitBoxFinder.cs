@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class FruitBoxFinder : MonoBehaviour
 {
-    public Action<FruitBox> FruitBoxFinded = a => { };
+    public Action<FruitBox> FruitBoxFound = a => { };
     public Action<FruitBox> FruitBoxRejected = a => { };
 
     private void OnTriggerEnter(Collider col)
@@ -14,7 +14,7 @@ public class FruitBoxFinder : MonoBehaviour
         if (col.CompareTag("Goods"))
         {
             // Passes null if the tagged collider has no FruitBox component.
-            FruitBoxFinded.Invoke(col.GetComponent<FruitBox>());
+            FruitBoxFound.Invoke(col.GetComponent<FruitBox>());
         }
     }
 

@@ -10,10 +10,10 @@ public class FruitCounter
 
     public void Add(FruitType type)
     {
-        _counts[type] = GetFuitCount(type) + 1;
+        _counts[type] = GetFruitCount(type) + 1;
     }
 
-    public int GetFuitCount(FruitType type)
+    public int GetFruitCount(FruitType type)
     {
         if (type == FruitType.Any)
             return _counts.Values.Sum();

@@ -25,11 +25,9 @@ public class FuelPlacer : ObjectPlacer
     /// </summary>
     protected override void PlaceObjectsOnRoot(Transform root)
     {
-        int childCount = root.childCount;
-        if (childCount > 0)
+        if (root.childCount > 0)
         {
-            bool isTime = Random.value > 1f - (Setting.GetPercent() / 100f);
-            if (isTime)
+            if (Random.value > 1f - (Setting.GetPercent() / 100f))
             {
                 PlaceObject(root.GetChild(0));
             }

@@ -104,7 +104,7 @@ public class GameManager : MonoBehaviour
 
     public QualityDefineHelper.Quality GameQuality
     {
-        get { return (QualityDefineHelper.Quality)(int)GameSettings.Data.QulityType; }
+        get { return (QualityDefineHelper.Quality)GameSettings.Data.QulityType; }
     }
 
     /// <summary>
@@ -184,7 +184,7 @@ public class GameManager : MonoBehaviour
         records.UpdateDodge(TotalDodgeTrucks);
         records.UpdateHorn(TotalHornCount);
         records.UpdateNearMiss(TotalNearMiss);
-        records.UpdateLoad(TotalFruitSold.GetFuitCount(FruitType.Any));
+        records.UpdateLoad(TotalFruitSold.GetFruitCount(FruitType.Any));
         UserManager.Instance.SaveToFile();
         new CarDataController().DistanceTraveled += DistanceTraveled;
         ItemMaster.GiveCoin(InGameCoin);
@@ -195,7 +195,7 @@ public class GameManager : MonoBehaviour
     IEnumerator ShowResult(EndGameReason reason, StoryLevelStatus status)
     {
         HUDPanel hud = HUDPanel.Instance;
-        hud.HudDisplay.ShowInfo(GetTitleFormEndGameReason(reason), false, status == StoryLevelStatus.Passed ? HUDDisplay.InfoType.Identity : HUDDisplay.InfoType.Bad);
+        hud.HudDisplay.ShowInfo(GetTitleFromEndGameReason(reason), false, status == StoryLevelStatus.Passed ? HUDDisplay.InfoType.Identity : HUDDisplay.InfoType.Bad);
         yield return new WaitForSecondsRealtime(ResultDuration);
         // The game's scene has gone meanwhile (the player left it): its result is no more.
         if (hud == null)
@@ -212,7 +212,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public static string GetTitleFormEndGameReason(EndGameReason reason)
+    public static string GetTitleFromEndGameReason(EndGameReason reason)
     {
         return Localization.Get("END_GAME_" + reason.ToString().ToUpperInvariant());
     }

@@ -102,10 +102,10 @@ public class GameModeSidePanel : MonoBehaviour
             }
             else
             {
-                int miliPart = distance % 1000;
-                int killoPart = distance / 1000;
+                int meterPart = distance % 1000;
+                int kiloPart = distance / 1000;
                 // Dividing by 1000.0f keeps the fraction; 1200 gives 1 + 0.2 = 1.2.
-                float result = (float)killoPart + miliPart / 1000.0f;
+                float result = kiloPart + meterPart / 1000.0f;
                 string resultStr = result.ToString("0.0");
 
                 // A whole result drops the ".0". For example, 25 becomes 3000, which is 3.0 and

@@ -144,15 +144,15 @@ public class GooglePlaySaveHandler : MonoBehaviour
                             if (file.ContainsKey("Profile.data"))
                             {
                                 Debug.Log(file["Profile.data"]);
-                                UserProfile userProfilerTemp = JsonConvert.DeserializeObject<UserProfile>(file["Profile.data"], JsonGlobalSetting.DefaultSetting);
+                                UserProfile cloudProfile = JsonConvert.DeserializeObject<UserProfile>(file["Profile.data"], JsonGlobalSetting.DefaultSetting);
                                 // A profile id of zero or less is treated as an empty profile and
                                 // never offered for restore.
-                                if (userProfilerTemp.id > 0)
+                                if (cloudProfile.id > 0)
                                 {
                                     // A different player id or a different play-through both mean
                                     // the cloud copy differs from the device, so restore is
                                     // offered.
-                                    if (userProfilerTemp.UniqueId != GameManager.Instance.UserName)
+                                    if (cloudProfile.UniqueId != GameManager.Instance.UserName)
                                     {
                                         Debug.Log("Line1");
                                         if (ConflictHandler == null)
@@ -166,7 +166,7 @@ public class GooglePlaySaveHandler : MonoBehaviour
                                             ConflictHandler(true,json);
                                         }
                                     }
-                                    else if (userProfilerTemp.PlayThroughId != UserManager.Instance.userProfile.PlayThroughId)
+                                    else if (cloudProfile.PlayThroughId != UserManager.Instance.userProfile.PlayThroughId)
                                     {
                                         Debug.Log("Line2");
                                         if (ConflictHandler == null)
@@ -298,8 +298,7 @@ public class GooglePlaySaveHandler : MonoBehaviour
     /// </summary>
     public static void SaveGame(byte[] SaveData)
     {
-        TimeSpan timeSpan = new TimeSpan(1,1,1);
-        SaveGame(SaveData, timeSpan, null);
+        SaveGame(SaveData, new TimeSpan(1,1,1), null);
     }
 
    

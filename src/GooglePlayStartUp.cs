@@ -17,9 +17,9 @@ public class GooglePlayStartUp : MonoBehaviour
     private void Start()
     {
         // Sign-in runs only when a connection is found; otherwise the splash lock is never raised.
-        CheckInternetConnection.Instance.Check((conntected) =>
+        CheckInternetConnection.Instance.Check((connected) =>
         {
-            if (conntected)
+            if (connected)
             {
                 StartUp();
             }

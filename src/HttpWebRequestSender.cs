@@ -76,8 +76,7 @@ public class HttpWebRequestSender : MonoBehaviour
         // again.
         for (int i = 0; i < RetryCount; i++)
         {
-            WWW w = null;
-            w = new WWW(data.URL, data.PostData, new Dictionary<string, string>
+            WWW w = new WWW(data.URL, data.PostData, new Dictionary<string, string>
                     {
                         { "GAMEVERSION", "vaneti"}
                     });
@@ -165,10 +164,8 @@ public class HttpWebRequestSender : MonoBehaviour
                                 if (connectingUI != null)
                                     Destroy(connectingUI);
 
-                                string response = w.text;
-
                                 HttpPostResponseData result = new HttpPostResponseData(HttpStatusCode.OK,
-                                    response, data.OnComplete);
+                                    w.text, data.OnComplete);
                                 if (data.OnComplete.Target == null || !data.OnComplete.Target.ToString().Equals("null"))
                                 {
                                     data.OnComplete(result);
@@ -273,9 +270,7 @@ public class HttpPostRequestData
     {
         URL = url;
         // The byte array is stored by reference, not copied.
-        byte[] temp = postData;
-
-        PostData = temp;
+        PostData = postData;
         OnComplete = OnCompleteMethod;
 
         Silent = silent;

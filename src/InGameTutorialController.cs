@@ -40,16 +40,16 @@ public class InGameTutorialController : MonoBehaviour
             return;
         }
 
-        var w = HUDPanel.Instance.HudDisplay.HelperArrow;
+        var arrow = HUDPanel.Instance.HudDisplay.HelperArrow;
         // Lifts the arrow 3 world units above the target before projecting it to the UI.
         target.y += 3;
-        w.transform.localPosition = NGUIMath.WorldToLocalPoint(target, Camera.main, UICamera.currentCamera,
+        arrow.transform.localPosition = NGUIMath.WorldToLocalPoint(target, Camera.main, UICamera.currentCamera,
             CommonPanel.Transform);
-        NGUIMath.OverlayPosition(w.transform, target, Camera.main, UICamera.currentCamera);
-        var z = w.transform.position;
+        NGUIMath.OverlayPosition(arrow.transform, target, Camera.main, UICamera.currentCamera);
+        var position = arrow.transform.position;
         // The UI z is cleared so the arrow isn't hidden by depth.
-        z.z = 0;
-        w.transform.position = z;
+        position.z = 0;
+        arrow.transform.position = position;
         HUDPanel.Instance.HudDisplay.ShowHelperArrow();
     }
 

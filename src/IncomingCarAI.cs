@@ -25,9 +25,9 @@ public class IncomingCarAI : TrafficAI
         gameObject.SetActive(true);
     }
 
-    protected override void OnVisibleChange(bool state)
+    protected override void OnVisibleChange(bool visible)
     {
-        base.OnVisibleChange(state);
+        base.OnVisibleChange(visible);
 
         if (GameManager.Instance.GameEnded)
             return;
@@ -39,9 +39,9 @@ public class IncomingCarAI : TrafficAI
         
         var rb = GetComponent<Rigidbody>();
 
-        enabled = state;
+        enabled = visible;
 
-        if (state)        
+        if (visible)        
             rb.WakeUp();        
         else
         {
@@ -52,7 +52,7 @@ public class IncomingCarAI : TrafficAI
             Debug.Log(name + " was destroyed");
         }
 
-        gameObject.SetActive(state);
+        gameObject.SetActive(visible);
     }
 
     private void Update()

@@ -35,7 +35,6 @@ public class JsonExtention
     public static string toArry(string json)
     {
         string fixJson = @"{{""array"":{0}}}";
-        string newJson = string.Format(fixJson, json);
-        return newJson;
+        return string.Format(fixJson, json);
     }
 }

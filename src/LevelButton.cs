@@ -143,8 +143,7 @@ public class LevelButton : MonoBehaviour
             // On an axis that cannot scroll, the target keeps the panel's current offset.
             if (!scrollView.canMoveHorizontally)
             {
-                var localPos = panel.cachedTransform.localPosition;
-                nearestPoint.x = localPos.x;
+                nearestPoint.x = panel.cachedTransform.localPosition.x;
             }
             if (!scrollView.canMoveVertically)
             {

@@ -191,8 +191,8 @@ public class LevelDataController : BaseController<LevelDataEntity> {
     private void CheckForSeason3Star(int seasonIndex)
     {
         //season 3 star check 
-        var haveLess3Star = Data.LevelsStatus.Skip(seasonIndex * 10).Take(Mathf.Min(Data.LevelsStatus.Length, 10)).FirstOrDefault(x => x.RatedStars < 3) == null;
-        if (haveLess3Star)
+        var allHave3Stars = Data.LevelsStatus.Skip(seasonIndex * 10).Take(Mathf.Min(Data.LevelsStatus.Length, 10)).FirstOrDefault(x => x.RatedStars < 3) == null;
+        if (allHave3Stars)
         {
             Achievements.Instance.SeasonCompletedPerfect(seasonIndex);
         }

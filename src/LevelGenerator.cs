@@ -11,7 +11,7 @@ public class LevelGenerator : MonoBehaviour {
   /// <summary>
   /// Each track piece spans 120 units along Z, and pieces are placed end to end.
   /// </summary>
-  public const int TRACKS_LENGHT = 120;
+  public const int TRACKS_LENGTH = 120;
 
 
   public const float TRACKS_Y_OFFSET = -0.16f;
@@ -84,7 +84,7 @@ public class LevelGenerator : MonoBehaviour {
     while (creationIndex < orders.Length + 2) {
       var trafficInstantiateRate = 0;
       Track instantiatedTrack;
-      var instantiationData = Vector3.forward * creationIndex * TRACKS_LENGHT + Vector3.up * TRACKS_Y_OFFSET;
+      var instantiationData = Vector3.forward * creationIndex * TRACKS_LENGTH + Vector3.up * TRACKS_Y_OFFSET;
       if (creationIndex == -1) {
         instantiatedTrack =
           Instantiate(startTrackPrefab.gameObject, instantiationData, startTrackPrefab.transform.rotation).GetComponent<Track>();
@@ -110,7 +110,7 @@ public class LevelGenerator : MonoBehaviour {
       // Only the Z range matters to the bounds; X and Y are zero-width.
       var bounds = new Bounds();
       bounds.SetMinMax(new Vector3(0f, 0f, instantiationData.z),
-        new Vector3(0f, 0f, instantiationData.z + TRACKS_LENGHT));
+        new Vector3(0f, 0f, instantiationData.z + TRACKS_LENGTH));
 
       _trafficManager.PlaceCars(bounds, trafficInstantiateRate);
 
@@ -153,9 +153,7 @@ public class LevelGenerator : MonoBehaviour {
 
     var trackObjects = new List<TrackObject>(obstacleCount);
     for (var i = 0; i < obstacleCount; i++) {
-      var obObj = pool.Take().GetComponent<TrackObject>();
-
-      trackObjects.Add(obObj);
+      trackObjects.Add(pool.Take().GetComponent<TrackObject>());
     }
 
     return trackObjects;

@@ -33,15 +33,15 @@ public class LoadAFruitBoxStep: TutorialStep
         GameObject target = null;
 
         // Only boxes in Normal position mode are candidates for the arrow.
-        List<GameObject> allOranges = Utilities.FindVisibleGameObjectsWithTag("Goods");
-        allOranges = allOranges.Where(x => x.GetComponent<FruitBox>() != null && 
+        List<GameObject> fruitBoxes = Utilities.FindVisibleGameObjectsWithTag("Goods");
+        fruitBoxes = fruitBoxes.Where(x => x.GetComponent<FruitBox>() != null && 
             x.GetComponent<FruitBox>().CurrentPositionMode == FruitBox.PositionMode.Normal).ToList();
-        if (allOranges.Count > 0)
+        if (fruitBoxes.Count > 0)
         {
             GameObject nearest = null;
             float dist = 0;
 
-            foreach (GameObject go in allOranges)
+            foreach (GameObject go in fruitBoxes)
             {
                 // The first box is the candidate until a box with a lower z replaces it.
                 if (nearest == null)

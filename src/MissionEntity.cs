@@ -122,12 +122,12 @@ public class MissionStatus
         switch (MissionType)
         {
             case MissionType.Fruit:
-                return GameManager.Instance.TotalFruitSold.GetFuitCount(FruitType);
+                return GameManager.Instance.TotalFruitSold.GetFruitCount(FruitType);
             case MissionType.CollideTraffic:
                 return GameManager.Instance.TotalAccidentTimes;
             case MissionType.Distance:
-                // The double cast truncates the travelled distance to whole units.
-                return (int)(float)GameManager.Instance.DistanceTraveled;
+                // The cast truncates the travelled distance to whole units.
+                return (int)GameManager.Instance.DistanceTraveled;
             case MissionType.Discharge:
                 return GameManager.Instance.TotalDischargeTimes;
             case MissionType.DodgeTruck:

@@ -47,11 +47,11 @@ public class NoiseAnimation : MonoBehaviour
         }
     }
 
-    public void SetAnimationActive(bool b)
+    public void SetAnimationActive(bool active)
     {
         // Resets to rest and the return phase so the next Update picks a fresh tilt.
         transform.localRotation = Quaternion.identity;
         _direction = false;
-        enabled = b;
+        enabled = active;
     }
 }

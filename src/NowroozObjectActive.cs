@@ -22,6 +22,6 @@ public class NowroozObjectActive : MonoBehaviour
                     }
                 }
             }
-        }, true, false, 5000);
+        }, true, false, HttpWebRequestSender.DefaultTimeOut);
 	}
 }

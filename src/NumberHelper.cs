@@ -42,20 +42,20 @@ public static class NumberHelper
 		'\uFF10'   };  //широкая латиница
     public static int GetNumbers(string str)
     {
-        string temp = string.Empty;
+        string digits = string.Empty;
         for (int i = 0; i < str.Length; i++)
         {
             foreach (char c in zeros)
             {
                 if (str[i] >= c && str[i] <= c + 9)
                 {
-                    temp += (char)(((int)str[i] + 48) - (int)c);
+                    digits += (char)((str[i] + 48) - c);
                     break;
                 }
             }
         }
         int valueInt = 0;
-        int.TryParse(temp, out valueInt);
+        int.TryParse(digits, out valueInt);
         return valueInt;
     }
 }

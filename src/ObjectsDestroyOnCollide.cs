@@ -20,15 +20,14 @@ public class ObjectsDestroyOnCollide : MonoBehaviour {
 
     private Bounds bounds;
     private Vector3 center;
-    private Transform _cameraPos;
+    private Transform _cameraTransform;
 
     private void Awake()
     {
-        _cameraPos = Camera.main.transform;
-        var col = GetComponent<BoxCollider>();
+        _cameraTransform = Camera.main.transform;
         // The bounds are captured once in Awake, so later changes to the collider's size or scale
         // are ignored.
-        bounds = col.bounds;
+        bounds = GetComponent<BoxCollider>().bounds;
         // The center is stored as an offset from the transform so the check box follows the object
         // when it moves.
         center = bounds.center - transform.position;
@@ -41,8 +40,7 @@ public class ObjectsDestroyOnCollide : MonoBehaviour {
             enabled = false;
         else if (EnableWhileBackOfTheCamera)
         {
-            var pos = transform.position;
-            if (pos.z > (_cameraPos.position.z - 12))
+            if (transform.position.z > (_cameraTransform.position.z - 12))
                 enabled = false;
         }
     }
@@ -53,7 +51,7 @@ public class ObjectsDestroyOnCollide : MonoBehaviour {
         if (EnableWhileNotVisible && RendererToCheckIfVisible != null && RendererToCheckIfVisible.isVisible)
             return;
         // The 12 is the same margin behind the camera that Update uses.
-        if (EnableWhileBackOfTheCamera && transform.position.z > (_cameraPos.position.z - 12))
+        if (EnableWhileBackOfTheCamera && transform.position.z > (_cameraTransform.position.z - 12))
             return;
 
         if (Utilities.CheckLayerInLayerMask(col.gameObject.layer, layerMask))
@@ -65,7 +63,7 @@ public class ObjectsDestroyOnCollide : MonoBehaviour {
             return;
         if (EnableWhileNotVisible && RendererToCheckIfVisible != null && RendererToCheckIfVisible.isVisible)
             return;
-        if (EnableWhileBackOfTheCamera && transform.position.z > (_cameraPos.position.z - 12))
+        if (EnableWhileBackOfTheCamera && transform.position.z > (_cameraTransform.position.z - 12))
             return;
 
         if (Utilities.CheckLayerInLayerMask(col.gameObject.layer, layerMask))
@@ -108,7 +106,7 @@ public class ObjectsDestroyOnCollide : MonoBehaviour {
             return;
 
         // When DontDestroyVisibleObjects is set, visible objects are left in place.
-        if (DontDestroyVisibleObjects && Utilities.GetObjectVisiblity(obj))
+        if (DontDestroyVisibleObjects && Utilities.GetObjectVisibility(obj))
             return;
 
         // Objects are not destroyed but moved far off the track, so pooled objects can be reused.

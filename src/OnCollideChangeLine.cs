@@ -15,9 +15,9 @@ public class OnCollideChangeLine : MonoBehaviour
         if (OnTriggerCars.Count < 1)
             return;
 
-        foreach (var C in OnTriggerCars)
+        foreach (var car in OnTriggerCars)
         {
-            C.ChangeLineIfPossible();
+            car.ChangeLineIfPossible();
         }
     }
 

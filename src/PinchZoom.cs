@@ -176,8 +176,8 @@ public class PinchZoom : MonoBehaviour {
             return PanYAxisDirection.None;
     }
 
-    private bool IsInRange(float number, float a, float b) {
-        FloatRange range = new FloatRange(a, b);
+    private bool IsInRange(float number, float min, float max) {
+        FloatRange range = new FloatRange(min, max);
         return range.IsInRange(number);
     }
 

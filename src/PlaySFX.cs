@@ -102,9 +102,9 @@ public class PlaySFX : MonoBehaviour
             return;
         }
 
-        var a = AudioClips[Random.Range(0, AudioClips.Length)];
+        var clip = AudioClips[Random.Range(0, AudioClips.Length)];
 
-        _audioSource.clip = a;
+        _audioSource.clip = clip;
         _audioSource.loop = Loop;
         _audioSource.playOnAwake = false;
 
@@ -118,7 +118,7 @@ public class PlaySFX : MonoBehaviour
             }
             else
             {
-                StartCoroutine(PlayRoutine(a, times));
+                StartCoroutine(PlayRoutine(clip, times));
             }
         }
     }

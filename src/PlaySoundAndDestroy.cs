@@ -16,19 +16,19 @@ public class PlaySoundAndDestroy : MonoBehaviour
 
         var clip = clips[Random.Range(0, clips.Length)];
 
-        var g = gameObject.AddComponent<AudioSource>();
-        g.clip = clip;
+        var source = gameObject.AddComponent<AudioSource>();
+        source.clip = clip;
 
         // A volume entry for the clip name replaces the default of 1, then the global sound level
         // scales it.
         if (UIPlaySoundWithVolume.VolumeDict.ContainsKey(clip.name))
         {
-            g.volume = UIPlaySoundWithVolume.VolumeDict[clip.name];
+            source.volume = UIPlaySoundWithVolume.VolumeDict[clip.name];
         }
 
-        g.volume *= GameSettings.Data.SoundLevel;
+        source.volume *= GameSettings.Data.SoundLevel;
 
-        g.Play();
+        source.Play();
 	}
 
 	private void Awake()

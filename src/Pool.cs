@@ -49,7 +49,7 @@ public class Pool {
                 // Objects are laid out along x at z = -500, one slot for every object across all
                 // prefabs.
                 Vector3 pos = new Vector3(iAll * DISTANCE_BETWEEN_OBJECTS, _yAxis, POOL_Z_AXIS);
-                Objects.Add(UnityEngine.Object.Instantiate(prefab.Prefab, pos, Quaternion.identity) as GameObject);
+                Objects.Add(UnityEngine.Object.Instantiate(prefab.Prefab, pos, Quaternion.identity));
                 _availableIndexes.Add(iAll);
                 iAll++;
             }

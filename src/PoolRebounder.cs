@@ -7,7 +7,7 @@ public static class PoolRebounder
     private static readonly List<Pool> Pools = new List<Pool>();
 
     /// <summary>
-    /// Not used in the code shown.
+    /// Not used.
     /// </summary>
     private const int OUT_OF_POSITION_OFFSET = 0;
 

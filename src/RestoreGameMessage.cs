@@ -111,7 +111,7 @@ public class RestoreGameMessage : MonoBehaviour
         _runOutOfFuel = false;
         _endGameReason = reason;
 
-        LostReasonLabel.text = GameManager.GetTitleFormEndGameReason((_endGameReason));
+        LostReasonLabel.text = GameManager.GetTitleFromEndGameReason((_endGameReason));
         ReasonSprite.spriteName = GameManager.GetSpriteNameFromEndGameReason(_endGameReason);
 
         GameManager.Instance.GameRestoreShowed = true;
@@ -200,7 +200,7 @@ public class RestoreGameMessage : MonoBehaviour
         _runOutOfFuel = false;
         _endGameReason = EndGameReason.TimeExpired;
 
-        LostReasonLabel.text = GameManager.GetTitleFormEndGameReason((_endGameReason));
+        LostReasonLabel.text = GameManager.GetTitleFromEndGameReason((_endGameReason));
         ReasonSprite.spriteName = GameManager.GetSpriteNameFromEndGameReason(_endGameReason);
 
         GameManager.Instance.GameRestoreShowed = true;
@@ -219,7 +219,7 @@ public class RestoreGameMessage : MonoBehaviour
         _timeExpired = false;
         _endGameReason = EndGameReason.Wrecked;
 
-        LostReasonLabel.text = GameManager.GetTitleFormEndGameReason((_endGameReason));
+        LostReasonLabel.text = GameManager.GetTitleFromEndGameReason((_endGameReason));
         ReasonSprite.spriteName = GameManager.GetSpriteNameFromEndGameReason(_endGameReason);
 
         GameManager.Instance.GameRestoreShowed = true;
@@ -237,7 +237,7 @@ public class RestoreGameMessage : MonoBehaviour
         _timeExpired = false;
         _endGameReason = EndGameReason.RunOutOfFuel;
 
-        LostReasonLabel.text = GameManager.GetTitleFormEndGameReason((_endGameReason));
+        LostReasonLabel.text = GameManager.GetTitleFromEndGameReason((_endGameReason));
         ReasonSprite.spriteName = GameManager.GetSpriteNameFromEndGameReason(_endGameReason);
 
         GameManager.Instance.GameRestoreShowed = true;

@@ -23,20 +23,20 @@ public class ResultPassedRoot : MonoBehaviour
     {
         var returnValue = 0f;
         returnValue += InfoFrameTweener.delay + InfoFrameTweener.duration;
-        var labelFactor = 0f;
+        var labelDuration = 0f;
         foreach (var tweener in InfoLabelTweeners)
         {
-            labelFactor = Mathf.Max(tweener.delay + tweener.duration, labelFactor);
+            labelDuration = Mathf.Max(tweener.delay + tweener.duration, labelDuration);
         }
         foreach (var star in RatedStars)
         {
             if (star.Given)
             {
                 // Each star waits for its own tween or the label's, whichever is longer.
-                returnValue += Mathf.Max(star.Tweener.delay + star.Tweener.duration, labelFactor);
+                returnValue += Mathf.Max(star.Tweener.delay + star.Tweener.duration, labelDuration);
             }
         }
-        returnValue += labelFactor;
+        returnValue += labelDuration;
         // 1.5 seconds of padding: the 0.5 second shake pause plus one second of slack.
         returnValue += 1.5f;
 

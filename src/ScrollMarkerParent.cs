@@ -28,7 +28,7 @@ public class ScrollMarkerParent : MonoBehaviour
         this._count = ScrollItemsParent.transform.childCount;
 	    for (int i = 0; i < this._count; i++)
 	    {
-	        var marker = (GameObject)Instantiate(this.MarkerPrefab, Vector3.zero, Quaternion.Euler(Vector3.zero));
+	        var marker = Instantiate(this.MarkerPrefab, Vector3.zero, Quaternion.Euler(Vector3.zero));
             marker.GetComponent<PageScrollMarker>().Init(i, this, ScrollItemsParent.GetChild(i).GetComponent<SeasonItem>());
 	        // Setting parent keeps world scale, so local scale is reset afterwards to avoid
 	        // inheriting a scaled look.
@@ -68,9 +68,9 @@ public class ScrollMarkerParent : MonoBehaviour
     /// Turns the marker at _currentIndex on or off by swapping its sprite and playing its scale
     /// tween forward or back.
     /// </summary>
-    private void SetCurrentPage(bool b)
+    private void SetCurrentPage(bool current)
     {
-        if (b)
+        if (current)
         {
             transform.GetChild(_currentIndex).GetComponent<UISprite>().spriteName = MarkerOnSpriteName;
 

@@ -29,7 +29,7 @@ public class SeamlessTrackCreator : MonoBehaviour
     /// <summary>
     /// Length of one track segment along z; every placement and traffic bound is a multiple of it.
     /// </summary>
-    public const int TRACKS_LENGHT = 120;
+    public const int TRACKS_LENGTH = 120;
     public const float TRACKS_Y_OFFSET = -0.16f;
 
     public Action<Track> OnTrackPlaced;
@@ -105,7 +105,7 @@ public class SeamlessTrackCreator : MonoBehaviour
         {
             // Track at MidTrackIndex sits at z = 0, so with mid index 1 the first track is at z =
             // -120 and lies behind the start.
-            Vector3 position = Vector3.forward * (i - MidTrackIndex) * TRACKS_LENGHT + Vector3.up * TRACKS_Y_OFFSET;
+            Vector3 position = Vector3.forward * (i - MidTrackIndex) * TRACKS_LENGTH + Vector3.up * TRACKS_Y_OFFSET;
             PlaceInitialTrack(tracks[i], position);
             // No traffic on the first two tracks, giving the player a clear start.
             if (i > 1)
@@ -113,7 +113,7 @@ public class SeamlessTrackCreator : MonoBehaviour
 
                 var bound = new Bounds();
                 // Only z matters for the traffic bound; it spans exactly one track length.
-                bound.SetMinMax(new Vector3(0, 0, position.z), new Vector3(0, 0, position.z + TRACKS_LENGHT));
+                bound.SetMinMax(new Vector3(0, 0, position.z), new Vector3(0, 0, position.z + TRACKS_LENGTH));
                 StartCoroutine(PlaceTraffic(bound));
             }
         }
@@ -123,10 +123,10 @@ public class SeamlessTrackCreator : MonoBehaviour
     {
         // Moving through the rigidbody keeps the kinematic track in step with physics instead of
         // teleporting its transform mid-step.
-        Vector3 position = Vector3.forward * TrackIndexFromZero * TRACKS_LENGHT + Vector3.up * TRACKS_Y_OFFSET;
+        Vector3 position = Vector3.forward * TrackIndexFromZero * TRACKS_LENGTH + Vector3.up * TRACKS_Y_OFFSET;
         StartCoroutine(PlaceTrack(track, position));
         var bound = new Bounds();
-        bound.SetMinMax(new Vector3(0, 0, position.z), new Vector3(0, 0, position.z + TRACKS_LENGHT));
+        bound.SetMinMax(new Vector3(0, 0, position.z), new Vector3(0, 0, position.z + TRACKS_LENGTH));
         StartCoroutine(PlaceTraffic(bound));
     }
 

@@ -61,9 +61,9 @@ public class SelectLevelTutorial : MainMenuTutorial
         }
 
         SelectSprite.gameObject.SetActive(false);
-        LevelDataView s = FindObjectOfType<LevelDataView>();
+        LevelDataView levelDataView = FindObjectOfType<LevelDataView>();
         // Starting the game leaves the menu, so this tutorial never reaches its own completion
         // save.
-        s.StartGame(null, true);
+        levelDataView.StartGame(null, true);
     }
 }

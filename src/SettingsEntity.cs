@@ -34,15 +34,15 @@ public class SettingsEntity
     /// </summary>
     public static string[] GetAccelerationTypeNames()
     {
-        var array = Enum.GetNames(typeof(AccelerationType));
-        var strArray = new string[array.Length];
+        var names = Enum.GetNames(typeof(AccelerationType));
+        var localizedNames = new string[names.Length];
 
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < names.Length; i++)
         {
-            strArray[i] = GetAccelerationTypeName((AccelerationType)Enum.Parse(typeof(AccelerationType), array[i]));
+            localizedNames[i] = GetAccelerationTypeName((AccelerationType)Enum.Parse(typeof(AccelerationType), names[i]));
         }
 
-        return strArray;
+        return localizedNames;
     }
 
     public static string GetSteeringTypeName(SteeringType steeringType)
@@ -69,15 +69,15 @@ public class SettingsEntity
     /// </summary>
     public static string[] GetSteeringTypeNames()
     {
-        var array = Enum.GetNames(typeof(SteeringType));
-        var strArray = new string[array.Length];
+        var names = Enum.GetNames(typeof(SteeringType));
+        var localizedNames = new string[names.Length];
 
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < names.Length; i++)
         {
-            strArray[i] = GetSteeringTypeName((SteeringType)Enum.Parse(typeof(SteeringType), array[i]));
+            localizedNames[i] = GetSteeringTypeName((SteeringType)Enum.Parse(typeof(SteeringType), names[i]));
         }
 
-        return strArray;
+        return localizedNames;
     }
 
     public static string GetQualityTypeName(QualityType qualityType)
@@ -103,14 +103,14 @@ public class SettingsEntity
     /// </summary>
     public static string[] GetQualityTypeNames()
     {
-        var array = Enum.GetNames(typeof(QualityType));
-        var strArray = new string[array.Length];
+        var names = Enum.GetNames(typeof(QualityType));
+        var localizedNames = new string[names.Length];
 
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < names.Length; i++)
         {
-            strArray[i] = GetQualityTypeName((QualityType)Enum.Parse(typeof(QualityType), array[i]));
+            localizedNames[i] = GetQualityTypeName((QualityType)Enum.Parse(typeof(QualityType), names[i]));
         }
 
-        return strArray;
+        return localizedNames;
     }
 }

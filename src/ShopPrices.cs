@@ -98,7 +98,7 @@ public class ShopPrices : MonoBehaviour
         HandledTimeout = false;
         HttpWebRequestSender.Instance.SendPostRequest("users/shop",
                                                       "storename=" + VersionCheck.marketName,
-                                                      GetshopData, true, false, 5000);
+                                                      GetshopData, true, false, HttpWebRequestSender.DefaultTimeOut);
         // Holds the splash screen until the reply or the timeout arrives.
         SplashController.LockLevel++;
     }
@@ -107,26 +107,26 @@ public class ShopPrices : MonoBehaviour
     /// Maps the ID to a market ID and returns the first item with that store ID; null when either
     /// step fails.
     /// </summary>
-    public static ItemPrices GetItemPriceBySoomlaItemID(string SommlaID)
+    public static ItemPrices GetItemPriceBySoomlaItemID(string soomlaId)
     {
         string marketId;
         try
         {
-            marketId = PaymentHelper.ItemIDToMarketID[SommlaID];
+            marketId = PaymentHelper.ItemIDToMarketID[soomlaId];
         }catch
         {
-            Debug.LogError("MarketId Not Found for SoomlaID: " + SommlaID);
+            Debug.LogError("MarketId Not Found for SoomlaID: " + soomlaId);
             return null;
         }
         foreach (KeyValuePair<string, Dictionary<string, Dictionary<string, ItemPrices>>> category in PriceList)
         {
             foreach (KeyValuePair<string, Dictionary<string, ItemPrices>> coll in category.Value)
             {
-                foreach(KeyValuePair<string, ItemPrices> send in coll.Value)
+                foreach(KeyValuePair<string, ItemPrices> item in coll.Value)
                 {
                     // An item whose itemStoreId is null throws here.
-                    if (send.Value.itemStoreId.Equals(marketId))
-                        return send.Value;
+                    if (item.Value.itemStoreId.Equals(marketId))
+                        return item.Value;
                 }
             }
         }

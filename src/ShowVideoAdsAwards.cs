@@ -87,10 +87,10 @@ public class ShowVideoAdsAwards : MonoBehaviour, IEzSaver
 
             // The reply comes asynchronously. Label text, colour and button state change only when
             // it arrives.
-            VideoAdController.RefreshAvailability((aviable) =>
+            VideoAdController.RefreshAvailability((available) =>
             {
-                _videoAvailable = aviable;
-                if (aviable)
+                _videoAvailable = available;
+                if (available)
                 {
                     Debug.Log("Video available");
                     statusLable.text = Localization.Get("FREE_COIN");
@@ -157,7 +157,7 @@ public class ShowVideoAdsAwards : MonoBehaviour, IEzSaver
 
 
             if (CommonPanel.Instance != null) CommonPanel.Instance.ShowLoadingSprite();
-            VideoAdController.ShowVideoAdUnskippable((result, str) =>
+            VideoAdController.ShowVideoAdUnskippable((result, message) =>
             {
                 if (CommonPanel.Instance != null) CommonPanel.Instance.HideLoadingSprite();
                 // Only an Ok result grants the reward; any other result gives nothing.

@@ -57,7 +57,7 @@ public class StoryResultPanel : MonoBehaviour
         }
         else
         {
-            FailedReasonLabel.text = GameManager.GetTitleFormEndGameReason(reason);
+            FailedReasonLabel.text = GameManager.GetTitleFromEndGameReason(reason);
             FailedReasonSprite.spriteName = GameManager.GetSpriteNameFromEndGameReason(reason);
         }
         CoinLabel.text = ((int)GameManager.Instance.InGameCoin + coins).ToString();

@@ -54,14 +54,14 @@ public class TimelyAward : MonoBehaviour, IEzSaver
 	{
 		this.timeRequest =
 		new TimeRequest(
-			(HttpStatusCode code, TimeRequest.TimeData severTime) =>
+			(HttpStatusCode code, TimeRequest.TimeData serverTime) =>
 			{
 			// The callback can arrive after the component is destroyed; Unity's overloaded ==
 			// reports a destroyed object as null.
 			if (this == null) return;
 
 			this.timeRequest = null;
-			if (code == HttpStatusCode.OK && severTime != null)
+			if (code == HttpStatusCode.OK && serverTime != null)
 			{
 				Debug.unityLogger.Log("TimelyAward TimeRequest : done");
 
@@ -69,7 +69,7 @@ public class TimelyAward : MonoBehaviour, IEzSaver
 				// become available six hours later rather than at once.
 				if (this.data.lastGottenTime == default(DateTime))
 				{
-					this.data.lastGottenTime = severTime.time;
+					this.data.lastGottenTime = serverTime.time;
 					this.SaveData();
 
 					Disable();
@@ -79,7 +79,7 @@ public class TimelyAward : MonoBehaviour, IEzSaver
 				{
 					// Example: last claim at 10:00, server says 13:30, so dif is 3.5 h and the
 					// countdown starts at 2.5 h.
-					TimeSpan dif = (severTime.time - data.lastGottenTime);
+					TimeSpan dif = (serverTime.time - data.lastGottenTime);
 					if (dif.TotalHours > TimelyAward.INTERVAL)
 					{
 						StopCounting();
@@ -100,7 +100,7 @@ public class TimelyAward : MonoBehaviour, IEzSaver
 				// Asked again a minute later, so a failed reply does not leave the button off.
 				base.Invoke("UpdateTime", 60);
 			}
-		}).Fire(false, true, 5000) as TimeRequest;
+		}).Fire(false, true, HttpWebRequestSender.DefaultTimeOut) as TimeRequest;
 	}
 
 	private void Disable()
@@ -193,8 +193,8 @@ public class TimelyAward : MonoBehaviour, IEzSaver
 			this.timeLabel.text = Localization.Get("CLAIMING");
 
 			claiming = true;
-			var timeRequest = new TimeRequest(
-				(HttpStatusCode code, TimeRequest.TimeData severTime) =>
+			new TimeRequest(
+				(HttpStatusCode code, TimeRequest.TimeData serverTime) =>
 				{
 					if (this == null) return;
 					claiming = false;
@@ -202,14 +202,14 @@ public class TimelyAward : MonoBehaviour, IEzSaver
 					{
 						// The interval is checked again against fresh server time at the moment of
 						// claiming, so a stale enabled button cannot grant gems early.
-						TimeSpan dif = (severTime.time - data.lastGottenTime);
+						TimeSpan dif = (serverTime.time - data.lastGottenTime);
 						if (dif.TotalHours > TimelyAward.INTERVAL)
 						{
 							// Gems are given before the new time is saved; a failed request leaves
 							// the saved time unchanged, so the claim can be tried again.
 							this.GiveAward();
 
-							this.data.lastGottenTime = severTime.time;
+							this.data.lastGottenTime = serverTime.time;
 							this.SaveData();
 
 							Disable();
@@ -228,7 +228,7 @@ public class TimelyAward : MonoBehaviour, IEzSaver
 						this.timeLabel.enabled = false;
 					}
 				}
-			).Fire(false, true, 5000);
+			).Fire(false, true, HttpWebRequestSender.DefaultTimeOut);
 		}
 	}
 

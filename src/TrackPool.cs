@@ -7,8 +7,7 @@ public class TrackPool : Pool
     public Track TakeTrack()
     {
         // Throws if the object has no Track component.
-        Track track = Take().GetComponent<Track>(); ;
-        return track;
+        return Take().GetComponent<Track>();
     }
 
     public override GameObject Take()

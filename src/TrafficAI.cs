@@ -139,12 +139,12 @@ public class TrafficAI : MonoBehaviour
         Speed *= 3;
     }
 
-    protected virtual void OnVisibleChange(bool state)
+    protected virtual void OnVisibleChange(bool visible)
     {
         if (IgnoreVisibleChange)
             return;
 
-        if (state)
+        if (visible)
         {
 
             if (!IsCrashed) enabled = true;
@@ -238,9 +238,9 @@ public class TrafficAI : MonoBehaviour
         }
     }
 
-    void Brake(float targetSpeed, float newScanRate)
+    void Brake(float targetSpeed, float lerpFactor)
     {
-        speed = Mathf.Max(Mathf.Lerp(speed, targetSpeed, newScanRate), 0);
+        speed = Mathf.Max(Mathf.Lerp(speed, targetSpeed, lerpFactor), 0);
         isBraking = true;
     }
 
@@ -279,10 +279,10 @@ public class TrafficAI : MonoBehaviour
     private void OnCollisionEnter(Collision other)
     {
         if (!isInresponsive)
-            Crach();
+            Crash();
     }
 
-    public void Crach(bool force = false)
+    public void Crash(bool force = false)
     {
         if (Uncreashable && !force) return;
 

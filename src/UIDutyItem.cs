@@ -206,7 +206,7 @@ public class UIDutyItem : MonoBehaviour
         }
         else 
         {
-            AmountLabel.text = EzPopupMessageBox.GetTextFromMissionType2(mission);
+            AmountLabel.text = EzPopupMessageBox.GetCountTextFromMission(mission);
         }
 
         if (newValue >= _fullValue) {

@@ -85,7 +85,7 @@ public class UIDutyPageList : MonoBehaviour
         _currentIndex = 0;
         int currentDepth = _widget.depth;
         for (int i = 0; i < numberOfPages; i++) {
-            PageList[i] = Instantiate(PagePrefab) as UIDutyPage;
+            PageList[i] = Instantiate(PagePrefab);
             PageList[i].transform.parent = transform;
             PageList[i].transform.localScale = Vector3.one;
             // Each later page sits 10 units lower, giving the stacked look.

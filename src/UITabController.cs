@@ -16,17 +16,17 @@ public class UITabController : MonoBehaviour {
             this.buttonTweener = btnTweener;
             this.Tab = tab;
         }
-        public void SetStat(bool b) {
+        public void SetStat(bool selected) {
             if (buttonTweener != null) {
                 // An inactive tweener cannot animate, so it is set straight to its end state: 1
                 // when selected, 0 when not.
                 if (!buttonTweener.isActiveAndEnabled)
-                    buttonTweener.Sample(!b ? 0f : 1f, true);
+                    buttonTweener.Sample(!selected ? 0f : 1f, true);
                 else
-                    buttonTweener.Play(b);
+                    buttonTweener.Play(selected);
             }
             if (Tab != null) {
-                Tab.SetActive(b);
+                Tab.SetActive(selected);
             }
         }
     }

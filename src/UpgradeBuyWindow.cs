@@ -42,7 +42,7 @@ public class UpgradeBuyWindow : MonoBehaviour {
     /// Paint has colours, not levels, so it gets its own window; every other type uses the
     /// level-based window.
     /// </summary>
-    public void UpdateIndormations(UpgradeType upgradeType, CarStatus car) {
+    public void UpdateInformations(UpgradeType upgradeType, CarStatus car) {
         CarData carData = CarDatabase.Instance.GetByCarName(car.CarName);
 
         if (upgradeType == UpgradeType.Paint) {
@@ -121,7 +121,7 @@ public class UpgradeBuyWindow : MonoBehaviour {
                 ColorItem ci = ColorItems.Find(itm => itm.ColorIndex == i);
 
                 //instantiate color button
-                GameObject colorFrame = (GameObject)Instantiate(ColorFramePrefab, ColorGrid.transform.position, ColorGrid.transform.rotation);
+                GameObject colorFrame = Instantiate(ColorFramePrefab, ColorGrid.transform.position, ColorGrid.transform.rotation);
                 colorFrame.GetComponent<ColorFrame>().Set(Colors[i].Color, Colors[i].GetTexture);
                 colorFrame.transform.parent = ColorGrid.transform;
                 colorFrame.transform.localScale = Vector3.one;

@@ -28,14 +28,14 @@ public class UserTruckManager : MonoBehaviour
             return;
         }
 
-        Stopwatch s = new Stopwatch();
-        s.Start();
+        Stopwatch stopwatch = new Stopwatch();
+        stopwatch.Start();
 
         _trucks = new GameObject[Prefabs.Length];
 
         for (int i = 0; i < Prefabs.Length; i++)
         {
-            // Every instantiated truck needs a PlayerTruck component, or the lookup in GeTruck
+            // Every instantiated truck needs a PlayerTruck component, or the lookup in GetTruck
             // throws.
             _trucks[i] = Instantiate(Prefabs[i].Load());
             Vector3 pos = _trucks[i].transform.position;
@@ -45,9 +45,9 @@ public class UserTruckManager : MonoBehaviour
             _trucks[i].transform.position = pos;
         }
 
-        s.Stop();
+        stopwatch.Stop();
 
-        UnityEngine.Debug.Log("Creation of user trucks operation duration : " + s.ElapsedMilliseconds + " milliseconds");
+        UnityEngine.Debug.Log("Creation of user trucks operation duration : " + stopwatch.ElapsedMilliseconds + " milliseconds");
         Instance = this;
     }
 
@@ -56,11 +56,10 @@ public class UserTruckManager : MonoBehaviour
     /// </summary>
     /// <param name="idInDatabase"></param>
     /// <returns></returns>
-    public GameObject GeTruck(string idInDatabase)
+    public GameObject GetTruck(string idInDatabase)
     {
         // Returns null when no truck has a matching IdInDatabase.
-        var selectedTruck = _trucks.FirstOrDefault(x => x.GetComponent<PlayerTruck>().IdInDatabase == idInDatabase);
-        return selectedTruck;
+        return _trucks.FirstOrDefault(x => x.GetComponent<PlayerTruck>().IdInDatabase == idInDatabase);
     }
 
     /// <summary>

@@ -202,7 +202,7 @@ public static class Utilities
     /// <summary>
     /// True while any renderer of the object is on screen.
     /// </summary>
-    public static bool GetObjectVisiblity(UnityEngine.GameObject obj)
+    public static bool GetObjectVisibility(UnityEngine.GameObject obj)
     {
         return System.Linq.Enumerable.Any(obj.GetComponentsInChildren<UnityEngine.Renderer>(), r => r.isVisible);
     }

@@ -8,11 +8,11 @@ public class XpCalcTest : MonoBehaviour
 	/// </summary>
 	void Start ()
 	{
-                var a = 0f;
+                var totalXp = 0f;
                 for (int i = 1; i < 10; i++)
                 {
-                    a += ExperienceCalculator.GetMaxXpOfLevel(i);
+                    totalXp += ExperienceCalculator.GetMaxXpOfLevel(i);
                 }
-                Debug.Log(a);
+                Debug.Log(totalXp);
 	}
 }

@@ -157,7 +157,7 @@ namespace Game.Tests
             Assert.True(Drive(0, 12, float.MaxValue, () => load.AmountLoaded == 3));
             Park(1);
             Assert.True(StandInPlayer.RunUntil(() => UnityEngine.Object.FindObjectOfType<EzDutyMessageBox>() != null, 100));
-            Assert.Equal(2, load.FruitSolds.GetFuitCount(FruitType.Apple));
+            Assert.Equal(2, load.FruitSolds.GetFruitCount(FruitType.Apple));
             Assert.Equal(0, load.AmountLoaded);
             CloseDutyMessage();
             Assert.Equal(1, scenario.CurrentStepIndex);
@@ -351,7 +351,7 @@ namespace Game.Tests
             Assert.True(GameManager.Instance.GameEnded);
             StoryResultPanel result = WaitForResult();
             Assert.True(result.FailedRoot.activeSelf);
-            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.TimeExpired), result.FailedReasonLabel.text);
+            Assert.Equal(GameManager.GetTitleFromEndGameReason(EndGameReason.TimeExpired), result.FailedReasonLabel.text);
         }
 
         [Fact]
@@ -364,7 +364,7 @@ namespace Game.Tests
             CarLoadManager bossLoad = boss.GetComponent<CarLoadManager>();
             Assert.True(StandInPlayer.RunUntil(() => bossLoad.AmountLoaded > 0, 1500));
             Assert.True(boss.transform.position.z > 360);
-            Assert.Equal(bossLoad.AmountLoaded, bossLoad.FruitsLoaded.GetFuitCount(FruitType.Apple));
+            Assert.Equal(bossLoad.AmountLoaded, bossLoad.FruitsLoaded.GetFruitCount(FruitType.Apple));
             Assert.Equal(0, load.AmountLoaded);
         }
 
@@ -382,8 +382,8 @@ namespace Game.Tests
             Assert.Equal(Localization.Get("WRONG_LOAD"), HUDPanel.Instance.HudDisplay.InfoLabel.text);
             Park(1);
             StoryResultPanel result = WaitForResult();
-            Assert.Equal(1, load.FruitSolds.GetFuitCount(FruitType.Orange));
-            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.DutyNotDone), result.FailedReasonLabel.text);
+            Assert.Equal(1, load.FruitSolds.GetFruitCount(FruitType.Orange));
+            Assert.Equal(GameManager.GetTitleFromEndGameReason(EndGameReason.DutyNotDone), result.FailedReasonLabel.text);
 
             result.transform.Find("RetryButton").SendMessage("OnClick");
             Assert.True(StandInPlayer.RunUntil(() => loaded.Count(x => x == "MainLevel") == 2, 30));
@@ -391,7 +391,7 @@ namespace Game.Tests
             DeliverApples();
             Assert.True(Drive(0, 12, float.MaxValue, () => GameManager.Instance.GameEnded));
             Assert.Equal(5, load.AmountLoaded);
-            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.WrongLoadCapacityOver), WaitForResult().FailedReasonLabel.text);
+            Assert.Equal(GameManager.GetTitleFromEndGameReason(EndGameReason.WrongLoadCapacityOver), WaitForResult().FailedReasonLabel.text);
         }
 
         /// <summary>
@@ -407,7 +407,7 @@ namespace Game.Tests
             StandInPlayer.RunUntil(() => Time.time - scenario.StartStepTime > 40, 1300);
             Assert.True(Drive(0, 12, float.MaxValue, () => load.AmountLoaded == 3));
             Park(1);
-            Assert.True(StandInPlayer.RunUntil(() => load.FruitSolds.GetFuitCount(FruitType.Apple) == 2, 30));
+            Assert.True(StandInPlayer.RunUntil(() => load.FruitSolds.GetFruitCount(FruitType.Apple) == 2, 30));
             Assert.True(Drive(6, 1, float.MaxValue, () => RestoreGameMessage.ShowingMessage || Time.time - scenario.StartStepTime > 64));
             Assert.False(RestoreGameMessage.ShowingMessage);
             Assert.Equal(1, load.AmountLoaded);

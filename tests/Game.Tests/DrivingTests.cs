@@ -58,7 +58,7 @@ namespace Game.Tests
             Assert.False(GameManager.Instance.GameEnded);
             RestoreGameMessage.Instance.transform.Find("CloseButton").SendMessage("OnClick");
             Assert.True(GameManager.Instance.GameEnded);
-            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.RunOutOfFuel), HUDPanel.Instance.HudDisplay.InfoLabel.text);
+            Assert.Equal(GameManager.GetTitleFromEndGameReason(EndGameReason.RunOutOfFuel), HUDPanel.Instance.HudDisplay.InfoLabel.text);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 200));
         }
 
@@ -135,7 +135,7 @@ namespace Game.Tests
             StandInPlayer.RunFrames(30);
             Assert.InRange(Mathf.DeltaAngle(0, sideObstacle.transform.eulerAngles.z), -40, -30);
             Assert.Equal(0, GameManager.Instance.CurrentHealth);
-            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.Wrecked), HUDPanel.Instance.HudDisplay.InfoLabel.text);
+            Assert.Equal(GameManager.GetTitleFromEndGameReason(EndGameReason.Wrecked), HUDPanel.Instance.HudDisplay.InfoLabel.text);
             Assert.True(UserManager.Instance.userProfile.UserRecordData.DistanceRecord > 0.05f);
             Assert.True(StandInPlayer.RunUntil(() => loaded.Last() == "MainMenu", 200));
             StandInPlayer.RunFrames(1);
@@ -176,7 +176,7 @@ namespace Game.Tests
             ObstaclePlacer.Instance.ObjectPool.Take().transform.position = truck.transform.position + Vector3.forward * 20;
             HUDPanel.Instance.HudInput.GasButton.SendMessage("OnPress", true);
             Assert.True(StandInPlayer.RunUntil(() => restore.gameObject.activeSelf, 300));
-            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.Wrecked), restore.LostReasonLabel.text);
+            Assert.Equal(GameManager.GetTitleFromEndGameReason(EndGameReason.Wrecked), restore.LostReasonLabel.text);
             Assert.Equal(0, Time.timeScale);
 
             restore.RestoreWithGemButton.SendMessage("OnClick");
@@ -186,7 +186,7 @@ namespace Game.Tests
             truck.GetComponent<CarFuelManager>().CurrentFuel = 1;
             Assert.True(StandInPlayer.RunUntil(() => GameManager.Instance.GameEnded || restore.gameObject.activeSelf, 300));
             Assert.True(GameManager.Instance.GameEnded);
-            Assert.Equal(GameManager.GetTitleFormEndGameReason(EndGameReason.RunOutOfFuel), HUDPanel.Instance.HudDisplay.InfoLabel.text);
+            Assert.Equal(GameManager.GetTitleFromEndGameReason(EndGameReason.RunOutOfFuel), HUDPanel.Instance.HudDisplay.InfoLabel.text);
         }
 
         [Fact]

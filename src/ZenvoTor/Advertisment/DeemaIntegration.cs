@@ -19,7 +19,7 @@ namespace ZenvoTor.Advertisment
 
         public DeemaIntegration()
         {
-            ((IVideoAdvertise)this).Init();
+            Init();
         }
         public void Init()
         {
