@@ -94,7 +94,7 @@ namespace Host
         {
             GameObject season = new GameObject("Season1");
             season.AddComponent<SeasonItem>();
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < StoryLevelCount; i++)
             {
                 GameObject go = Prefabs.Child(season, "Level" + (i + 1));
                 LevelButton button = go.AddComponent<LevelButton>();

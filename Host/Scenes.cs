@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// Builds the game's scenes and the Resources prefabs in code, with the first commit's
+    /// Builds the game's scenes and the Resources prefabs in code, with the game's own
     /// components and the inspector fields that the code reads. Art is a blank placeholder.
     /// </summary>
     public static partial class Scenes
@@ -42,7 +42,7 @@ namespace Host
             RegisterShare();
             foreach (string car in new[] { "Nissan", "Sepache", "PrideVanet", "Blazer", "Fj40" })
                 StandInPlayer.RegisterPrefab("Cars/" + car, () => CarModel(car));
-            foreach (string driver in new[] { "Jafar", "Akbar" })
+            foreach (string driver in DriverNames)
                 StandInPlayer.RegisterPrefab("Characters/" + driver, () => Driver(driver));
         }
 

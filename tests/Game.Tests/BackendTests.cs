@@ -21,7 +21,7 @@ namespace Game.Tests
             {
                 DateTimeOffset serverTime = new DateTimeOffset(2026, 3, 1, 8, 30, 0, TimeSpan.Zero);
                 server.Clock = () => serverTime;
-                List<string> loaded = TestPlayer.StartMenu(serverUrl: server.BaseUrl);
+                TestPlayer.StartMenu(serverUrl: server.BaseUrl);
                 Assert.True(ShopPrices.PriceList["gems"]["packs"].ContainsKey("gem_pack_6"));
                 Assert.Contains(server.Requests, r => r.Route.Equals("users/shop", StringComparison.OrdinalIgnoreCase) && r.Body == "storename=" + VersionCheck.marketName);
 

@@ -7,11 +7,11 @@ namespace Game.Tests
 {
     public class LevelsTests
     {
+        static List<string> loaded;
+
         /// <summary>
         /// Starts the game, opens the level selector with the garage's story button and returns it.
         /// </summary>
-        static List<string> loaded;
-
         static Transform OpenLevelSelector()
         {
             loaded = TestPlayer.StartMenu();

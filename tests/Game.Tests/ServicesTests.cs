@@ -56,7 +56,7 @@ namespace Game.Tests
         {
             if (Isolated.Run(this))
                 return;
-            List<string> loaded = TestPlayer.StartMenu();
+            TestPlayer.StartMenu();
 
             Assert.Equal(new[] { 200, 201, 202, 203 }, AndroidNotificationCenter.Scheduled.Select(n => n.Id).OrderBy(id => id));
             Assert.All(AndroidNotificationCenter.Scheduled, n => Assert.Equal(ChannelIdManager.DEFAULT_CHANNEL_ID, n.ChannelId));

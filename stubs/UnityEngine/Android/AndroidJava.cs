@@ -101,14 +101,14 @@ namespace UnityEngine
         {
             args ??= new object[0];
             Record(target.className, method, args);
-            object A(int i) => i < args.Length ? args[i] : null;
+            object Arg(int i) => i < args.Length ? args[i] : null;
             switch (method)
             {
-                case "runOnUiThread": (A(0) as AndroidJavaRunnable)?.Invoke(); return default;
+                case "runOnUiThread": (Arg(0) as AndroidJavaRunnable)?.Invoke(); return default;
                 case "HavePermission": return Convert<T>(true);
-                case "PutIntPrefrences": case "PutStringPrefrences": PutPref(A(1), A(2), A(3)); return default;
-                case "ReadIntPrefrences": return Convert<T>(GetPref(A(1), A(2)) ?? 0);
-                case "ReadStringPrefrences": return Convert<T>(GetPref(A(1), A(2)));
+                case "PutIntPrefrences": case "PutStringPrefrences": PutPref(Arg(1), Arg(2), Arg(3)); return default;
+                case "ReadIntPrefrences": return Convert<T>(GetPref(Arg(1), Arg(2)) ?? 0);
+                case "ReadStringPrefrences": return Convert<T>(GetPref(Arg(1), Arg(2)));
                 case "GetInternalDir": return Convert<T>(Dir("internal"));
                 case "GetExternalDir": return Convert<T>(Dir("external"));
                 case "GetPackageName": return Convert<T>(Application.identifier);
