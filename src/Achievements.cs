@@ -446,7 +446,7 @@ public class Achievements : MonoBehaviourSingleton, IPaymentListener, IEzSaver
     #endregion
     #region Not Claimed
 
-    Action<int> notCliamAction;
+    Action<int> notClaimAction;
     /// <summary>
     /// Counts types that are got but not claimed. The result is pushed to the callback registered
     /// by GetNotClaimedCount, if any.
@@ -459,8 +459,8 @@ public class Achievements : MonoBehaviourSingleton, IPaymentListener, IEzSaver
             if (achievement.Value.Got && !achievement.Value.Claimed)
                 ncc++;
         }
-        if (notCliamAction != null)
-            notCliamAction(ncc);
+        if (notClaimAction != null)
+            notClaimAction(ncc);
     }
     /// <summary>
     /// Returns every got-but-unclaimed type, not just the first, in dictionary enumeration order.
@@ -486,7 +486,7 @@ public class Achievements : MonoBehaviourSingleton, IPaymentListener, IEzSaver
     /// </summary>
     public void GetNotClaimedCount(Action<int> action) 
     {
-        notCliamAction = action;
+        notClaimAction = action;
         CalculateNotClaimed();
     }
 

@@ -21,7 +21,7 @@ public class AdsStatusInitializer : MonoBehaviour
     void Awake()
     {
         VideoAdController.Init(new InitSetting { confURL = ConfigUrl, market = VersionCheck.marketName.ToLower(), version = Application.version }, null);
-        VideoAdController.BeganVideoAd += OnStatVideo;
+        VideoAdController.BeganVideoAd += OnStartVideo;
         VideoAdController.GlobalResultListener += OnVideoResultListener;
     }
 
@@ -46,7 +46,7 @@ public class AdsStatusInitializer : MonoBehaviour
             adCam.SetActive(false);
     }
 
-    static private void OnStatVideo()
+    static private void OnStartVideo()
     {
         AudioListener.volume = 0;
         foreach (var item in UICamera.list)

@@ -63,9 +63,9 @@ public class GarageCamera : MonoBehaviour
     Vector3 _newPosition;
 
     bool _canMove;
-    Vector3 _dragBeginigPosition;
+    Vector3 _dragBeginningPosition;
 
-    bool _lastFrameDeragingState;
+    bool _lastFrameDraggingState;
 
     public OnZoomValueChangedEvent OnZoomValueChanged;
     public bool Locked;
@@ -112,7 +112,7 @@ public class GarageCamera : MonoBehaviour
         StopCoroutine("AutoRotate");
     }
 
-    IEnumerator MoveToSpetialPolarPositionRotine(CameraPolarPos pos, System.Action onFinished = null)
+    IEnumerator MoveToSpetialPolarPositionRoutine(CameraPolarPos pos, System.Action onFinished = null)
     {
         float w = 0;
 
@@ -167,7 +167,7 @@ public class GarageCamera : MonoBehaviour
         {
             StopCoroutine(MoveToSpetial);
         }
-        MoveToSpetial = StartCoroutine(MoveToSpetialPolarPositionRotine(pos, onFinished));
+        MoveToSpetial = StartCoroutine(MoveToSpetialPolarPositionRoutine(pos, onFinished));
     }
 
     void Update()
@@ -181,22 +181,22 @@ public class GarageCamera : MonoBehaviour
         {
             if (Input.GetMouseButton(0) || Input.GetMouseButton(1) || Input.touchCount > 0)
             {
-                if (!_lastFrameDeragingState)
+                if (!_lastFrameDraggingState)
                 {
                     // The press point is stored only on the first frame of a drag, and it is used
                     // below to test whether the drag began over UI.
-                    _dragBeginigPosition = Input.mousePosition;
+                    _dragBeginningPosition = Input.mousePosition;
                 }
-                _lastFrameDeragingState = true;
+                _lastFrameDraggingState = true;
             }
             else
             {
-                _lastFrameDeragingState = false;
+                _lastFrameDraggingState = false;
             }
         }
 
         // Camera input is ignored for the whole drag if the drag began over an NGUI element.
-        _canMove = !(UICamera.Raycast(_dragBeginigPosition) && _lastFrameDeragingState);
+        _canMove = !(UICamera.Raycast(_dragBeginningPosition) && _lastFrameDraggingState);
 
         if (_canMove)
         {

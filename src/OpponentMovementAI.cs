@@ -31,7 +31,7 @@ public class OpponentMovementAI : MonoBehaviour
     int _targetLineIndex;
     CarMove _carMove;
     Coroutine _steerCoroutine;
-    Transform MyTransfrom;
+    Transform MyTransform;
     
     private FruitType[] _fruitTypeFilter;
     System.Action<GameObject> _onTruckComming;
@@ -39,13 +39,13 @@ public class OpponentMovementAI : MonoBehaviour
     /// Nearest lane to the current X; recomputed on every read, so it can change between two reads
     /// in the same method.
     /// </summary>
-    private int _currentLineIndex => GetLine(MyTransfrom.position.x);
+    private int _currentLineIndex => GetLine(MyTransform.position.x);
 
     void Start()
     {
         LineWeights = new int[LinesX.Length];
 
-        MyTransfrom = transform;
+        MyTransform = transform;
         myLoadMGR = GetComponent<CarLoadManager>();
         myAnimationCTRL = GetComponent<CarAnimationManager>();
         GetComponent<CarSoundManager>().Init();
@@ -76,7 +76,7 @@ public class OpponentMovementAI : MonoBehaviour
         {
             // Player ahead of this truck: a heavy truck crushes them, a light one loses half its
             // speed and slides back 3 units.
-            if (collision.gameObject.transform.position.z > MyTransfrom.position.z)
+            if (collision.gameObject.transform.position.z > MyTransform.position.z)
             {
                 if (IsHeavy)
                 {
@@ -85,7 +85,7 @@ public class OpponentMovementAI : MonoBehaviour
                 else
                 {
                     _carMove.CurrentPercentOfSpeed -= .5f;
-                    StartCoroutine(MoveZ(MyTransfrom, -3));
+                    StartCoroutine(MoveZ(MyTransform, -3));
                 }
             }
             else
@@ -97,7 +97,7 @@ public class OpponentMovementAI : MonoBehaviour
                 }
                 else
                 {
-                    StartCoroutine(MoveZ(MyTransfrom, 2));
+                    StartCoroutine(MoveZ(MyTransform, 2));
                     StartCoroutine(MoveZ(collision.gameObject.transform, -3));
                     collision.gameObject.GetComponent<CarMove>().PercentOfMinSpeed -= .5f;
                 }
@@ -127,20 +127,20 @@ public class OpponentMovementAI : MonoBehaviour
     }
 
     /// <summary>
-    /// Slides a transform along Z by amont over about 0.2 s (w grows by 5 per second), then snaps
+    /// Slides a transform along Z by amount over about 0.2 s (w grows by 5 per second), then snaps
     /// to the exact end so a frame-rate overshoot or shortfall never remains.
     /// </summary>
-    IEnumerator MoveZ(Transform trans, float amont)
+    IEnumerator MoveZ(Transform trans, float amount)
     {
         float w = 0;
         Vector3 firstPos = trans.position;
         while (w < 1)
         {
-            trans.position = Vector3.Lerp(firstPos, firstPos + Vector3.forward * amont, w);
+            trans.position = Vector3.Lerp(firstPos, firstPos + Vector3.forward * amount, w);
             w += Time.deltaTime * 5;
             yield return null;
         }
-        trans.position = Vector3.Lerp(firstPos, firstPos + Vector3.forward * amont, 1);
+        trans.position = Vector3.Lerp(firstPos, firstPos + Vector3.forward * amount, 1);
     }
 
     /// <summary>
@@ -202,7 +202,7 @@ public class OpponentMovementAI : MonoBehaviour
         {
             // Another truck within 16 units along Z takes 8 off its lane, outweighing two wanted
             // crates (+4 each).
-            if (Mathf.Abs(otherMonster.position.z - MyTransfrom.position.z) < 16)
+            if (Mathf.Abs(otherMonster.position.z - MyTransform.position.z) < 16)
             {
                 int otherMonsterLine = GetLine(otherMonster.position.x);
                 LineWeights[otherMonsterLine] -= 8;

@@ -63,12 +63,12 @@ public class TrafficChangeLineAI : MonoBehaviour
                         if (Reversed)
                         {
                             if (flashLight != null)
-                                flashLight.FlashLeft(flashDuraton);
+                                flashLight.FlashLeft(flashDuration);
                         }
                         else
                         {
                             if (flashLight != null)
-                                flashLight.FlashRight(flashDuraton);
+                                flashLight.FlashRight(flashDuration);
                         }
 
                         RightListener.gameObject.layer = LayerMask.NameToLayer("Default");
@@ -78,12 +78,12 @@ public class TrafficChangeLineAI : MonoBehaviour
                         if (Reversed)
                         {
                             if (flashLight != null)
-                                flashLight.FlashRight(flashDuraton);
+                                flashLight.FlashRight(flashDuration);
                         }
                         else
                         {
                             if (flashLight != null)
-                                flashLight.FlashLeft(flashDuraton);
+                                flashLight.FlashLeft(flashDuration);
                         }
 
                         LeftListener.gameObject.layer = LayerMask.NameToLayer("Default");
@@ -95,7 +95,7 @@ public class TrafficChangeLineAI : MonoBehaviour
     }
 
     const         float MaxSideSpeed   = 2f;
-    const         float flashDuraton   = 3f;
+    const         float flashDuration   = 3f;
     public        float ChangeSpeed    = 20f;
     public        float LineChangeDelay;
     private const float MaxRotationChangeY = 5f;
@@ -132,7 +132,7 @@ public class TrafficChangeLineAI : MonoBehaviour
     /// </summary>
     public static float[] LinesX = { -3f, 3f };
 
-    ComponentControllerOnVisible visiblityComp;
+    ComponentControllerOnVisible visibilityComp;
     TrafficAI                    trafficAI;
     TrafficFlasherLight          flashLight;
 
@@ -187,7 +187,7 @@ public class TrafficChangeLineAI : MonoBehaviour
         trafficAI              =  GetComponent<TrafficAI>();
         trafficAI.OnEnableEvent += OnAIEnabled;
         trafficAI.OnDisableEvent += OnAIDisabled;
-        visiblityComp          =  GetComponent<ComponentControllerOnVisible>();
+        visibilityComp          =  GetComponent<ComponentControllerOnVisible>();
         flashLight             =  GetComponent<TrafficFlasherLight>();
         LeftTriggerPos = LeftListener.transform.localPosition;
         RightTriggerPos = RightListener.transform.localPosition;
@@ -286,7 +286,7 @@ public class TrafficChangeLineAI : MonoBehaviour
     public bool ChangeLineIfPossible()
     {
         // Off-screen cars never change lanes.
-        if (!visiblityComp.IsVisible) return false;
+        if (!visibilityComp.IsVisible) return false;
         if (CanChangeLineToRight())
         {
             if (CanChangeLineToLeft())

@@ -10,7 +10,7 @@ namespace ZenvoTor.Advertisment
         Dictionary<string, BuilderVideo> AdIds = new Dictionary<string, BuilderVideo>();
         string CurrentZoneID;
         Dictionary<string, string> ZoneNameToZoneID;
-        float PreviuosUnavaliableTime;
+        float PreviousUnavailableTime;
         float ReAvailableTime = 180;
         bool isReturn;
         bool CompleteView;
@@ -92,7 +92,7 @@ namespace ZenvoTor.Advertisment
                         // its message.
                         if(ex.Message.ToLower().Contains("available"))
                         {
-                            PreviuosUnavaliableTime = Time.time;
+                            PreviousUnavailableTime = Time.time;
                             if (!isReturn)
                             {
                                 AudioListener.volume = 1;
